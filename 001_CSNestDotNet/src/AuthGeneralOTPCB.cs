@@ -1,0 +1,43 @@
+using System;
+using com.prideren.omne.om;
+using com.prideren.omne.ose;
+
+namespace CSNestDotNet
+{
+    internal class AuthGeneralOTPCB : RqCb
+    {
+        private string _sClassName = "AuthGeneralOTPCB";
+        public void notify(OMRequest oRq, OMNM oNM, object oContext)
+        {
+            string sMessage = "";
+            try
+            {
+                if (oRq.OMgetRpCount() > 0)
+                {
+                    OMNM oNMErrors = oRq.OMgetRp(0).OMgetRpCodeMsg();
+                    if (oNMErrors.OMgetFieldCount(32766) > 0)
+                    {
+                        if (((oNMErrors.OMgetDataString(32766, 0) ?? "") == "")) // Success
+                        {                            
+                            CGeneral.oINestRespCB.AuthGeneralOTPResp("SUCCESS");
+                        }
+                        else
+                        {
+                            sMessage = "";
+                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(32766) - 1; i++)
+                            {
+                                sMessage = sMessage + oNMErrors.OMgetDataString(32766, i) + "|";
+                            }
+                            sMessage = sMessage.TrimEnd("|".ToCharArray());
+                            CGeneral.oINestRespCB.AuthGeneralOTPResp("FAILURE: " + sMessage);
+                        }                        
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

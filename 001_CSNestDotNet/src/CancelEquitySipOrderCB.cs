@@ -1,0 +1,47 @@
+using System;
+using com.prideren.omne.om;
+using com.prideren.omne.ose;
+
+namespace CSNestDotNet
+{
+    internal class CancelEquitySipOrderCB : RqCb
+    {
+        private string _sClassName = "CancelEquitySipOrderCB";
+        public string sMessage;
+
+        public void notify(OMRequest oRq, OMNM oNM, object oContext)
+        {
+            try
+            {
+                int nRps = oRq.OMgetRpCount();
+                CGeneral.PushLog("Hit " + _sClassName + "_notify:" + Environment.NewLine +
+                    "   nRps: " + nRps.ToString().Trim());
+                if (nRps > 0)
+                {
+                    OMNM oNMErrors = oRq.OMgetRp(0).OMgetRpCodeMsg();
+                    if (oNMErrors.OMgetFieldCount(32766) > 0)
+                    {
+                        if (((oNMErrors.OMgetDataString(32766, 0) ?? "") == "")) // Success
+                        {
+                            CGeneral.oINestRespCB.CancelSipOrderResp("SUCCESS");
+                        }
+                        else
+                        {
+                            sMessage = "";
+                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(32766) - 1; i++)
+                            {
+                                sMessage = sMessage + oNMErrors.OMgetDataString(32766, i) + "|";
+                            }
+                            sMessage = sMessage.TrimEnd("|".ToCharArray());
+                            throw new Exception(sMessage);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

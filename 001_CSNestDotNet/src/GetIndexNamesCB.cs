@@ -1,0 +1,61 @@
+using System;
+
+using com.prideren.omne;
+using com.prideren.omne.ose;
+
+namespace CSNestDotNet
+{
+    class GetIndexNamesCB : RqCb
+    {
+        private string _sClassName = "GetIndexNamesCB";
+
+        public void notify(om.OMRequest oRq, om.OMNM oNM, object oContext)
+        {
+            string sMsg = "";
+            try
+            {
+                string sExch = "";
+                string sIdxName = "";
+                int nItems = 0;
+                if (oRq.OMgetRpCount() > 0)
+                {
+                    om.OMNM oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
+                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    {
+                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") == "")
+                        {
+                            CGeneral.oINestRespCB.GetIndexNameStart();
+                            System.Collections.ArrayList oRpMsgs = (System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            for (int ictr = 0; ictr < oRpMsgs.Count; ictr++)
+                            {
+                                om.OMNM oRpMsgNM = (om.OMNM)oRpMsgs[ictr];
+                                sExch = (oRpMsgNM.OMgetDataString(63001, 0) ?? "").Trim();
+                                nItems = oRpMsgNM.OMgetFieldCount(10100);
+                                for (int ictr2 = 0; ictr2 < nItems; ictr2++)
+                                {
+                                    sIdxName = oRpMsgNM.OMgetDataString(10100, ictr2) ?? "";
+                                    CGeneral.oINestRespCB.GetIndexName(sExch, sIdxName);
+                                }
+                            }
+                            CGeneral.oINestRespCB.GetIndexNameEnd();
+                        }
+                        else
+                        {
+                            sMsg = "";
+                            for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(32766) - 1; ictr++)
+                            {
+                                sMsg = sMsg + oRpNM.OMgetDataString(32766, ictr) + "|";
+                            }
+                            sMsg = sMsg.TrimEnd("|".ToCharArray());
+                            throw new System.Exception(sMsg);
+                        }
+                    }
+                }
+            }
+            catch (System.Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

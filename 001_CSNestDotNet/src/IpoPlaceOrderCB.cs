@@ -1,0 +1,63 @@
+using System;
+using com.prideren.omne.om;
+using com.prideren.omne.ose;
+using System.Collections;
+using System.Windows.Forms;
+
+namespace CSNestDotNet
+{
+    class IpoPlaceOrderCB : RqCb
+    {
+        private String _sClassName = "IpoPlaceOrderCB";
+        public void notify(OMRequest oRq, OMNM oNM, Object oContext)
+        {
+            string sErrMsg = "";
+            try
+            {
+                string sStat = "";
+                string sRepType = "";
+                string sResult = "";
+                string sExchangeOrderId = "";
+                string sOurRefNo = "";
+
+                if (oRq.OMgetRpCount() > 0)
+                {
+                    OMNM rpCodeMsg = oRq.OMgetRp(0).OMgetRpCodeMsg();
+                    if (rpCodeMsg.OMgetFieldCount(32766) > 0)   //: If there's no Fix Rp_code: message
+                    {
+                        if ((rpCodeMsg.OMgetDataString(32766, 0) ?? "") == "")
+                        {
+                            ArrayList aRpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+
+                            for (int iCtr = 0; iCtr < aRpMsgs.Count; iCtr++)
+                            {
+                                OMNM oNMn = ((OMNM)aRpMsgs[iCtr]);
+                                sStat = (oNMn.OMgetDataString(49166, 0) ?? "").Trim();  //: FIELD_stat
+                                sRepType = (oNMn.OMgetDataString(10303, 0) ?? "").Trim();   //: FIELD_rep_type
+                                sResult = (oNMn.OMgetDataString(64820, 0) ?? "").Trim();    //: FIELD_result
+                                sExchangeOrderId = (oNMn.OMgetDataString(20008, 0) ?? "").Trim();   //: FIELD_exchange_order_id
+                                sOurRefNo = (oNMn.OMgetDataString(64001, 0) ?? "").Trim();  //: FIELD_our_ref_number
+
+                                CGeneral.oINestRespCB.IpoPlaceOrderResp(sStat, sRepType, sResult, sExchangeOrderId, sOurRefNo);
+                            }
+                        }
+                        else
+                        {
+                            for (int iCtr = 0; iCtr <= rpCodeMsg.OMgetFieldCount(32766) - 1; iCtr++)
+                            {
+                                sErrMsg = sErrMsg + rpCodeMsg.OMgetDataString(32766, iCtr) + "|";
+                            }
+
+                            sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
+                            throw new Exception(sErrMsg);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+
+using com.prideren.omne;
+using com.prideren.omne.ose;
+
+namespace CSNestDotNet
+{
+
+    class ModifyOrderCB : RqCb
+    {
+        private string _sClassName = "ModifyOrderCB";
+        public string sMessage;
+
+        public void notify(om.OMRequest oRq, om.OMNM oNM, object oContext)
+        {
+            try
+            {
+                int nRps = oRq.OMgetRpCount();
+                CGeneral.PushLog("Hit " + _sClassName + "_notify:" + System.Environment.NewLine +
+                                 "   nRps: " + nRps.ToString().Trim());
+                if (nRps > 0)
+                {
+                    om.OMNM oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
+                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    {
+                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") != "")
+                        {
+                            sMessage = "";
+                            for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(32766) - 1; ictr++)
+                            {
+                                sMessage = sMessage + oRpNM.OMgetDataString(32766, ictr) + "|";
+                            }
+                            sMessage = sMessage.TrimEnd("|".ToCharArray());
+                            throw new System.Exception(sMessage);
+                        }
+                    }
+                }
+            }
+            catch (System.Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Collections;
+using com.prideren.omne.om;
+using com.prideren.omne.ose;
+
+namespace CSNestDotNet
+{
+    internal class OfsCancelOrderCB : RqCb
+    {
+        private string _sClassName = "OfsCancelOrderCB";
+
+        public void notify(OMRequest oRq, OMNM oNM, object oContext)
+        {
+            string sMessage = "";
+            try
+            {
+                string sOrderID = "";
+                string sOrderRefID = "";
+
+                if (oRq.OMgetRpCount() > 0)
+                {
+                    OMNM oNMErrors = oRq.OMgetRp(0).OMgetRpCodeMsg();
+                    if (oNMErrors.OMgetFieldCount(32766) > 0)
+                    {
+                        if (((oNMErrors.OMgetDataString(32766, 0) ?? "") == "")) // Success
+                        {
+                            ArrayList aRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
+                            OMNM aRpMsg = (OMNM)aRps[0];
+
+                            // Order No
+                            sOrderID = ((aRpMsg.OMgetDataString(10303, 0) == (null)) ? "" : aRpMsg.OMgetDataString(10303, 0)).Trim();
+
+                            // Customer Ref ID
+                            sOrderRefID = ((aRpMsg.OMgetDataString(64001, 0) == (null)) ? "" : aRpMsg.OMgetDataString(64001, 0)).Trim();
+
+                            CGeneral.oINestRespCB.OfsCancelOrderResp(sOrderID, sOrderRefID);
+                        }
+                        else
+                        {
+                            sMessage = "";
+                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(32766) - 1; i++)
+                            {
+                                sMessage = sMessage + oNMErrors.OMgetDataString(32766, i) + "|";
+                            }
+                            sMessage = sMessage.TrimEnd("|".ToCharArray());
+                            throw new Exception(sMessage);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

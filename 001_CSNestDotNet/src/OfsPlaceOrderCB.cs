@@ -1,0 +1,57 @@
+using System;
+using System.Collections;
+using com.prideren.omne.om;
+using OmneVerse.xml.client;
+using OmneVerse.xml.Object;
+
+namespace CSNestDotNet
+{
+    internal class OfsPlaceOrderCB : com.prideren.omne.ose.RqCb
+    {
+        private String _sClassName = "OfsPlaceOrderCB";
+
+        public void notify(OMRequest oRq, OMNM oNM, Object oContext)
+        {
+            String sMsg = "";
+            try
+            {
+                OMNM oRpNM;
+
+                String sCIORdrNo = "", sCIOId = "";
+
+                if (oRq.OMgetRpCount() > 0)
+                {
+                    oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
+
+                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    {
+                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") == "")
+                        {
+                            OMNM oMsgNM = (OMNM)((ArrayList)(object)oRq.OMgetRp(0).OMgetRpMsgs())[0];
+
+                            sCIORdrNo = (oMsgNM.OMgetDataString(10303, 0) ?? "").Trim();
+                            sCIOId = (oMsgNM.OMgetDataString(64001, 0) ?? "").Trim();
+
+                            CGeneral.oINestRespCB.OfsPlaceOrderResp(sCIORdrNo, sCIOId);
+                        }
+                        else
+                        {
+                            sMsg = "";
+                            for (int i = 0; i <= (oRpNM.OMgetFieldCount(32766) - 1); i++)
+                            {
+                                sMsg = sMsg + oRpNM.OMgetDataString(32766, i) + "|";
+                            }
+                            sMsg = sMsg.TrimEnd("|".ToCharArray());
+
+                            throw (new Exception(sMsg));
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using com.prideren.omne.om;
+using com.prideren.omne.ose;
+using System.Collections;
+
+namespace CSNestDotNet
+{
+    class SetOrderAlertCB : RqCb
+    {
+        String _sClassName = "SetOrderAlertCB";
+        public String sMessage;
+
+        public void notify(OMRequest oRq, OMNM oNM, Object oContext)
+        {
+            try
+            {
+                int nRps = oRq.OMgetRpCount();
+                CGeneral.PushLog("Hit " + _sClassName + "_notify:" + Environment.NewLine + "   nRps: " + nRps.ToString().Trim());
+                if (nRps > 0)
+                {
+                    OMNM oErrorNM = ((OMResponse)oRq.OMgetRp(0)).OMgetRpCodeMsg();
+                    if (oErrorNM.OMgetFieldCount(32766) > 0)
+                    {
+                        string sData = oErrorNM.OMgetDataString(32766, 0) ?? "";
+                        if (sData == "")
+                        {
+
+                            ArrayList oMsgs = ((OMResponse)oRq.OMgetRp(0)).OMgetRpMsgs();
+                            for (int nMsg = 0; nMsg < oMsgs.Count; nMsg++)
+                            {
+                                OMNM oNM1 = (OMNM)oMsgs[nMsg];
+
+                                String sMSgOutput = "ALERT is set";
+                                String sResultID = (oNM1.OMgetDataString(44212, 0) ?? "").Trim();
+
+                                CGeneral.oINestRespCB.SendAlertResp(sMSgOutput, sResultID);
+                            }
+                        }
+                        else
+                        {
+                            sMessage = "";
+                            for (int i = 0; i <= oErrorNM.OMgetFieldCount(32766) - 1; i++)
+                            {
+                                sMessage += oErrorNM.OMgetDataString(32766, i) + "|";
+                            }
+                            sMessage = sMessage.TrimEnd('|');
+
+                            CGeneral.oINestRespCB.SendAlertResp(sMessage, "");
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CGeneral.oINestRespCB.ErrorNotify(0, "[" + _sClassName + "_notify]: " + ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace ProTrade
+{
+    public partial class AccountOverviewView : WidgetView
+    {
+    }
+}

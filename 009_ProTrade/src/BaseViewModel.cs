@@ -1,0 +1,25 @@
+/*
+ * Gives view models a PropertyChanged event and a helper that raises it for a named property.
+ */
+using System.ComponentModel;
+
+namespace ProTrade
+{
+    public class BaseViewModel : INotifyPropertyChanged
+    {
+        public BaseViewModel()
+        {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void OnPropertyChanged(string propertyName)
+        {
+            // Returns quietly when nothing has subscribed yet.
+            if (PropertyChanged == null)
+                return;
+
+            PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

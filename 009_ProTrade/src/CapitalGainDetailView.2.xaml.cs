@@ -1,0 +1,148 @@
+using System;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using ProTrade.Localization;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ProTrade
+{
+    public partial class CapitalGainDetailView : WidgetView
+    {
+        public CapitalGainDetailView()
+        {
+            Title = AppResources.Header_CapitalGain;
+            InitializeComponent();
+
+            // Stays hidden until a load has decided whether there is anything to show.
+            NoDataLabel.IsVisible = false;
+            retry.Clicked += Retry_Clicked;
+            retry.Text = AppResources.retry;
+        }
+
+        private void Retry_Clicked(object sender, EventArgs e)
+        {
+            // Started without awaiting, so the click handler returns at once. A second click while
+            // a load is running starts another load.
+            Task.Run(async () => { await LoadCapitalGain(); });
+        }
+
+        public override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Reloads each time the view appears, not only on first creation.
+            Task.Run(async () => { await LoadCapitalGain(); });
+        }
+
+        /// <summary>
+        /// Loads the capital gain rows into the grid. NoDataLabel ends up visible when the response
+        /// is null, has no CapDetail, holds zero rows, or the request or parse throws.
+        /// </summary>
+        private async Task LoadCapitalGain()
+        {
+            try
+            {
+                Busy = true;
+
+                // The 60 is passed to GetRequest alongside the endpoint. A null or malformed
+                // response surfaces either as a null obj or as an exception caught below.
+                CapitalGainModel obj = JsonConvert.DeserializeObject<CapitalGainModel>(await RestActions.GetRequest(this, ApiEndpoints.GetCapitalGainDetail, 60));
+
+                if (obj is null || obj.CapDetail is null)
+                {
+                    NoDataLabel.IsVisible = true;
+                }
+                else
+                {
+                    if (obj.CapDetail.Count > 0)
+                    {
+                        NoDataLabel.IsVisible = false;
+
+                        dataGrid.ItemsSource = obj.CapDetail;
+                    }
+                    else
+                    {
+                        NoDataLabel.IsVisible = true;
+                    }
+                }
+
+            }
+            catch (Exception e)
+            {
+                NoDataLabel.IsVisible = true;
+            }
+            finally
+            {
+                // Runs on every path, including exceptions, so the busy indicator is always
+                // cleared.
+                Busy = false;
+            }
+        }
+
+        private static DataTemplate CreateScripCodeHeaderTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var header = new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Spacing = 0
+                };
+                // Dynamic resources are resolved when applied and follow later changes to the
+                // resource, so theme switches restyle the header.
+                header.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                header.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
+
+                var label = new Label
+                {
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    Text = "Scrip Code",
+                    LineBreakMode = LineBreakMode.WordWrap,
+                    FontSize = 16
+                };
+                label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
+
+                header.Children.Add(label);
+                return header;
+            });
+        }
+
+        private static DataTemplate CreateScripCodeCellTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var cell = new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Spacing = 0
+                };
+                cell.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                // Uses the Accent background, unlike the header's EntryBG, so data cells are set
+                // apart from the header.
+                cell.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
+
+                var label = new Label
+                {
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    LineBreakMode = LineBreakMode.WordWrap,
+                    FontSize = 14
+                };
+                label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
+                // Each row item must expose a CSCRIPCODE property for the cell to show text.
+                label.SetBinding(Label.TextProperty, new Binding("CSCRIPCODE"));
+
+                cell.Children.Add(label);
+                return cell;
+            });
+        }
+    }
+}

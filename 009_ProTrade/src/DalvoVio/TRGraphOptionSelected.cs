@@ -1,0 +1,12 @@
+/*
+ * Defines an empty class that holds no state and has only a parameterless constructor.
+ */
+namespace DalvoVio
+{
+    public class TRGraphOptionSelected
+    {
+        public TRGraphOptionSelected()
+        {
+        }
+    }
+}

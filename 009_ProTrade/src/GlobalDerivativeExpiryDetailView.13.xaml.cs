@@ -1,0 +1,98 @@
+using Newtonsoft.Json;
+using ProTrade.Constants;
+using ProTrade.CustomComponents.ViewModels;
+using ProTrade.Models;
+using ProTrade.Models.Messaging;
+using ProTrade.Utilities.Formatters;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ProTrade
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class GlobalDerivativeExpiryDetailView : WidgetView
+    {
+        /// <summary>
+        /// Each read returns a fresh instance, so two reads never share state and changes made
+        /// through one are not seen through the next.
+        /// </summary>
+        public GlobalDerivativeExpiryDetailViewModel ViewModel
+        {
+            get
+            {
+                return new GlobalDerivativeExpiryDetailViewModel();
+            }
+        }
+
+        private static DataTemplate CreateNetAverageHeaderTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var layout = new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+                // Padding and colours are dynamic resources, so a theme change restyles existing
+                // headers and cells without rebuilding them.
+                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
+                layout.Spacing = 0d;
+
+                var label = new Label
+                {
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalTextAlignment = TextAlignment.End,
+                    VerticalTextAlignment = TextAlignment.Center
+                };
+                label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
+                label.Text = "N.Avg";
+                label.LineBreakMode = LineBreakMode.WordWrap;
+                label.FontSize = 16d;
+
+                layout.Children.Add(label);
+                return layout;
+            });
+        }
+
+        /// <summary>
+        /// The cell template is a factory; the grid calls it once per realised cell, so every row
+        /// gets its own layout and label.
+        /// </summary>
+        private static DataTemplate CreateNetAverageCellTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var layout = new StackLayout
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand
+                };
+                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.HorizontalOptions = LayoutOptions.FillAndExpand;
+                // Cells use Accent while the header uses EntryBG, which keeps the header visually
+                // distinct from data rows.
+                layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
+                layout.Spacing = 0d;
+
+                var label = new Label
+                {
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalTextAlignment = TextAlignment.End,
+                    VerticalTextAlignment = TextAlignment.Center
+                };
+                label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
+                // Binds by property name to the row's data object; a row without NNETAVERAGE shows
+                // an empty cell rather than failing.
+                label.SetBinding(Label.TextProperty, "NNETAVERAGE");
+                label.LineBreakMode = LineBreakMode.WordWrap;
+                label.FontSize = 14d;
+
+                layout.Children.Add(label);
+                return layout;
+            });
+        }
+    }
+}

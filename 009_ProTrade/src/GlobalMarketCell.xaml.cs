@@ -1,0 +1,16 @@
+/*
+ * List row cell whose layout and bindings all come from InitializeComponent.
+ */
+using ProTrade.Resx;
+using Xamarin.Forms;
+
+namespace ProTrade
+{
+	public partial class GlobalMarketCell : ViewCell
+	{
+		public GlobalMarketCell()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace ProTrade
+{
+    /// <summary>
+    /// Shows a short native toast message.
+    /// </summary>
+    public interface IDeviceToast
+    {
+        void ShowToast(string message);
+    }
+}

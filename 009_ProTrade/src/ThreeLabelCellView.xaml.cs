@@ -1,0 +1,13 @@
+using Localization;
+using Xamarin.Forms;
+
+namespace ProTrade
+{
+    public partial class ThreeLabelCellView : ViewCell
+    {
+        public ThreeLabelCellView()
+        {
+            InitializeComponent();
+        }
+    }
+}
