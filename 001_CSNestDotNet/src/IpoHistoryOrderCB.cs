@@ -2,7 +2,6 @@ using System;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 using System.Collections;
-using System.Windows.Forms;
 
 namespace CSNestDotNet
 {
