@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Android.Content;
 using ProTrade.View;
 using ProTrade.Model.Program;
 using Newtonsoft.Json.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Services;
-using TinyIoC;
 using Xamarin.Forms;
 
 namespace ProTrade

@@ -4,7 +4,6 @@
  * through its BindableProperty, so a value set in XAML, by a binding or a style, or in code is the
  * same stored value. The code shown only stores these values and does not itself act on them.
  */
-using Android.OS;
 using Xamarin.Forms;
 
 namespace ProTrade

@@ -1,6 +1,5 @@
 using ProTrade.Views.PortfolioViews;
 using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.SfNumericTextBox.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

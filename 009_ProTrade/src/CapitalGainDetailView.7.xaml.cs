@@ -7,7 +7,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Localization;
 using Newtonsoft.Json.Linq;
 using System.Net.Http.Headers;
-using Android.Text;
 using Syncfusion.SfDataGrid;
 using ProTrade.Data.WebService.Response.CGLedger;
 using ProTrade.Data.WebService.Response;

@@ -7,9 +7,7 @@ using System.Net.Security;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Xamarin.Auth;
-using Java.Security.Cert;
 using ProTrade.Droid;
-using Javax.Net.Ssl;
 
 namespace ProTrade
 {

@@ -11,7 +11,6 @@ using System.CodeDom.Compiler;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Syncfusion.XForms.ComboBox;
 using Newtonsoft.Json;
 
 namespace ProTrade

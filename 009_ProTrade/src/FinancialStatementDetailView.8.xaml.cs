@@ -1,4 +1,3 @@
-using Android.Media;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Essentials;

@@ -7,7 +7,6 @@ using ProTrade.Models.Common.Langauge;
 using Syncfusion.SfDataGrid.XForms;
 using ProTrade.Models.Enums;
 using ProTrade.Models.Common.Objects;
-using Syncfusion.XForms.Buttons;
 using ProTrade.Models.User.Request.BackOffice;
 using Xamarin.Essentials;
 using Plugin.Connectivity;

@@ -1,6 +1,5 @@
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
-using Xamarin.Forms.Extended;
 using Localization;
 
 namespace ProTrade

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using PCLCrypto;
 using ProTrade.Constants;
 using ProTrade.Controls;
 using ProTrade.CustomExpander;

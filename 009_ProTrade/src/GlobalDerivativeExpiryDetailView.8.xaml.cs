@@ -1,8 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Android.Provider;
-using Android.Preferences;
-using Android.Content;
 
 namespace ProTrade
 {

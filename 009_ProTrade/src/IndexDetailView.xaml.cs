@@ -9,10 +9,7 @@
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Android.Content;
-using Android.Content.Res;
 
-using Android.Views;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

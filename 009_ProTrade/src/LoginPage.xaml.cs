@@ -3,8 +3,6 @@ using Plugin.Messaging;
 using System;
 using System.Collections.Generic;
 using Plugin.Connectivity;
-using Android.Content;
-using Android.Widget;
 
 using Xamarin.Forms;
 using Xamarin.Essentials;

@@ -8,7 +8,6 @@
  * a Senton value. The JsonProperty attributes map the properties to the server's key names.
  */
 using System.ComponentModel;
-using Android.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ProTrade.Resources;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using HTTPClient;
 using Rg.Plugins.Popup.Services;
 using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;

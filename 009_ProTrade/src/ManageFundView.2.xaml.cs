@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CyreRen.Widget;
 using Xamarin.Forms;
 
 namespace ProTrade

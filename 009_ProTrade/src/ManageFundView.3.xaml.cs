@@ -1,13 +1,10 @@
 using System;
-using Android.App;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
-using Syncfusion.XForms.ComboBox;
-using Syncfusion.XForms.DataForm;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using ProTrade.ManageFund;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.CommonLib;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ClassLibraryXF;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 

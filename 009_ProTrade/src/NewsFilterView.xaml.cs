@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using Syncfusion.SfComboBox.XForms;
 
 namespace ProTrade
 {

@@ -1,11 +1,8 @@
 using System;
-using WebSocketManager;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json.Linq;
-using ProTradeWS;
-using ProTradeWS.DTO;
 
 namespace ProTrade
 {

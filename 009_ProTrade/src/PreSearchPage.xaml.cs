@@ -1,4 +1,3 @@
-using Android.Content;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -12,7 +12,6 @@ using ProTrade.SQLite;
 using ProTrade.Services.BO;
 using ProTrade.Models;
 using ProTrade.Models.BO;
-using Syncfusion.Data.Extensions;
 using ProTrade.Services.WebSocket;
 
 namespace ProTrade

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using ProTrade.Models;
 using ProTrade.Views.Popups;
-using Syncfusion.Data.Extensions;
 using Syncfusion.Data;
 using System.Runtime.CompilerServices;
 using ProTrade.Controls;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Syncfusion.Licensing;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 

@@ -1,5 +1,4 @@
 using ProTrade.Controls;
-using Syncfusion.DataSource;
 using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Collections.ObjectModel;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ProTrade.Constants;
-using Syncfusion.XForms.ComboBox;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.Content;
-using Android.Net.Wifi;
-using Android.OS;
-using Android.Runtime;
-using Android.Views;
 using Newtonsoft.Json.Linq;
 using ProTrade;
 using ProTrade.Controls;

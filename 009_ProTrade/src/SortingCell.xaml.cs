@@ -1,4 +1,3 @@
-using LibCore.WatchlistModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

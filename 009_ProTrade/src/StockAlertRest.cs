@@ -13,8 +13,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Paytm.Core;
-using Paytm.Core.Models;
 
 namespace ProTrade
 {

@@ -15,12 +15,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.SfDataGrid.XForms.Control;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using Android.Content.Res;
 using ProTrade.ProTradeNortavio;
-using Android.Webkit;
 
 namespace ProTrade
 {

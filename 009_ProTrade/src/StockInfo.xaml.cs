@@ -1,4 +1,3 @@
-using DeviceRectCoreLib;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Xamarin.Forms;

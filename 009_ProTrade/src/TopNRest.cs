@@ -14,7 +14,6 @@ using ModernHttpClient;
 using Refractored.XamForms.PullToRefresh;
 using Xamarin.Auth;
 using Xamarin.Forms;
-using PCLCrypto;
 
 namespace ProTrade
 {

@@ -1,5 +1,4 @@
 #pragma warning disable 105
-using Xamarin.RangeSlider.Forms;
 using Xamarin.Essentials;
 using System;
 using Xamarin.Forms;

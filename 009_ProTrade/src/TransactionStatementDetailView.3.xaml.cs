@@ -1,14 +1,9 @@
-using Android.OS;
 using Xamarin.Forms;
 using ProTrade.Resources;
 using System.Runtime.CompilerServices;
-using Java.Lang;
-using BookmarkMW;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms.Internals;
 using Newtonsoft.Json.Linq;
-using Syncfusion.SfDataGrid.XForms.Interactivity;
-using static Android.Graphics.Color;
 #if __ANDROID__
 using Msgs = PopupMessageBox;
 using PopupMessageBox;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Android.Content;
 using ProTrade.Effects;
 using ProTrade.MainPageView;
 using ProTrade.Utils;

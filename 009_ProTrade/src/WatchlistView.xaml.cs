@@ -8,7 +8,6 @@ using Plugin.Connectivity;
 using ProTrade.Widgets;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.XForms.ComboBox;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -9,7 +9,6 @@
  */
 using System;
 
-using Android.OS;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms.Internals;
 
