@@ -11,7 +11,7 @@ using System.Reflection;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
-namespace DalvoVio
+namespace ProTrade
 {
     /// <summary>
     /// Holds no per-instance state: every glyph is static, so the one instance from getInstance

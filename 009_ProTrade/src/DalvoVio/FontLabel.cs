@@ -4,7 +4,7 @@
  */
 using Xamarin.Forms;
 
-namespace DalvoVio
+namespace ProTrade
 {
     public class FontLabel : Label
     {

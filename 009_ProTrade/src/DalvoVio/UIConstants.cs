@@ -1,4 +1,4 @@
-namespace DalvoVio
+namespace ProTrade
 {
     using Xamarin.Forms;
 
