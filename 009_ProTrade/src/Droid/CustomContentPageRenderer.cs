@@ -7,7 +7,7 @@ using Android.Runtime;
 using Android.Views;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: Xamarin.Forms.ExportRenderer(typeof(ProTrade.Screens.CustomContentPage), typeof(ProTrade.Droid.CustomContentPageRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ProTrade.CustomContentPage), typeof(ProTrade.Droid.CustomContentPageRenderer))]
 namespace ProTrade.Droid
 {
     public class CustomContentPageRenderer : PageRenderer

@@ -1,5 +1,4 @@
 using Android.Content;
-using Android.Util;
 
 namespace ProTrade.Droid
 { 
