@@ -8,7 +8,6 @@ using Java.Lang;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using System;
-using ProTrade.Helpers;
 
 [assembly: ExportRenderer(typeof(LongPressLabel), typeof(ProTrade.Droid.LongPressLabelRenderer))]
 namespace ProTrade.Droid
