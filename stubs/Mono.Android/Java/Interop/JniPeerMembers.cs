@@ -6,11 +6,6 @@ namespace Java.Interop
 {
 	public struct JniObjectReference
 	{
-		public JniObjectReference (IntPtr handle)
-		{
-			Handle = handle;
-		}
-
 		public IntPtr Handle { get; }
 	}
 
