@@ -1,0 +1,11 @@
+using System;
+namespace ProTrade.Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,220 @@
+// Stands in for the device's screen: prints the page on top, its drawer, a popup above it and an alert, as text.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace ProTrade.Host
+{
+    public class Screen
+    {
+        public Func<IEnumerable<Page>> Popups = () => Enumerable.Empty<Page>();
+        public AlertArguments Alert;
+        public ActionSheetArguments Sheet;
+        readonly Dictionary<Element, string> names = new Dictionary<Element, string>();
+        List<Page> shown = new List<Page>();
+
+        public Screen()
+        {
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => Alert = a);
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => Sheet = a);
+        }
+
+        // The pages on screen, outermost first: main page, its navigation and tab contents, the top modal, popups.
+        public List<Page> Shown()
+        {
+            var pages = new List<Page>();
+            var main = Application.Current?.MainPage;
+            if (main == null)
+                return pages;
+            Add(pages, main);
+            var modal = main.Navigation.ModalStack.LastOrDefault();
+            if (modal != null)
+                Add(pages, modal);
+            pages.AddRange(Popups());
+            return pages;
+        }
+
+        static void Add(List<Page> pages, Page page)
+        {
+            while (page != null)
+            {
+                pages.Add(page);
+                if (page is NavigationPage nav)
+                    page = nav.CurrentPage;
+                else if (page is MasterDetailPage md)
+                    page = md.IsPresented ? md.Master : md.Detail;
+                else if (page is FlyoutPage fp)
+                    page = fp.IsPresented ? fp.Flyout : fp.Detail;
+                else if (page is MultiPage<Page> multi)
+                    page = multi.CurrentPage;
+                else
+                    page = null;
+            }
+        }
+
+        // What touch reaches: the top popup, else the page on top.
+        public Page Top => Shown().LastOrDefault();
+
+        // Sends Disappearing/Appearing as pages leave or come on screen, as the platform's renderers do.
+        public void UpdateLifecycle()
+        {
+            var now = Shown();
+            foreach (var gone in shown.Where(p => !now.Contains(p)).Reverse())
+                gone.SendDisappearing();
+            foreach (var come in now.Where(p => !shown.Contains(p)))
+            {
+                come.IsPlatformEnabled = true;
+                come.SendAppearing();
+            }
+            shown = now;
+        }
+
+        public string Render()
+        {
+            var sb = new StringBuilder();
+            var pages = Shown();
+            var page = pages.LastOrDefault(p => !IsPopup(p));
+            if (page == null)
+                return "(no page)\n";
+            sb.Append("== ").Append(page.GetType().Name);
+            if (!string.IsNullOrEmpty(page.Title))
+                sb.Append(" \"").Append(page.Title).Append('"');
+            sb.AppendLine(" ==");
+            var toolbar = pages.Where(p => !IsPopup(p)).SelectMany(p => p.ToolbarItems).Select(t => "[" + (t.Text ?? Name(t)) + "]").ToList();
+            if (toolbar.Count > 0)
+                sb.AppendLine("toolbar: " + string.Join(" ", toolbar));
+            if (pages.Any(p => p is MasterDetailPage md && md.IsPresented || p is FlyoutPage fp && fp.IsPresented))
+                sb.AppendLine("-- drawer --");
+            int row = 0;
+            Write(sb, page, ref row);
+            foreach (var popup in pages.Where(IsPopup))
+            {
+                sb.AppendLine("-- popup " + popup.GetType().Name + " --");
+                Write(sb, popup, ref row);
+            }
+            if (Alert != null)
+                sb.AppendLine($"-- alert \"{Alert.Title}\": {Alert.Message} [{Alert.Accept}] [{Alert.Cancel}]");
+            if (Sheet != null)
+                sb.AppendLine($"-- choose \"{Sheet.Title}\": " + string.Join(" ", new[] { Sheet.Destruction }.Concat(Sheet.Buttons).Append(Sheet.Cancel).Where(b => b != null).Select(b => "[" + b + "]")));
+            return sb.ToString();
+        }
+
+        bool IsPopup(Page p) => Popups().Contains(p);
+
+        void Write(StringBuilder sb, Element root, ref int row)
+        {
+            foreach (var e in Visible(root))
+            {
+                string line = Describe(e);
+                if (line != null)
+                    sb.AppendLine(line);
+                if (e is ListView list)
+                    foreach (var cell in Rows(list))
+                        sb.AppendLine("  " + ++row + ". " + CellText(cell.Item3));
+            }
+        }
+
+        // Visible elements of the tree, depth first; a list's cells come through Rows.
+        public IEnumerable<Element> Visible(Element root)
+        {
+            Learn(root);
+            if (root is VisualElement v && !v.IsVisible)
+                yield break;
+            yield return root;
+            if (root is ListView)
+                yield break;
+            foreach (var child in ((IElementController)root).LogicalChildren.ToList())
+                if (!(child is Page))
+                    foreach (var e in Visible(child))
+                        yield return e;
+        }
+
+        public static IEnumerable<Tuple<int, int, Cell>> Rows(ListView list)
+        {
+            var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            if (!list.IsGroupingEnabled)
+            {
+                for (int i = 0; i < items.Count; i++)
+                    yield return Tuple.Create(i, -1, items[i]);
+                yield break;
+            }
+            for (int g = 0; g < items.Count; g++)
+            {
+                var group = items.GetGroup(g);
+                for (int i = 0; i < group.Count; i++)
+                    yield return Tuple.Create(g, i, group[i]);
+            }
+        }
+
+        public string CellText(Cell cell)
+        {
+            if (cell is TextCell text)
+                return (text.Text + " " + text.Detail).Trim();
+            if (cell is ViewCell vc && vc.View != null)
+                return string.Join(" | ", Visible(vc.View).Select(Text).Where(t => !string.IsNullOrEmpty(t)));
+            return cell.BindingContext?.ToString();
+        }
+
+        // Field names of the views that declare them (x:Name fields or code-built ones) name the elements.
+        void Learn(Element e)
+        {
+            var type = e.GetType();
+            if (type.Assembly == typeof(Element).Assembly)
+                return;
+            for (; type != null && type.Assembly != typeof(Element).Assembly; type = type.BaseType)
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Element).IsAssignableFrom(f.FieldType) && f.GetValue(e) is Element child && !names.ContainsKey(child))
+                        names[child] = f.Name;
+        }
+
+        public string Name(Element e) => names.TryGetValue(e, out var n) ? n : e.StyleId ?? e.AutomationId;
+
+        public static bool Tappable(Element e) => e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+        public static string Text(Element e)
+        {
+            switch (e)
+            {
+                case Label l: return l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+                case Button b: return b.Text;
+                case ImageButton _: return null;
+                case Entry en: return en.Text;
+                case Editor ed: return ed.Text;
+                case SearchBar s: return s.Text;
+                case Picker p: return p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : null;
+                case DatePicker d: return d.Date.ToString(d.Format);
+                default: return null;
+            }
+        }
+
+        string Describe(Element e)
+        {
+            string name = Name(e);
+            string head(string kind) => kind + (name != null ? " " + name : "") + (Tappable(e) ? "*" : "") + (e is VisualElement ve && !ve.IsEnabled ? " (disabled)" : "");
+            switch (e)
+            {
+                case Label l:
+                    var t = Text(l);
+                    return string.IsNullOrWhiteSpace(t) && !Tappable(l) ? null : head("label") + ": " + t;
+                case Button b: return head("button") + ": " + b.Text;
+                case ImageButton _: return head("button");
+                case Entry en: return head("entry") + ": \"" + (en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text) + "\"" + (string.IsNullOrEmpty(en.Text) && en.Placeholder != null ? " (" + en.Placeholder + ")" : "");
+                case Editor ed: return head("editor") + ": \"" + ed.Text + "\"";
+                case SearchBar s: return head("search") + ": \"" + s.Text + "\"";
+                case Switch sw: return head("switch") + ": " + (sw.IsToggled ? "on" : "off");
+                case CheckBox cb: return head("checkbox") + ": " + (cb.IsChecked ? "on" : "off");
+                case Picker p: return head("picker") + ": " + Text(p) + " [" + string.Join("|", p.Items) + "]";
+                case DatePicker d: return head("date") + ": " + Text(d);
+                case ListView lv: return head("list") + ":";
+                case ActivityIndicator ai: return ai.IsRunning ? "(busy)" : null;
+                case WebView w: return head("web") + ": " + (w.Source as UrlWebViewSource)?.Url;
+                default: return Tappable(e) ? head("area") : null;
+            }
+        }
+    }
+}
