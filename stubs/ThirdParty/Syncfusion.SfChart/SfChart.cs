@@ -110,7 +110,10 @@ namespace Syncfusion.SfChart.XForms
                     }
                     else
                     {
-                        string text = (PrimaryAxis?.LabelFor(x) ?? ChartAxis.Format(x, null)) + ": " + (SecondaryAxis?.LabelFor(y) ?? ChartAxis.Format(y, null));
+                        // A pie has no axes; the other series label their points through them.
+                        var xAxis = series is PieSeries ? null : PrimaryAxis;
+                        var yAxis = series is PieSeries ? null : SecondaryAxis;
+                        string text = (xAxis?.LabelFor(x) ?? ChartAxis.Format(x, null)) + ": " + (yAxis?.LabelFor(y) ?? ChartAxis.Format(y, null));
                         points.Children.Add(new Label { Text = text, TextColor = marker?.LabelStyle?.TextColor ?? Color.Default });
                     }
                     if (legend != null && series is PieSeries)
