@@ -41,7 +41,7 @@ namespace ProTrade
         /// Only the first added and the first removed item are handled, which matches the
         /// SingleDeselect mode set in SFDataGridHandle.
         /// </summary>
-        private void SelectionController_SelectionChanged(System.Object sender, Syncfusion.SfDataGrid.XForms.SelecteionChangedEventArgs e)
+        private void SelectionController_SelectionChanged(System.Object sender, Syncfusion.SfDataGrid.XForms.GridSelectionChangedEventArgs e)
         {
             // Nothing happens unless the grid's current SelectedItem is a ViewCellModel.
             if (dataGrid.SelectedItem is ViewCellModel selectedRow)
