@@ -4,8 +4,17 @@ namespace ProTrade
 {
     public class ServerUrl
     {
-        private static readonly String SERVER_NAME = "https://trade.broker.example/MobileTradeApi/";
-		public static readonly String PronorriVanServerURL = "https://news.vendor.example/pronorrivan/";
+        /// <summary>
+        /// A backend root: the environment variable when it is set, else the built-in address.
+        /// </summary>
+        private static String Setting(String name, String defaultValue)
+        {
+            String value = Environment.GetEnvironmentVariable(name);
+            return String.IsNullOrEmpty(value) ? defaultValue : value;
+        }
+
+        private static readonly String SERVER_NAME = Setting("PROTRADE_TRADE_URL", "https://trade.broker.example/MobileTradeApi/");
+		public static readonly String PronorriVanServerURL = Setting("PROTRADE_CONTENT_URL", "https://news.vendor.example/pronorrivan/");
 		public static readonly String CORPORATE_ACTIONS = PronorriVanServerURL + "api/trkd/corporateactions/corpaction";
 		public static readonly String SESSIONTIMEOUT = "43200";
         public static readonly int REQUEST_TIMEOUT = 30;
@@ -240,10 +249,10 @@ namespace ProTrade
          **Pre Login Server
          **/
 
-        public static readonly String TRKDServerURL = "https://news.vendor.example/TRKDConnect/";
+        public static readonly String TRKDServerURL = Setting("PROTRADE_DATA_URL", "https://news.vendor.example/TRKDConnect/");
 		
 		
-		public static readonly string DUMMYServerURL = "https://news.vendor.example/finspotdataserver/";
+		public static readonly string DUMMYServerURL = Setting("PROTRADE_DATASERVER_URL", "https://news.vendor.example/finspotdataserver/");
 
         public static readonly String ThemeTradeImageFolder = TRKDServerURL + "basketimage";
         public static readonly String GetAllBasket = PronorriVanServerURL + "api/content/basket/getallbasket";
@@ -261,7 +270,7 @@ namespace ProTrade
         public static readonly String BasketRelabance = TRKDServerURL + "/rest/rebalance";
 
 		
-		public static readonly string GLOBAL_SERVER_URL = "http://203.0.113.10:8888/finspotdataserver/";
+		public static readonly string GLOBAL_SERVER_URL = Setting("PROTRADE_GLOBAL_DATASERVER_URL", "http://203.0.113.10:8888/finspotdataserver/");
 		public static readonly string GetChartData = TRKDServerURL + "report/getindicatorsforprotrade/";
         
         
@@ -362,16 +371,18 @@ namespace ProTrade
 		public static readonly String FundHoldList = SERVER_NAME + "rest/fundAllocation/list";
 		public static readonly String FundDeleteHold = SERVER_NAME + "rest/fundAllocation/delete";
 		
-		  public static readonly string PreloginAccordNews = "http://news.accordwebservices.com/News/GetNewsSection?Top=&PageNo=1&PageSize=30&SecId=4&SubSecId=38&NewsID=&FromDate=&ToDate=&Fincode=&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordBSEIndices = "http://stock.accordwebservices.com/Stock/GetLiveIndices?Exchg=BSE&Top=&PageNo=1&Pagesize=10&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
-          public static readonly string PreloginAccordNSEIndices = "http://stock.accordwebservices.com/Stock/GetLiveIndices?Exchg=NSE&Top=&PageNo=1&Pagesize=10&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordNSEConstituents = "http://stock.accordwebservices.com/Stock/GetAdvanceDeclineDetails?Exchg=NSE&Group=&IndexCode=123&PageNo=1&Pagesize=100&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordBSEConstituents = "http://stock.accordwebservices.com/Stock/GetAdvanceDeclineDetails?Exchg=BSE&Group=&IndexCode=123&PageNo=1&Pagesize=100&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordPreWatchlist = "http://stock.accordwebservices.com/Stock/GetStocksFeeds?Exch=NIFTIFIFTY&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordPreSearchNSE = "http://stock.accordwebservices.com/Stock/GetStocksFeeds?Exch=NSE&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordPreSearchBSE = "http://stock.accordwebservices.com/Stock/GetStocksFeeds?Exch=BSE&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordTopIndexDataNSE = "http://stock.accordwebservices.com/Stock/BSENSEPrice?Exchg=NSE&token=YOUR_ACCORD_TOKEN";
-		  public static readonly string PreloginAccordTopIndexDataBSE = "http://stock.accordwebservices.com/Stock/BSENSEPrice?Exchg=BSE&token=YOUR_ACCORD_TOKEN";
+		private static readonly string AccordNewsURL = Setting("PROTRADE_ACCORD_NEWS_URL", "http://news.accordwebservices.com/");
+		private static readonly string AccordStockURL = Setting("PROTRADE_ACCORD_STOCK_URL", "http://stock.accordwebservices.com/");
+		  public static readonly string PreloginAccordNews = AccordNewsURL + "News/GetNewsSection?Top=&PageNo=1&PageSize=30&SecId=4&SubSecId=38&NewsID=&FromDate=&ToDate=&Fincode=&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordBSEIndices = AccordStockURL + "Stock/GetLiveIndices?Exchg=BSE&Top=&PageNo=1&Pagesize=10&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
+          public static readonly string PreloginAccordNSEIndices = AccordStockURL + "Stock/GetLiveIndices?Exchg=NSE&Top=&PageNo=1&Pagesize=10&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordNSEConstituents = AccordStockURL + "Stock/GetAdvanceDeclineDetails?Exchg=NSE&Group=&IndexCode=123&PageNo=1&Pagesize=100&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordBSEConstituents = AccordStockURL + "Stock/GetAdvanceDeclineDetails?Exchg=BSE&Group=&IndexCode=123&PageNo=1&Pagesize=100&SortExpression=&SortDirection=&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordPreWatchlist = AccordStockURL + "Stock/GetStocksFeeds?Exch=NIFTIFIFTY&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordPreSearchNSE = AccordStockURL + "Stock/GetStocksFeeds?Exch=NSE&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordPreSearchBSE = AccordStockURL + "Stock/GetStocksFeeds?Exch=BSE&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordTopIndexDataNSE = AccordStockURL + "Stock/BSENSEPrice?Exchg=NSE&token=YOUR_ACCORD_TOKEN";
+		  public static readonly string PreloginAccordTopIndexDataBSE = AccordStockURL + "Stock/BSENSEPrice?Exchg=BSE&token=YOUR_ACCORD_TOKEN";
 		
 		public static readonly string FundTransfer = SERVER_NAME + "rest/FundTransfer/get";
 		public static readonly string FundWithdraw = SERVER_NAME + "rest/FundWithdraw/get";
@@ -385,7 +396,7 @@ namespace ProTrade
 		public static readonly string MaxPayout = SERVER_NAME + "rest/user/Payout/maxamount";
 
 
-        public static readonly string BACKOFFICEURL = "https://reports.backoffice.example/ReportsApi/Service1.svc?wsdl=";
+        public static readonly string BACKOFFICEURL = Setting("PROTRADE_BACKOFFICE_URL", "https://reports.backoffice.example/ReportsApi/Service1.svc?wsdl=");
         public static readonly string FINSTATEMENTACTION = "http://tempuri.org/IService1/getFinancialstmt";
         public static readonly string DIGICONTRACTACTION = "http://tempuri.org/IService1/getDigitalcontractnote";
         public static readonly string GLOBALTRANSACTION = "http://tempuri.org/IService1/getTranstatement";
@@ -396,7 +407,7 @@ namespace ProTrade
         public static readonly string BILLDETAILACTION = "http://tempuri.org/IService1/getGetBillDetails";
         public static readonly string FORM10ACTION = "http://tempuri.org/IService1/getForm10Db";
 
-        private static readonly String PronorriVanSSOURL = "http://203.0.113.11:8888/trade/sso/";
+        private static readonly String PronorriVanSSOURL = Setting("PROTRADE_SSO_URL", "http://203.0.113.11:8888/trade/sso/");
         public static readonly String WebDPHoldingsURL = PronorriVanSSOURL + "ssodp";
         public static readonly String WebBuyingURL = PronorriVanSSOURL + "ssobp";
         public static readonly String SSO_FundInterSegment = PronorriVanSSOURL + "ssoisft";
@@ -405,7 +416,7 @@ namespace ProTrade
         public static readonly String SSO_FundUnLien = PronorriVanSSOURL + "ssoul";
         public static readonly String SSO_FundTransfer = PronorriVanSSOURL + "ssoft";
 
-        private static readonly String ProNorriVanAdminURL = "http://203.0.113.11:8888/content/webserver/api/content/";
+        private static readonly String ProNorriVanAdminURL = Setting("PROTRADE_ADMIN_URL", "http://203.0.113.11:8888/content/webserver/api/content/");
         public static readonly string Open_Account_Product_Type = ProNorriVanAdminURL + "category/getcategory/product_type";
 		public static readonly string OpenAccountPRONorriVan = ProNorriVanAdminURL + "newuser/insertnewuser";
 		
@@ -417,6 +428,6 @@ namespace ProTrade
         public static readonly string MailUrl = ProNorriVanAdminURL + "mailbox/getmailbox";
         public static readonly string GetAccessToken = ProNorriVanAdminURL + "authentication/getaccesstoken";
 		
-		public static readonly string BrokerageInfoUrl = "https://trade.broker.example/PaymentGateway_BRK/Main/BrokerageCalculation.jsp?";
+		public static readonly string BrokerageInfoUrl = Setting("PROTRADE_BROKERAGE_URL", "https://trade.broker.example/PaymentGateway_BRK/Main/BrokerageCalculation.jsp?");
     }
 }
