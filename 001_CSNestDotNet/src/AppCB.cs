@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using com.prideren.omne;
-using com.prideren.omne.trans;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet

@@ -99,6 +99,49 @@ namespace CSNestDotNet
         internal static Dictionary<String, String[]> dctExchSegs = new Dictionary<string, string[]> { { "bcs_fo", new string[]{"BSE","CUR"}}, { "bse_cm", new string[]{"BSE","CASH"}}, { "bse_fo", new string[]{"BSE","FO"}}, { "bse_mf", new string[]{"BSE","MF"}}, { "cde_fo", new string[]{"CDS","CUR"}}, { "dgx_fo", new string[]{"DGCX","COM"}}, { "mcx_cm", new string[]{"MCXSX","CASH"}}, { "mcx_cmfo", new string[]{"MCXSX","FO"}}, { "mcx_fo", new string[]{"MCX","COM"}}, { "mcx_sx", new string[]{"MCXSX","CUR"}}, { "ncx_fo", new string[]{"NCX","COM"}}, { "nmc_fo", new string[]{"NMCE","COM"}}, { "nse_cm", new string[]{"NSE","CASH"}}, { "nse_fo", new string[]{"NSE","FO"}}, { "nse_mf", new string[]{"MFSS","MF"}}, { "sgx_fo", new string[]{"SGX","FO"}}, { "use_fo", new string[]{"USE","CUR"}}, { "nse_com", new string[]{"NSE","COM"}}, { "bse_com", new string[]{"BSE","COM"}}, { "any", new string[]{"any","any"}} };
         internal static List<string> lstOrderDurations = new List<string> { "DAY", "IOC", "GTD", "GTC", "EOS" };
         internal static List<string> lstTransTypes = new List<string> { "B", "S" };
+        internal const string STR_EMPTY = "";
+        internal const string STR_ZERO = "0";
+        internal enum eSubscribeMode : short { OBSMode_Snap = 1, OBSMode_OrdrBk = 2, OBSMode_DepthTwenty = 4 }
+        internal enum NestTags3
+        {
+            LOGIN_ID = 31003,
+            MW_INFO = 65079,
+            MW_NAME_DISPLAY = 65080,
+            EXCH_SEG = 63001,
+            ACCOUNT_ID = 54001,
+            SOURCE_ISIN_NO = 65081,
+            ISIN_NO = 63032,
+            ORDER_TYPE = 63059,
+            BLOCK_COLLAT_FLAG = 65082,
+            DISCL_QTY = 54289,
+            TRIGGER_PRICE = 49247,
+            GTDDATE = 49248,
+            SOURCE_PLACE = 65083,
+            BRANCH = 64053,
+            CTCL = 63212,
+            ACCOUNT_NAME = 12014,
+            ACCOUNT_CATEGORY = 65084,
+            TRANS_TYPE = 12003,
+            QUANTITY = 12004,
+            PRICE = 10306,
+            BID_LOT = 65085,
+            MULT_QTY = 65086,
+            PAN_NO = 64916,
+            CUST_FIRM = 54056,
+            PCODE = 65007,
+            OFS_ORD_TYPE = 65088,
+            PAYGATE_FLAG = 65089,
+            OFS_MIN_BID_AMT = 65090,
+            NEST_ORDER_NUMBER = 64001,
+            APPNO = 64820,
+            ORDER_SEARCH_ISIN_NO = 63032,
+            APP_NUMBER = 64820,
+            FROM_DATE = 49148,
+            TO_DATE = 65091,
+            SCRIPT_UPDATE_TIME = 65092,
+            SYMBOL = 10100,
+            NEST_T_INDEX_NAME = 63080
+        }
         #endregion
     }
 }

@@ -1,10 +1,8 @@
 using System;
 
-using com.prideren.mds.sgd;
 using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
-using com.prideren.omne.og;
 
 namespace CSNestDotNet
 {

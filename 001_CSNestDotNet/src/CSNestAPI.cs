@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using com.prideren.ose;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 

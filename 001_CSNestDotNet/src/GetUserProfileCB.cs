@@ -1,6 +1,7 @@
 using System;
 
 using com.prideren.omne;
+using om = com.prideren.omne.om;
 using com.prideren.omne.ose;
 
 namespace CSNestDotNet

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using com.prideren.omne.om;
-using OmneVerse.xml.client;
-using OmneVerse.xml.Object;
 
 namespace CSNestDotNet
 {

@@ -1,6 +1,5 @@
 using System;
 using com.prideren.omne.om;
-using com.prideren.omne.fs;
 using com.prideren.omne.ose;
 
 namespace CSNestDotNet

@@ -2,7 +2,6 @@ using System;
 
 
 using com.prideren.omne.om;
-using com.prideren.omne.fs;
 using com.prideren.omne.ose;
 
 namespace CSNestDotNet

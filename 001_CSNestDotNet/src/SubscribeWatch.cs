@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using OmneVerse.xml.client;
-using OmneVerse.xml.Object;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet
@@ -564,13 +562,13 @@ namespace CSNestDotNet
                     liAuctBuyQuan[i] = iValue;
                 }
 
-                if (((ArrayList)CGeneral.dctSubscribe[sKey]).Contains((Int16)CGeneral.eSubscribeMode.OBSMode_Snap))
+                if (CGeneral.dctSubscribe[sKey].Contains((Int16)CGeneral.eSubscribeMode.OBSMode_Snap))
                 {
                     CGeneral.oINestRespCB.SnapQuote(sExchange, sSymbol, lfSellPrice[0], lfBuyPrice[0], liSellSize[0], liBuySize[0], liSellQuan[0], liBuyQuan[0], sAccountID);
                     CGeneral.oINestRespCB.AuctionSnapQuote(sExchange, sSymbol, lfAuctSellPrice[0], lfAuctBuyPrice[0], liAuctSellSize[0], liAuctBuySize[0], liAuctSellQuan[0], liAuctBuyQuan[0], sAccountID);
                 }
 
-                if (((ArrayList)CGeneral.dctSubscribe[sKey]).Contains((Int16)CGeneral.eSubscribeMode.OBSMode_OrdrBk))
+                if (CGeneral.dctSubscribe[sKey].Contains((Int16)CGeneral.eSubscribeMode.OBSMode_OrdrBk))
                 {
                     CGeneral.oINestRespCB.OrderBookSnapQuote(sExchange, sSymbol, sAccountID,
                                                     lfSellPrice[0], lfSellPrice[1], lfSellPrice[2], lfSellPrice[3], lfSellPrice[4],
@@ -588,7 +586,7 @@ namespace CSNestDotNet
                                                     liAuctBuyQuan[0], liAuctBuyQuan[1], liAuctBuyQuan[2], liAuctBuyQuan[3], liAuctBuyQuan[4]);
                 }
 
-                if (((ArrayList)CGeneral.dctSubscribe[sKey]).Contains((Int16)CGeneral.eSubscribeMode.OBSMode_DepthTwenty))
+                if (CGeneral.dctSubscribe[sKey].Contains((Int16)CGeneral.eSubscribeMode.OBSMode_DepthTwenty))
                 {
                     CGeneral.oINestRespCB.DepthTwentySnapQuote(sExchange, sSymbol, sAccountID,
                                                     lfSellPrice[0], lfSellPrice[1], lfSellPrice[2], lfSellPrice[3], lfSellPrice[4], lfSellPrice[5], lfSellPrice[6], lfSellPrice[7], lfSellPrice[8], lfSellPrice[9], lfSellPrice[10], lfSellPrice[11], lfSellPrice[12], lfSellPrice[13], lfSellPrice[14], lfSellPrice[15], lfSellPrice[16], lfSellPrice[17], lfSellPrice[18], lfSellPrice[19],

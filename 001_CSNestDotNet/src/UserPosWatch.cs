@@ -1,7 +1,5 @@
 using System;
 using com.prideren.omne.om;
-using OmneVerse.xml.client;
-using OmneVerse.xml.Object;
 
 namespace CSNestDotNet
 {

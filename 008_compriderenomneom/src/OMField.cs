@@ -11,6 +11,28 @@ namespace com.prideren.omne.om
 	 +*****************************************************************/
 	public class OMField : OMPrimal
 	{
+		public const int MNM_EXCH_SEG           = 63001;
+		public const int MNM_SYM                = 10100;
+		public const int MNM_SOURCE             = 10999;
+		public const int MNM_TRGT_ID            = 64017;
+		public const int MNM_NEST_REQ_TYP       = 53064;
+		public const int MNM_TRADENEST_REQ_TYPE = 54228;
+		public const int MNM_ALERT_ID           = 44212;
+		public const int MNM_VALIDITY           = 63422;
+		public const int MNM_ALERT_INT_TYP      = 44214;
+		public const int MNM_LOGIN_ID           = 31003;
+		public const int MNM_ALERT_EMAIL        = 50110;
+		public const int MNM_ALERT_CEL          = 50111;
+		public const int MNM_NEST_ORD_NO        = 64001;
+		public const int MNM_RP_TEXT            = 32766;
+		public const int MNM_SECUR_ID           = 65027;
+		public const int MNM_BO_EDIS_FLAG       = 65028;
+		public const int MNM_OP_TYP             = 65029;
+		public const int MNM_BANK_NAME          = 64911;
+		public const int MNM_NEST_REQ_ID        = 65030;
+		public const int MNM_EXCH               = 65031;
+		public const int MNM_RP_MESSAGE         = 20008;
+
 		private int    PRI_iFieldId;
 		private String PRI_sData;
 		private byte[] PRI_abData;

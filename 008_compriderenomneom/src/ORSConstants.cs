@@ -1,0 +1,87 @@
+using System;
+
+namespace com.prideren.omne
+{
+	/*****************************************************************
+	 + Class          :    ORSConstants
+	 * Description    :    Field ids of the order routing replies
+	 +*****************************************************************/
+	public static class ORSConstants
+	{
+		public enum EFIXFldId
+		{
+			CODE_MSG          = 32766,
+			CL_ORDER_ID       = 54158,
+			ORDER_SOURCE      = 64631,
+			ACCOUNT_ID        = 54001,
+			NINE_ST_USER_ID   = 31003,
+			CONTEXT_PARTY     = 65032,
+			OMS_ORDER_ID      = 64001,
+			BUCKET_ID         = 65033,
+			EXPORT_DEST       = 65034,
+			POS_TYPE          = 64657,
+			MATURITY_DATE     = 65035,
+			EXCHANGE          = 65036,
+			SECURITY_ID       = 10100,
+			PRODUCT           = 64030,
+			CFI_CODE          = 65037,
+			OPEN_CLOSE        = 65038,
+			HAND_INST         = 65039,
+			SIDE              = 12003,
+			POSIT_EFFECT      = 65040,
+			ORD_STATUS        = 20001,
+			TRANSACT_TIME     = 10300,
+			CUM_QTY           = 10076,
+			LEAVES_QTY        = 10304,
+			QUANTITY          = 12004,
+			DISC_QTY          = 54289,
+			AVG_PX            = 10322,
+			STRIKE_PRICE      = 64750,
+			PRICE             = 10306,
+			TRIGGER_PRICE     = 49247,
+			MIC_VENUE         = 65041,
+			MARKET_STATUS     = 65042,
+			EXCH_SEGMENT      = 63001,
+			ORG_CL_ORDER_ID   = 64005,
+			ORD_TYPE          = 12008,
+			TIME_IN_FORCE     = 12005,
+			STRATEGY          = 50100,
+			CONTRA_PARTY      = 65043,
+			FILL_NO           = 10311,
+			WORKING_INDICATOR = 65044,
+			SYMBOL            = 63100,
+			ALGO_INSTRUCTION  = 65045,
+			TGT_STRATEGY      = 65046,
+			TRANSACT_TYPE     = 54055,
+			ALGO_STRATEGY_ID  = 65047,
+			EXPIRY_DATE       = 64016,
+			DESTINATION       = 65048,
+			SECURITY_CODE     = 65049,
+			ORDER_QTY_LEG_2   = 64501,
+			DISC_QTY_LEG_2    = 64502,
+			SIDE_LEG_2        = 65050,
+			TIF_2             = 64523,
+			PRICE_LEG_2       = 64505,
+			LEAVES_QTY_LEG_2  = 64513,
+			CUM_QTY_LEG_2     = 64520,
+			AVG_PX_LEG_2      = 64521,
+			ORDER_QTY_LEG_3   = 64526,
+			DISC_QTY_LEG_3    = 64527,
+			SIDE_LEG_3        = 65051,
+			TIF_3             = 64547,
+			PRICE_LEG_3       = 64530,
+			LEAVES_QTY_LEG_3  = 64538,
+			CUM_QTY_LEG_3     = 64544,
+			AVG_PX_LEG_3      = 64545,
+			PROGRAM           = 65052,
+			TWAP_INDEX        = 65053,
+			STOP_LOSS_PRICE   = 65054,
+			TAKE_PROFIT_PRICE = 65055,
+			CCP_STATUS        = 65056,
+			CCP_ERRMSG        = 65057,
+			END_TIME          = 49248,
+			BUY_FILL_QTY      = 65058,
+			SELL_FILL_QTY     = 65059
+		}
+	}
+}
