@@ -13,6 +13,7 @@ namespace ProTrade
 
         private readonly StackLayout tabLayout;
         private Color selectedColor = Color.Default;
+        private int selectedPosition;
 
         public CustomTabView()
         {
@@ -49,12 +50,24 @@ namespace ProTrade
             {
                 selectedColor = Application.Current?.Resources.TryGetValue("Primary", out object primary) == true && primary is Color color ? color : Color.Accent;
             }
+            selectedPosition = position;
             for (int i = 0; i < tabLayout.Children.Count; i++)
             {
                 var button = (CustomNavigationButtonView)tabLayout.Children[i];
                 bool selected = i == position - 1;
                 button.headerlabel.TextColor = selected ? selectedColor : Color.Default;
                 button.iconLabel.TextColor = selected ? selectedColor : button.TabButtonData.iconColor;
+            }
+        }
+
+        /// <summary>
+        /// Called when the page showing the bar appears again: the selected tab is marked anew.
+        /// </summary>
+        public void OnAppearing()
+        {
+            if (selectedPosition > 0)
+            {
+                setTabColor(selectedPosition);
             }
         }
 
