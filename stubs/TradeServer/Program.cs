@@ -39,6 +39,7 @@ namespace TradeServer
             Feed feed = new Feed(store);
             app.MapMethods("/MobileTradeApi/rest/{**path}", new[] { "GET", "POST" }, (HttpContext ctx, string path) => trade.Handle(ctx, path));
             app.Map("/MobileTradeApi/socket/stream", (Func<HttpContext, Task>)feed.Handle);
+            new Backends(store).Map(app);
             int tick = builder.Configuration.GetValue("tickms", 1000);
             if (tick > 0)
             {

@@ -1,0 +1,601 @@
+// Stands in for ProTrade's other backends: content server, data connector, admin server, SSO pages, back-office SOAP service, pre-login feeds and charts data server.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace TradeServer
+{
+    public sealed class Backends
+    {
+        private readonly Store st;
+        private readonly Dictionary<string, DateTime> tokens = new Dictionary<string, DateTime>();
+        private readonly List<JObject> registrations = new List<JObject>(), queries = new List<JObject>();
+
+        public Backends(Store store)
+        {
+            st = store;
+        }
+
+        public void Map(WebApplication app)
+        {
+            app.MapPost("/pronorrivan/{**path}", (HttpContext c, string path) => Answer(c, () => Content(c, path)));
+            app.MapMethods("/TRKDConnect/{**path}", new[] { "GET", "POST" }, (HttpContext c, string path) => Answer(c, () => Trkd(c, path)));
+            app.MapMethods("/content/webserver/api/content/{**path}", new[] { "GET", "POST" }, (HttpContext c, string path) => Answer(c, () => Admin(c, path)));
+            app.MapGet("/trade/sso/{page}", (HttpContext c, string page) => Sso(c, page));
+            app.MapPost("/ReportsApi/Service1.svc", (Func<HttpContext, Task>)Soap);
+            app.MapGet("/ReportsApi/Download/{file}", (HttpContext c, string file) => Pdf(c, file));
+            app.MapGet("/Stock/{action}", (HttpContext c, string action) => Answer(c, () => Accord(c, action)));
+            app.MapGet("/News/GetNewsSection", (HttpContext c) => Answer(c, () => Accord(c, "GetNewsSection")));
+            app.MapPost("/dataserver/report/getindicatorsforprotrade", (HttpContext c) => Answer(c, () => Indicators(c)));
+        }
+
+        private sealed class Reply
+        {
+            public int Code = 200;
+            public JToken Body;
+        }
+
+        private static Reply R(JToken body, int code = 200)
+        {
+            return new Reply { Body = body, Code = code };
+        }
+
+        private async Task Answer(HttpContext c, Func<Task<Reply>> run)
+        {
+            Reply reply = await run();
+            c.Response.StatusCode = reply.Code;
+            c.Response.ContentType = "application/json";
+            await c.Response.WriteAsync(reply.Body.ToString(Formatting.None));
+        }
+
+        private static async Task<JObject> Body(HttpContext c)
+        {
+            if (c.Request.HasFormContentType)
+            {
+                IFormCollection form = await c.Request.ReadFormAsync();
+                return new JObject(form.Select(f => new JProperty(f.Key, f.Value.ToString())));
+            }
+            string text = await new StreamReader(c.Request.Body).ReadToEndAsync();
+            return text.TrimStart().StartsWith("{") ? JObject.Parse(text) : new JObject();
+        }
+
+        private string Key(string name)
+        {
+            return (string)st.Seed["apiKeys"][name];
+        }
+
+        private static string F(double value)
+        {
+            return value.ToString("F2", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// A value that drifts through the day around its close, the same for everyone asking.
+        /// </summary>
+        private static double Drift(string name, double close)
+        {
+            int minute = (int)DateTime.Now.TimeOfDay.TotalMinutes;
+            return Math.Round(close * (1 + Math.Sin(minute / 37.0 + name.Sum(ch => ch)) / 100), 2);
+        }
+
+        private async Task<Reply> Content(HttpContext c, string path)
+        {
+            if (c.Request.Headers["api-key"] != Key("content"))
+            {
+                return R(new JObject { ["status"] = "FAILURE", ["code"] = 401, ["message"] = "Invalid api key" }, 401);
+            }
+            JObject req = await Body(c);
+            lock (st.Sync)
+            {
+                switch (path)
+                {
+                    case "api/noquoteapi/market/getallindicesdataNQ":
+                        return R(new JObject
+                        {
+                            ["status"] = "SUCCESS", ["code"] = 200,
+                            ["data"] = new JObject(st.Indices.Where(i => Wanted((string)req["exchange_segment"], i.Seg)).Select(i => new JProperty(i.Name, new JObject
+                            {
+                                ["omtkn"] = i.Name, ["exseg"] = i.Seg, ["tsym"] = i.Name, ["advance"] = i.Members.Count(m => m.Ltp > m.Close).ToString(),
+                                ["decline"] = i.Members.Count(m => m.Ltp < m.Close).ToString(), ["neutral"] = i.Members.Count(m => m.Ltp == m.Close).ToString()
+                            })))
+                        });
+                    case "api/noquoteapi/market/getindicestodayconstituentsNQ":
+                        MarketIndex index = st.FindIndex((string)req["index_name"]);
+                        return index == null ? R(new JObject { ["status"] = "FAILURE", ["code"] = 404, ["message"] = "Index not found" })
+                            : R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JArray(index.Members.Select(m => new JObject { ["omtkn"] = m.Token, ["exseg"] = m.Seg, ["tsym"] = m.Tsym })) });
+                    case "api/content/search/symbol":
+                        return R(Search(req));
+                    case "api/trkd/dashboard/getdashboard":
+                        return R(new JObject
+                        {
+                            ["status"] = "SUCCESS", ["code"] = 200,
+                            ["data"] = new JArray(st.Seed["messages"].Select(m => new JObject { ["headline"] = (string)m["text"], ["exchange"] = (string)m["exch"], ["time"] = DateTime.Now.AddMinutes((double)m["time"]).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) }))
+                        });
+                    default:
+                        return R(new JObject { ["status"] = "FAILURE", ["code"] = 404, ["message"] = "Unknown content " + path }, 404);
+                }
+            }
+        }
+
+        private static bool Wanted(string given, string segment)
+        {
+            return string.IsNullOrEmpty(given) || given.Split(',', '|').Contains(segment);
+        }
+
+        /// <summary>
+        /// The symbol search in its Elasticsearch form: hits among the allowed segments whose
+        /// symbol, trading symbol or name holds the keyword, narrowed by the search type.
+        /// </summary>
+        private JObject Search(JObject req)
+        {
+            string keyword = ((string)req["keyword"] ?? "").Trim(), type = (string)req["searchType"] ?? "ALL";
+            List<string> allowed = (req["allowedExchange"] as JArray ?? new JArray()).Select(e => (string)e).ToList();
+            List<Scrip> found = keyword.Length == 0 ? new List<Scrip>() : st.Scrips.Where(s => (allowed.Count == 0 || allowed.Contains(s.Seg))
+                && (type.StartsWith("ALL") || (type == "EQUITY" && !s.Derivative) || (type == "DERIVATIVE" && s.Derivative) || (type == "EXERCISE" && s.Derivative))
+                && (s.Symbol.StartsWith(keyword, StringComparison.OrdinalIgnoreCase) || s.Tsym.StartsWith(keyword, StringComparison.OrdinalIgnoreCase) || s.Name.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+            return new JObject
+            {
+                ["_shards"] = new JObject { ["total"] = 1, ["successful"] = 1, ["failed"] = 0 },
+                ["hits"] = new JObject
+                {
+                    ["total"] = found.Count,
+                    ["hits"] = new JArray(found.Select(s => new JObject
+                    {
+                        ["_source"] = new JObject
+                        {
+                            ["company_name"] = s.Name, ["symbol"] = s.Tsym, ["symbol_description"] = s.Name, ["scrip_token"] = s.Token, ["exchange_segment"] = s.Seg,
+                            ["option_type"] = s.Opt, ["series"] = s.Series, ["strike_price"] = ((long)(s.Strike * (s.Seg == "cde_fo" ? 10000 : 100))).ToString(),
+                            ["expiry_date"] = s.Expiry == null ? "-" : new DateTimeOffset(s.Expiry.Value).ToUnixTimeSeconds().ToString()
+                        }
+                    }))
+                }
+            };
+        }
+
+        private async Task<Reply> Trkd(HttpContext c, string path)
+        {
+            path = path.TrimStart('/');
+            lock (st.Sync)
+            {
+                if (path == "api/auth/getAccessToken")
+                {
+                    if (c.Request.Headers["API_KEY"] != Key("trkd"))
+                    {
+                        return R(new JObject { ["status"] = "ERROR", ["code"] = 401, ["error"] = "Invalid api key" }, 401);
+                    }
+                    string token = Guid.NewGuid().ToString("N");
+                    tokens[token] = DateTime.UtcNow.AddSeconds((double)st.Seed["tokenSeconds"]);
+                    return R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JObject { ["token"] = token, ["expiresIn"] = (int)st.Seed["tokenSeconds"] } });
+                }
+                string bearer = ((string)c.Request.Headers["Authorization"] ?? "").Replace("Bearer ", "");
+                if (!tokens.TryGetValue(bearer, out DateTime until) || DateTime.UtcNow > until)
+                {
+                    return R(new JObject { ["status"] = "ERROR", ["code"] = 510, ["error"] = "Token expired" }, 510);
+                }
+                JObject markets = (JObject)st.Seed["globalMarkets"], indian = (JObject)st.Seed["indianMarkets"];
+                switch (path)
+                {
+                    case "api/market/getGlobalMarket":
+                        return R(Success(new JObject(markets.Properties().Select(p => new JProperty(p.Name, Rows((JArray)p.Value))))));
+                    case "api/market/getIndianMarket":
+                        return R(Success(new JObject(indian.Properties().Select(p => new JProperty(p.Name, Rows((JArray)p.Value))))));
+                    case "api/market/getIndianEquities":
+                        return R(Success(new JArray(st.Scrips.Where(s => !s.Derivative && s.Exch == "NSE").Select(s => Row(s.Name, s.Ltp, s.Change)))));
+                    case "api/market/getFiiDii/fii":
+                    case "api/market/getFiiDii/dii":
+                        return R(Success(FiiDii(path.EndsWith("fii"))));
+                    default:
+                        return R(new JObject { ["status"] = "ERROR", ["code"] = 404, ["error"] = "Unknown data " + path }, 404);
+                }
+            }
+        }
+
+        private static JObject Success(JToken data)
+        {
+            return new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = data, ["message"] = "" };
+        }
+
+        private static JObject Row(string name, double price, double change)
+        {
+            return new JObject
+            {
+                ["name"] = name, ["date"] = DateTime.Now.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture), ["time"] = DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture),
+                ["last_price"] = F(price), ["net_change"] = F(change)
+            };
+        }
+
+        private static JArray Rows(JArray seed)
+        {
+            return new JArray(seed.Select(m =>
+            {
+                double close = (double)m["close"], price = Drift((string)m["name"], close);
+                JObject row = Row((string)m["name"], price, price - close);
+                if (m["region"] != null)
+                {
+                    row["region"] = m["region"];
+                }
+                return row;
+            }));
+        }
+
+        /// <summary>
+        /// Ten trading days of institutional flows, each day's figures fixed by its date.
+        /// </summary>
+        private static JArray FiiDii(bool foreign)
+        {
+            JArray rows = new JArray();
+            for (DateTime day = DateTime.Today.AddDays(-1); rows.Count < 10; day = day.AddDays(-1))
+            {
+                if (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
+                {
+                    continue;
+                }
+                Random r = new Random(day.DayOfYear * (foreign ? 7 : 13) + day.Year);
+                double eqBuy = 8000 + r.Next(0, 6000), eqSell = 8000 + r.Next(0, 6000), debtBuy = 1000 + r.Next(0, 2000), debtSell = 1000 + r.Next(0, 2000);
+                rows.Add(new JObject
+                {
+                    ["date"] = day.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture), ["EQGrossPurchase"] = F(eqBuy), ["EQGrossSales"] = F(eqSell), ["EQNetPurchaseSales"] = F(eqBuy - eqSell),
+                    ["DebtGrossPurchase"] = F(debtBuy), ["DebtGrossSales"] = F(debtSell), ["DebtNetPurchaseSales"] = F(debtBuy - debtSell)
+                });
+            }
+            return rows;
+        }
+
+        private async Task<Reply> Admin(HttpContext c, string path)
+        {
+            if (c.Request.Headers["api-key"] != Key("admin"))
+            {
+                return R(new JObject { ["status"] = "FAILURE", ["code"] = 401, ["message"] = "Invalid api key" }, 401);
+            }
+            JObject req = await Body(c);
+            lock (st.Sync)
+            {
+                if (path == "authentication/getaccesstoken")
+                {
+                    string token = Guid.NewGuid().ToString("N");
+                    tokens[token] = DateTime.UtcNow.AddSeconds((double)st.Seed["tokenSeconds"]);
+                    return R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JObject { ["token"] = token } });
+                }
+                bool secure = path.StartsWith("tradequeries") || path.StartsWith("mailbox") || path.StartsWith("tpingeneration");
+                if (secure && (!tokens.TryGetValue((string)c.Request.Headers["x-access-token"] ?? "", out DateTime until) || DateTime.UtcNow > until))
+                {
+                    return R(new JObject { ["status"] = "FAILURE", ["code"] = 401, ["message"] = "Invalid or expired access token" });
+                }
+                User u = st.Users.Values.FirstOrDefault(x => string.Equals(x.Uid, (string)req["userid"], StringComparison.OrdinalIgnoreCase));
+                switch (path)
+                {
+                    case "maintenance/getmaintenance":
+                        return R(new JObject { ["status"] = "SUCCESS", ["data"] = st.Seed["maintenance"].DeepClone() });
+                    case "activitymaintenance/getactivitymaintenance":
+                        return R(new JObject
+                        {
+                            ["status"] = "SUCCESS",
+                            ["data"] = new JArray(new[] { (string)req["segment"], (string)req["targetSegment"] }.Select(s => (string)st.Seed["activityMaintenance"][req["activityType"] + ":" + s])
+                                .Select(m => new JObject { ["status"] = m == null ? "0" : "1", ["message"] = m ?? "" }))
+                        });
+                    case "tradequeries/gettradequeries":
+                        return R(new JObject { ["code"] = 200, ["data"] = st.Seed["queries"].DeepClone() });
+                    case "tradequeries/sendtradequeries":
+                        if (u == null || string.IsNullOrWhiteSpace((string)req["query"] ?? (string)req["message"] ?? (string)req["sub_query_type"]))
+                        {
+                            return R(new JObject { ["code"] = 400, ["data"] = "Please describe your query" });
+                        }
+                        JObject ticket = new JObject(req) { ["ticket"] = "Q" + (queries.Count + 1001) };
+                        queries.Add(ticket);
+                        st.Mail(u, "Query " + ticket["ticket"], "Your query has been registered");
+                        return R(new JObject { ["code"] = 200, ["data"] = "Your query has been registered, ticket " + ticket["ticket"] });
+                    case "mailbox/getmailbox":
+                        DateTime from = Day((string)req["start_date"], DateTime.MinValue), to = Day((string)req["end_date"], DateTime.MaxValue.AddDays(-1)).AddDays(1);
+                        return R(new JObject
+                        {
+                            ["code"] = 200,
+                            ["data"] = new JArray(st.Outbox.Where(m => u != null && (string)m["uid"] == u.Uid && (DateTime)m["time"] >= from && (DateTime)m["time"] < to)
+                                .Select(m => new JObject { ["message"] = m["subject"] + ": " + m["body"], ["updatedAt"] = ((DateTime)m["time"]).ToString("yyyy-MM-dd HH:mm:ss.fff zzz", CultureInfo.InvariantCulture).Remove(26, 1) }))
+                        });
+                    case "tpingeneration/tpingeneration":
+                        string tpin = (string)req["tpin"] ?? "";
+                        bool valid = u != null && u.Accounts.Contains((string)req["accountid"]) && Regex.IsMatch(tpin, "^[0-9]{6}$");
+                        return R(new JObject
+                        {
+                            ["code"] = valid ? 200 : 400, ["message"] = valid ? "OK" : "TPIN must be 6 digits for your own account",
+                            ["data"] = new JObject { ["GenerateTpinResult"] = valid ? "TPIN generated for " + req["accountid"] : "" }
+                        });
+                    case "category/getcategory/product_type":
+                        return R(st.Seed["productTypes"].DeepClone());
+                    case "newuser/insertnewuser":
+                        string mobile = (string)req["mobile"] ?? (string)req["mobileNo"] ?? "", email = (string)req["email"] ?? "";
+                        if (!Regex.IsMatch(mobile, "^[0-9]{10}$") || !email.Contains("@") || registrations.Any(x => (string)x["email"] == email))
+                        {
+                            return R(new JObject { ["status"] = "FAILURE", ["code"] = 400, ["message"] = "Enter a 10 digit mobile number and a new e-mail address" });
+                        }
+                        registrations.Add(req);
+                        return R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["message"] = "Thank you, our team will contact you" });
+                    default:
+                        return R(new JObject { ["status"] = "FAILURE", ["code"] = 404, ["message"] = "Unknown " + path }, 404);
+                }
+            }
+        }
+
+        private static DateTime Day(string text, DateTime otherwise)
+        {
+            return DateTime.TryParseExact(text ?? "", new[] { "yyyy-MM-dd", "dd-MM-yyyy", "dd/MM/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime day) ? day : otherwise;
+        }
+
+        /// <summary>
+        /// The single-sign-on pages: the session token and user from the query string name a live
+        /// session; the page shows that user's figures.
+        /// </summary>
+        private async Task Sso(HttpContext c, string page)
+        {
+            string body;
+            lock (st.Sync)
+            {
+                Session s = st.Sessions.Values.FirstOrDefault(x => x.OmToken != null && x.OmToken == c.Request.Query["token"] && string.Equals(x.User.Uid, c.Request.Query["sLoginId"], StringComparison.OrdinalIgnoreCase));
+                if (s == null)
+                {
+                    c.Response.StatusCode = 401;
+                    body = "<html><body><p>Session expired, please log in again.</p></body></html>";
+                }
+                else
+                {
+                    User u = s.User;
+                    IEnumerable<string> lines = page == "ssodp"
+                        ? u.Holdings.Select(h => h.Isin + ": " + (h.Qty - h.Used - h.Blocked) + " free, " + h.Blocked + " blocked")
+                        : ((JObject)st.Seed["limitSegments"]).Properties().Select(p => p.Name + ": " + F(st.Available(u, p.Name)) + " available");
+                    string title = new Dictionary<string, string> { ["ssodp"] = "DP holdings", ["ssobp"] = "Buying power", ["ssoft"] = "Fund transfer", ["ssofw"] = "Fund withdrawal", ["ssoln"] = "Lien", ["ssoul"] = "Unlien", ["ssoisft"] = "Inter-segment transfer" }
+                        .TryGetValue(page, out string t) ? t : null;
+                    c.Response.StatusCode = title == null ? 404 : 200;
+                    body = "<html><body><h3>" + WebUtility.HtmlEncode(title ?? page) + " - " + WebUtility.HtmlEncode(u.Uid) + "</h3><ul>" + string.Concat(lines.Select(l => "<li>" + WebUtility.HtmlEncode(l) + "</li>")) + "</ul></body></html>";
+                }
+            }
+            c.Response.ContentType = "text/html";
+            await c.Response.WriteAsync(body);
+        }
+
+        /// <summary>
+        /// The back-office reports as SOAP 1.1: the SOAPAction names the report, the body the
+        /// service credentials and client; the result is "header~[rows]" built from the client's
+        /// trades, positions, holdings and fund movements.
+        /// </summary>
+        private async Task Soap(HttpContext c)
+        {
+            string xml = await new StreamReader(c.Request.Body).ReadToEndAsync();
+            string action = ((string)c.Request.Headers["SOAPAction"] ?? "").Trim('"');
+            string method = action.Substring(action.LastIndexOf('/') + 1);
+            Func<string, string> field = name => Regex.Match(xml, "<(?:\\w+:)?" + name + ">([^<]*)<").Groups[1].Value;
+            string result;
+            lock (st.Sync)
+            {
+                JObject service = (JObject)st.Seed["boService"];
+                User u = st.Users.Values.FirstOrDefault(x => x.Accounts.Any(a => string.Equals(a, field("tcClientcode"), StringComparison.OrdinalIgnoreCase)) || string.Equals(x.Uid, field("tcClientcode"), StringComparison.OrdinalIgnoreCase));
+                if (field("tcUserid") != (string)service["user"] || field("tcUserpsw") != (string)service["password"])
+                {
+                    result = "Invalid service credentials";
+                }
+                else if (u == null)
+                {
+                    result = "No client " + field("tcClientcode");
+                }
+                else
+                {
+                    result = Report(method, u);
+                }
+            }
+            c.Response.ContentType = "text/xml";
+            await c.Response.WriteAsync("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" + method + "Response xmlns=\"http://tempuri.org/\"><"
+                + method + "Result>" + WebUtility.HtmlEncode(result) + "</" + method + "Result></" + method + "Response></s:Body></s:Envelope>");
+        }
+
+        private string Report(string method, User u)
+        {
+            List<Fill> fills = st.Fills.Where(f => f.O.Uid == u.Uid).ToList();
+            List<Position> positions = st.Positions.Where(p => p.Uid == u.Uid).ToList();
+            Func<DateTime, string> day = d => d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            IEnumerable<JObject> rows;
+            switch (method)
+            {
+                case "getFinancialstmt":
+                    double balance = u.Funds["CASH"];
+                    rows = u.FundTxns.Where(t => t["txnAmt"] != null).Select(t =>
+                    {
+                        double amount = double.Parse((string)t["txnAmt"], CultureInfo.InvariantCulture) * ((string)t["kind"] == "FW" ? -1 : 1);
+                        balance += amount;
+                        return new JObject
+                        {
+                            ["DDTOFTRAN"] = day(DateTime.Now), ["CVOUCHER"] = t["merRefNo"], ["CDESCRIPT"] = t["comments"], ["CEXCHANGE"] = t["segment"], ["CBANKCODE"] = u.Bank,
+                            ["CCHEQUE"] = t["bankRefNo"], ["NDAMOUNT"] = F(amount < 0 ? -amount : 0), ["NCAMOUNT"] = F(amount > 0 ? amount : 0), ["NRUNNINGBALANCE"] = F(balance)
+                        };
+                    }).ToList();
+                    break;
+                case "getTranstatement":
+                    rows = fills.Select(f => new JObject
+                    {
+                        ["CBOOKTYPE"] = "N", ["CEXCHCODE"] = f.O.S.Exch, ["COPERATION"] = f.O.Side == "B" ? "BUY" : "SELL", ["CPRODUCTDESCRIPTION"] = f.O.Product, ["CSCRIPCODE"] = f.O.S.Token,
+                        ["CSCRIPNAME"] = f.O.S.Name, ["DDTOFTRAN"] = day(f.Time), ["NAMOUNT"] = F(f.Qty * f.Price), ["NFINALRATE"] = F(f.Price), ["NMARKETRATE"] = F(f.Price),
+                        ["NQUANTITY"] = f.Qty.ToString(), ["NVALLAN"] = "0", ["STERMINAL"] = f.O.Source, ["CORDERNUMBER"] = f.O.Id, ["CORDERTIME"] = day(f.O.Placed),
+                        ["CTRADENUMBER"] = f.Id, ["CTRADETIME"] = day(f.Time), ["CCTCLTERMINALID"] = "0"
+                    });
+                    break;
+                case "getCapitalgainstmt":
+                case "getProfitandloss":
+                case "getGlobalDeriExp":
+                    rows = positions.Where(p => method == "getGlobalDeriExp" ? p.S.Derivative : p.SellQty > 0).Select(p => new JObject
+                    {
+                        ["CSCRIPCODE"] = p.S.Token, ["CSCRIPNAME"] = p.S.Name, ["DBUYDATE"] = day(DateTime.Today), ["DSELLDATE"] = day(DateTime.Today), ["DEXPIRYDATE"] = p.S.ExpiryText,
+                        ["NBUYQUANTITY"] = p.BuyQty.ToString(), ["NSELLQUANTITY"] = p.SellQty.ToString(), ["NSTOCKQUANTITY"] = p.Net.ToString(), ["NBUYNETRATE"] = F(p.BuyAvg),
+                        ["NSELLNETRATE"] = F(p.SellAvg), ["NBOUGHTAMT"] = F(p.BuyAmt), ["NSALESAMT"] = F(p.SellAmt), ["NSHORTPRLO"] = F(p.Realised), ["NLONGPRLO"] = "0.00",
+                        ["NPROFITLOSS"] = F(p.Realised), ["NPROLOSS"] = F(p.Realised + p.Unrealised), ["COPTIONTYPE"] = p.S.Opt, ["NSTRIKEPRICE"] = F(p.S.Strike), ["NMARKET"] = F(p.S.Ltp),
+                        ["NMARKVALUE"] = F(p.Net * p.S.Ltp), ["NNETAVERAGE"] = F(p.Net > 0 ? p.NetBuyAvg : p.NetSellAvg), ["NNETQTY"] = p.Net.ToString(), ["NNETVALUE"] = F(p.SellAmt - p.BuyAmt),
+                        ["NPURCHAVG"] = F(p.BuyAvg), ["NPURCHQTY"] = p.BuyQty.ToString(), ["NPURCHVALUE"] = F(p.BuyAmt), ["NSALESAVG"] = F(p.SellAvg), ["NSALESQTY"] = p.SellQty.ToString(), ["NSALESVALUE"] = F(p.SellAmt)
+                    });
+                    break;
+                case "getDematDetails":
+                    rows = u.Holdings.Select((h, i) => new JObject
+                    {
+                        ["NSERIAL"] = (i + 1).ToString(), ["CISINCODE"] = h.Isin, ["CSCRIPCODE"] = h.Scrips.First().Token, ["CSCRIPNAME"] = h.Scrips.First().Name, ["CEXCHCODE"] = h.Scrips.First().Exch,
+                        ["CDPID"] = u.Dp, ["CDPCODE"] = u.Dp.Substring(0, 8), ["NRECQTY"] = h.Qty.ToString(), ["NGIVQTY"] = h.Used.ToString(), ["NDEMATTYPE"] = "1", ["CBOOKTYPE"] = "N",
+                        ["DTRANSFERDATE"] = day(DateTime.Today), ["NSETTLEMENTNUMBER"] = DateTime.Today.ToString("yyyyMMdd", CultureInfo.InvariantCulture), ["CTRANSFERFLAG"] = "Y", ["CGIVDEPOSITORY"] = "CDSL"
+                    });
+                    break;
+                case "getGetBillDetails":
+                    rows = fills.Select(f => new JObject
+                    {
+                        ["CEXCHCODE"] = f.O.S.Exch, ["CBOOKTYPE"] = "N", ["CSCRIPCODE"] = f.O.S.Token, ["CSCRIPNAME"] = f.O.S.Name, ["DCREDITDATE"] = day(f.Time.Date.AddDays(1)),
+                        ["NSETTLEMENT"] = f.Time.ToString("yyyyMMdd", CultureInfo.InvariantCulture), ["NCRQUANTITY"] = f.O.Side == "S" ? f.Qty.ToString() : "0", ["NCRAMOUNT"] = F(f.O.Side == "S" ? f.Qty * f.Price : 0),
+                        ["NCRRATE"] = F(f.O.Side == "S" ? f.Price : 0), ["NDRQUANTITY"] = f.O.Side == "B" ? f.Qty.ToString() : "0", ["NDRAMOUNT"] = F(f.O.Side == "B" ? f.Qty * f.Price : 0)
+                    });
+                    break;
+                case "getDigitalcontractnote":
+                    List<string> notes = fills.Select(f => f.Time.Date).Distinct().Select(d => "contracts\\" + u.Uid + "_" + d.ToString("yyyyMMdd", CultureInfo.InvariantCulture) + ".pdf").ToList();
+                    return notes.Count == 0 ? "No Data" : "CONTRACT NOTES~" + string.Join(",", notes);
+                case "getForm10Db":
+                    rows = fills.Select(f => f.Time.Date).Distinct().Select(d => new JObject { ["pdf_lik"] = "form10db\\" + u.Uid + "_" + d.ToString("yyyy", CultureInfo.InvariantCulture) + ".pdf" }).GroupBy(r => (string)r["pdf_lik"]).Select(g => g.First());
+                    break;
+                default:
+                    return "Unknown report " + method;
+            }
+            JArray array = new JArray(rows);
+            return array.Count == 0 ? "No Data" : method.Substring(3).ToUpperInvariant() + "~" + array.ToString(Formatting.None);
+        }
+
+        private async Task Pdf(HttpContext c, string file)
+        {
+            Match m = Regex.Match(file, "^(\\w+)_(\\d{4,8})\\.pdf$");
+            string text;
+            lock (st.Sync)
+            {
+                List<Fill> fills = m.Success ? st.Fills.Where(f => f.O.Uid == m.Groups[1].Value && f.Time.ToString(m.Groups[2].Length == 8 ? "yyyyMMdd" : "yyyy", CultureInfo.InvariantCulture) == m.Groups[2].Value).ToList() : new List<Fill>();
+                text = fills.Count == 0 ? null : string.Join("\n", fills.Select(f => f.Id + " " + (f.O.Side == "B" ? "BUY " : "SELL ") + f.Qty + " " + f.O.S.Tsym + " @ " + f.O.S.P(f.Price)));
+            }
+            if (text == null)
+            {
+                c.Response.StatusCode = 404;
+                return;
+            }
+            string stream = "BT /F1 10 Tf 40 800 Td (" + text.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)").Replace("\n", ") Tj T* (") + ") Tj ET";
+            c.Response.ContentType = "application/pdf";
+            await c.Response.WriteAsync("%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 595 842]/Contents 4 0 R>>endobj\n4 0 obj<</Length "
+                + stream.Length + ">>stream\n" + stream + "\nendstream endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n");
+        }
+
+        /// <summary>
+        /// The pre-login feeds: live indices, advance/decline of an index, stock feeds, the top
+        /// indices and the news section, checked against the token in the query string.
+        /// </summary>
+        private async Task<Reply> Accord(HttpContext c, string action)
+        {
+            if (c.Request.Query["token"] != Key("accord"))
+            {
+                return R(new JObject { ["Status"] = "FAILURE", ["Message"] = "Invalid token" }, 401);
+            }
+            string exch = (string)c.Request.Query["Exchg"] ?? (string)c.Request.Query["Exch"] ?? "";
+            lock (st.Sync)
+            {
+                IEnumerable<MarketIndex> indices = st.Indices.Where(i => i.Seg == st.Segment(exch));
+                switch (action)
+                {
+                    case "GetLiveIndices":
+                    case "BSENSEPrice":
+                        return R(new JObject
+                        {
+                            ["Table"] = new JArray(indices.Select(i => new JObject
+                            {
+                                ["IndexName"] = i.Name, ["Exchange"] = exch, ["IndexValue"] = F(i.Value), ["Change"] = F(i.Change), ["PerChange"] = F(i.PerChange), ["PrevClose"] = F(i.Close),
+                                ["UpdTime"] = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture)
+                            }))
+                        });
+                    case "GetAdvanceDeclineDetails":
+                        return R(new JObject
+                        {
+                            ["Table"] = new JArray(indices.Select(i => new JObject
+                            {
+                                ["IndexName"] = i.Name, ["Advances"] = i.Members.Count(m => m.Ltp > m.Close), ["Declines"] = i.Members.Count(m => m.Ltp < m.Close), ["Unchanged"] = i.Members.Count(m => m.Ltp == m.Close)
+                            }))
+                        });
+                    case "GetStocksFeeds":
+                        MarketIndex index = exch == "NIFTIFIFTY" ? st.FindIndex("Nifty 50") : null;
+                        IEnumerable<Scrip> scrips = index != null ? index.Members : st.Scrips.Where(s => s.Exch == exch && !s.Derivative);
+                        return R(new JObject
+                        {
+                            ["Table"] = new JArray(scrips.Select(s => new JObject
+                            {
+                                ["Symbol"] = s.Symbol, ["CompanyName"] = s.Name, ["Exchange"] = s.Exch, ["Token"] = s.Token, ["LTP"] = s.P(s.Ltp), ["Change"] = s.P(s.Change),
+                                ["PerChange"] = F(s.PerChange), ["Volume"] = s.Volume.ToString(), ["High"] = s.P(s.High), ["Low"] = s.P(s.Low), ["Open"] = s.P(s.Open), ["PrevClose"] = s.P(s.Close)
+                            }))
+                        });
+                    case "GetNewsSection":
+                        int size = int.TryParse(c.Request.Query["PageSize"], out int n) ? n : 30;
+                        return R(new JObject
+                        {
+                            ["Table"] = new JArray(st.Seed["messages"].Take(size).Select((m, i) => new JObject
+                            {
+                                ["NewsID"] = i + 1, ["Heading"] = (string)m["text"], ["Caption"] = (string)m["exch"] + " update", ["Date"] = DateTime.Now.AddMinutes((double)m["time"]).ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture)
+                            }))
+                        });
+                    default:
+                        return R(new JObject { ["Status"] = "FAILURE", ["Message"] = "Unknown feed " + action }, 404);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Indicator series for the advanced chart: for each asked indicator (sma, ema, rsi) and
+        /// period, its values over the scrip's closes.
+        /// </summary>
+        private async Task<Reply> Indicators(HttpContext c)
+        {
+            JObject req = await Body(c);
+            lock (st.Sync)
+            {
+                Scrip s = st.Find((string)req["exchange"] ?? (string)req["Exchange"] ?? "", (string)req["token"] ?? (string)req["Token"] ?? (string)req["symbol"] ?? "");
+                if (s == null)
+                {
+                    return R(new JObject { ["status"] = "FAILURE", ["message"] = "Unknown scrip" });
+                }
+                Random walk = new Random(s.Token.Sum(ch => ch));
+                List<double> closes = new List<double> { s.Ltp };
+                for (int i = 1; i < 100; i++)
+                {
+                    closes.Insert(0, s.Round(closes[0] * (1 + (walk.NextDouble() - 0.5) / 100)));
+                }
+                JObject series = new JObject();
+                foreach (JObject ind in (req["indicators"] as JArray ?? new JArray(new JObject { ["name"] = "sma", ["period"] = 14 })).Cast<JObject>())
+                {
+                    string name = ((string)ind["name"] ?? "sma").ToLowerInvariant();
+                    int period = Math.Max(2, (int?)ind["period"] ?? 14);
+                    series[name + period] = new JArray(Indicator(name, period, closes).Select(v => Math.Round(v, 2)));
+                }
+                return R(new JObject { ["status"] = "SUCCESS", ["data"] = new JObject { ["close"] = new JArray(closes), ["indicators"] = series } });
+            }
+        }
+
+        private static IEnumerable<double> Indicator(string name, int period, List<double> closes)
+        {
+            if (name == "ema")
+            {
+                double k = 2.0 / (period + 1), ema = closes[0];
+                return closes.Select(c => ema = c * k + ema * (1 - k)).ToList();
+            }
+            if (name == "rsi")
+            {
+                return closes.Select((c, i) =>
+                {
+                    IEnumerable<double> moves = Enumerable.Range(Math.Max(1, i - period + 1), Math.Min(period, i)).Select(j => closes[j] - closes[j - 1]);
+                    double gain = moves.Where(m => m > 0).Sum(), loss = -moves.Where(m => m < 0).Sum();
+                    return loss == 0 ? 100 : 100 - 100 / (1 + gain / loss);
+                }).ToList();
+            }
+            return closes.Select((c, i) => closes.Skip(Math.Max(0, i - period + 1)).Take(Math.Min(period, i + 1)).Average()).ToList();
+        }
+    }
+}
