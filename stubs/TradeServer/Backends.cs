@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.WebUtilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -58,15 +59,17 @@ namespace TradeServer
             await c.Response.WriteAsync(reply.Body.ToString(Formatting.None));
         }
 
+        /// <summary>
+        /// A JSON body, whatever content type it came under, or else form fields.
+        /// </summary>
         private static async Task<JObject> Body(HttpContext c)
         {
-            if (c.Request.HasFormContentType)
-            {
-                IFormCollection form = await c.Request.ReadFormAsync();
-                return new JObject(form.Select(f => new JProperty(f.Key, f.Value.ToString())));
-            }
             string text = await new StreamReader(c.Request.Body).ReadToEndAsync();
-            return text.TrimStart().StartsWith("{") ? JObject.Parse(text) : new JObject();
+            if (text.TrimStart().StartsWith("{"))
+            {
+                return JObject.Parse(text);
+            }
+            return new JObject(QueryHelpers.ParseQuery(text).Select(f => new JProperty(f.Key, f.Value.ToString())));
         }
 
         private string Key(string name)

@@ -18,7 +18,7 @@ namespace Tests.TradeServer
         }
 
         [Fact]
-        public async Task Handshake_gives_key3_that_carries_the_password_step()
+        public async Task Handshake_key3_and_session_token_carry_the_login_chain()
         {
             Crypto crypto = new Crypto();
             JToken initial = await backend.Post("rest/GetInitialKey", null);
@@ -32,6 +32,13 @@ namespace Tests.TradeServer
             JToken valid = await backend.Post("rest/ValidPwd;jsessionid=TU9CSUxF." + new Crypto().getTomcatName(), crypto.prepareParameters(login.ToString(), key3));
             Assert.Equal("Ok", (string)valid["stat"]);
             Assert.Equal(2, ((string)valid["sIndex"]).Split('|').Length);
+
+            await backend.Post("rest/SendOnMailOTP", crypto.prepareParameters(new JObject { ["uid"] = "TEST1" }.ToString(), key3));
+            string otp = ((string)backend.Store.Outbox.Last()["body"]).Split(' ').Last();
+            JToken sealedReply = await backend.Post("rest/ValidOTP", crypto.prepareParameters(new JObject { ["uid"] = "TEST1", ["Pwd"] = otp, ["Source"] = "MOB" }.ToString(), key3));
+            JObject session = JObject.Parse(crypto.Decrypt((string)sealedReply["jEncResp"]));
+            JToken user = await backend.Post("rest/DefaultLogin", crypto.prepareParameters(new JObject { ["uid"] = "TEST1", ["imei"] = "guid" }.ToString(), (string)session["sUserToken"]));
+            Assert.Equal("TEST1", (string)user["sAccountId"]);
 
             login["pwd"] = crypto.password("wrong");
             JToken wrong = await backend.Post("rest/ValidPwd", crypto.prepareParameters(login.ToString(), key3));
