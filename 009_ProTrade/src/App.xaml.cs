@@ -8,11 +8,8 @@ using Xamarin.Essentials;
 using System.Collections.Generic;
 using Xamarin.Forms.Xaml;
 using System.Text;
-using ProTrade.View;
-using ProTrade.Model.Program;
 using Newtonsoft.Json.Linq;
 using Xamarin.Auth;
-using ProTrade.View.Settings;
 
 namespace ProTrade
 {
