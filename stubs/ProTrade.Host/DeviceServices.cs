@@ -1,5 +1,11 @@
-// Stands in for the Android head's DependencyService implementations (toast, status bar, orientation, ...).
+// Stands in for the Android head's DependencyService implementations (preferences, device identity, network, toast, orientation, ...).
 using System;
+using System.IO;
+using System.Net.Http;
+using System.Net.NetworkInformation;
+using System.Runtime.InteropServices;
+using DalvoVio;
+using Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -9,12 +15,89 @@ namespace ProTrade.Host
     {
         public static void Register()
         {
+            DependencyService.Register<IPlatformPreferences, PlatformPreferences>();
+            DependencyService.Register<IDeviceVersion, DeviceVersion>();
+            DependencyService.Register<IDeviceInternet, DeviceInternet>();
+            DependencyService.Register<ILocalize, Localize>();
+            DependencyService.Register<IDownloader, Downloader>();
             DependencyService.Register<IDeviceToast, DeviceToast>();
             DependencyService.Register<IStatusBar, StatusBar>();
             var orientation = new Orientation();
             DependencyService.RegisterSingleton<IOrientationHandler>(orientation);
             DependencyService.RegisterSingleton<IHandleScreenOrientation>(orientation);
             DependencyService.RegisterSingleton<IHandleSensorOrientation>(orientation);
+        }
+    }
+
+    // The app's preferences file: PROTRADE_PREFERENCES names it, else the user's application data folder.
+    public class PlatformPreferences : IPlatformPreferences
+    {
+        static readonly Lazy<Droid.Preferences> store = new Lazy<Droid.Preferences>(() =>
+        {
+            string path = Environment.GetEnvironmentVariable("PROTRADE_PREFERENCES");
+            return string.IsNullOrEmpty(path) ? new Droid.Preferences() : new Droid.Preferences(path);
+        });
+
+        public Droid.Preferences GetInstance() => store.Value;
+    }
+
+    // The device the host presents: an Android of API level 30 running this app build.
+    public class DeviceVersion : IDeviceVersion
+    {
+        const int ApiLevel = 30;
+        public string VersionName => Constants.AppDisplayVersion;
+        public string BuildNumber => ApiLevel.ToString();
+        public string PackageName => typeof(App).Assembly.GetName().Name;
+        public string AppName => typeof(App).Assembly.GetName().Name;
+        public int GetAPILevel() => ApiLevel;
+        public string GetDeviceInfo() => Environment.MachineName + " " + RuntimeInformation.OSDescription;
+
+        // Made once per installation and kept in the preferences.
+        public string GetGUID()
+        {
+            var prefs = new PlatformPreferences().GetInstance();
+            string guid = prefs.GetData(Keys.Guid);
+            if (string.IsNullOrEmpty(guid))
+            {
+                guid = Guid.NewGuid().ToString();
+                prefs.SaveData(Keys.Guid, guid);
+            }
+            return guid;
+        }
+    }
+
+    public class DeviceInternet : IDeviceInternet
+    {
+        public InternetReachabilityStatus getReachability() => NetworkInterface.GetIsNetworkAvailable() ? InternetReachabilityStatus.Reachable : InternetReachabilityStatus.NotReachable;
+    }
+
+    public class Localize : ILocalize
+    {
+        public string GetText(string key) => L10n.Localize(key);
+    }
+
+    // Saves into a folder of that name under the user's downloads, as the download manager would.
+    public class Downloader : IDownloader
+    {
+        static readonly HttpClient http = new HttpClient();
+        public event EventHandler<DownLoadFileEvent> OnFileDownloaded;
+
+        public async void DownloadFile(string url, string folder)
+        {
+            bool saved = false;
+            try
+            {
+                string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads", folder);
+                Directory.CreateDirectory(dir);
+                byte[] bytes = await http.GetByteArrayAsync(url);
+                File.WriteAllBytes(Path.Combine(dir, Path.GetFileName(new Uri(url).LocalPath)), bytes);
+                saved = true;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("download failed: " + e.Message);
+            }
+            Device.BeginInvokeOnMainThread(() => OnFileDownloaded?.Invoke(this, new DownLoadFileEvent(saved)));
         }
     }
 
