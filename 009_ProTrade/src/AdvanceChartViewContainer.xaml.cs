@@ -42,7 +42,7 @@ namespace ProTrade{
         public DropDownCustomView vFormContainerGIndi;
         public DropDownNoMultiselectCustomView vFormContainerGType;
 
-        public static readonly string  ChartServerURL = "http://charts.example/dataserver/";
+        public static readonly string  ChartServerURL = ServerUrl.ChartServerURL;
         /// <summary>
         /// Every data request is posted to this report path under the chart server base.
         /// </summary>

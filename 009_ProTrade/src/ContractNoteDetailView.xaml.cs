@@ -79,8 +79,8 @@ namespace ProTrade
             // The link is opened on the main thread because the table callback may run elsewhere.
             Device.BeginInvokeOnMainThread(() =>
             {
-                // The item's pdfLink is appended as is to the fixed download path.
-                var url = "https://boreports.tradehost.example/ReportsApi/Download/" + item.pdfLink;
+                // The item's pdfLink is appended as is to the download path.
+                var url = ServerUrl.BACKOFFICEDOWNLOADURL + item.pdfLink;
                 Utility.OpenURL(url);
             });
         }

@@ -397,6 +397,7 @@ namespace ProTrade
 
 
         public static readonly string BACKOFFICEURL = Setting("PROTRADE_BACKOFFICE_URL", "https://reports.backoffice.example/ReportsApi/Service1.svc?wsdl=");
+        public static readonly string BACKOFFICEDOWNLOADURL = Setting("PROTRADE_BACKOFFICE_DOWNLOAD_URL", "https://boreports.tradehost.example/ReportsApi/Download/");
         public static readonly string FINSTATEMENTACTION = "http://tempuri.org/IService1/getFinancialstmt";
         public static readonly string DIGICONTRACTACTION = "http://tempuri.org/IService1/getDigitalcontractnote";
         public static readonly string GLOBALTRANSACTION = "http://tempuri.org/IService1/getTranstatement";
@@ -429,5 +430,6 @@ namespace ProTrade
         public static readonly string GetAccessToken = ProNorriVanAdminURL + "authentication/getaccesstoken";
 		
 		public static readonly string BrokerageInfoUrl = Setting("PROTRADE_BROKERAGE_URL", "https://trade.broker.example/PaymentGateway_BRK/Main/BrokerageCalculation.jsp?");
+		public static readonly string ChartServerURL = Setting("PROTRADE_CHARTS_URL", "http://charts.example/dataserver/");
     }
 }
