@@ -197,7 +197,7 @@ namespace OmneServer
             if (!dctAccounts.TryGetValue(sAccount, out oAcct))
                 return 0;
             double dUsed = lstOrders.Where(o => o.Account == sAccount && o.Side == "B").Sum(o => Margin(o.Product, o.Pending * Math.Max(o.Price, o.Trigger)));
-            dUsed += lstPositions.Where(p => p.Account == sAccount).Sum(p => Margin(p.Product, (p.BuyAmt - p.SellAmt) / 100.0));
+            dUsed += lstPositions.Where(p => p.Account == sAccount).Sum(p => Margin(p.Product, Math.Abs(p.BuyAmt - p.SellAmt) / 100.0));
             return oAcct.Cash + oAcct.Adhoc - dUsed;
         }
 
