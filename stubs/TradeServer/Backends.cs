@@ -1,4 +1,4 @@
-// Stands in for ProTrade's other backends: content server, data connector, admin server, SSO pages, back-office SOAP service, pre-login feeds and charts data server.
+// Stands in for ProTrade's other backends: content server, data connector, data server, admin server, SSO pages, back-office SOAP service, pre-login feeds and charts data server.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,28 +16,54 @@ using Newtonsoft.Json.Linq;
 
 namespace TradeServer
 {
-    public sealed class Backends
+    public sealed partial class Backends
     {
+        private sealed class Call
+        {
+            public HttpContext C;
+            public JObject Req;
+            public string[] Args;
+
+            public string Arg(int i) => i < Args.Length ? Args[i] : "";
+        }
+
         private readonly Store st;
         private readonly Dictionary<string, DateTime> tokens = new Dictionary<string, DateTime>();
         private readonly List<JObject> registrations = new List<JObject>(), queries = new List<JObject>();
+        private readonly Dictionary<string, Func<Call, Reply>> content = Table(), trkd = Table(), dataServer = Table(), charts = Table();
 
         public Backends(Store store)
         {
             st = store;
+            content["api/noquoteapi/market/getallindicesdataNQ"] = Indices;
+            content["api/noquoteapi/market/getindicestodayconstituentsNQ"] = Constituents;
+            content["api/content/search/symbol"] = c => R(Search(c.Req));
+            content["api/trkd/dashboard/getdashboard"] = c => R(Dashboard());
+            trkd["api/auth/getAccessToken"] = c => R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JObject { ["token"] = NewToken(), ["expiresIn"] = (int)st.Seed["tokenSeconds"] } });
+            trkd["api/market/getGlobalMarket"] = c => R(Success(Markets("globalMarkets")));
+            trkd["api/market/getIndianMarket"] = c => R(Success(Markets("indianMarkets")));
+            trkd["api/market/getIndianEquities"] = c => R(Success(new JArray(st.Scrips.Where(s => !s.Derivative && s.Exch == "NSE").Select(s => Row(s.Name, s.Ltp, s.Change)))));
+            trkd["api/market/getFiiDii/fii"] = c => R(Success(FiiDii(true)));
+            trkd["api/market/getFiiDii/dii"] = c => R(Success(FiiDii(false)));
+            charts["report/getindicatorsforprotrade"] = Indicators;
+            AddResearch();
+            AddThemes();
         }
 
         public void Map(WebApplication app)
         {
-            app.MapPost("/pronorrivan/{**path}", (HttpContext c, string path) => Answer(c, () => Content(c, path)));
-            app.MapMethods("/TRKDConnect/{**path}", new[] { "GET", "POST" }, (HttpContext c, string path) => Answer(c, () => Trkd(c, path)));
+            app.MapPost("/pronorrivan/{**path}", (HttpContext c, string path) => Answer(c, () => Routed(c, path, content, ContentKey)));
+            app.MapGet("/pronorrivan/story/{id}", (HttpContext c, string id) => Story(c, id));
+            app.MapMethods("/TRKDConnect/{**path}", new[] { "GET", "POST" }, (HttpContext c, string path) => Answer(c, () => Routed(c, path, trkd, Bearer)));
+            app.MapPost("/finspotdataserver/{**path}", (HttpContext c, string path) => Answer(c, () => Routed(c, path, dataServer, Bearer)));
+            app.MapGet("/finspotdataserver/{**path}", (HttpContext c, string path) => ReportFile(c, path));
             app.MapMethods("/content/webserver/api/content/{**path}", new[] { "GET", "POST" }, (HttpContext c, string path) => Answer(c, () => Admin(c, path)));
             app.MapGet("/trade/sso/{page}", (HttpContext c, string page) => Sso(c, page));
             app.MapPost("/ReportsApi/Service1.svc", (Func<HttpContext, Task>)Soap);
             app.MapGet("/ReportsApi/Download/{file}", (HttpContext c, string file) => Pdf(c, file));
             app.MapGet("/Stock/{action}", (HttpContext c, string action) => Answer(c, () => Accord(c, action)));
-            app.MapGet("/News/GetNewsSection", (HttpContext c) => Answer(c, () => Accord(c, "GetNewsSection")));
-            app.MapPost("/dataserver/report/getindicatorsforprotrade", (HttpContext c) => Answer(c, () => Indicators(c)));
+            app.MapGet("/News/GetNewsSection", (Func<HttpContext, Task>)(c => Answer(c, () => Accord(c, "GetNewsSection"))));
+            app.MapPost("/dataserver/{**path}", (HttpContext c, string path) => Answer(c, () => Routed(c, path.Split(';')[0], charts, x => null)));
         }
 
         private sealed class Reply
@@ -51,12 +77,74 @@ namespace TradeServer
             return new Reply { Body = body, Code = code };
         }
 
+        private static Dictionary<string, Func<Call, Reply>> Table()
+        {
+            return new Dictionary<string, Func<Call, Reply>>(StringComparer.OrdinalIgnoreCase);
+        }
+
         private async Task Answer(HttpContext c, Func<Task<Reply>> run)
         {
             Reply reply = await run();
             c.Response.StatusCode = reply.Code;
             c.Response.ContentType = "application/json";
             await c.Response.WriteAsync(reply.Body.ToString(Formatting.None));
+        }
+
+        /// <summary>
+        /// Runs the handler whose path is the longest leading part of the request path; the rest of
+        /// the path (empty parts, from doubled slashes, dropped) are its arguments. The gate answers
+        /// first when it refuses the caller.
+        /// </summary>
+        private async Task<Reply> Routed(HttpContext c, string path, Dictionary<string, Func<Call, Reply>> table, Func<HttpContext, Reply> gate)
+        {
+            JObject req = await Body(c);
+            string[] parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+            lock (st.Sync)
+            {
+                for (int n = parts.Length; n > 0; n--)
+                {
+                    if (table.TryGetValue(string.Join("/", parts, 0, n), out Func<Call, Reply> run))
+                    {
+                        return gate(c) ?? run(new Call { C = c, Req = req, Args = parts.Skip(n).ToArray() });
+                    }
+                }
+                return gate(c) ?? R(Fail(404, "Unknown " + path), 404);
+            }
+        }
+
+        private Reply ContentKey(HttpContext c)
+        {
+            return c.Request.Headers["api-key"] == Key("content") ? null : R(new JObject { ["status"] = "FAILURE", ["code"] = 401, ["message"] = "Invalid api key" }, 401);
+        }
+
+        /// <summary>
+        /// The data connector and data server take the token that the connector's access-token call
+        /// hands out, as a bearer token; that call itself takes the API key.
+        /// </summary>
+        private Reply Bearer(HttpContext c)
+        {
+            if (c.Request.Path.Value.EndsWith("api/auth/getAccessToken", StringComparison.OrdinalIgnoreCase))
+            {
+                return c.Request.Headers["API_KEY"] == Key("trkd") ? null : R(Fail(401, "Invalid api key"), 401);
+            }
+            return Live(((string)c.Request.Headers["Authorization"] ?? "").Replace("Bearer ", "")) ? null : R(Fail(510, "Token expired"), 510);
+        }
+
+        private string NewToken()
+        {
+            string token = Guid.NewGuid().ToString("N");
+            tokens[token] = DateTime.UtcNow.AddSeconds((double)st.Seed["tokenSeconds"]);
+            return token;
+        }
+
+        private bool Live(string token)
+        {
+            return tokens.TryGetValue(token ?? "", out DateTime until) && DateTime.UtcNow <= until;
+        }
+
+        private static JObject Fail(int code, string message)
+        {
+            return new JObject { ["status"] = "ERROR", ["code"] = code, ["error"] = message, ["message"] = message };
         }
 
         /// <summary>
@@ -91,43 +179,33 @@ namespace TradeServer
             return Math.Round(close * (1 + Math.Sin(minute / 37.0 + name.Sum(ch => ch)) / 100), 2);
         }
 
-        private async Task<Reply> Content(HttpContext c, string path)
+        private Reply Indices(Call c)
         {
-            if (c.Request.Headers["api-key"] != Key("content"))
+            return R(new JObject
             {
-                return R(new JObject { ["status"] = "FAILURE", ["code"] = 401, ["message"] = "Invalid api key" }, 401);
-            }
-            JObject req = await Body(c);
-            lock (st.Sync)
-            {
-                switch (path)
+                ["status"] = "SUCCESS", ["code"] = 200,
+                ["data"] = new JObject(st.Indices.Where(i => Wanted((string)c.Req["exchange_segment"], i.Seg)).Select(i => new JProperty(i.Name, new JObject
                 {
-                    case "api/noquoteapi/market/getallindicesdataNQ":
-                        return R(new JObject
-                        {
-                            ["status"] = "SUCCESS", ["code"] = 200,
-                            ["data"] = new JObject(st.Indices.Where(i => Wanted((string)req["exchange_segment"], i.Seg)).Select(i => new JProperty(i.Name, new JObject
-                            {
-                                ["omtkn"] = i.Name, ["exseg"] = i.Seg, ["tsym"] = i.Name, ["advance"] = i.Members.Count(m => m.Ltp > m.Close).ToString(),
-                                ["decline"] = i.Members.Count(m => m.Ltp < m.Close).ToString(), ["neutral"] = i.Members.Count(m => m.Ltp == m.Close).ToString()
-                            })))
-                        });
-                    case "api/noquoteapi/market/getindicestodayconstituentsNQ":
-                        MarketIndex index = st.FindIndex((string)req["index_name"]);
-                        return index == null ? R(new JObject { ["status"] = "FAILURE", ["code"] = 404, ["message"] = "Index not found" })
-                            : R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JArray(index.Members.Select(m => new JObject { ["omtkn"] = m.Token, ["exseg"] = m.Seg, ["tsym"] = m.Tsym })) });
-                    case "api/content/search/symbol":
-                        return R(Search(req));
-                    case "api/trkd/dashboard/getdashboard":
-                        return R(new JObject
-                        {
-                            ["status"] = "SUCCESS", ["code"] = 200,
-                            ["data"] = new JArray(st.Seed["messages"].Select(m => new JObject { ["headline"] = (string)m["text"], ["exchange"] = (string)m["exch"], ["time"] = DateTime.Now.AddMinutes((double)m["time"]).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) }))
-                        });
-                    default:
-                        return R(new JObject { ["status"] = "FAILURE", ["code"] = 404, ["message"] = "Unknown content " + path }, 404);
-                }
-            }
+                    ["omtkn"] = i.Name, ["exseg"] = i.Seg, ["tsym"] = i.Name, ["advance"] = i.Members.Count(m => m.Ltp > m.Close).ToString(),
+                    ["decline"] = i.Members.Count(m => m.Ltp < m.Close).ToString(), ["neutral"] = i.Members.Count(m => m.Ltp == m.Close).ToString()
+                })))
+            });
+        }
+
+        private Reply Constituents(Call c)
+        {
+            MarketIndex index = st.FindIndex((string)c.Req["index_name"]);
+            return index == null ? R(new JObject { ["status"] = "FAILURE", ["code"] = 404, ["message"] = "Index not found" })
+                : R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JArray(index.Members.Select(m => new JObject { ["omtkn"] = m.Token, ["exseg"] = m.Seg, ["tsym"] = m.Tsym })) });
+        }
+
+        private JObject Dashboard()
+        {
+            return new JObject
+            {
+                ["status"] = "SUCCESS", ["code"] = 200,
+                ["data"] = new JArray(st.Seed["messages"].Select(m => new JObject { ["headline"] = (string)m["text"], ["exchange"] = (string)m["exch"], ["time"] = DateTime.Now.AddMinutes((double)m["time"]).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) }))
+            };
         }
 
         private static bool Wanted(string given, string segment)
@@ -165,44 +243,6 @@ namespace TradeServer
             };
         }
 
-        private async Task<Reply> Trkd(HttpContext c, string path)
-        {
-            path = path.TrimStart('/');
-            lock (st.Sync)
-            {
-                if (path == "api/auth/getAccessToken")
-                {
-                    if (c.Request.Headers["API_KEY"] != Key("trkd"))
-                    {
-                        return R(new JObject { ["status"] = "ERROR", ["code"] = 401, ["error"] = "Invalid api key" }, 401);
-                    }
-                    string token = Guid.NewGuid().ToString("N");
-                    tokens[token] = DateTime.UtcNow.AddSeconds((double)st.Seed["tokenSeconds"]);
-                    return R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JObject { ["token"] = token, ["expiresIn"] = (int)st.Seed["tokenSeconds"] } });
-                }
-                string bearer = ((string)c.Request.Headers["Authorization"] ?? "").Replace("Bearer ", "");
-                if (!tokens.TryGetValue(bearer, out DateTime until) || DateTime.UtcNow > until)
-                {
-                    return R(new JObject { ["status"] = "ERROR", ["code"] = 510, ["error"] = "Token expired" }, 510);
-                }
-                JObject markets = (JObject)st.Seed["globalMarkets"], indian = (JObject)st.Seed["indianMarkets"];
-                switch (path)
-                {
-                    case "api/market/getGlobalMarket":
-                        return R(Success(new JObject(markets.Properties().Select(p => new JProperty(p.Name, Rows((JArray)p.Value))))));
-                    case "api/market/getIndianMarket":
-                        return R(Success(new JObject(indian.Properties().Select(p => new JProperty(p.Name, Rows((JArray)p.Value))))));
-                    case "api/market/getIndianEquities":
-                        return R(Success(new JArray(st.Scrips.Where(s => !s.Derivative && s.Exch == "NSE").Select(s => Row(s.Name, s.Ltp, s.Change)))));
-                    case "api/market/getFiiDii/fii":
-                    case "api/market/getFiiDii/dii":
-                        return R(Success(FiiDii(path.EndsWith("fii"))));
-                    default:
-                        return R(new JObject { ["status"] = "ERROR", ["code"] = 404, ["error"] = "Unknown data " + path }, 404);
-                }
-            }
-        }
-
         private static JObject Success(JToken data)
         {
             return new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = data, ["message"] = "" };
@@ -215,6 +255,11 @@ namespace TradeServer
                 ["name"] = name, ["date"] = DateTime.Now.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture), ["time"] = DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture),
                 ["last_price"] = F(price), ["net_change"] = F(change)
             };
+        }
+
+        private JObject Markets(string key)
+        {
+            return new JObject(((JObject)st.Seed[key]).Properties().Select(p => new JProperty(p.Name, Rows((JArray)p.Value))));
         }
 
         private static JArray Rows(JArray seed)
@@ -265,12 +310,10 @@ namespace TradeServer
             {
                 if (path == "authentication/getaccesstoken")
                 {
-                    string token = Guid.NewGuid().ToString("N");
-                    tokens[token] = DateTime.UtcNow.AddSeconds((double)st.Seed["tokenSeconds"]);
-                    return R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JObject { ["token"] = token } });
+                    return R(new JObject { ["status"] = "SUCCESS", ["code"] = 200, ["data"] = new JObject { ["token"] = NewToken() } });
                 }
                 bool secure = path.StartsWith("tradequeries") || path.StartsWith("mailbox") || path.StartsWith("tpingeneration");
-                if (secure && (!tokens.TryGetValue((string)c.Request.Headers["x-access-token"] ?? "", out DateTime until) || DateTime.UtcNow > until))
+                if (secure && !Live(c.Request.Headers["x-access-token"]))
                 {
                     return R(new JObject { ["status"] = "FAILURE", ["code"] = 401, ["message"] = "Invalid or expired access token" });
                 }
@@ -480,6 +523,14 @@ namespace TradeServer
                 List<Fill> fills = m.Success ? st.Fills.Where(f => f.O.Uid == m.Groups[1].Value && f.Time.ToString(m.Groups[2].Length == 8 ? "yyyyMMdd" : "yyyy", CultureInfo.InvariantCulture) == m.Groups[2].Value).ToList() : new List<Fill>();
                 text = fills.Count == 0 ? null : string.Join("\n", fills.Select(f => f.Id + " " + (f.O.Side == "B" ? "BUY " : "SELL ") + f.Qty + " " + f.O.S.Tsym + " @ " + f.O.S.P(f.Price)));
             }
+            await WritePdf(c, text);
+        }
+
+        /// <summary>
+        /// A one-page PDF with the text's lines, or 404 when there is no text.
+        /// </summary>
+        private static async Task WritePdf(HttpContext c, string text)
+        {
             if (text == null)
             {
                 c.Response.StatusCode = 404;
@@ -549,56 +600,6 @@ namespace TradeServer
                         return R(new JObject { ["Status"] = "FAILURE", ["Message"] = "Unknown feed " + action }, 404);
                 }
             }
-        }
-
-        /// <summary>
-        /// Indicator series for the advanced chart: for each asked indicator (sma, ema, rsi) and
-        /// period, its values over the scrip's closes.
-        /// </summary>
-        private async Task<Reply> Indicators(HttpContext c)
-        {
-            JObject req = await Body(c);
-            lock (st.Sync)
-            {
-                Scrip s = st.Find((string)req["exchange"] ?? (string)req["Exchange"] ?? "", (string)req["token"] ?? (string)req["Token"] ?? (string)req["symbol"] ?? "");
-                if (s == null)
-                {
-                    return R(new JObject { ["status"] = "FAILURE", ["message"] = "Unknown scrip" });
-                }
-                Random walk = new Random(s.Token.Sum(ch => ch));
-                List<double> closes = new List<double> { s.Ltp };
-                for (int i = 1; i < 100; i++)
-                {
-                    closes.Insert(0, s.Round(closes[0] * (1 + (walk.NextDouble() - 0.5) / 100)));
-                }
-                JObject series = new JObject();
-                foreach (JObject ind in (req["indicators"] as JArray ?? new JArray(new JObject { ["name"] = "sma", ["period"] = 14 })).Cast<JObject>())
-                {
-                    string name = ((string)ind["name"] ?? "sma").ToLowerInvariant();
-                    int period = Math.Max(2, (int?)ind["period"] ?? 14);
-                    series[name + period] = new JArray(Indicator(name, period, closes).Select(v => Math.Round(v, 2)));
-                }
-                return R(new JObject { ["status"] = "SUCCESS", ["data"] = new JObject { ["close"] = new JArray(closes), ["indicators"] = series } });
-            }
-        }
-
-        private static IEnumerable<double> Indicator(string name, int period, List<double> closes)
-        {
-            if (name == "ema")
-            {
-                double k = 2.0 / (period + 1), ema = closes[0];
-                return closes.Select(c => ema = c * k + ema * (1 - k)).ToList();
-            }
-            if (name == "rsi")
-            {
-                return closes.Select((c, i) =>
-                {
-                    IEnumerable<double> moves = Enumerable.Range(Math.Max(1, i - period + 1), Math.Min(period, i)).Select(j => closes[j] - closes[j - 1]);
-                    double gain = moves.Where(m => m > 0).Sum(), loss = -moves.Where(m => m < 0).Sum();
-                    return loss == 0 ? 100 : 100 - 100 / (1 + gain / loss);
-                }).ToList();
-            }
-            return closes.Select((c, i) => closes.Skip(Math.Max(0, i - period + 1)).Take(Math.Min(period, i + 1)).Average()).ToList();
         }
     }
 }

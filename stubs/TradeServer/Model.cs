@@ -40,6 +40,8 @@ namespace TradeServer
             return price.ToString("F" + Decimals, CultureInfo.InvariantCulture);
         }
 
+        public List<Candle> Candles(int minutes, int count) => Candle.Walk(Token, Ltp, minutes, count, Round, TickValue, Lot);
+
         public double Bid(int level) => Round(Ltp - (level + 1) * TickValue);
         public double Ask(int level) => Round(Ltp + (level + 1) * TickValue);
         public int Size(int level, bool buy) => (int)((Token.Sum(c => (long)c) + Volume / 3 + level * 37 + (buy ? 11 : 29)) % 50 + 1) * Lot;
@@ -98,11 +100,45 @@ namespace TradeServer
         }
     }
 
+    public sealed class Candle
+    {
+        public DateTime Time;
+        public double Open, High, Low, Close;
+        public long Volume;
+
+        /// <summary>
+        /// Bars walked back from the last price, oldest first; the same key always takes the same
+        /// path, so a series only moves with its last price.
+        /// </summary>
+        public static List<Candle> Walk(string key, double last, int minutes, int count, Func<double, double> round, double tick, int lot)
+        {
+            Random walk = new Random(key.Sum(ch => ch));
+            List<Candle> bars = new List<Candle>();
+            double close = last;
+            DateTime time = DateTime.Now;
+            for (int i = 0; i < count; i++)
+            {
+                double open = round(close * (1 + (walk.NextDouble() - 0.5) / 100));
+                bars.Add(new Candle
+                {
+                    Time = time, Open = open, Close = close, High = Math.Max(open, close) + tick * walk.Next(0, 5), Low = Math.Min(open, close) - tick * walk.Next(0, 5),
+                    Volume = lot * walk.Next(100, 5000)
+                });
+                close = open;
+                time = time.AddMinutes(-minutes);
+            }
+            bars.Reverse();
+            return bars;
+        }
+    }
+
     public sealed class MarketIndex
     {
         public string Name, Seg;
         public double Close, Value;
         public List<Scrip> Members = new List<Scrip>();
+
+        public List<Candle> Candles(int minutes, int count) => Candle.Walk(Name, Value, minutes, count, v => Math.Round(v, 2), 0.05, 1);
 
         public double Change => Math.Round(Value - Close, 2);
         public double PerChange => Math.Round((Value - Close) / Close * 100, 2);

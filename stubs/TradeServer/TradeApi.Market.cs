@@ -153,23 +153,11 @@ namespace TradeServer
         {
             int minutes = interval == "D" || interval.Length == 0 ? 1440 : Math.Max(1, int.TryParse(interval, out int m) ? m : 1);
             int count = Math.Min(200, Math.Max(10, int.TryParse(days, out int d) && d > 0 ? d * (1440 / minutes > 375 ? 375 / Math.Min(375, minutes) : 1) : 60));
-            Random walk = new Random(s.Token.Sum(ch => ch));
-            List<JObject> candles = new List<JObject>();
-            double close = s.Ltp;
-            DateTime time = DateTime.Now;
-            for (int i = 0; i < count; i++)
+            IEnumerable<JObject> candles = s.Candles(minutes, count).Select(b => new JObject
             {
-                double open = s.Round(close * (1 + (walk.NextDouble() - 0.5) / 100));
-                candles.Add(new JObject
-                {
-                    ["time"] = time.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture), ["open"] = s.P(open), ["close"] = s.P(close),
-                    ["high"] = s.P(Math.Max(open, close) + s.TickValue * walk.Next(0, 5)), ["low"] = s.P(Math.Min(open, close) - s.TickValue * walk.Next(0, 5)),
-                    ["volume"] = (s.Lot * walk.Next(100, 5000)).ToString()
-                });
-                close = open;
-                time = time.AddMinutes(-minutes);
-            }
-            candles.Reverse();
+                ["time"] = b.Time.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture), ["open"] = s.P(b.Open), ["close"] = s.P(b.Close),
+                ["high"] = s.P(b.High), ["low"] = s.P(b.Low), ["volume"] = b.Volume.ToString()
+            });
             return Ok(new JObject { ["Exchange"] = s.Exch, ["Token"] = s.Token, ["Interval"] = minutes == 1440 ? "D" : minutes.ToString(), ["values"] = new JArray(candles) });
         }
 

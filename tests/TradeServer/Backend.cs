@@ -16,14 +16,15 @@ namespace Tests.TradeServer
     public sealed class Backend : IDisposable
     {
         public readonly server::TradeServer.Store Store = server::TradeServer.Store.Load();
-        public readonly string Root;
+        public readonly string Root, Base;
         private readonly WebApplication app;
 
         public Backend()
         {
             app = server::TradeServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--tickms", "0" }, Store);
             app.StartAsync().Wait(TimeSpan.FromSeconds(20));
-            Root = app.Urls.First() + "/MobileTradeApi/";
+            Base = app.Urls.First() + "/";
+            Root = Base + "MobileTradeApi/";
         }
 
         /// <summary>
@@ -40,6 +41,29 @@ namespace Tests.TradeServer
                     ? await http.GetAsync(Root + path)
                     : await http.PostAsync(Root + path, new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded"));
                 return JToken.Parse(await reply.Content.ReadAsStringAsync());
+            }
+        }
+
+        /// <summary>
+        /// Sends a body (form fields or JSON, labelled as a form the way the app's third-party calls
+        /// label both; none for a GET) with the given header name/value pairs; returns the status
+        /// and the body.
+        /// </summary>
+        public async Task<(int Code, string Text)> Send(string path, string body, params string[] headers)
+        {
+            using (HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+            using (HttpRequestMessage request = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, Base + path))
+            {
+                for (int i = 0; i + 1 < headers.Length; i += 2)
+                {
+                    request.Headers.TryAddWithoutValidation(headers[i], headers[i + 1]);
+                }
+                if (body != null)
+                {
+                    request.Content = new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded");
+                }
+                HttpResponseMessage reply = await http.SendAsync(request);
+                return ((int)reply.StatusCode, await reply.Content.ReadAsStringAsync());
             }
         }
 
