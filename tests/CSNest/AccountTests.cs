@@ -73,6 +73,25 @@ namespace Tests.CSNest
         }
 
         [Fact]
+        public void Questions_and_images_come_from_the_server_and_the_users_image_is_saved()
+        {
+            F.Login();
+            int iMark = F.Rec.Mark();
+            F.Nest.GetAllQuestions();
+            Assert.Equal(F.State.Seed.Questions.Select(q => q.Index + "|" + q.Text), F.Rec.List(iMark, "GetAllQuestions", "GetAllQuestionsEnd").Select(c => c.S(0) + "|" + c.S(1)));
+            F.Nest.GetAllImages();
+            Assert.Equal(F.State.Seed.Images, F.Rec.List(iMark, "GetAllImages", "GetAllImagesEnd").Select(c => c.S(0)));
+            F.Nest.SaveImage("DEALER1", "5");
+            Assert.Equal("SUCCESS", F.Rec.Wait(iMark, "SaveImageResp").S(0));
+            F.Nest.GetImage("DEALER1");
+            Assert.Equal(F.State.Seed.Images[5], F.Rec.Wait(iMark, "GetImage").S(0));
+            F.Nest.RetrieveImage("boat");
+            Assert.Contains("<title>boat</title>", System.Text.Encoding.UTF8.GetString((byte[])F.Rec.List(iMark, "RetrieveImage", "RetrieveImageEnd").Single().Args[0]));
+            F.Nest.SaveImage("DEALER1", "99");
+            Assert.Equal("[SaveImageCB_notify]: Invalid image 99", F.Rec.Wait(iMark, "ErrorNotify").S(1));
+        }
+
+        [Fact]
         public void User_and_account_details_come_from_the_users_record()
         {
             F.Login();
