@@ -374,7 +374,7 @@ namespace TradeServer
 
         private static DateTime Day(string text, DateTime otherwise)
         {
-            return DateTime.TryParseExact(text ?? "", new[] { "yyyy-MM-dd", "dd-MM-yyyy", "dd/MM/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime day) ? day : otherwise;
+            return DateTime.TryParseExact(text ?? "", new[] { "yyyy-MM-dd", "dd-MM-yyyy", "d/M/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime day) ? day : otherwise;
         }
 
         /// <summary>
@@ -418,7 +418,7 @@ namespace TradeServer
             string xml = await new StreamReader(c.Request.Body).ReadToEndAsync();
             string action = ((string)c.Request.Headers["SOAPAction"] ?? "").Trim('"');
             string method = action.Substring(action.LastIndexOf('/') + 1);
-            Func<string, string> field = name => Regex.Match(xml, "<(?:\\w+:)?" + name + ">([^<]*)<").Groups[1].Value;
+            Func<string, string> field = name => WebUtility.HtmlDecode(Regex.Match(xml, "<(?:\\w+:)?" + name + "(?:\\s[^>]*)?>([^<]*)<").Groups[1].Value);
             string result;
             lock (st.Sync)
             {
@@ -434,7 +434,7 @@ namespace TradeServer
                 }
                 else
                 {
-                    result = Report(method, u);
+                    result = Report(method, u, Day(field("tcStartdate"), DateTime.MinValue), Day(field("tcEnddate"), DateTime.MaxValue.AddDays(-1)).AddDays(1));
                 }
             }
             c.Response.ContentType = "text/xml";
@@ -442,23 +442,27 @@ namespace TradeServer
                 + method + "Result>" + WebUtility.HtmlEncode(result) + "</" + method + "Result></" + method + "Response></s:Body></s:Envelope>");
         }
 
-        private string Report(string method, User u)
+        /// <summary>
+        /// One report over the client's records between the dates (positions are today's, so they
+        /// count only when the range holds today).
+        /// </summary>
+        private string Report(string method, User u, DateTime from, DateTime to)
         {
-            List<Fill> fills = st.Fills.Where(f => f.O.Uid == u.Uid).ToList();
-            List<Position> positions = st.Positions.Where(p => p.Uid == u.Uid).ToList();
+            List<Fill> fills = st.Fills.Where(f => f.O.Uid == u.Uid && f.Time >= from && f.Time < to).ToList();
+            List<Position> positions = st.Positions.Where(p => p.Uid == u.Uid && DateTime.Now >= from && DateTime.Now < to).ToList();
             Func<DateTime, string> day = d => d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             IEnumerable<JObject> rows;
             switch (method)
             {
                 case "getFinancialstmt":
                     double balance = u.Funds["CASH"];
-                    rows = u.FundTxns.Where(t => t["txnAmt"] != null).Select(t =>
+                    rows = u.FundTxns.Where(t => t["txnAmt"] != null && (DateTime)t["time"] >= from && (DateTime)t["time"] < to).Select(t =>
                     {
                         double amount = double.Parse((string)t["txnAmt"], CultureInfo.InvariantCulture) * ((string)t["kind"] == "FW" ? -1 : 1);
                         balance += amount;
                         return new JObject
                         {
-                            ["DDTOFTRAN"] = day(DateTime.Now), ["CVOUCHER"] = t["merRefNo"], ["CDESCRIPT"] = t["comments"], ["CEXCHANGE"] = t["segment"], ["CBANKCODE"] = u.Bank,
+                            ["DDTOFTRAN"] = day((DateTime)t["time"]), ["CVOUCHER"] = t["merRefNo"], ["CDESCRIPT"] = t["comments"], ["CEXCHANGE"] = t["segment"], ["CBANKCODE"] = u.Bank,
                             ["CCHEQUE"] = t["bankRefNo"], ["NDAMOUNT"] = F(amount < 0 ? -amount : 0), ["NCAMOUNT"] = F(amount > 0 ? amount : 0), ["NRUNNINGBALANCE"] = F(balance)
                         };
                     }).ToList();

@@ -131,7 +131,7 @@ namespace TradeServer
             JObject txn = new JObject
             {
                 ["kind"] = kind, ["segment"] = seg, ["txnAmt"] = Money(amount), ["merRefNo"] = st.NextId("M"), ["bankRefNo"] = st.NextId("B"),
-                ["comments"] = kind + " of " + Money(amount) + " for " + seg + " done"
+                ["comments"] = kind + " of " + Money(amount) + " for " + seg + " done", ["time"] = DateTime.Now
             };
             u.FundTxns.Add(txn);
             u.Note((string)txn["comments"]);

@@ -45,22 +45,30 @@ namespace Tests.TradeServer
         }
 
         /// <summary>
-        /// Sends a body (form fields or JSON, labelled as a form the way the app's third-party calls
-        /// label both; none for a GET) with the given header name/value pairs; returns the status
-        /// and the body.
+        /// Sends a body (labelled as a form, the way the app's third-party calls label form fields and
+        /// JSON alike, unless a Content-Type pair says otherwise; none for a GET) with the given
+        /// header name/value pairs; returns the status and the body.
         /// </summary>
         public async Task<(int Code, string Text)> Send(string path, string body, params string[] headers)
         {
             using (HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
             using (HttpRequestMessage request = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, Base + path))
             {
+                string type = "application/x-www-form-urlencoded";
                 for (int i = 0; i + 1 < headers.Length; i += 2)
                 {
-                    request.Headers.TryAddWithoutValidation(headers[i], headers[i + 1]);
+                    if (headers[i] == "Content-Type")
+                    {
+                        type = headers[i + 1];
+                    }
+                    else
+                    {
+                        request.Headers.TryAddWithoutValidation(headers[i], headers[i + 1]);
+                    }
                 }
                 if (body != null)
                 {
-                    request.Content = new StringContent(body, Encoding.UTF8, "application/x-www-form-urlencoded");
+                    request.Content = new StringContent(body, Encoding.UTF8, type);
                 }
                 HttpResponseMessage reply = await http.SendAsync(request);
                 return ((int)reply.StatusCode, await reply.Content.ReadAsStringAsync());

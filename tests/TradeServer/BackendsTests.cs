@@ -29,7 +29,10 @@ namespace Tests.TradeServer
             string[][] mounts =
             {
                 new[] { ServerUrl.TRKDServerURL, "TRKDConnect/" }, new[] { ServerUrl.PronorriVanServerURL, "pronorrivan/" }, new[] { ServerUrl.DUMMYServerURL, "finspotdataserver/" },
-                new[] { ServerUrl.GLOBAL_SERVER_URL, "finspotdataserver/" }, new[] { ServerUrl.ChartServerURL, "dataserver/" }
+                new[] { ServerUrl.GLOBAL_SERVER_URL, "finspotdataserver/" }, new[] { ServerUrl.ChartServerURL, "dataserver/" },
+                new[] { ServerUrl.UnderMaintenance_URL.Replace("maintenance/getmaintenance", ""), "content/webserver/api/content/" },
+                new[] { ServerUrl.WebDPHoldingsURL.Replace("ssodp", ""), "trade/sso/" }, new[] { ServerUrl.BACKOFFICEURL.Split("ReportsApi")[0], "" },
+                new[] { ServerUrl.PreloginAccordNews.Split("News/")[0], "" }, new[] { ServerUrl.PreloginAccordBSEIndices.Split("Stock/")[0], "" }
             };
             string[] mount = mounts.First(m => url.StartsWith(m[0]));
             (int code, string text) = await backend.Send(mount[1] + url.Substring(mount[0].Length), body, headers);
@@ -206,6 +209,101 @@ namespace Tests.TradeServer
             Assert.True((double)chart["bb"]["ub"].Last()[1] > (double)chart["bb"]["lb"].Last()[1]);
             Assert.Equal(30, chart["macd"]["macdH"].Count());
             Assert.Equal("error", (string)(await Call(ServerUrl.ChartServerURL + "report/getindicatorsforprotrade/", "{\"instrument_id\":\"NONE\",\"duration\":\"M\"}")).Json["code"]);
+        }
+
+        [Fact]
+        public async Task Content_overview_constituents_symbol_search_and_dashboard_follow_prices()
+        {
+            Func<Task<JObject>> overview = async () => (JObject)(await Content(ServerUrl.IndicesData, "exchange_segment=nse_cm"))["data"];
+            Assert.Equal(new[] { "Nifty 50", "Nifty Bank" }, (await overview()).Properties().Select(p => p.Name));
+            int advancing = (int)(await overview())["Nifty Bank"]["advance"];
+            server::TradeServer.Scrip hdfc = backend.Store.Find("NSE", "1333");
+            backend.Store.Trade(hdfc, hdfc.Ltp + 5);
+            Assert.Equal(advancing + 1, (int)(await overview())["Nifty Bank"]["advance"]);
+
+            JToken members = await Content(ServerUrl.INDEX_CONSTITUENT, "index_name=Nifty Bank");
+            Assert.Equal(new[] { "3045", "1333" }, members["data"].Select(m => (string)m["omtkn"]));
+            Assert.Equal("FAILURE", (string)(await Content(ServerUrl.INDEX_CONSTITUENT, "index_name=None"))["status"]);
+
+            JToken hits = await Content(ServerUrl.ElasticSearchUrl, "{\"keyword\":\"sbi\",\"searchType\":\"ALL+SPREAD\",\"allowedExchange\":[\"bse_cm\"]}");
+            Assert.Equal("500112", (string)hits["hits"]["hits"].Single()["_source"]["scrip_token"]);
+            Assert.Equal(4, (await Content(ServerUrl.GET_DASHBOARD_NEWS_RECOMMENDATION))["data"].Count());
+        }
+
+        [Fact]
+        public async Task Data_connector_markets_and_institutional_flows()
+        {
+            JToken global = await Data(ServerUrl.GET_GLOBAL_MARKET_DATA);
+            Assert.All(global["data"]["index"], row => Assert.NotNull(row["region"]));
+            JArray equities = (JArray)(await Data(ServerUrl.GET_INDIAN_EQUITIES_DATA))["data"];
+            Assert.Equal(backend.Store.Scrips.Count(x => x.Exch == "NSE" && !x.Derivative), equities.Count);
+            JArray fii = (JArray)(await Data(ServerUrl.GET_FII))["data"];
+            Assert.Equal(10, fii.Count);
+            Assert.All(fii, day => Assert.Equal(Math.Round((double)day["EQGrossPurchase"] - (double)day["EQGrossSales"], 2), (double)day["EQNetPurchaseSales"], 2));
+            Assert.DoesNotContain(fii, day => DateTime.ParseExact((string)day["date"], "dd-MM-yyyy", CultureInfo.InvariantCulture).DayOfWeek == DayOfWeek.Sunday);
+        }
+
+        [Fact]
+        public async Task Admin_server_maintenance_queries_mailbox_tpin_and_registration()
+        {
+            string[] key = { "api-key", "YOUR_ADMIN_API_KEY" };
+            Func<string, string, string[], Task<JToken>> admin = async (url, body, headers) => (await Call(url, body, key.Concat(headers).ToArray())).Json;
+            string token = (string)(await admin(ServerUrl.GetAccessToken, "", new string[0]))["data"]["token"];
+            string[] secure = { "x-access-token", token };
+            Assert.Equal(3, (await admin(ServerUrl.UnderMaintenance_URL, "", new string[0]))["data"].Count());
+            JToken paused = await admin(ServerUrl.SegmentLevelUnderMaintenanceURL, "{\"activityType\":\"FW\",\"segment\":\"CUR\",\"targetSegment\":\"\"}", new string[0]);
+            Assert.Equal(new[] { "1", "0" }, paused["data"].Select(m => (string)m["status"]));
+
+            Assert.Equal(401, (int)(await admin(ServerUrl.GetMyQuery, "{\"userid\":\"TEST1\"}", new[] { "x-access-token", "stale" }))["code"]);
+            Assert.NotNull((await admin(ServerUrl.GetMyQuery, "{\"userid\":\"TEST1\",\"accountid\":\"TEST1\"}", secure))["data"]["Funds"]);
+            JToken sent = await admin(ServerUrl.SendMyQuery, "{\"userid\":\"TEST1\",\"accountid\":\"TEST1\",\"query\":\"Pay-in not shown\"}", secure);
+            string today = DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            JToken mail = await admin(ServerUrl.MailUrl, "{\"msgType\":\"My Inbox\",\"start_date\":\"" + today + "\",\"end_date\":\"" + today + "\",\"userid\":\"TEST1\",\"accountid\":\"TEST1\"}", secure);
+            Assert.Contains(mail["data"], m => ((string)m["message"]).StartsWith("Query " + ((string)sent["data"]).Split(' ').Last() + ":"));
+            Assert.Equal(400, (int)(await admin(ServerUrl.SOAPURL, "{\"tpin\":\"12345\",\"accountid\":\"TEST1\",\"userid\":\"TEST1\"}", secure))["code"]);
+            Assert.Equal(200, (int)(await admin(ServerUrl.SOAPURL, "{\"tpin\":\"123456\",\"accountid\":\"TEST1\",\"userid\":\"TEST1\"}", secure))["code"]);
+
+            Assert.Equal(2, (await admin(ServerUrl.Open_Account_Product_Type, null, new string[0])).Count());
+            string applicant = "{\"name\":\"New One\",\"mobile\":\"9000000009\",\"email\":\"new1@mail.example\"}";
+            Assert.Equal("SUCCESS", (string)(await admin(ServerUrl.OpenAccountPRONorriVan, applicant, new string[0]))["status"]);
+            Assert.Equal("FAILURE", (string)(await admin(ServerUrl.OpenAccountPRONorriVan, applicant, new string[0]))["status"]);
+            Assert.Equal(401, (await Call(ServerUrl.UnderMaintenance_URL, "", "api-key", "wrong")).Code);
+        }
+
+        [Fact]
+        public async Task Sso_pages_show_the_session_user_and_back_office_soap_reports_read_the_app_envelope()
+        {
+            backend.Store.Sessions["sso-test"] = new server::TradeServer.Session { Token = "sso-test", OmToken = "om-1", User = backend.Store.Users["TEST1"], LastSeen = DateTime.UtcNow };
+            (int code, JToken page) = await Call(ServerUrl.WebDPHoldingsURL + "?sLoginId=TEST1&token=om-1", null);
+            Assert.Equal(200, code);
+            Assert.Contains("INE002A01018: 40 free", (string)page);
+            Assert.Equal(401, (await Call(ServerUrl.SSO_FundTransfer + "?sLoginId=TEST1&token=stale", null)).Code);
+
+            Func<string, string, string, Task<string>> soap = async (method, password, end) =>
+            {
+                string field(string name, string value) => "<ns1:" + name + " xsi:type=\"xsd:string\">" + value + "</ns1:" + name + ">";
+                string body = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:ns1=\"http://tempuri.org/\"><SOAP-ENV:Body><ns1:" + method + ">"
+                    + field("tcFinYear", "2024-2025") + field("tcStartdate", "1/04/2024") + field("tcEnddate", end) + field("tcClientcode", "TEST1") + field("tcFirmfilter", "UTI-000001")
+                    + field("tcUserid", "SERVICE_USER_ID") + field("tcUserpsw", password) + "</ns1:" + method + "></SOAP-ENV:Body></SOAP-ENV:Envelope>";
+                string xml = (string)(await Call(ServerUrl.BACKOFFICEURL, body, "Content-Type", "text/xml", "SOAPAction", "http://tempuri.org/IService1/" + method)).Json;
+                return System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(xml, "<" + method + "Result>(.*)</" + method + "Result>").Groups[1].Value);
+            };
+            string demat = await soap("getDematDetails", "SERVICE_PASSWORD", DateTime.Today.ToString("d/MM/yyyy", CultureInfo.InvariantCulture));
+            Assert.StartsWith("DEMATDETAILS~", demat);
+            Assert.Equal(new[] { "INE002A01018", "INE009A01021" }, JArray.Parse(demat.Split('~')[1]).Select(r => (string)r["CISINCODE"]));
+            Assert.Equal("Invalid service credentials", await soap("getDematDetails", "wrong", "1/04/2025"));
+            Assert.Equal("No Data", await soap("getTranstatement", "SERVICE_PASSWORD", "2/04/2024"));
+            Assert.Equal(404, (await backend.Send("ReportsApi/Download/TEST1_19990101.pdf", null)).Code);
+        }
+
+        [Fact]
+        public async Task Pre_login_feeds_answer_their_exchange_and_check_the_token()
+        {
+            JArray bse = (JArray)(await Call(ServerUrl.PreloginAccordBSEIndices, null)).Json["Table"];
+            Assert.Equal("SENSEX", (string)bse.Single()["IndexName"]);
+            Assert.Equal(5, (await Call(ServerUrl.PreloginAccordPreWatchlist, null)).Json["Table"].Count());
+            Assert.Equal(4, (await Call(ServerUrl.PreloginAccordNews, null)).Json["Table"].Count());
+            Assert.Equal(401, (await Call(ServerUrl.PreloginAccordNSEIndices.Replace("YOUR_ACCORD_TOKEN", "stale"), null)).Code);
         }
     }
 }
