@@ -98,10 +98,18 @@ namespace ProTrade.Host
             }
         }
 
+        // Work off the main thread may change the pages while they are read; then the next look counts.
         string Refresh()
         {
-            screen.UpdateLifecycle();
-            return screen.Render();
+            try
+            {
+                screen.UpdateLifecycle();
+                return screen.Render();
+            }
+            catch (InvalidOperationException)
+            {
+                return "";
+            }
         }
 
         void Settle()
