@@ -140,7 +140,7 @@ namespace CSNestDotNet
             TO_DATE = 65091,
             SCRIPT_UPDATE_TIME = 65092,
             SYMBOL = 10100,
-            NEST_T_INDEX_NAME = 63080
+            NEST_T_INDEX_NAME = 65093
         }
         #endregion
     }

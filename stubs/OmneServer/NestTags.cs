@@ -17,6 +17,6 @@ namespace OmneServer
         public const int MW_INFO = 65079;
         public const int MW_NAME_DISPLAY = 65080;
         public const int SCRIPT_UPDATE_TIME = 65092;
-        public const int NEST_T_INDEX_NAME = 63080;
+        public const int NEST_T_INDEX_NAME = 65093;
     }
 }
