@@ -1,4 +1,4 @@
-// Stands in for ProTrade's other backends: content server, data connector, data server, admin server, SSO pages, back-office SOAP service, pre-login feeds and charts data server.
+// Stands in for ProTrade's other backends: content server, data connector, data server, admin server, SSO pages, brokerage calculator, back-office SOAP service, pre-login feeds and charts data server.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +59,7 @@ namespace TradeServer
             app.MapGet("/finspotdataserver/{**path}", (HttpContext c, string path) => ReportFile(c, path));
             app.MapMethods("/content/webserver/api/content/{**path}", new[] { "GET", "POST" }, (HttpContext c, string path) => Answer(c, () => Admin(c, path)));
             app.MapGet("/trade/sso/{page}", (HttpContext c, string page) => Sso(c, page));
+            app.MapGet("/PaymentGateway_BRK/Main/BrokerageCalculation.jsp", (Func<HttpContext, Task>)Brokerage);
             app.MapPost("/ReportsApi/Service1.svc", (Func<HttpContext, Task>)Soap);
             app.MapGet("/ReportsApi/Download/{file}", (HttpContext c, string file) => Pdf(c, file));
             app.MapGet("/Stock/{action}", (HttpContext c, string action) => Answer(c, () => Accord(c, action)));
@@ -378,31 +379,61 @@ namespace TradeServer
         }
 
         /// <summary>
-        /// The single-sign-on pages: the session token and user from the query string name a live
-        /// session; the page shows that user's figures.
+        /// The single-sign-on pages: the page shows the session user's figures.
         /// </summary>
-        private async Task Sso(HttpContext c, string page)
+        private Task Sso(HttpContext c, string page)
+        {
+            return WebPage(c, u => new KeyValuePair<string, IEnumerable<string>>(
+                new Dictionary<string, string> { ["ssodp"] = "DP holdings", ["ssobp"] = "Buying power", ["ssoft"] = "Fund transfer", ["ssofw"] = "Fund withdrawal", ["ssoln"] = "Lien", ["ssoul"] = "Unlien", ["ssoisft"] = "Inter-segment transfer" }
+                    .TryGetValue(page, out string t) ? t : null,
+                page == "ssodp" ? u.Holdings.Select(h => h.Isin + ": " + (h.Qty - h.Used - h.Blocked) + " free, " + h.Blocked + " blocked")
+                    : ((JObject)st.Seed["limitSegments"]).Properties().Select(p => p.Name + ": " + F(st.Available(u, p.Name)) + " available")));
+        }
+
+        /// <summary>
+        /// The brokerage calculator: the charges on the order in the query string (at the last
+        /// price for market orders), intraday products at a capped rate, delivery at its own.
+        /// </summary>
+        private Task Brokerage(HttpContext c)
+        {
+            Func<string, string> q = name => (string)c.Request.Query[name] ?? "";
+            return WebPage(c, u =>
+            {
+                Scrip s = st.Find(q("exch"), q("tkn"));
+                double.TryParse(q("qty"), NumberStyles.Float, CultureInfo.InvariantCulture, out double qty);
+                double.TryParse(q("pt") == "MKT" || q("pt") == "SL-M" ? q("ltp") : q("price"), NumberStyles.Float, CultureInfo.InvariantCulture, out double price);
+                if (s == null || qty <= 0 || price <= 0)
+                {
+                    return new KeyValuePair<string, IEnumerable<string>>("Brokerage", new[] { "Give a scrip, quantity and price" });
+                }
+                JObject rate = (JObject)st.Seed["brokerage"];
+                bool delivery = q("prdcode") == "CNC", buy = q("type") == "B";
+                double value = qty * price, fee = delivery ? value * (double)rate["deliveryPercent"] / 100 : Math.Min((double)rate["max"], value * (double)rate["intradayPercent"] / 100);
+                double stt = delivery || !buy ? value * (double)rate[delivery ? "sttDeliveryPercent" : "sttIntradayPercent"] / 100 : 0, exchange = value * (double)rate["exchangePercent"] / 100;
+                double gst = (fee + exchange) * (double)rate["gstPercent"] / 100, stamp = buy ? value * (double)rate["stampPercent"] / 100 : 0;
+                return new KeyValuePair<string, IEnumerable<string>>("Brokerage for " + (buy ? "buying " : "selling ") + qty + " " + s.Tsym + " at " + s.P(price), new[]
+                {
+                    "Turnover: " + F(value), "Brokerage: " + F(fee), "STT: " + F(stt), "Exchange charges: " + F(exchange), "GST: " + F(gst), "Stamp duty: " + F(stamp),
+                    "Total charges: " + F(fee + stt + exchange + gst + stamp)
+                });
+            });
+        }
+
+        /// <summary>
+        /// A web page for the live session that the OM session token and user in the query string
+        /// name, titled and listed by the view (no title: no such page).
+        /// </summary>
+        private async Task WebPage(HttpContext c, Func<User, KeyValuePair<string, IEnumerable<string>>> view)
         {
             string body;
             lock (st.Sync)
             {
                 Session s = st.Sessions.Values.FirstOrDefault(x => x.OmToken != null && x.OmToken == c.Request.Query["token"] && string.Equals(x.User.Uid, c.Request.Query["sLoginId"], StringComparison.OrdinalIgnoreCase));
-                if (s == null)
-                {
-                    c.Response.StatusCode = 401;
-                    body = "<html><body><p>Session expired, please log in again.</p></body></html>";
-                }
-                else
-                {
-                    User u = s.User;
-                    IEnumerable<string> lines = page == "ssodp"
-                        ? u.Holdings.Select(h => h.Isin + ": " + (h.Qty - h.Used - h.Blocked) + " free, " + h.Blocked + " blocked")
-                        : ((JObject)st.Seed["limitSegments"]).Properties().Select(p => p.Name + ": " + F(st.Available(u, p.Name)) + " available");
-                    string title = new Dictionary<string, string> { ["ssodp"] = "DP holdings", ["ssobp"] = "Buying power", ["ssoft"] = "Fund transfer", ["ssofw"] = "Fund withdrawal", ["ssoln"] = "Lien", ["ssoul"] = "Unlien", ["ssoisft"] = "Inter-segment transfer" }
-                        .TryGetValue(page, out string t) ? t : null;
-                    c.Response.StatusCode = title == null ? 404 : 200;
-                    body = "<html><body><h3>" + WebUtility.HtmlEncode(title ?? page) + " - " + WebUtility.HtmlEncode(u.Uid) + "</h3><ul>" + string.Concat(lines.Select(l => "<li>" + WebUtility.HtmlEncode(l) + "</li>")) + "</ul></body></html>";
-                }
+                KeyValuePair<string, IEnumerable<string>> page = s == null ? default : view(s.User);
+                c.Response.StatusCode = s == null ? 401 : page.Key == null ? 404 : 200;
+                body = s == null ? "<html><body><p>Session expired, please log in again.</p></body></html>"
+                    : "<html><body><h3>" + WebUtility.HtmlEncode(page.Key ?? "No such page") + " - " + WebUtility.HtmlEncode(s.User.Uid) + "</h3><ul>"
+                        + string.Concat(page.Value.Select(l => "<li>" + WebUtility.HtmlEncode(l) + "</li>")) + "</ul></body></html>";
             }
             c.Response.ContentType = "text/html";
             await c.Response.WriteAsync(body);

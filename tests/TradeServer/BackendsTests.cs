@@ -32,7 +32,8 @@ namespace Tests.TradeServer
                 new[] { ServerUrl.GLOBAL_SERVER_URL, "finspotdataserver/" }, new[] { ServerUrl.ChartServerURL, "dataserver/" },
                 new[] { ServerUrl.UnderMaintenance_URL.Replace("maintenance/getmaintenance", ""), "content/webserver/api/content/" },
                 new[] { ServerUrl.WebDPHoldingsURL.Replace("ssodp", ""), "trade/sso/" }, new[] { ServerUrl.BACKOFFICEURL.Split("ReportsApi")[0], "" },
-                new[] { ServerUrl.PreloginAccordNews.Split("News/")[0], "" }, new[] { ServerUrl.PreloginAccordBSEIndices.Split("Stock/")[0], "" }
+                new[] { ServerUrl.PreloginAccordNews.Split("News/")[0], "" }, new[] { ServerUrl.PreloginAccordBSEIndices.Split("Stock/")[0], "" },
+                new[] { ServerUrl.BrokerageInfoUrl.Split("PaymentGateway_BRK")[0], "" }
             };
             string[] mount = mounts.First(m => url.StartsWith(m[0]));
             (int code, string text) = await backend.Send(mount[1] + url.Substring(mount[0].Length), body, headers);
@@ -271,13 +272,17 @@ namespace Tests.TradeServer
         }
 
         [Fact]
-        public async Task Sso_pages_show_the_session_user_and_back_office_soap_reports_read_the_app_envelope()
+        public async Task Sso_and_brokerage_pages_show_the_session_user_and_back_office_soap_reports_read_the_app_envelope()
         {
             backend.Store.Sessions["sso-test"] = new server::TradeServer.Session { Token = "sso-test", OmToken = "om-1", User = backend.Store.Users["TEST1"], LastSeen = DateTime.UtcNow };
             (int code, JToken page) = await Call(ServerUrl.WebDPHoldingsURL + "?sLoginId=TEST1&token=om-1", null);
             Assert.Equal(200, code);
             Assert.Contains("INE002A01018: 40 free", (string)page);
             Assert.Equal(401, (await Call(ServerUrl.SSO_FundTransfer + "?sLoginId=TEST1&token=stale", null)).Code);
+            string brokerage = (string)(await Call(ServerUrl.BrokerageInfoUrl + "sLoginId=TEST1&sAccountId=TEST1&token=om-1&wtype=NR&pt=L&price=800&qty=10&discqty=0&ret=DAY&type=B&tkn=3045"
+                + "&prdcode=MIS&ltp=820&src=PROMOB&exch=nse_cm", null)).Json;
+            Assert.Contains("Brokerage: 2.40", brokerage);
+            Assert.Contains("Total charges: 4.34", brokerage);
 
             Func<string, string, string, Task<string>> soap = async (method, password, end) =>
             {
