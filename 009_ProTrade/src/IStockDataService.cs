@@ -15,7 +15,7 @@ namespace ProTrade
     {
         void ChartData(string Exchange, string Symbol, string Interval, Utility.GraphType type, Action<JArray, int, string> responseCallback);
         void GetFullChartData(ScripModel scripModel, string days, Action<JObject, int, string> responseCallback);
-        void ShowQuotes(ScripModel sm, bool forceGetQuote, Action<ScripModel, int, string> responseCallback);
+        void ShowQuotes(ScripModel sm, bool forceGetQuote = false, Action<ScripModel, int, string> responseCallback = null);
         void ShowMarketPicture(string Exchange, string Symbol, Action<ScripMarketPictureModel, int, string> responseCallback);
         void SecurityInformation(ScripModel scriptModel, Action<ScripInformationModel, int, string> responseCallback);
         /// <summary>

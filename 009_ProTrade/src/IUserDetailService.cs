@@ -23,7 +23,7 @@ namespace ProTrade
         /// <summary>
         /// Unlike the other calls, the callback comes first and the force flag follows it.
         /// </summary>
-        void GetLotWeight(Action<JObject, int, string> responseCallback, bool force);
+        void GetLotWeight(Action<JObject, int, string> responseCallback, bool force = false);
         void SetLotWeight(string lotweight, Action<string, int, string> responseCallback);
         void GetOMSessionToken(Action<string, int, string> responseCallback);
         void GetAccessToken(Action<string, int, string> responseCallback);
