@@ -120,10 +120,15 @@ namespace TradeServer
 
         /// <summary>
         /// The data connector and data server take the token that the connector's access-token call
-        /// hands out, as a bearer token; that call itself takes the API key.
+        /// hands out, as a bearer token; that call itself takes the API key, and the connector's
+        /// static data files take nothing.
         /// </summary>
         private Reply Bearer(HttpContext c)
         {
+            if (Regex.IsMatch(c.Request.Path.Value, "/data/[^/]+\\.json$"))
+            {
+                return null;
+            }
             if (c.Request.Path.Value.EndsWith("api/auth/getAccessToken", StringComparison.OrdinalIgnoreCase))
             {
                 return c.Request.Headers["API_KEY"] == Key("trkd") ? null : R(Fail(401, "Invalid api key"), 401);

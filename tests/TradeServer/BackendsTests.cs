@@ -115,7 +115,7 @@ namespace Tests.TradeServer
             Assert.Equal("", (string)(await Data(ServerUrl.GET_STOCKQUOTE_BY_RIC + "NONE.NS"))["data"]);
 
             Assert.Equal("hi-IN", (string)(await Data(ServerUrl.GET_COUNTRY_CURRENCY_DATA))["IN"]);
-            Assert.Equal("all", (string)(await Data(ServerUrl.GET_COUNTRY_DATA))[0]["code"]);
+            Assert.Equal("all", (string)(await Call(ServerUrl.GET_COUNTRY_DATA, null)).Json[0]["code"]);
         }
 
         [Fact]
