@@ -13,7 +13,7 @@ namespace ProTrade
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public int DecimalPrecision { get; set; }
+        public int? DecimalPrecision { get; set; }
 
         public string BuyPrice { get { return buyPrice; } set { buyPrice = value; Changed(); } }
 

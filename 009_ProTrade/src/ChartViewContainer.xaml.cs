@@ -21,7 +21,7 @@ namespace ProTrade
         /// Dropdown entries, added in the constructor in display order; each Name is the chart type
         /// string sent to the page.
         /// </summary>
-        ObservableCollection<NameModel> nameList = new ObservableCollection<NameModel>();
+        ObservableCollection<NameModelNew> nameList = new ObservableCollection<NameModelNew>();
         public string nameGraphList;
         private string PageName;
         /// <summary>
@@ -85,13 +85,13 @@ namespace ProTrade
             icon.setIcon(backButton, FontIcon.BACK_BOLD);
 
             dropDownButtonView.Text = "LINE";
-            NameModel model = new NameModel();
+            NameModelNew model = new NameModelNew();
             model.Name = "LINE";
             nameList.Add(model);
-            model = new NameModel();
+            model = new NameModelNew();
             model.Name = "OHLC";
             nameList.Add(model);
-            model = new NameModel();
+            model = new NameModelNew();
             model.Name = "CANDLESTICK";
             nameList.Add(model);
             
@@ -107,7 +107,7 @@ namespace ProTrade
                 if (DropDownListView.SelectedItem != null)
                 {
                     fontIcon.setIcon(DropdownArrowLabel, FontIcon.DOWN);
-                    NameModel item = DropDownListView.SelectedItem as NameModel;
+                    NameModelNew item = DropDownListView.SelectedItem as NameModelNew;
                     item.BackColor = UIConstants.Dropdown_List_Selected_Background_Color;
                     dropDownButtonView.Text = item.Name;
                     nameGraphList = item.Name;

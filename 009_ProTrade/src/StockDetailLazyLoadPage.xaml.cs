@@ -17,7 +17,6 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using ProTrade.ProTradeNortavio;
 
 namespace ProTrade
 {

@@ -6,12 +6,43 @@ namespace ProTrade
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StockDetailTopView : ContentView
     {
+        private StackLayout scripLayout, newScripLayout, firstcolumn, secondcolumn, Scannericons;
+        private FontLabel signtext, FlashIcon;
+        private Label symbol, bestBuyPrice, asksize, exchange, lastTradePrice, price, bestSellPrice, bidSize, company_s;
+        private BaseLabel symbol_s, exchange_s, Price_s, Change_s;
+
         /// <summary>
         /// All three layouts start hidden; callers must set IsVisible to show one.
         /// </summary>
         public StockDetailTopView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Shows the scrip in the two-column layout, bound to the model so ticks show at once.
+        /// </summary>
+        public void setupScrip(ScripModel scripModel, Page page)
+        {
+            BindingContext = scripModel;
+            symbol_s.SetBinding(Label.TextProperty, "DisplaySymbol");
+            exchange_s.SetBinding(Label.TextProperty, "ExchangeData");
+            company_s.SetBinding(Label.TextProperty, "SymbolDescription");
+            Price_s.SetBinding(Label.TextProperty, "LastTradePriceString");
+            Price_s.SetBinding(Label.TextColorProperty, "SignalColor");
+            Change_s.SetBinding(Label.TextProperty, "Price");
+            newScripLayout.IsVisible = true;
+        }
+
+        public void removeBinding()
+        {
+            symbol_s.RemoveBinding(Label.TextProperty);
+            exchange_s.RemoveBinding(Label.TextProperty);
+            company_s.RemoveBinding(Label.TextProperty);
+            Price_s.RemoveBinding(Label.TextProperty);
+            Price_s.RemoveBinding(Label.TextColorProperty);
+            Change_s.RemoveBinding(Label.TextProperty);
+            BindingContext = null;
         }
 
         /// <summary>
@@ -43,7 +74,7 @@ namespace ProTrade
             };
             Grid.SetRow(scripLayout, 0);
             scripLayout.SetDynamicResource(View.MarginProperty, "App_CellMargin");
-            scripLayout.SetDynamicResource(Layout.PaddingProperty, "App_DividerMargin");
+            scripLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "App_DividerMargin");
 
             signtext = new FontLabel
             {

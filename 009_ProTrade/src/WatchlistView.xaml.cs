@@ -793,7 +793,7 @@ namespace ProTrade
                 {
                     switch (obj)
                     {
-                        case CustomAlertButtonType.positive:
+                        case CustomAlertButtonType.PositiveButton:
 
                             // The count is taken when the user confirms, so later changes to
                             // selectedList do not alter the number reported to the delete

@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace DalvoVio
+namespace ProTrade
 {
     public class CustomWebView : ContentView
     {
