@@ -73,16 +73,24 @@ namespace ProTrade
         /// <summary>
         /// Adds a segment per title, each width wide when a width is given.
         /// </summary>
-        public void AddSegments(string[] titles, int width = 0)
+        public void AddSegments(string[] titles, double? width = null)
         {
             if (width > 0)
             {
-                setSegmentDefaultWidth(width);
+                setSegmentDefaultWidth((int)width);
             }
             foreach (string title in titles)
             {
                 AddSegment(title);
             }
+        }
+
+        /// <summary>
+        /// The index of the segment with this title, or -1.
+        /// </summary>
+        public int GetIndexOfSegmentName(string title)
+        {
+            return segments.FindIndex(segment => segment.Text == title);
         }
 
         public void clearSegments()
