@@ -3,7 +3,6 @@
  * setup and binding removal straight through to it.
  */
 using Newtonsoft.Json.Linq;
-using ProTrade.Model;
 using Xamarin.Forms;
 
 namespace ProTrade
