@@ -13,5 +13,6 @@ namespace ProTrade
         void GetBillEntireYear(string tcFinYear, string tcClientcode, string tcStartdate, string tcEnddate, string tcExchange, string tcbookType, string tcFirmfilter, Action<int, string, ObservableCollection<BOYearBillModel>> responseCallback);
         void GetDigitalContract(string tcFinYear, string tcClientcode, string tcStartdate, string tcEnddate, string p_FirmNumber, int? Product, string tcExchange, Action<int, string, ObservableCollection<BODigiContractModel>> responseCallback);
         void GetProfitAndLoss(string tcFinYear, string tcStartdate, string tcEnddate, string tcMarketdate, string tcExchange, string tcBooktype, string tcClientcode, string tcFirmfilter, string tcProduct, string reporttype, Action<int, string, ObservableCollection<BOProfitLossModel>> responseCallback);
+        void GetForm10Db(string tcFinYear, string tcClientcode, string tcStartdate, string tcEnddate, string tcFirmfilter, Action<int, string, ObservableCollection<BOForm10Model>> responseCallback);
     }
 }

@@ -23,5 +23,6 @@ namespace ProTrade
         void GetDeviceIMEI(JObject jsonObj, Action<object> responseCallback);
         void ForgotUsername(string mode, string pan, string emailorcell, Action<object> responseCallback);
         void AccountType(Action<ObservableCollection<LoginAccountModel>, int, string> responseCallback);
+        void Logout(JObject jsonObj, Action<object> responseCallback);
     }
 }

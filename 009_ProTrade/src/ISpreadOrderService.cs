@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using System.Collections.ObjectModel;
 using System;
 
@@ -9,5 +10,7 @@ namespace ProTrade
         ObservableCollection<SpreadOrderModel> FilterOrderBook(OrderFilterType filterType);
         void GetSpreadOrderHistory(SpreadOrderModel som, Action<ObservableCollection<SpreadOrderHistoryModel>, int, string> responseCallback);
         bool IsExchangeSupportSpreadOrder(string Exchange);
+        void ModifySpreadOrder(SpreadOrderModel som, string Qty, string Price, Action<JObject, int, string> responseCallback);
+        void CancelSpreadOrder(string NestOrderNo, string RequestId, Action<JObject, int, string> responseCallback);
     }
 }
