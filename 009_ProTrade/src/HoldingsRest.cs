@@ -32,7 +32,7 @@ namespace ProTrade
         /// refresh cycle is running.
         /// </summary>
         System.Timers.Timer Timer;
-        ZenberixFeeder ZenberixFeeder;
+        OmneFeeder ZenberixFeeder;
         IStockDataService StockDataRest;
         /// <summary>
         /// Reused by GetSCSIHoldings, which clears it on each call and hands the same collection to

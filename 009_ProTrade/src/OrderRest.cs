@@ -699,11 +699,11 @@ namespace ProTrade
                         // Looks up a localized label under "DETAIL_" plus the code. Any "DETAIL_"
                         // prefix left in the result is stripped, so a lookup that returns its key
                         // shows just the raw code, for example "B".
-                        model.ActionDisplay = Localization.L10n.Localize("DETAIL_" + model.Action, "").Replace("DETAIL_", "");
+                        model.ActionDisplay = L10n.Localize("DETAIL_" + model.Action, "").Replace("DETAIL_", "");
                         model.OrderType = item["Prctype"].ToString();
                         // Hyphens are removed from the order type before lookup, so "SL-M" is
                         // looked up as "DETAIL_SLM".
-                        model.OrderTypeDisplay = Localization.L10n.Localize("DETAIL_" + item["Prctype"].ToString().Replace("-", ""), "").Replace("DETAIL_", "");
+                        model.OrderTypeDisplay = L10n.Localize("DETAIL_" + item["Prctype"].ToString().Replace("-", ""), "").Replace("DETAIL_", "");
                         model.DiscQty = Utility.ParseInt(item["Dscqty"].ToString());
                         model.CanceledQty = Utility.ParseInt(item["Cancelqty"].ToString());
                         model.Price = Utility.ParseDouble(item["Prc"].ToString());
@@ -714,7 +714,7 @@ namespace ProTrade
                         model.Status = item["Status"].ToString();
                         model.FilledShares = Utility.ParseInt(item["Fillshares"].ToString());
                         model.ProductCode = item["Pcode"].ToString();
-                        model.ProductCodeDisplay = Localization.L10n.Localize("DETAIL_" + model.ProductCode, "").Replace("DETAIL_", "");
+                        model.ProductCodeDisplay = L10n.Localize("DETAIL_" + model.ProductCode, "").Replace("DETAIL_", "");
                         model.AvgPrice = Utility.ParseDouble(item["Avgprc"].ToString());
                         model.TotalQty = Utility.ParseInt(item["Qty"].ToString());
                         model.PendingQty = Utility.ParseInt(item["Unfilledsize"].ToString());

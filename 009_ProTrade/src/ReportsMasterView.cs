@@ -212,7 +212,7 @@ namespace ProTrade
             // shows the bottom loader.
             if (t1 == "-1")
             {
-                if (hasRequestSent == RequestStatus.Started)
+                if (hasRequestSent == RequestStatus.Requested)
                 {
                     this.activityIndicator.IsVisible = true;
                     this.activityIndicator.IsRunning = true;

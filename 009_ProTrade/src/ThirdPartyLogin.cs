@@ -141,7 +141,7 @@ namespace ProTrade
 		{
 			var Response = (JObject)data;
 
-			if (Convert.ToInt32(Response["status"].ToString()) == PreLoginHttpClientRest.NoInternet)
+			if (Convert.ToInt32(Response["status"].ToString()) == HttpClientRest.NoInternet)
 			{
 				Device.BeginInvokeOnMainThread(() =>
 				{
@@ -157,7 +157,7 @@ namespace ProTrade
 					}, Convert.ToInt32(Response["status"].ToString()), Response["error_message"].ToString(), false);
 				});
 			}
-			else if (Convert.ToInt32(Response["status"].ToString()) == PreLoginHttpClientRest.ServerIssue)
+			else if (Convert.ToInt32(Response["status"].ToString()) == HttpClientRest.ServerIssue)
 			{
 				// Unlike the no-internet branch, the spinner stays up until the user answers the
 				// alert. Only the first button (RETRY) resends; CANCEL just restores the button.

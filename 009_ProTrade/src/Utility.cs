@@ -149,7 +149,7 @@ namespace ProTrade
         public static string ReadFile(string fileName)
         {
             var assembly = typeof(ServerUrl).GetTypeInfo().Assembly;
-            Stream stream = assembly.GetManifestResourceStream(GetResourcePath() + fileName);
+            Stream stream = assembly.GetManifestResourceStream(Dependency.GetResourcePath() + fileName);
             string text = "";
 
             using (var reader = new System.IO.StreamReader(stream))

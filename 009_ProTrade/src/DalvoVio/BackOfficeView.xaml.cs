@@ -80,23 +80,23 @@ namespace DalvoVio
                 // Comparison is exact and case-sensitive; a name with no match falls through and
                 // nothing opens.
                 if (item.Name.Equals("Fin Statement")){
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.FIN_STATEMENT), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.FIN_STATEMENT), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Contract Notes")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.DIGITAL_CONTRACT), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.DIGITAL_CONTRACT), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Transaction Statement")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.GLOBAL_TRANSACTION), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.GLOBAL_TRANSACTION), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Cap Gain Statement")){
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.CAPITAL_GAIN_STATEMENT), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.CAPITAL_GAIN_STATEMENT), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Global Derivative Expiry")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.GLOBAL_DELIVERY_EXPIRY_EXPIRED), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.GLOBAL_DELIVERY_EXPIRY_EXPIRED), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Demat Details")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.DEMAT_DETAILS), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.DEMAT_DETAILS), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Profit & Loss")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.PROFILT_AND_LOSS), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.PROFILT_AND_LOSS), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Bill Detail")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.BILL_ENTIRE_YEAR), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.BILL_ENTIRE_YEAR), item.Name, false, null, false, true);
                 } else if (item.Name.Equals("Form10B")) {
-                    MainPage.DalvoVioNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.FORM_TENDB), item.Name, false, null, false, true);
+                    MainPage.ProTradeNavigation.OpenWidget(new BackOfficeFormPage(BOMODE.FORM_TENDB), item.Name, false, null, false, true);
                 }
             });
         }

@@ -271,8 +271,8 @@ namespace DalvoVio
             String BuySell = CurrentBasketTransactionType == BasketTransactionType.Buy_Basket ? Keys.BUY_K : Keys.SELL_K;
             BasketOrderWidget basketOrderWidget = new BasketOrderWidget(BuySell);
             basketOrderWidget.SetData(CurrentBasketModel, InvestmentStockModelList, TotalAmountValue);
-            MainPage.DalvoVioNavigation.NormalPageIcon();
-            MainPage.DalvoVioNavigation.OpenWidget(basketOrderWidget, L10n.Localize("PLACE_ORDER_CAPS_OFF"), DeviceInfo.Idiom == DeviceIdiom.Tablet);
+            MainPage.ProTradeNavigation.NormalPageIcon();
+            MainPage.ProTradeNavigation.OpenWidget(basketOrderWidget, L10n.Localize("PLACE_ORDER_CAPS_OFF"), DeviceInfo.Idiom == DeviceIdiom.Tablet);
         }
 
         /// <summary>

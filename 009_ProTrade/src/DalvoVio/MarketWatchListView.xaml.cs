@@ -249,7 +249,7 @@ namespace DalvoVio
                 else if (index == 2)
                 {
                     PreLoginStockDetailPage stkDetailsPage = new PreLoginStockDetailPage(selectedItem.ScripToken, selectedItem.ExchangeName, selectedItem.TradingSymbol);
-                    DalvoVioNavigation.OpenWidgetInModel(stkDetailsPage, selectedItem.TradingSymbol);
+                    ProTradeNavigation.OpenWidgetInModel(stkDetailsPage, selectedItem.TradingSymbol);
                 }
 
             }

@@ -48,11 +48,11 @@ namespace DalvoVio
 		}
 
 
-		public void DalvovioPlusOpenAccount(JObject UserDetailDict, Action<object> responseCallback)
+		public void PronorriVanOpenAccount(JObject UserDetailDict, Action<object> responseCallback)
 		{
 			// The account details are posted as serialized JSON; the raw response is handed back
 			// unparsed.
-			NetworkManager.PostDalvovioPlusAdminData(ServerUrl.OpenAccountDALVOVIOPlus, UserDetailDict.ToString(), (obj) => { responseCallback.Invoke(obj); });
+			NetworkManager.PostDalvovioPlusAdminData(ServerUrl.OpenAccountPRONorriVan, UserDetailDict.ToString(), (obj) => { responseCallback.Invoke(obj); });
 		}
   }
 }

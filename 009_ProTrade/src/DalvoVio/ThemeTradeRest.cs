@@ -393,7 +393,7 @@ namespace DalvoVio
                     basketModel.UpdateTime = Utility.FormatDateTime(data["update_time"].ToString(), Utility.DateType.PORTFOLIODATE);
                     // The image field is a path relative to the plus server, joined by plain
                     // concatenation.
-                    basketModel.Image = ServerUrl.DalvovioPlusServerURL + data["image"].ToString();
+                    basketModel.Image = ServerUrl.PronorriVanServerURL + data["image"].ToString();
                     basketModel.Category = data["category"].ToString();
                     basketModel.MinimumInvestment = data["min_investment"].ToString();
                     // Unparseable percentages fall back to 0; percentChange365 feeds the yearly
