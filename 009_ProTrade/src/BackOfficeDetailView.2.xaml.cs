@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BackOfficeDetailView : WidgetView
     {
-        public BackOfficeDetailView()
-        {
-            WData = new BackOfficeViewModel();
-        }
-
         /// <summary>
         /// Returns object so it can serve as a DataTemplate load function. Each call builds a fresh
         /// view tree, so no instance is shared between uses.
@@ -25,7 +19,7 @@ namespace ProTrade
             };
             // SetDynamicResource follows the theme's resource dictionary. If "CellPaddingRow" is
             // swapped at runtime, existing headers update with it.
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
             var label = new Label
@@ -52,7 +46,7 @@ namespace ProTrade
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             // Cells take "Accent" as their background while the header uses "EntryBG". The two
             // colours are meant to differ.
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -17,7 +17,7 @@ namespace ProTrade
 			};
 			// Padding and colours use dynamic resources, so a theme swap restyles cells already
 			// created without rebuilding them.
-			stackLayout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+			stackLayout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			stackLayout.SetDynamicResource (VisualElement.BackgroundColorProperty, "EntryBG");
 			stackLayout.Spacing = 0;
 
@@ -45,7 +45,7 @@ namespace ProTrade
 			var stackLayout = new StackLayout {
 				VerticalOptions = LayoutOptions.FillAndExpand
 			};
-			stackLayout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+			stackLayout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
 			stackLayout.SetDynamicResource (VisualElement.BackgroundColorProperty, "Accent");
 			stackLayout.Spacing = 0;

@@ -2,19 +2,12 @@ using System;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Text = Localization.Resources.BackOffice.FinancialStatementDetail;
 
 namespace ProTrade
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BackOfficeDetailView : WidgetView
     {
-        [Obsolete]
-        public BackOfficeDetailView()
-        {
-            this.InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the themed header for the description column. The DataTemplate factory runs each
         /// time the grid needs a header view, so every header gets its own layout and label.
@@ -30,7 +23,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow later theme changes at runtime; a missing key leaves
                 // the property at its default.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -65,7 +58,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 layout.Spacing = 0d;

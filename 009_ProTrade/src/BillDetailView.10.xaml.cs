@@ -13,7 +13,7 @@ namespace ProTrade {
 					VerticalOptions = LayoutOptions.FillAndExpand,
 					HorizontalOptions = LayoutOptions.FillAndExpand
 				};
-				header.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				header.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// Dynamic resources update the header when the theme dictionary swaps EntryBG or
 				// CellPaddingRow at runtime; a plain assignment would freeze the value.
 				header.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
@@ -47,7 +47,7 @@ namespace ProTrade {
 				var cell = new StackLayout {
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				cell.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				cell.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				cell.HorizontalOptions = LayoutOptions.FillAndExpand;
 				// Accent here, unlike the header's EntryBG, sets body cells apart from the header.
 				cell.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -64,7 +64,7 @@ namespace ProTrade {
                 __label2.SetDynamicResource(Xamarin.Forms.Label.TextColorProperty, "Primary_text");
                 // Binds by property name with no converter or format, so the amount shows as the
                 // property's default string form and empty if the name is missing.
-                __label2.SetBinding(Xamarin.Forms.Label.TextProperty, "NSETTLEMENT");
+                __label2.SetBinding(Xamarin.Forms.Label.TextProperty, new Xamarin.Forms.Binding("NSETTLEMENT"));
                 __label2.LineBreakMode = Xamarin.Forms.LineBreakMode.TailTruncation;
                 __label2.FontSize = 14;
                 __stacklayout2.Children.Add(__label2);

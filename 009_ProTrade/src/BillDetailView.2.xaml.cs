@@ -1,4 +1,3 @@
-using ProTrade.Views.PortfolioViews;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -7,6 +6,11 @@ namespace ProTrade
 {
     public partial class BillDetailView : WidgetView
     {
+        private BaseLabel NoDataLabel;
+        private SimplePositiveButton retry;
+        private BaseLabel Nodatalabel;
+        private SfDataGrid dataGrid;
+
         /// <summary>
         /// Builds the page in code; bindings resolve against the BindingContext set elsewhere.
         /// </summary>
@@ -87,18 +91,29 @@ namespace ProTrade
             };
             dataGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, "BillDetailViewModelCollections");
-            dataGrid.SetValue(Layout.IsClippedToBoundsProperty, true);
+            dataGrid.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
 
-            foreach (var mappingName in new[]
+            foreach (var (mappingName, headerTemplate, cellTemplate) in new[]
             {
-                "NCRAMOUNT", "NCRQUANTITY", "NCRRATE", "DCREDITDATE", "CSCRIPCODE", "CSCRIPNAME",
-                "NDRAMOUNT", "NDRQUANTITY", "CEXCHCODE", "CBOOKTYPE", "NSETTLEMENT"
+                ("NCRAMOUNT", BuildCreditAmountHeaderTemplate(), BuildCreditAmountCellTemplate()),
+                ("NCRQUANTITY", new DataTemplate(CreateNcrQuantityHeader), new DataTemplate(CreateNcrQuantityCell)),
+                ("NCRRATE", CreateRateHeaderTemplate(), CreateRateCellTemplate()),
+                ("DCREDITDATE", new DataTemplate(new DateHeaderTemplate().LoadDataTemplate), new DataTemplate(new DateCellTemplate().LoadDataTemplate)),
+                ("CSCRIPCODE", CreateScripCodeHeaderTemplate(), CreateScripCodeCellTemplate()),
+                ("CSCRIPNAME", CreateScripNameHeaderTemplate(), CreateScripNameCellTemplate()),
+                ("NDRAMOUNT", new DataTemplate(new DrAmountHeaderTemplate().LoadDataTemplate), new DataTemplate(new DrAmountCellTemplate().LoadDataTemplate)),
+                ("NDRQUANTITY", CreateAddQuantityHeaderTemplate(), CreateAddQuantityCellTemplate()),
+                ("CEXCHCODE", new DataTemplate(LoadExchangeHeaderTemplate), new DataTemplate(LoadExchangeCellTemplate)),
+                ("CBOOKTYPE", new DataTemplate(new BookTypeHeaderTemplate().LoadDataTemplate), new DataTemplate(new BookTypeCellTemplate().LoadDataTemplate)),
+                ("NSETTLEMENT", new DataTemplate(new lb().LoadDataTemplate), new DataTemplate(new lc().LoadDataTemplate))
             })
             {
                 dataGrid.Columns.Add(new GridTemplateColumn
                 {
                     MappingName = mappingName,
-                    LoadUIView = true
+                    LoadUIView = true,
+                    HeaderTemplate = headerTemplate,
+                    CellTemplate = cellTemplate
                 });
             }
 

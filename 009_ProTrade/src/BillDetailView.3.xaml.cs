@@ -1,4 +1,3 @@
-using ProTrade.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -6,7 +5,6 @@ using static Xamarin.Forms.GridItemsLayout;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BillDetailView : WidgetView
     {
         private static View CreateNcrQuantityHeader()
@@ -20,7 +18,7 @@ namespace ProTrade
             };
             // Dynamic resources, not fixed values, so padding and colours follow a theme switch at
             // runtime without rebuilding the column.
-            container.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            container.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             // EntryBG here versus Accent in cells keeps the header visually apart from the rows.
             container.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
             container.Spacing = 0;
@@ -49,7 +47,7 @@ namespace ProTrade
             {
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            container.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            container.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             container.HorizontalOptions = LayoutOptions.FillAndExpand;
             container.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
             container.Spacing = 0;

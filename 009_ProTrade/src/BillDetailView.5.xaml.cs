@@ -1,25 +1,12 @@
 using Newtonsoft.Json;
 using Plugin.Messaging;
-using ProTrade.Common;
-using ProTrade.Constant;
-using ProTrade.Controls;
-using ProTrade.Language;
-using ProTrade.Models;
-using ProTrade.Services;
-using ProTrade.ViewModels.BackOffice;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using ProTrade.Lib;
 
 namespace ProTrade
 {
 	public partial class BillDetailView : WidgetView
 	{
-		public BillDetailView ()
-		{
-			InitializeComponent ();
-		}
-
 		// Header cell of the scrip code column
 		private DataTemplate CreateScripCodeHeaderTemplate ()
 		{
@@ -35,7 +22,7 @@ namespace ProTrade
 				};
 				// Dynamic resources follow later theme changes, where a StaticResource lookup
 				// would keep the first value.
-				layout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource (VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label
@@ -68,7 +55,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0
 				};
-				layout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// Body cells take "Accent" while the header takes "EntryBG", so header and rows
 				// can be told apart.
 				layout.SetDynamicResource (VisualElement.BackgroundColorProperty, "Accent");

@@ -23,7 +23,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow theme changes at runtime; if a key is missing, the
                 // property keeps its default value.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 // End alignment keeps the header text right-aligned over the right-aligned
@@ -62,7 +62,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // The cell uses the "Accent" background while the header uses "EntryBG", so header
                 // and rows are coloured differently.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -16,7 +16,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Dynamic resources follow theme or resource changes at runtime, unlike a one-time
                 // colour lookup.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
@@ -48,7 +48,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // The cells take the "Accent" background, while the header above uses "EntryBG".
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 

@@ -20,7 +20,7 @@ namespace ProTrade
 			// SetDynamicResource keeps the padding and colours tied to the resource keys, so
 			// swapping the theme dictionary at run time restyles existing cells without rebuilding
 			// the grid.
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 			var label = new Label
@@ -47,7 +47,7 @@ namespace ProTrade
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				Spacing = 0
 			};
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			// The cell uses Accent while the header uses EntryBG, which keeps the two visually
 			// apart.
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

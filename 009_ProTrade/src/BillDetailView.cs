@@ -14,7 +14,7 @@ namespace ProTrade {
 				// SetDynamicResource looks the key up at runtime and follows later changes to it,
 				// so a theme switch restyles headers already built; a missing key leaves the
 				// default padding rather than throwing.
-				stackLayout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+				stackLayout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				stackLayout.SetDynamicResource (VisualElement.BackgroundColorProperty, "EntryBG");
 				// Header text is fixed; only its colour follows the theme.
 				var label = new Label {
@@ -46,7 +46,7 @@ namespace ProTrade {
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0.0
 				};
-				stackLayout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+				stackLayout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// The cell background uses "Accent" while the header uses "EntryBG", which keeps
 				// cells and header visually distinct.
 				stackLayout.SetDynamicResource (VisualElement.BackgroundColorProperty, "Accent");

@@ -1,8 +1,6 @@
 using Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.API;
-using ProTrade.API.Trade;
 using Xamarin.Essentials;
 
 namespace ProTrade
@@ -27,7 +25,7 @@ namespace ProTrade
                 // switch restyles grid cells that already exist. The header and body share
                 // CellPaddingRow, which keeps the right edges of the header text and the cell text
                 // lined up.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -63,7 +61,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Body cells take the Accent background and the header takes EntryBG, which sets
                 // the header row apart from the data rows.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

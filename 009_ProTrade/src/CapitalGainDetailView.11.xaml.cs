@@ -18,7 +18,7 @@ namespace ProTrade
         };
         // Dynamic resources are looked up at runtime and re-applied when the theme dictionary
         // changes; a missing key leaves the default padding or colour without throwing.
-        layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+        layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
         layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
         Label label = new Label
@@ -51,7 +51,7 @@ namespace ProTrade
           HorizontalOptions = LayoutOptions.FillAndExpand,
           Spacing = 0d
         };
-        layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+        layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
         // Value cell uses Accent while the header uses EntryBG, so the two rows stay visually
         // distinct.
         layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

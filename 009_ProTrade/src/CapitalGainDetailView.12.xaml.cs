@@ -1,12 +1,4 @@
 using Newtonsoft.Json;
-using ProTrade.Converter;
-using ProTrade.CustomRenderer;
-using ProTrade.Helpers;
-using ProTrade.Model;
-using ProTrade.Model.Response;
-using ProTrade.Service;
-using ProTrade.Service.Core;
-using ProTrade.Styles;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -32,7 +24,7 @@ namespace ProTrade
                 // Padding and background are bound with SetDynamicResource rather than assigned,
                 // so a theme switch that replaces these resource keys restyles cells already on
                 // screen.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -70,7 +62,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Value cells use the "Accent" background and the header uses "EntryBG", which
                 // sets the header row apart from the data rows.

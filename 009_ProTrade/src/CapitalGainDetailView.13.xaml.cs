@@ -20,7 +20,7 @@ namespace ProTrade
 				};
 				// Dynamic resources rather than fixed values, so a theme swap at runtime restyles
 				// cells already on screen.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label
@@ -50,7 +50,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0d
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// Row cells take "Accent" while the header takes "EntryBG", keeping the two
 				// visually distinct.
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

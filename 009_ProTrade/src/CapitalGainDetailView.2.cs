@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.Controls;
 
 namespace ProTrade
 {
@@ -18,7 +17,7 @@ namespace ProTrade
 				// SetDynamicResource looks up "CellPaddingRow" by key and re-applies it whenever
 				// the resource changes, so a theme switch restyles headers already built. A
 				// missing key leaves the default padding and throws nothing.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 				layout.Spacing = 0;
 
@@ -48,7 +47,7 @@ namespace ProTrade
 				{
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 				// The "Accent" background sets value cells apart from the "EntryBG" header.
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

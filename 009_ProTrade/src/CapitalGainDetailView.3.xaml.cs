@@ -31,7 +31,7 @@ namespace ProTrade
                 // Padding and background come from resources looked up by key, so a theme change
                 // restyles headers already on screen; a key missing from the resources leaves the
                 // default value.
-                StackR.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                StackR.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 StackR.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 StackR.Children.Add(scripName);
 
@@ -66,7 +66,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0,
                 };
-                StackR.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                StackR.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Data cells use "Accent" while the header uses "EntryBG", which keeps the two
                 // visually distinct under any theme.
                 StackR.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

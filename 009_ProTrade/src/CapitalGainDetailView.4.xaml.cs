@@ -19,7 +19,7 @@ namespace ProTrade
                 // SetDynamicResource looks up the key in the current resource dictionaries and
                 // follows later changes, so a theme swap recolours existing headers; a missing key
                 // leaves the default value without throwing.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -48,7 +48,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Row cells use "Accent" while the header uses "EntryBG", keeping the header
                 // visually distinct.

@@ -20,7 +20,7 @@ namespace ProTrade
                 stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Dynamic resources follow theme changes at runtime; a key missing from the
                 // resource dictionaries leaves the property at its default.
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 stackLayout.Spacing = 0.0;
 
@@ -44,7 +44,7 @@ namespace ProTrade
             {
                 StackLayout stackLayout = new StackLayout();
                 stackLayout.VerticalOptions = LayoutOptions.FillAndExpand;
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 stackLayout.Spacing = 0.0;

@@ -18,7 +18,7 @@ namespace ProTrade
 			};
 			// Dynamic resources follow theme changes at runtime, unlike SetValue with a looked-up
 			// value, so the header repaints when the theme swaps.
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 			// End alignment keeps the caption flush with the right-aligned numbers in the value
@@ -50,7 +50,7 @@ namespace ProTrade
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				Spacing = 0d
 			};
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			// Value cells take Accent rather than EntryBG, setting them apart from the header.
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 

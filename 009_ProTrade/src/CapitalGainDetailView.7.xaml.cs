@@ -1,15 +1,10 @@
 using Xamarin.Forms;
-using ProTrade.Controls;
-using ProTrade.Data;
 using ProTrade.Droid;
-using ProTrade.Utilities;
 using Syncfusion.SfDataGrid.XForms;
 using Localization;
 using Newtonsoft.Json.Linq;
 using System.Net.Http.Headers;
 using Syncfusion.SfDataGrid;
-using ProTrade.Data.WebService.Response.CGLedger;
-using ProTrade.Data.WebService.Response;
 
 namespace ProTrade
 {
@@ -24,7 +19,7 @@ namespace ProTrade
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0
             };
-            header.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            header.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             header.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
             var label = new Label
@@ -52,7 +47,7 @@ namespace ProTrade
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0
             };
-            cell.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            cell.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             // Dynamic resources follow theme changes at run time. Cells use "Accent" while the
             // header uses "EntryBG", so the two rows stay visually distinct.
             cell.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -18,7 +18,7 @@ namespace ProTrade
 				};
 				// Dynamic resources re-apply when the theme's dictionary entries change, so header
 				// padding and colours follow theme switches without rebuilding the grid.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label
@@ -50,7 +50,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0d
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// Data cells use Accent while the header uses EntryBG, keeping the header visually
 				// distinct from rows.
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

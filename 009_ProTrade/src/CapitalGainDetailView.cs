@@ -7,6 +7,11 @@ namespace ProTrade
 {
     public partial class CapitalGainDetailView : WidgetView
     {
+        private BaseLabel NoDataLabel;
+        private SimplePositiveButton retry;
+        private BaseLabel Nodatalabel;
+        private SfDataGrid dataGrid;
+
         /// <summary>
         /// Builds the view in code: error/retry/no-records panel above a grid of template columns
         /// bound to CapitalGainDataCollection.
@@ -88,7 +93,7 @@ namespace ProTrade
             grid.VerticalOverScrollMode = VerticalOverScrollMode.None;
             grid.AutoGenerateColumns = false;
             grid.SetBinding(SfDataGrid.ItemsSourceProperty, "CapitalGainDataCollection");
-            grid.SetValue(Layout.IsClippedToBoundsProperty, true);
+            grid.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             grid.HorizontalOptions = LayoutOptions.FillAndExpand;
             grid.VerticalOptions = LayoutOptions.FillAndExpand;
 

@@ -1,6 +1,3 @@
-using ProTrade.Helper;
-using ProTrade.Interface;
-using ProTrade.ModelView;
 using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Collections.ObjectModel;

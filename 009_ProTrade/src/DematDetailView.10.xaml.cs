@@ -17,7 +17,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow later theme changes; resource keys must match the app
                 // dictionary exactly, or the property keeps its default value.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -49,7 +49,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Unlike the header, data cells use the "Accent" background, so rows stand apart
                 // from the header.

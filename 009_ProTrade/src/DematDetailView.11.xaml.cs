@@ -17,7 +17,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Dynamic resources follow theme changes at runtime; if the "EntryBG" key is
                 // missing, the default background is kept and nothing throws.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
@@ -49,7 +49,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Rows use "Accent" while the header uses "EntryBG", which keeps the header shaded
                 // differently.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DematDetailView : WidgetView
     {
         private DataTemplate CreateChequeHeaderTemplate()
@@ -21,7 +20,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow later changes to the app's resource dictionaries, such
                 // as a theme switch, without rebuilding the grid.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -51,7 +50,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Data cells take the Accent background while the header uses EntryBG, so the
                 // header stands apart from the rows.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

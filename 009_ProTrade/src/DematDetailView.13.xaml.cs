@@ -23,7 +23,7 @@ namespace ProTrade
                 // SetDynamicResource keeps the cell tied to the resource key, so a theme switch
                 // that replaces "CellPaddingRow" or "EntryBG" updates existing cells without
                 // rebuilding the grid.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 Label header = new Label
@@ -60,7 +60,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Value cells use "Accent" while the header uses "EntryBG", so header and rows
                 // stay visually distinct under any theme.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

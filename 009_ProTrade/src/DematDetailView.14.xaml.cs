@@ -1,12 +1,8 @@
-using ProTrade.Models;
-using ProTrade.Service;
 using Newtonsoft.Json;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
-using static ProTrade.Enums.Enums;
 using Xamarin.Forms.Internals;
 using Rg.Plugins.Popup.Services;
-using ProTrade.Enums.Constants;
 namespace ProTrade
 {
     [XamlFilePath("Views/BackOffice/DematDetailView.xaml")]
@@ -26,7 +22,7 @@ public partial class DematDetailView : WidgetView
             };
             // Dynamic resources rather than static values so the header restyles when the theme
             // dictionary is swapped at runtime.
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
             var label = new Label
@@ -57,7 +53,7 @@ public partial class DematDetailView : WidgetView
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0d
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             // Cell background uses Accent while the header uses EntryBG, so header and rows stay
             // visually distinct.
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -6,6 +6,11 @@ namespace ProTrade
 {
     public partial class DematDetailView : WidgetView
     {
+        private BaseLabel NoDataLabel;
+        private SimplePositiveButton retry;
+        private BaseLabel Nodatalabel;
+        private SfDataGrid dataGrid;
+
         /// <summary>
         /// Builds the view in code; grid columns appear in the order they are added.
         /// </summary>
@@ -87,7 +92,7 @@ namespace ProTrade
             };
             dataGrid.SetDynamicResource(BackgroundColorProperty, "Accent");
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, "DematDetailViewModelCollection");
-            dataGrid.SetValue(Layout.IsClippedToBoundsProperty, true);
+            dataGrid.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
 
             object[] ParentValues(DataTemplate template, GridTemplateColumn column) =>
                 new object[] { template, column, dataGrid, mainLayout, rootLayout, this };

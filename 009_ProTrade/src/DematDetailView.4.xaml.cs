@@ -14,7 +14,7 @@ namespace ProTrade
 			};
 			// Dynamic resources follow theme changes at runtime; a key missing from the resources
 			// leaves the property at its default.
-			stackLayout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+			stackLayout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			stackLayout.SetDynamicResource (VisualElement.BackgroundColorProperty, "EntryBG");
 			stackLayout.Spacing = 0.0;
 			Label label = new Label {
@@ -40,7 +40,7 @@ namespace ProTrade
 			StackLayout stackLayout = new StackLayout {
 				VerticalOptions = LayoutOptions.FillAndExpand
 			};
-			stackLayout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+			stackLayout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
 			// Uses "Accent" for data cells but "EntryBG" for the header, which keeps the header
 			// visually distinct from rows.

@@ -17,7 +17,7 @@ namespace ProTrade {
                 grdRow.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Dynamic resources follow the theme: if the resource dictionary entry changes
                 // later, padding and background update without rebuilding the cell.
-                grdRow.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                grdRow.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 grdRow.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 grdRow.Spacing = 0;
                 lbl.VerticalOptions = LayoutOptions.CenterAndExpand;
@@ -49,7 +49,7 @@ namespace ProTrade {
                 Label lbl = new Label();
                 StackLayout grdRow = new StackLayout();
                 grdRow.VerticalOptions = LayoutOptions.FillAndExpand;
-                grdRow.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                grdRow.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 grdRow.HorizontalOptions = LayoutOptions.FillAndExpand;
                 grdRow.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 grdRow.Spacing = 0;

@@ -1,4 +1,3 @@
-using ProTrade.Settings;
 using Syncfusion.SfDataGrid.XForms;
 
 using Xamarin.Essentials;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DematDetailView : WidgetView
     {
         private DataTemplate CreateSettlementHeaderTemplate()
@@ -26,7 +24,7 @@ namespace ProTrade
                 // SetDynamicResource keeps padding and colours following the theme's resource
                 // dictionary, so swapping a theme restyles existing cells without rebuilding the
                 // grid.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -56,7 +54,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Rows use "Accent" while the header uses "EntryBG", setting the header apart.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 

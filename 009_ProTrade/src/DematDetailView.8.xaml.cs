@@ -19,7 +19,7 @@ namespace ProTrade
 					Spacing = 0d
 				};
 				// Dynamic resources follow theme changes at runtime, unlike a one-time lookup.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label
@@ -51,7 +51,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0d
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
 				var label = new Label

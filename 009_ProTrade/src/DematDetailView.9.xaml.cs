@@ -19,7 +19,7 @@ namespace ProTrade
                 };
                 // SetDynamicResource, not a fixed value, so header padding and colours follow the
                 // app's theme dictionary when it is swapped at runtime.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -51,7 +51,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Body cells take the Accent background while the header uses EntryBG, which keeps
                 // the header visually distinct.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

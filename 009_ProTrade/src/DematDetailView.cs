@@ -59,7 +59,7 @@ namespace ProTrade {
                 label.SetDynamicResource(global::Xamarin.Forms.Label.TextColorProperty, "Primary_text");
                 // Binding by path string means a renamed or absent "CGIVDEPOSITORY" property gives
                 // an empty label, not an error.
-                label.SetBinding(global::Xamarin.Forms.Label.TextProperty, "CGIVDEPOSITORY");
+                label.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CGIVDEPOSITORY"));
                 label.LineBreakMode = global::Xamarin.Forms.LineBreakMode.WordWrap;
                 label.FontSize = 14d;
                 layout.Children.Add(label);

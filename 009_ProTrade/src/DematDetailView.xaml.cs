@@ -1,13 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
-using ProTrade.Services.Interface;
-using ProTrade.Views.BackOffice;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Xaml;
-using ProTrade.Constants;
-using ProTrade.Behaviors;
 
 namespace ProTrade
 {

@@ -9,6 +9,11 @@ namespace ProTrade
 {
 	public partial class BackOfficeDetailView : WidgetView
 	{
+        private BaseLabel NoDataLabel;
+        private SimplePositiveButton retrybutton;
+        private BaseLabel Nodatalabel;
+        private SfDataGrid dataGrid;
+
         /// <summary>
         /// Builds the view in code: error/empty notices above a ledger grid bound to
         /// LedgerReportCollection.
@@ -35,86 +40,61 @@ namespace ProTrade
             this.Nodatalabel = Nodatalabel;
             this.dataGrid = dataGrid;
 
-            DataTemplate HeaderTemplate(string path)
-            {
-                return new DataTemplate(() =>
-                {
-                    var label = new Label();
-                    label.SetBinding(Label.TextProperty, new Binding(path, converter: new AddSpace()));
-                    label.Padding = new Thickness(5, 0, 0, 0);
-                    label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
-                    return label;
-                });
-            }
-
-            DataTemplate CellTemplate(Binding binding)
-            {
-                return new DataTemplate(() =>
-                {
-                    var label = new Label();
-                    label.SetBinding(Label.TextProperty, binding);
-                    label.Padding = new Thickness(5, 0, 0, 0);
-                    label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
-                    label.SetDynamicResource(Label.FontSizeProperty, "PROTRADE_LARGE");
-                    return label;
-                });
-            }
-
             IEnumerable<GridTemplateColumn> __GetGridColumns()
             {
                 var DDTOFTRAN = new GridTemplateColumn();
                 DDTOFTRAN.MappingName = "DDTOFTRAN";
                 DDTOFTRAN.LoadUIView = true;
-                DDTOFTRAN.HeaderTemplate = HeaderTemplate("Filter.DDTOFTRAN");
-                DDTOFTRAN.CellTemplate = CellTemplate(new Binding("DDTOFTRAN", converter: new FormatTextConverter() { Type = typeof(DateTime), FormatString = "{0:dd-MM-yyyy}" }));
+                DDTOFTRAN.HeaderTemplate = DateHeaderTemplate;
+                DDTOFTRAN.CellTemplate = DateCellTemplate;
                 yield return DDTOFTRAN;
                 var CVOUCHER = new GridTemplateColumn();
                 CVOUCHER.MappingName = "CVOUCHER";
                 CVOUCHER.LoadUIView = true;
-                CVOUCHER.HeaderTemplate = HeaderTemplate("Filter.CVOUCHER");
-                CVOUCHER.CellTemplate = CellTemplate(new Binding("CVOUCHER"));
+                CVOUCHER.HeaderTemplate = CreateVoucherHeaderTemplate();
+                CVOUCHER.CellTemplate = CreateVoucherCellTemplate();
                 yield return CVOUCHER;
                 var NDAMOUNT = new GridTemplateColumn();
                 NDAMOUNT.MappingName = "NDAMOUNT";
                 NDAMOUNT.LoadUIView = true;
-                NDAMOUNT.HeaderTemplate = HeaderTemplate("Filter.NDAMOUNT");
-                NDAMOUNT.CellTemplate = CellTemplate(new Binding("NDAMOUNT"));
+                NDAMOUNT.HeaderTemplate = CreateDebitAmountHeaderTemplate();
+                NDAMOUNT.CellTemplate = CreateDebitAmountCellTemplate();
                 yield return NDAMOUNT;
                 var NCAMOUNT = new GridTemplateColumn();
                 NCAMOUNT.MappingName = "NCAMOUNT";
                 NCAMOUNT.LoadUIView = true;
-                NCAMOUNT.HeaderTemplate = HeaderTemplate("Filter.NCAMOUNT");
-                NCAMOUNT.CellTemplate = CellTemplate(new Binding("NCAMOUNT"));
+                NCAMOUNT.HeaderTemplate = CreateCreditAmountHeaderTemplate();
+                NCAMOUNT.CellTemplate = CreateCreditAmountCellTemplate();
                 yield return NCAMOUNT;
                 var NRUNNINGBALANCE = new GridTemplateColumn();
                 NRUNNINGBALANCE.MappingName = "NRUNNINGBALANCE";
                 NRUNNINGBALANCE.LoadUIView = true;
-                NRUNNINGBALANCE.HeaderTemplate = HeaderTemplate("Filter.NRUNNINGBALANCE");
-                NRUNNINGBALANCE.CellTemplate = CellTemplate(new Binding("NRUNNINGBALANCE"));
+                NRUNNINGBALANCE.HeaderTemplate = new DataTemplate(CreateBalanceHeaderTemplate);
+                NRUNNINGBALANCE.CellTemplate = new DataTemplate(CreateRunningBalanceCellTemplate);
                 yield return NRUNNINGBALANCE;
                 var CDESCRIPT = new GridTemplateColumn();
                 CDESCRIPT.MappingName = "CDESCRIPT";
                 CDESCRIPT.LoadUIView = true;
-                CDESCRIPT.HeaderTemplate = HeaderTemplate("Filter.CDESCRIPT");
-                CDESCRIPT.CellTemplate = CellTemplate(new Binding("CDESCRIPT"));
+                CDESCRIPT.HeaderTemplate = CreateDescriptionHeaderTemplate();
+                CDESCRIPT.CellTemplate = CreateDescriptionCellTemplate();
                 yield return CDESCRIPT;
                 var CEXCHANGE = new GridTemplateColumn();
                 CEXCHANGE.MappingName = "CEXCHANGE";
                 CEXCHANGE.LoadUIView = true;
-                CEXCHANGE.HeaderTemplate = HeaderTemplate("Filter.CEXCHANGE");
-                CEXCHANGE.CellTemplate = CellTemplate(new Binding("CEXCHANGE"));
+                CEXCHANGE.HeaderTemplate = new DataTemplate(new ExchangeHeaderTemplate().LoadDataTemplate);
+                CEXCHANGE.CellTemplate = new DataTemplate(new ExchangeCellTemplate().LoadDataTemplate);
                 yield return CEXCHANGE;
                 var CCHEQUE = new GridTemplateColumn();
                 CCHEQUE.MappingName = "CCHEQUE";
                 CCHEQUE.LoadUIView = true;
-                CCHEQUE.HeaderTemplate = HeaderTemplate("Filter.CCHEQUE");
-                CCHEQUE.CellTemplate = CellTemplate(new Binding("CCHEQUE"));
+                CCHEQUE.HeaderTemplate = CreateChequeHeaderTemplate();
+                CCHEQUE.CellTemplate = CreateChequeCellTemplate();
                 yield return CCHEQUE;
                 var CBANKCODE = new GridTemplateColumn();
                 CBANKCODE.MappingName = "CBANKCODE";
                 CBANKCODE.LoadUIView = true;
-                CBANKCODE.HeaderTemplate = HeaderTemplate("Filter.CBANKCODE");
-                CBANKCODE.CellTemplate = CellTemplate(new Binding("CBANKCODE"));
+                CBANKCODE.HeaderTemplate = new DataTemplate(LoadBankHeaderTemplate);
+                CBANKCODE.CellTemplate = new DataTemplate(LoadBankCellTemplate);
                 yield return CBANKCODE;
             }
 
@@ -167,7 +147,7 @@ namespace ProTrade
             dataGrid.VerticalOverScrollMode = VerticalOverScrollMode.None;
             dataGrid.AutoGenerateColumns = false;
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding("LedgerReportCollection"));
-            dataGrid.SetValue(Layout.IsClippedToBoundsProperty, true);
+            dataGrid.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             dataGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
             dataGrid.VerticalOptions = LayoutOptions.FillAndExpand;
             foreach (var column in __GetGridColumns())

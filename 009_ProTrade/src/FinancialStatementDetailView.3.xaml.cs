@@ -19,7 +19,7 @@ namespace ProTrade
             // SetDynamicResource keeps the padding and background tied to the theme keys, so they
             // update if the resource dictionary is swapped at runtime; a missing key leaves the
             // default value.
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
             var label = new Label
@@ -50,7 +50,7 @@ namespace ProTrade
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0d
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
             var label = new Label

@@ -19,7 +19,7 @@ namespace ProTrade
 				};
 				// Dynamic resources follow theme changes at runtime; a missing key leaves the
 				// default value instead of throwing.
-				layout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource (VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label {
@@ -50,7 +50,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0.0
 				};
-				layout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource (VisualElement.BackgroundColorProperty, "Accent");
 
 				var label = new Label {

@@ -1,6 +1,3 @@
-using ProTrade.Config;
-using ProTrade.Service;
-using ProTrade.Service.Reports;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -23,7 +20,7 @@ namespace ProTrade
                 };
                 // Dynamic resources keep following theme changes made after the header is built,
                 // unlike a one-time lookup; a missing key leaves the default padding.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -53,7 +50,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Cells use "Accent" while the header uses "EntryBG", which sets rows apart from
                 // the header.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

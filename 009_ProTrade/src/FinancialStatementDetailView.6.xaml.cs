@@ -1,12 +1,3 @@
-using ProTrade.CommonClasses.PriceGridCommandClasses;
-using ProTrade.CustomPopups.OrderScreenPopup;
-using ProTrade.CustomPopups.WatchlistScripPopup;
-using ProTrade.Interfaces;
-using ProTrade.Model;
-using ProTrade.Models;
-using ProTrade.Utilities;
-using ProTrade.ViewModel;
-using ProTrade.ViewModel.ConfigB.Equity;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Syncfusion.SfDataGrid.XForms;
@@ -31,7 +22,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow theme changes at runtime. A key missing from the
                 // resource dictionaries leaves the property at its default.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -66,7 +57,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 layout.Spacing = 0d;

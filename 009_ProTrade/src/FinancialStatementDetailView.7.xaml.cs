@@ -21,7 +21,7 @@ namespace ProTrade
                 // Theme keys are set with SetDynamicResource rather than read once, so the cell
                 // follows later changes to the resource dictionary; a missing key leaves the
                 // property at its default.
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 Label label = new Label
@@ -66,7 +66,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
                 Label label = new Label

@@ -25,7 +25,7 @@ namespace ProTrade
                 // SetDynamicResource keeps the padding and colour tied to the resource key, so a
                 // theme swap at runtime restyles headers that already exist. Setting a plain value
                 // would fix them at creation.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -59,7 +59,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // The cell background uses "Accent", while the header uses "EntryBG", so cells and
                 // header stay distinct under every theme.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

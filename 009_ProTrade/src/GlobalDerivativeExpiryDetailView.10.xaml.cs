@@ -1,7 +1,5 @@
 using Localization;
 using Newtonsoft.Json;
-using ProTrade.Interface;
-using ProTrade.Service;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 
@@ -9,11 +7,6 @@ namespace ProTrade
 {
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
-        public GlobalDerivativeExpiryDetailView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the "S.Qty" column header; text and alignment match the cell template so header
         /// and values line up at the right edge.
@@ -32,7 +25,7 @@ namespace ProTrade
                 };
                 // Dynamic resources are looked up by key at runtime and follow theme changes; a
                 // missing key leaves the property at its default instead of throwing.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -66,7 +59,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
                 var label = new Label

@@ -1,16 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.ViewModels.BackOffice;
 using ProTrade;
 using System.Runtime.CompilerServices;
-using ProTrade.Models.Common.Langauge;
 using Syncfusion.SfDataGrid.XForms;
-using ProTrade.Models.Enums;
-using ProTrade.Models.Common.Objects;
-using ProTrade.Models.User.Request.BackOffice;
 using Xamarin.Essentials;
 using Plugin.Connectivity;
-using ProTrade.Models.Common.Exceptions;
 
 namespace ProTrade
 {
@@ -30,7 +24,7 @@ namespace ProTrade
 				};
 				// Dynamic resources follow theme changes at runtime, so header padding and colours
 				// switch with the app theme without rebuilding the grid.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label
@@ -62,7 +56,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0d
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// Cells use the Accent background, while the header uses EntryBG.
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 

@@ -1,17 +1,14 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.Helpers;
 using Localization;
 using Newtonsoft.Json;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;
-using ProTrade.Services;
 using Rg.Plugins.Popup.Services;
 using Refractored.XamForms.PullToRefresh;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         /// <summary>
@@ -30,7 +27,7 @@ namespace ProTrade
                 };
                 // Dynamic resources keep padding and colours in step with theme changes at
                 // runtime; a missing key leaves the property at its default.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -64,7 +61,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
                 var label = new Label

@@ -1,23 +1,17 @@
 using Newtonsoft.Json;
-using ProTrade.Constants;
-using ProTrade.CustomComponents.ViewModels;
-using ProTrade.Models;
-using ProTrade.Models.Messaging;
-using ProTrade.Utilities.Formatters;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         /// <summary>
         /// Each read returns a fresh instance, so two reads never share state and changes made
         /// through one are not seen through the next.
         /// </summary>
-        public GlobalDerivativeExpiryDetailViewModel ViewModel
+        internal GlobalDerivativeExpiryDetailViewModel ViewModel
         {
             get
             {
@@ -36,7 +30,7 @@ namespace ProTrade
                 };
                 // Padding and colours are dynamic resources, so a theme change restyles existing
                 // headers and cells without rebuilding them.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -69,7 +63,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Cells use Accent while the header uses EntryBG, which keeps the header visually
                 // distinct from data rows.

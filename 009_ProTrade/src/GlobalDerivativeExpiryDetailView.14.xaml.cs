@@ -17,7 +17,7 @@ namespace ProTrade
 				};
 				// Dynamic resources track theme changes at runtime; a missing key leaves the
 				// default padding or color rather than throwing.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 				layout.Spacing = 0.0;
 
@@ -46,7 +46,7 @@ namespace ProTrade
 				{
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 				// Uses "Accent" where the header uses "EntryBG", keeping data cells visually
 				// distinct from the header.

@@ -6,11 +6,6 @@ namespace ProTrade
 {
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
-        public GlobalDerivativeExpiryDetailView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Header and cell templates share padding, alignment and text colour so the column lines
         /// up; only background, font size and wrapping differ.
@@ -28,7 +23,7 @@ namespace ProTrade
                 // SetDynamicResource looks the key up in the resource dictionaries at runtime and
                 // re-applies it when the resource changes, so a theme swap restyles existing
                 // headers; a missing key leaves the property at its default rather than throwing.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -60,7 +55,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
                 var label = new Label

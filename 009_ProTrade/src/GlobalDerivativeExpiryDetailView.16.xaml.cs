@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {	
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class GlobalDerivativeExpiryDetailView : WidgetView
 	{	
 		/// <summary>
@@ -21,7 +20,7 @@ namespace ProTrade
 				};
 				// Dynamic resources follow theme swaps at runtime; a missing key leaves padding
 				// and background at their defaults.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 				layout.Spacing = 0;
 
@@ -56,7 +55,7 @@ namespace ProTrade
 				{
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 				// Data cells take the "Accent" background, while the header uses "EntryBG".
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

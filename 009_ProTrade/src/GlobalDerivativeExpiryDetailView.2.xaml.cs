@@ -1,8 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.Common;
-using ProTrade.Converter;
 using Syncfusion.SfDataGrid.XForms;
 
 namespace ProTrade
@@ -105,7 +103,7 @@ namespace ProTrade
             };
             dataGrid.SetDynamicResource(BackgroundColorProperty, "Accent");
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, "GlobalDerivativeExpiryCollection");
-            dataGrid.SetValue(Layout.IsClippedToBoundsProperty, true);
+            dataGrid.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
 
             dataGrid.Columns.Add(CreateTemplateColumn("CSCRIPCODE",
                 new ScripCodeHeaderTemplate { root = this }.LoadDataTemplate,
@@ -120,8 +118,8 @@ namespace ProTrade
                 new ExpiryDateHeaderTemplate { root = this }.LoadDataTemplate,
                 new ExpiryDateCellTemplate { root = this }.LoadDataTemplate));
             dataGrid.Columns.Add(CreateTemplateColumn("NPURCHQTY",
-                new PurchaseQuantityHeaderTemplate { root = this }.LoadDataTemplate,
-                new PurchaseQuantityCellTemplate { root = this }.LoadDataTemplate));
+                PurchaseQuantityHeaderTemplate.CreateContent,
+                PurchaseQuantityCellTemplate.CreateContent));
             dataGrid.Columns.Add(CreateTemplateColumn("NPURCHAVG",
                 new PurchaseAverageHeaderTemplate { root = this }.LoadDataTemplate,
                 new PurchaseAverageCellTemplate { root = this }.LoadDataTemplate));

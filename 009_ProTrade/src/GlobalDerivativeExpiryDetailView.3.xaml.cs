@@ -4,18 +4,8 @@ using Syncfusion.SfDataGrid.XForms;
 
 namespace ProTrade
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GlobalDerivativeExpiryDetailView: WidgetView
     {
-        public GlobalDerivativeExpiryDetailView() : base()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Neither template method is called from the shown code; a grid column must assign them to
-        /// take effect.
-        /// </summary>
         private DataTemplate CreateScripCodeHeaderTemplate()
         {
             // The factory runs once per header instance the grid creates, so each header gets its
@@ -30,7 +20,7 @@ namespace ProTrade
                 };
                 // SetDynamicResource keeps following the resource key, so a theme change updates
                 // padding and colour in already-built headers without rebuilding the template.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -60,7 +50,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Cells use "Accent" while the header uses "EntryBG", which is what separates rows
                 // from the header visually.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -1,13 +1,4 @@
 using Newtonsoft.Json;
-using ProTrade.Constants;
-using ProTrade.Controls;
-using ProTrade.CustomExpander;
-using ProTrade.Models;
-using ProTrade.Repository;
-using ProTrade.Services;
-using ProTrade.Utilities;
-using ProTrade.ViewModels;
-using ProTrade.Views;
 using Syncfusion.SfDataGrid.XForms;
 using System.Net.Http;
 using Xamarin.Essentials;
@@ -16,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         private static DataTemplate CreateScripNameHeaderTemplate()
@@ -33,7 +23,7 @@ namespace ProTrade
                 };
                 // Dynamic resources re-resolve when the theme dictionary changes, so header
                 // styling follows a theme switch without rebuilding the grid.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -67,7 +57,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Cells take "Accent" while the header takes "EntryBG", which keeps the header
                 // visually distinct; padding stays the same "CellPaddingRow" so text lines up
                 // between them.

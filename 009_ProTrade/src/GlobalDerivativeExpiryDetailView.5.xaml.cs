@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         /// <summary>
@@ -28,7 +27,7 @@ namespace ProTrade
             headerCell.SetDynamicResource(Label.TextColorProperty, "Primary_text");
 
             var stack = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, Spacing = 0 };
-            stack.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            stack.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             stack.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
             stack.Children.Add(headerCell);
             return stack;
@@ -53,7 +52,7 @@ namespace ProTrade
             column.SetBinding(Label.TextProperty, "NSTRIKEPRICE");
 
             var stack = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, Spacing = 0 };
-            stack.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            stack.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             // The background uses "Accent" here, while the header stack uses "EntryBG", so data
             // cells stand out from the header.
             stack.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

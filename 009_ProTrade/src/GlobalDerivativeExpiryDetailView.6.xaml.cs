@@ -1,14 +1,11 @@
 using Rg.Plugins.Popup.Pages; 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.Constants;
-using ProTrade.Resx;
 
 
 
 namespace ProTrade
 {
-    [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         /// <summary>
@@ -26,7 +23,7 @@ namespace ProTrade
                 };
                 // Padding and background come from dynamic resources, so a theme swap restyles the
                 // header live; the keys must exist in the app resources or the defaults apply.
-                header.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                header.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 header.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 header.Spacing = 0d;
 
@@ -59,7 +56,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                cell.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                cell.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 cell.HorizontalOptions = LayoutOptions.FillAndExpand;
                 cell.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 cell.Spacing = 0d;

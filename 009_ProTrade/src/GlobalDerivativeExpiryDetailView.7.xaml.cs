@@ -20,7 +20,7 @@ public partial class GlobalDerivativeExpiryDetailView : WidgetView
 		};
 		// Dynamic resources follow theme changes at runtime, so padding and colours come from the
 		// active theme rather than being fixed here.
-		stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+		stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 		stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 		stackLayout.Spacing = 0.0;
 		global::Xamarin.Forms.Label @label = new global::Xamarin.Forms.Label
@@ -48,7 +48,7 @@ public partial class GlobalDerivativeExpiryDetailView : WidgetView
 		{
 			VerticalOptions = LayoutOptions.FillAndExpand
 		};
-		stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+		stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 		stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
 		stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 		stackLayout.Spacing = 0.0;

@@ -20,7 +20,7 @@ namespace ProTrade
                 // Padding and background come from dynamic resources, so a theme change updates
                 // headers already built without recreating the grid. A missing key leaves the
                 // default value rather than throwing.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -50,7 +50,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // The cell's Accent background differs from the header's EntryBG, which keeps the
                 // two visually separate.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

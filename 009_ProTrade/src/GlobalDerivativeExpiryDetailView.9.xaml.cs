@@ -19,7 +19,7 @@ namespace ProTrade
                 headerLayout.VerticalOptions = LayoutOptions.FillAndExpand;
                 // SetDynamicResource keeps the cell tracking the theme: if "CellPaddingRow" or a
                 // colour key is replaced at runtime, existing cells update too.
-                headerLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                headerLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 headerLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 headerLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 headerLayout.Spacing = 0;
@@ -46,7 +46,7 @@ namespace ProTrade
             {
                 StackLayout rowLayout = new StackLayout();
                 rowLayout.VerticalOptions = LayoutOptions.FillAndExpand;
-                rowLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                rowLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 rowLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 rowLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 rowLayout.Spacing = 0;

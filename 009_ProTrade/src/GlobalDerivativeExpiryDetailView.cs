@@ -1,6 +1,3 @@
-using ProTrade.Controls;
-using ProTrade.Models;
-using ProTrade.Service;
 
 using Syncfusion.SfDataGrid.XForms;
 
@@ -8,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using static Xamarin.Essentials.Permissions;
-using static ProTrade.Utility.AppConstants;
 
 namespace ProTrade
 {
@@ -24,7 +20,7 @@ namespace ProTrade
 			};
 			// Dynamic resources follow theme changes at runtime, so header and cells recolour
 			// without rebuilding the grid.
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 			var label = new Label
@@ -55,7 +51,7 @@ namespace ProTrade
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				Spacing = 0d
 			};
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			// Uses "Accent" rather than the header's "EntryBG", which sets data rows apart from
 			// the header.
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -28,7 +28,7 @@ namespace ProTrade {
                 stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Dynamic resources follow theme changes at runtime; the keys must exist in the
                 // app's resources or the default value stays.
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 stackLayout.Spacing = 0;
                 
@@ -54,7 +54,7 @@ namespace ProTrade {
             return new DataTemplate(() => {
                 StackLayout stackLayout = new StackLayout();
                 stackLayout.VerticalOptions = LayoutOptions.FillAndExpand;
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
                 stackLayout.Spacing = 0;

@@ -1,6 +1,4 @@
 #pragma warning disable IDE1006 // Naming Styles
-using ProTrade.Models;
-using ProTrade.Resources;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Auth;
 using Xamarin.Forms;
@@ -26,7 +24,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow theme changes at runtime, so padding and colours stay
                 // in step with the cells without rebuilding the grid.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 // End alignment matches the cell label so the heading sits over right-aligned
@@ -62,7 +60,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
                 var label = new Label

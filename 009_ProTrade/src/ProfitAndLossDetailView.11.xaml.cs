@@ -1,7 +1,3 @@
-using ProTrade.Models;
-using ProTrade.Services.BackOffice;
-using ProTrade.Services.MarketWatch;
-using ProTrade.Views.Explore;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 
@@ -23,7 +19,7 @@ namespace ProTrade
                 };
                 // Dynamic resources follow theme changes at runtime; a missing key leaves the
                 // default padding.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -55,7 +51,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Rows use the Accent background while the header uses EntryBG, which keeps the
                 // header visually distinct from data rows.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -17,7 +17,7 @@ namespace ProTrade
         layout.HorizontalOptions = LayoutOptions.FillAndExpand;
         // Dynamic resources keep padding and colours in step with theme dictionary changes at
         // runtime; a missing key leaves the default value.
-        layout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+        layout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
         layout.SetDynamicResource (VisualElement.BackgroundColorProperty, "EntryBG");
         layout.Spacing = 0.0;
         Label label = new Label();
@@ -52,7 +52,7 @@ namespace ProTrade
       {
         StackLayout layout = new StackLayout();
         layout.VerticalOptions = LayoutOptions.FillAndExpand;
-        layout.SetDynamicResource (Layout.PaddingProperty, "CellPaddingRow");
+        layout.SetDynamicResource (Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
         layout.HorizontalOptions = LayoutOptions.FillAndExpand;
         layout.SetDynamicResource (VisualElement.BackgroundColorProperty, "Accent");
         layout.Spacing = 0.0;

@@ -1,5 +1,3 @@
-using ProTrade.Constants;
-using ProTrade.Helpers;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 
@@ -7,26 +5,7 @@ namespace ProTrade
 {
     public partial class ProfitAndLossDetailView : WidgetView
     {
-        public ProfitAndLossDetailView()
-        {
-            InitializeComponent();
-            bgrid.Headerbackground = Color.Default;
-            bgrid.GridStyle = new PANDLGridStyle();
-            // The sort is added before ItemsSource is assigned so the grid receives rows already
-            // ordered by CSOM_GROUP, ascending.
-            OptionDatas.SortDescriptions.Add(new SortDescription()
-            {
-                PropertyName = "CSOM_GROUP",
-                SortDirection = ListSortDirection.Ascending
-            });
-            bgrid.ItemsSource = OptionDatas;
-            bgrid.AutoGenerateColumns = Arr.CreateDynamicbindingproperties(bgrid, ColumnCollections.PNLBackOfficeColumns());
-            // AllowDataShaping makes live value changes re-apply sorting and grouping, so an
-            // edited row moves to its sorted position instead of staying put.
-            bgrid.LiveDataUpdateMode = Syncfusion.Data.LiveDataUpdateMode.AllowDataShaping;
-        }
-
-        DataTemplate ExpiryDateHeaderTemplate()
+        DataTemplate CreateExpiryDateHeaderTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -36,7 +15,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Dynamic resources follow theme changes at runtime; a fixed colour would not
                 // switch with the theme.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
@@ -58,7 +37,7 @@ namespace ProTrade
             });
         }
 
-        DataTemplate ExpiryDateCellTemplate()
+        DataTemplate CreateExpiryDateCellTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -68,7 +47,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // The cell uses "Accent" where the header uses "EntryBG", so the column body
                 // stands out from its header.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

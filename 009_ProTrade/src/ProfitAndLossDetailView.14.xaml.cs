@@ -16,7 +16,7 @@ namespace ProTrade
                 // SetDynamicResource looks the key up in the resource dictionaries at runtime and
                 // re-applies it when the resource changes, so a theme switch restyles existing
                 // cells; a missing key leaves the default value rather than throwing.
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 Label label = new Label
@@ -54,7 +54,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0.0d
                 };
-                stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Row cells use "Accent" while the header uses "EntryBG", so header and rows stay
                 // visually distinct under any theme.
                 stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -3,16 +3,8 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
-using ProTrade.Constants;
-using ProTrade.Views;
-using ProTrade.Services;
 using Plugin.Connectivity;
 using Syncfusion.SfDataGrid.XForms;
-using ProTrade.SQLite;
-using ProTrade.Services.BO;
-using ProTrade.Models;
-using ProTrade.Models.BO;
-using ProTrade.Services.WebSocket;
 
 namespace ProTrade
 {
@@ -25,12 +17,11 @@ namespace ProTrade
         string startDate;
         string endDate;
         string domainUrl;
+        private BaseLabel NoDataLabel;
+        private SimplePositiveButton retry;
+        private BaseLabel Nodatalabel;
+        private SfDataGrid dataGrid;
          
-        public ProfitAndLossDetailView()
-        {
-                InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the view in code: an error/no-data panel and a grid, each shown or hidden through
         /// bindings on the binding context.
@@ -109,7 +100,7 @@ namespace ProTrade
             dataGrid.VerticalOverScrollMode = VerticalOverScrollMode.None;
             dataGrid.AutoGenerateColumns = false;
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, "ProfitAndLossDetailCollection");
-            dataGrid.SetValue(Layout.IsClippedToBoundsProperty, true);
+            dataGrid.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             dataGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
             dataGrid.VerticalOptions = LayoutOptions.FillAndExpand;
 

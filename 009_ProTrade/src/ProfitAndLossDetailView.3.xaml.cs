@@ -20,7 +20,7 @@ namespace ProTrade
                 // SetDynamicResource keeps the padding and background tied to the resource keys,
                 // so a theme switch that replaces "CellPaddingRow" or "EntryBG" restyles headers
                 // already built.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -52,7 +52,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // "Accent" differs from the header's "EntryBG", which sets data rows apart from
                 // the header row.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -20,7 +20,7 @@ namespace ProTrade
                 };
                 // Dynamic resources re-resolve when the theme dictionary changes, so colors and
                 // padding follow theme switches without rebuilding the grid.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -50,7 +50,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Cells use the Accent background, while the header uses EntryBG, to set the
                 // header apart from the data rows.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

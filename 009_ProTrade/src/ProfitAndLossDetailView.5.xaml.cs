@@ -18,7 +18,7 @@ namespace ProTrade
 				};
 				// Dynamic resources follow later theme changes at runtime; a fixed value would
 				// keep the old padding and colour after a theme switch.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 				layout.Spacing = 0d;
 
@@ -47,7 +47,7 @@ namespace ProTrade
 				{
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 				// Cells use Accent while the header uses EntryBG, keeping the two visually
 				// distinct.

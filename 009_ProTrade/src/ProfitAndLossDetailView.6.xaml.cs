@@ -19,7 +19,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Dynamic resources are looked up by key and follow later changes to that key, so
                 // a theme swap recolors existing headers; a missing key leaves the default.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
@@ -51,7 +51,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // The value cell uses the "Accent" key rather than the header's "EntryBG", so
                 // header and body can be themed apart.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

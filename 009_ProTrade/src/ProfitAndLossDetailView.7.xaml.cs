@@ -1,19 +1,11 @@
-using ProTrade.Helpers;
-using ProTrade.Services;
-using ProTrade.Widgets;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.SfDataGrid.XForms;
 using System.Collections.Concurrent;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using ProTrade.Models;
-using ProTrade.Views.Popups;
 using Syncfusion.Data;
 using System.Runtime.CompilerServices;
-using ProTrade.Controls;
-using ProTrade.CustomCell;
 using Syncfusion.SfDataGrid;
-using ProTrade.ViewModels;
 
 namespace ProTrade
 {
@@ -23,7 +15,7 @@ namespace ProTrade
         /// Builds the header template for the sold-quantity column. The lambda runs each time the
         /// grid needs a header view, so every header gets its own layout and label.
         /// </summary>
-        private static Xamarin.Forms.DataTemplate SellQuantityHeaderTemplate()
+        private static Xamarin.Forms.DataTemplate CreateSellQuantityHeaderTemplate()
         {
             return new Xamarin.Forms.DataTemplate(() =>
             {
@@ -60,7 +52,7 @@ namespace ProTrade
         /// <summary>
         /// Builds the per-row cell template, created afresh for each cell view the grid realises.
         /// </summary>
-        private static Xamarin.Forms.DataTemplate SellQuantityCellTemplate()
+        private static Xamarin.Forms.DataTemplate CreateSellQuantityCellTemplate()
         {
             return new Xamarin.Forms.DataTemplate(() =>
             {

@@ -21,7 +21,7 @@ namespace ProTrade
 				};
 				// Dynamic resources re-resolve whenever the theme's resource dictionary changes,
 				// so padding and colours follow a theme switch without rebuilding the grid.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 				layout.Spacing = 0;
 
@@ -52,7 +52,7 @@ namespace ProTrade
 				{
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 				layout.Spacing = 0;

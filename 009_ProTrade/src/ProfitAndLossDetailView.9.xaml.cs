@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfitAndLossDetailView : WidgetView
     {
         private DataTemplate CreateSellAmountHeaderTemplate()
@@ -20,7 +19,7 @@ namespace ProTrade
                 };
                 // Header and cell both read "CellPaddingRow" so the right-aligned header text
                 // lines up with the amounts beneath it.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -50,7 +49,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Cells take "Accent" while the header takes "EntryBG", so header and body rows
                 // stay visually distinct; both update live when the theme dictionary changes.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

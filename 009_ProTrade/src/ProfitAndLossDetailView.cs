@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace ProTrade
 {
@@ -20,7 +19,7 @@ namespace ProTrade
 			};
 			// SetDynamicResource keeps the header following the app resource, so a theme switch
 			// restyles existing cells without rebuilding the grid.
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 			layout.Spacing = 0d;
 
@@ -46,7 +45,7 @@ namespace ProTrade
 			{
 				VerticalOptions = LayoutOptions.FillAndExpand
 			};
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 			// Row cells take the Accent background, unlike the header's EntryBG, so the two read
 			// apart.

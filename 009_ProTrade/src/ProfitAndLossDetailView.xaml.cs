@@ -1,4 +1,3 @@
-using ProTrade.Controls;
 using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Collections.ObjectModel;

@@ -10,7 +10,7 @@ namespace ProTrade {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0d
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
             
             var label = new Label {
@@ -34,7 +34,7 @@ namespace ProTrade {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0d
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
             
             var label = new Label {

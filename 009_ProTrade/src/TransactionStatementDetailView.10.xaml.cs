@@ -1,15 +1,10 @@
 namespace ProTrade;
 
-using ProTrade.Controls;
 using Xamarin.Forms;
 using System.Xml.Serialization;
 using Rg.Plugins.Popup.Extensions;
-using ProTrade.FieldValidation;
-using ProTrade.Helpers;
 using Newtonsoft.Json;
-using ProTrade.Views.Popup;
 using Plugin.Connectivity;
-using ProTrade.Model;
 
 public partial class TransactionStatementDetailView : WidgetView
 {
@@ -26,7 +21,7 @@ public partial class TransactionStatementDetailView : WidgetView
             // SetDynamicResource keeps padding tied to the "CellPaddingRow" resource key, so a
             // theme change restyles headers already built; a missing key leaves the default
             // padding.
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
             layout.Spacing = 0;
 
@@ -57,7 +52,7 @@ public partial class TransactionStatementDetailView : WidgetView
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.HorizontalOptions = LayoutOptions.FillAndExpand;
             // Rows use "Accent" while the header uses "EntryBG", which sets the header apart from
             // data rows.

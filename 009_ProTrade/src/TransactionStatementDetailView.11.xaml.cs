@@ -6,14 +6,6 @@ namespace ProTrade
 {
     public partial class TransactionStatementDetailView : WidgetView
     {
-        public TransactionStatementDetailView()
-        {
-            // The view model is set before InitializeComponent so bindings declared in the XAML
-            // resolve against it as soon as they are created.
-            BindingContext = new TransactionHistoryStatementViewModel();
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateTerminalHeaderTemplate()
         {
             // The factory runs once per realised header, so each header gets its own layout and
@@ -27,7 +19,7 @@ namespace ProTrade
                 };
                 // Dynamic resources are looked up by key and follow later theme changes, unlike a
                 // one-time colour or padding assignment.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0;
 
@@ -57,7 +49,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Row cells use "Accent" rather than the header's "EntryBG", keeping header and
                 // rows visually distinct.

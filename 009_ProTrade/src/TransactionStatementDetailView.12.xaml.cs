@@ -19,7 +19,7 @@ namespace ProTrade
                 // SetDynamicResource looks the key up at runtime and tracks later changes, so a
                 // theme switch restyles existing headers; a missing key leaves the default padding
                 // rather than failing.
-                rootView.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                rootView.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 rootView.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -49,7 +49,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0
                 };
-                rootView.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                rootView.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Data cells use "Accent" and headers use "EntryBG", which keeps the header
                 // visually distinct from rows.
                 rootView.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -1,10 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
-using ProTrade.Models;
-using ProTrade.StaticResources;
-using ProTrade.Services.Clients;
-using ProTrade.Utilities.Extentions;
 
 namespace ProTrade
 {
@@ -26,7 +22,7 @@ namespace ProTrade
 				};
 				// Dynamic resources follow theme changes at runtime; the header uses EntryBG so it
 				// stands apart from the Accent-coloured cells.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var label = new Label
@@ -59,7 +55,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0d
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 
 				var label = new Label

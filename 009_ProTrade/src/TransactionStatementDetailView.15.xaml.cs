@@ -16,7 +16,7 @@ namespace ProTrade
             // SetDynamicResource keeps the padding linked to the theme key, so swapping the
             // resource dictionary restyles existing cells without rebuilding them; a missing key
             // leaves the default.
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
             var label = new Label
@@ -43,7 +43,7 @@ namespace ProTrade
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Spacing = 0d
             };
-            layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+            layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
             // Data cells use "Accent" while the header uses "EntryBG", separating rows from the
             // header under any theme.
             layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -20,7 +20,7 @@ namespace ProTrade
                 // Dynamic resources are looked up at runtime and follow later changes to the
                 // resource dictionary, so swapping the theme restyles cells that are already
                 // built.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
                 var label = new Label
@@ -50,7 +50,7 @@ namespace ProTrade
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 // Body cells take the Accent background while the header uses EntryBG, which keeps
                 // the header visually apart from the rows.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

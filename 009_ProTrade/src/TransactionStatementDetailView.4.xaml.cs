@@ -1,10 +1,5 @@
 using Xamarin.Forms;
-using ProTrade.Models;
-using ProTrade.ViewModels;
-using ProTrade.WebSocket;
 using Syncfusion.SfChart.XForms;
-using ProTrade.Services;
-using ChartSeries = ProTrade.Models.ChartSeries;
 using Xamarin.Essentials;
 using Newtonsoft.Json;
 using Syncfusion.SfDataGrid.XForms;

@@ -19,7 +19,7 @@ namespace ProTrade
                 // SetDynamicResource keeps a live link to the resource key, so a theme change that
                 // replaces "CellPaddingRow" or "EntryBG" updates already-built header cells; a key
                 // that is missing leaves the default value without throwing.
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
                 layout.Spacing = 0d;
 
@@ -49,7 +49,7 @@ namespace ProTrade
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+                layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 // Row cells use "Accent" while the header uses "EntryBG", which keeps the two
                 // visually distinct.

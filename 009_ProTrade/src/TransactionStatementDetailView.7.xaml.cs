@@ -21,7 +21,7 @@ namespace ProTrade
 				// SetDynamicResource looks the key up in the resource dictionaries and re-applies
 				// it when the resource changes, so a theme switch restyles the header without
 				// rebuilding it.
-				headerLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				headerLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				headerLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				var headerLabel = new Label
@@ -56,7 +56,7 @@ namespace ProTrade
 				{
 					VerticalOptions = LayoutOptions.FillAndExpand
 				};
-				cellLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				cellLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				cellLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
 				// Cells take the "Accent" background while the header uses "EntryBG", so the two
 				// stay visually distinct under any theme.

@@ -19,7 +19,7 @@ public partial class TransactionStatementDetailView : WidgetView
 			};
 			// Dynamic resources re-resolve when the theme dictionary changes, so header padding
 			// and background follow a theme switch without rebuilding the grid.
-			stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			stackLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 			stackLayout.Spacing = 0.0;
 			label.VerticalOptions = LayoutOptions.CenterAndExpand;
@@ -49,7 +49,7 @@ public partial class TransactionStatementDetailView : WidgetView
 			{
 				VerticalOptions = LayoutOptions.FillAndExpand
 			};
-			stackLayout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			stackLayout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
 			// Body cells use the Accent colour while the header uses EntryBG, keeping the header
 			// visually distinct from rows.

@@ -24,7 +24,7 @@ namespace ProTrade
 				// SetDynamicResource keeps a live link to the theme resource, so a theme switch
 				// repaints the header without rebuilding the grid; a missing key leaves the
 				// default.
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 				Label label = new Label
@@ -54,7 +54,7 @@ namespace ProTrade
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					Spacing = 0d
 				};
-				layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				// Value cells use Accent while the header uses EntryBG, keeping header and rows
 				// visually distinct.
 				layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");

@@ -18,7 +18,7 @@ public partial class TransactionStatementDetailView : WidgetView
 			};
 			// Dynamic resources follow theme changes at run time. A missing key leaves the default
 			// padding or colour.
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 
 			Label label = new Label
@@ -48,7 +48,7 @@ public partial class TransactionStatementDetailView : WidgetView
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				Spacing = 0.0
 			};
-			layout.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 			// The cells use the "Accent" background, while the header uses "EntryBG".
 			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 

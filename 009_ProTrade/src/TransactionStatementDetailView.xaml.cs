@@ -1,5 +1,3 @@
-using ProTrade.Resx;
-using ProTrade.Utils;
 using Syncfusion.SfDataGrid.XForms;
 using System;
 using System.Collections.ObjectModel;

@@ -4,6 +4,11 @@ namespace ProTrade {
     using Syncfusion.SfDataGrid.XForms;
 
     public partial class TransactionStatementDetailView : WidgetView {
+        private BaseLabel NoDataLabel;
+        private SimplePositiveButton retry;
+        private BaseLabel Nodatalabel;
+        private SfDataGrid dataGrid;
+
         private void InitializeComponent() {
             NoDataLabel = new BaseLabel();
             retry = new SimplePositiveButton();

@@ -13,7 +13,7 @@ namespace ProTrade {
 				// Dynamic resources, not fixed values, so the cell picks up new padding, colours
 				// and text colour whenever the "CellPaddingRow", "EntryBG" or "Primary_text"
 				// resources are replaced at runtime, such as on a theme switch.
-				__StackLayout1.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				__StackLayout1.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				__StackLayout1.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
 				__StackLayout1.Spacing = 0;
 				__Label1.VerticalOptions = LayoutOptions.CenterAndExpand;
@@ -47,7 +47,7 @@ namespace ProTrade {
 				Label __Label1 = new Label();
 				StackLayout __StackLayout1 = new StackLayout();
 				__StackLayout1.VerticalOptions = LayoutOptions.FillAndExpand;
-				__StackLayout1.SetDynamicResource(Layout.PaddingProperty, "CellPaddingRow");
+				__StackLayout1.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
 				__StackLayout1.HorizontalOptions = LayoutOptions.FillAndExpand;
 				__StackLayout1.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
 				__StackLayout1.Spacing = 0;
