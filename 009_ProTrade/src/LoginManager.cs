@@ -217,10 +217,10 @@ namespace ProTrade
         /// </summary>
         void RegisterDevice()
         {
-            if (ProTrade.DeviceRest.DeviceData != null)
+            if (DalvoVio.DeviceRest.DeviceData != null)
             {
                 CustomActivityIndicatorManager.Show();
-                DeviceRest.SetDeviceIMEI(ProTrade.DeviceRest.DeviceData, SetIMEIResponseCallback);
+                DeviceRest.SetDeviceIMEI(DalvoVio.DeviceRest.DeviceData, SetIMEIResponseCallback);
             }
             else
             {
@@ -256,7 +256,7 @@ namespace ProTrade
                             // supplied.
                             if (obj.Equals(CustomAlertButtonType.PositiveButton))
                             {
-                                DeviceRest.SetDeviceIMEI(ProTrade.DeviceRest.DeviceData, SetIMEIResponseCallback);
+                                DeviceRest.SetDeviceIMEI(DalvoVio.DeviceRest.DeviceData, SetIMEIResponseCallback);
                             }
                             else if (objectForNavigation != null)
                             {
@@ -277,7 +277,7 @@ namespace ProTrade
                         {
                             if (obj.Equals(CustomAlertButtonType.PositiveButton))
                             {
-                                DeviceRest.SetDeviceIMEI(ProTrade.DeviceRest.DeviceData, SetIMEIResponseCallback);
+                                DeviceRest.SetDeviceIMEI(DalvoVio.DeviceRest.DeviceData, SetIMEIResponseCallback);
                             }
                             else if (objectForNavigation != null)
                             {

@@ -3,7 +3,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using ProTrade;
 using Rg.Plugins.Popup.Services;
-using Utility;
+using static ProTrade.Utility;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using Xamarin.Essentials;

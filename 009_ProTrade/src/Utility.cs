@@ -10,7 +10,6 @@
  * needs it.
  */
 using ProTrade;
-using ProTrade.Interface;
 using Plugin.Messaging;
 using System;
 using System.Collections.Generic;

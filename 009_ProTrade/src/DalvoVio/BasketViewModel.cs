@@ -114,10 +114,10 @@ namespace DalvoVio
         {
             LoadBasketListCommand = new Command(LoadBasketList);
             // Command<T> casts the command parameter to T, so a binding must pass a BasketModel
-            // here and a DalvoVioBundle for the compare command, or execution fails.
+            // here and a ProTradeBundle for the compare command, or execution fails.
             OnItemSelectedCommand = new Command<BasketModel>(OnitemSelected);
             LoadBenchmarkDataCommand = new Command<BasketModel>(BenchmarkDataLoad);
-            LoadBenchmarkDataToCompairCommand = new Command<DalvoVioBundle>(BenchmarkDataLoadToCompair);
+            LoadBenchmarkDataToCompairCommand = new Command<ProTradeBundle>(BenchmarkDataLoadToCompair);
             themeTradeRest = RestClient.Instance.GetThemeTradeService();
         }
 
@@ -265,7 +265,7 @@ namespace DalvoVio
         /// Request for the benchmark data.
         /// </summary>
         /// <param name="bundle">Bundle data.</param>
-        private void BenchmarkDataLoadToCompair(DalvoVioBundle bundle)
+        private void BenchmarkDataLoadToCompair(ProTradeBundle bundle)
         {
             if (!Utility.IsInternetAvailable())
             {
