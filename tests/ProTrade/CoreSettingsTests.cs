@@ -64,6 +64,28 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void EveryConfigFileTheScreensReadIsEmbeddedAsJson()
+        {
+            Assembly app = typeof(global::ProTrade.ServerUrl).Assembly;
+            string[] names =
+            {
+                "Config.Menu.json", "Config.HomeDashboard.json", "Config.TradeDashboard.json", "Config.StockDetailPage.json",
+                "Config.ExchangeConverter.json", "Config.ExchangeSegmentConverter.json", "Config.ProductTypeOrder.json",
+                "Config.NewOrderDetail.json", "Config.NewPositionDetail.json", "Config.IndexWatch.json", "Portfolio.Json.ChartPack.json"
+            };
+            foreach (string name in names)
+            {
+                using (Stream stream = app.GetManifestResourceStream(global::ProTrade.Dependency.GetResourcePath() + name))
+                {
+                    Assert.True(stream != null, name);
+                    Newtonsoft.Json.Linq.JToken.Parse(new StreamReader(stream).ReadToEnd());
+                }
+            }
+            var menu = Newtonsoft.Json.Linq.JObject.Parse(new StreamReader(app.GetManifestResourceStream("ProTrade.Resources.Config.Menu.json")).ReadToEnd());
+            Assert.Contains(menu["mobile"]["menuItems"], item => (string)item["identifier"] == "Dashboard");
+        }
+
+        [Fact]
         public void LocalizeFallsBackToTheDefaultThenToTheKey()
         {
             Assert.Equal("Buy", global::Localization.L10n.Localize("DETAIL_B", ""));
