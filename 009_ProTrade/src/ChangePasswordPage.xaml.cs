@@ -1,6 +1,7 @@
 /// ChangePasswordPage.cs: Change Password Screen
 using System;
 using System.Diagnostics.Tracing;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
@@ -169,6 +170,35 @@ namespace ProTrade
             {
                 Utility.MakeToast(L10n.Localize("CheckInternet"));
             }
+        }
+
+        /// <summary>
+        /// All three fields must be filled, the new password typed twice alike and matching the
+        /// password policy; the first rule broken is shown and nothing is sent.
+        /// </summary>
+        void validation()
+        {
+            string oldpwd = CurrentPasswordEntry.Text, newpwd = NewPasswordEntry.Text, confirmpwd = ConfirmPasswordEntry.Text;
+            string message = null;
+            if (string.IsNullOrWhiteSpace(oldpwd) || string.IsNullOrWhiteSpace(newpwd) || string.IsNullOrWhiteSpace(confirmpwd))
+            {
+                message = L10n.Localize("EMPTY_FIELD_MESSAGE");
+            }
+            else if (!newpwd.Equals(confirmpwd))
+            {
+                message = L10n.Localize("PASSWORD_NOT_MATCH");
+            }
+            else if (!Regex.IsMatch(newpwd, AlphaNumericRegex))
+            {
+                message = L10n.Localize("PASSWORD_POLICY_NOT_MET");
+            }
+            if (message != null)
+            {
+                new CustomAlert().ShowAlert(message, (CustomAlertButtonType obj) => { }, L10n.Localize("Alert"), L10n.Localize("Ok"));
+                return;
+            }
+            CustomActivityIndicatorManager.Show();
+            ChangePasswordProcess(oldpwd, newpwd);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Essentials;
@@ -9,6 +10,66 @@ namespace ProTrade
 {
     public partial class DashboardPage : WidgetView, ICustomRadioGropupListner
     {
+        private IHoldingsService HoldingService;
+        private ILimitService LimitService;
+        private IOrderService OrderService;
+        private IPositionService positionService;
+        private IUserDetailService UserDetailService;
+        private IManageFundService ManageFundService;
+        private OrderFilterType filterType = OrderFilterType.All;
+        private Utility.PositionType positionType = Utility.PositionType.NET;
+        private const string Trading_Calls = "Trading Calls";
+        private string[] limitSegment;
+        private string SegmentType;
+        private bool flag, IsMTFEnable, IsHoldingCompleted, IsPositionCompleted, IsOrderCompleted;
+        private CustomRadioButton MTFRadio;
+        private ObservableCollection<PieChartData> HoldingNSEList;
+        private int positionLong, positionShort, positionClosed, completed, pending, others;
+
+        /// <summary>
+        /// The phone home screen: one tile each for the market, holdings, limits, positions, orders
+        /// and research calls. The limit segments and balances load once; the other tiles load
+        /// each time the page appears.
+        /// </summary>
+        public DashboardPage()
+        {
+            InitializeComponent();
+            HoldingService = RestClient.Instance.GetHoldingService();
+            LimitService = RestClient.Instance.GetLimitService();
+            OrderService = RestClient.Instance.GetOrderService();
+            positionService = RestClient.Instance.GetPositionService();
+            UserDetailService = RestClient.Instance.GetUserDetailService();
+            ManageFundService = RestClient.Instance.GetManageFundService();
+            IsMTFEnable = ((JArray)RestClient.Instance.UserParameter.GetUserParameter("prarr")).Any(p => p.ToString().Equals("MTF"));
+            FontIcon.getInstance().setIcon(HoldingBagNameIcon, FontIcon.HOLDINGS);
+            ApplyTapRecognizer();
+            CreateSegment();
+            ManageFundService.FundAvailableBalance(FundBalanceResponse);
+            if (SegmentType != null)
+            {
+                ManageFundService.FundMaxPayout(SegmentType, FundMaxResponse);
+            }
+        }
+
+        public override void onAppearing()
+        {
+            TopExchange();
+            HoldingService.GetHoldingVisualisationData(HoldingDataResponse);
+            UserDetailService.GetLotWeight(ProcessGetLotWeight, false);
+            OrderService.GetCOPriceFlag(COPriceResponse);
+            HandleMarketRecommendationData();
+        }
+
+        public override void onDisappearing()
+        {
+            HoldingService.StopHoldingsUpdate();
+            positionService.StopPositionsUpdate();
+        }
+
+        private void SetUnderLinePieChartData()
+        {
+            UnderLinePieChart.SetPieData(HoldingNSEList);
+        }
 
         /// <summary>
         /// Each tile gets two kinds of taps: taps on the tile body open its detail screen, and taps
@@ -211,7 +272,7 @@ namespace ProTrade
                 }
                 else if (openFor.Equals("Recommendation View"))
                 {
-                    ((MainPage)Application.Current.MainPage).expandableListView.SelectItem("ZenberixResearchCategories", null);
+                    ((MainPage)Application.Current.MainPage).expandableListView.SelectItem("OmneResearchCategories", null);
                 }
             }
         }
@@ -537,7 +598,7 @@ namespace ProTrade
         /// calls are looked at. A call with an empty description is skipped but still counts toward
         /// the 5, so fewer than 5 rows can appear.
         /// </summary>
-        private void ResearchDetailResponse(ObservableCollection<ZenberixResearchCallModel> ResearchDetailList, int code, string message)
+        private void ResearchDetailResponse(ObservableCollection<OmneResearchCallModel> ResearchDetailList, int code, string message)
         {
             if (code == 1 && ResearchDetailList != null)
             {
@@ -547,13 +608,13 @@ namespace ProTrade
                 });
 
                 int nolist = 0;
-                foreach (ZenberixResearchCallModel model in ResearchDetailList)
+                foreach (OmneResearchCallModel model in ResearchDetailList)
                 {
                     if (nolist == 5)
                     {
                         break;
                     }
-                    ZenberixResearchCallModel model1 = model;
+                    OmneResearchCallModel model1 = model;
                     if (!model1.description.Equals(""))
                     {
                         // The label is created on the calling thread but added to the layout only

@@ -1,9 +1,3 @@
-using ProTrade.Interfaces;
-using ProTrade.DataModels;
-using ProTrade.GenericListView;
-using ProTrade.Web.Models;
-using ProTrade.Views.ListViewItems;
-using ProTrade.Views.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using ProTrade;
-using ProTrade.Controls;
-using ProTrade.CustomRenderer;
 using Xamarin.Forms;
-using static ProTrade.Controls.CustomDropDown;
 
 namespace ProTrade
 { 
@@ -304,7 +301,7 @@ namespace ProTrade
         /// decide which preference key gets the selected item's key. The button shows topLblString,
         /// but the stored value is the model's key, which SetDefaultValues later looks up.
         /// </summary>
-        public void itemSelected(CustomDropDown.DropDownDataModel dropDownDataModel)
+        public void itemSelected(DropDownDataModel dropDownDataModel)
         {
             // The dropdown is hidden before the selection is applied, so it closes even if the
             // branches below match no button.
