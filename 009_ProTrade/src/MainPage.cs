@@ -103,6 +103,8 @@ namespace ProTrade
             branchIDLabel.Text = userParameter.GetUserParameter("brnchid").ToString();
             brokerLabel.Text = userParameter.GetUserParameter("brkname").ToString();
             TapGestures();
+            PrepareAccountTableView();
+            RestClient.Instance.GetLoginService().AccountType(AccountTypeResponse);
 
             var data = PreLoginParameter.GetPreLoginParameter() as Dictionary<string, string>;
             if (data != null)
@@ -129,7 +131,7 @@ namespace ProTrade
                 CustomActivityIndicatorManager.Hide(false);
                 accountIDLabel.Text = L10n.Localize("ACCOUNT_ID", "") + RestClient.Instance.UserParameter.getAccountId();
                 DropDownIconLayout.IsVisible = true;
-                if (AccountList.Count > 0) {
+                if (AccountList != null && AccountList.Count > 0) {
                     if (this.AccountList != null && this.AccountList.Count > 0)
                         AccountHSTableView.HeightRequest = this.AccountList.Count * 40;
                     else
