@@ -8,8 +8,6 @@
  * that area isn't under maintenance.
  */
 using Newtonsoft.Json.Linq;
-using ProTrade.Interface;
-using ProTrade.Model.Response.MarketData;
 using System;
 using System.Collections.Generic;
 

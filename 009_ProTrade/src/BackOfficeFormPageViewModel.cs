@@ -151,7 +151,7 @@ namespace ProTrade
 
             // Exactly one mode branch runs; each sets the fields its result view will read, then
             // returns so no second request goes out.
-            if(mode == BOMODE.PORTFOLIO_STATEMENT)
+            if(mode == BOMODE.FIN_STATEMENT)
             {
 
                 TCFinYear = FinancialDropDownValue;

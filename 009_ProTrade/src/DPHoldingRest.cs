@@ -8,9 +8,6 @@
  * and share two parsers that map the server's stat and emsg fields to a status code and message.
  */
 using Newtonsoft.Json.Linq;
-using ProTrade.Interface;
-using ProTrade.Model.Response.MarketData;
-using ProTrade.Services.DP;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -6,7 +6,7 @@ namespace ProTrade
 {
 	public partial class ManageFundView : WidgetView, ICustomRadioGropupListner
 	{
-		public void SetNoDataUIVisible(bool isVisible, bool showRetry)
+		public void SetNoDataUIVisible(bool isVisible, bool showRetry = true)
 		{
             Device.BeginInvokeOnMainThread(() =>
             {

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static ProTrade.ProTrade;
 
 namespace ProTrade
 {
@@ -267,6 +266,7 @@ namespace ProTrade
                         break;
                 }
             }
+            CheckIfSegmantIsUnderMaintenance();
         }
 
 
@@ -456,7 +456,7 @@ namespace ProTrade
         /// against MaxPayoutAmount, and unlien against the number shown in AccountBlncLabel.
         /// Transfer and lien are checked against the bank balance. For example, a withdrawal of
         /// 6000 with a limit of 5000 shows ENTER_LESS_THAN_WITHDRAW_BALANCE, while 4000 goes on to
-        /// ProcessFund.
+        /// the maintenance check and then ProcessFund.
         /// </summary>
         private void ProcessFundTransaction()
         {
@@ -473,7 +473,7 @@ namespace ProTrade
                     // An amount equal to the limit is allowed: 5000 against 5000 passes.
                     if (Utility.ParseDouble(enteredAmount) <= MaxPayoutAmount)
                     {
-                        ProcessFund();
+                        CheckIfSegmantIsUnderMaintenance(true);
                     }
                     else
                     {
@@ -491,7 +491,7 @@ namespace ProTrade
                 }
                 if (errorMessage.Equals(""))
                 {
-                    ProcessFund();
+                    CheckIfSegmantIsUnderMaintenance(true);
                 }
                 else if (!errorMessage.Equals("Inter Segment Fund"))
                 {
