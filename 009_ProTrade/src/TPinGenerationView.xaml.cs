@@ -132,16 +132,14 @@ namespace ProTrade
                 {
                     switch (objs)
                     {
-                        case CustomAlertButtonType.Positive:
+                        case CustomAlertButtonType.PositiveButton:
                             CustomActivityIndicatorManager.Show();
                             // Retry sends the same PIN again with this same callback. Each further
                             // expiry shows the alert once more, and it repeats for as long as the
                             // user keeps pressing Retry.
                             TpinService.ValidateTPin(this.EnterTPIN, ValidateTpinResponse);
                             break;
-                        case CustomAlertButtonType.Negative:
-                            break;
-                        case CustomAlertButtonType.Neutral:
+                        case CustomAlertButtonType.NegativeButton:
                             break;
                     }
                 }, L10n.Localize("Alert", ""),
