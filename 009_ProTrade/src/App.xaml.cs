@@ -21,6 +21,7 @@ namespace ProTrade
         Page pre;
         public bool IsSnackBarVisible = false;
         public static bool isAndroidLowPhone = false;
+        public static string AdminAcccessToken;
         bool IsAppInForeground = true;
         public App()
         {
@@ -30,7 +31,7 @@ namespace ProTrade
             initializeUiConstants();
             if (Device.RuntimePlatform == "Android")
             {
-                int? apiLevel = Utility.ParseInt(DependencyService.Get<IDeviceVersion>().GetAPILevel());
+                int? apiLevel = Utility.ParseInt(DependencyService.Get<IDeviceVersion>().GetAPILevel().ToString());
                 // ParseInt returns int? so a null result compares false and the flag stays unset;
                 // API level 19 and below counts as a low-end phone.
                 if (apiLevel <= 19)

@@ -22,6 +22,12 @@ namespace ProTrade
             Content = tabLayout;
         }
 
+        public StackOrientation ContentOrientation
+        {
+            get { return tabLayout.Orientation; }
+            set { tabLayout.Orientation = value; }
+        }
+
         public void prepareTabs(List<TabButtonData> tabs)
         {
             tabLayout.Children.Clear();

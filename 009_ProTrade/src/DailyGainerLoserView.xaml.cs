@@ -81,7 +81,7 @@ namespace ProTrade
 
             ScripLayout.IsVisible = true;
             HeaderDivider.IsVisible = true;
-            ScripLayout.setUpHeader();
+            ScripLayout.setUpHeader(0);
             ScripLayout.setUpDummyCompany();
 
             HSTableViewGainers.ExpListener = this;
@@ -191,9 +191,9 @@ namespace ProTrade
 
                     customAlert.ShowAlert(L10n.Localize("AlertMessage"), (clickedButton) =>
                     {
-                        // LEFT is the "Register" button and opens the account form. Every other
+                        // The positive button is "Register" and opens the account form. Every other
                         // button, including "Login", goes to the login page.
-                        if (clickedButton == CustomAlertButtonType.LEFT)
+                        if (clickedButton == CustomAlertButtonType.PositiveButton)
                         {
                             var dvc = new PreLoginOpenAccountView();
                             ProTradeNavigation.OpenWidget(dvc, L10n.Localize("OpenAnAccount"));
@@ -221,7 +221,7 @@ namespace ProTrade
 
                     customAlert.ShowAlert(L10n.Localize("AlertMessage"), (clickedButton) =>
                     {
-                        if (clickedButton == CustomAlertButtonType.LEFT)
+                        if (clickedButton == CustomAlertButtonType.PositiveButton)
                         {
                             var dvc = new PreLoginOpenAccountView();
                             ProTradeNavigation.OpenWidget(dvc, L10n.Localize("OpenAnAccount"));

@@ -62,8 +62,8 @@ namespace ProTrade
         }
 
 
-        private void SEBIResponse(Object data){
-            JObject tmp = (JObject)data;
+        private void SEBIResponse(Object result){
+            JObject tmp = (JObject)result;
             JObject response = (JObject)tmp["data"];
             if (response["stat"].ToString() == "Ok")
             {
@@ -154,8 +154,8 @@ namespace ProTrade
 		private void initializeTable()
 		{
 			// read data from file
-			string data = Utility.ReadFile(EXCHANGE_DATA_FILE_NAME);
-			JObject model = JObject.Parse(data);
+			string text = Utility.ReadFile(EXCHANGE_DATA_FILE_NAME);
+			JObject model = JObject.Parse(text);
             // The file must have a "Data" array whose items each contain "Name" and "Link".
             JArray tabJsonDataArray = (JArray)model["Data"];
 

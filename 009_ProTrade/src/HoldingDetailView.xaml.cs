@@ -10,17 +10,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ProTrade.Bookmark;
-using ProTrade.Holdings;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.Utils;
-using ProTrade.Models;
-using ProTrade.Watchlist;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using ProTrade.ScripDetails;
 
 namespace ProTrade
 {

@@ -133,9 +133,9 @@ namespace ProTrade
 				{
 					new CustomAlert().ShowAlert(L10n.Localize("AlertMessage"),(obj) =>
 					{
-						// Button2 is the second button passed to ShowAlert, "Register"; any other
+						// The positive button is "Register"; any other
 						// result, Login included, goes to the login page.
-						if(obj == CustomAlertButtonType.Button2)
+						if(obj == CustomAlertButtonType.PositiveButton)
 						{
 							PreLoginOpenAccountView openAcc = new PreLoginOpenAccountView();
 						ProTradeNavigation.OpenWidget(openAcc, L10n.Localize("OpenAnAccount"));
@@ -160,7 +160,7 @@ namespace ProTrade
 				{
 					new CustomAlert().ShowAlert(L10n.Localize("AlertMessage"), (obj) =>
 					{
-						if (obj == CustomAlertButtonType.Button2)
+						if (obj == CustomAlertButtonType.PositiveButton)
 						{
 							PreLoginOpenAccountView openAcc = new PreLoginOpenAccountView();
 							ProTradeNavigation.OpenWidget(openAcc, L10n.Localize("OpenAnAccount"));

@@ -362,9 +362,9 @@ namespace ProTrade
 
                     alert.ShowAlert(L10n.Localize("AlertMessage", ""), (obj) =>
                     {
-                        // Button1 opens the account-opening view; any other button stores the
+                        // The positive button ("Register") opens the account-opening view; any other button stores the
                         // row's order details and pushes the login page.
-                        if (obj == CustomAlertButtonType.Button1)
+                        if (obj == CustomAlertButtonType.PositiveButton)
                         {
                             PreLoginOpenAccountView openAccount = new PreLoginOpenAccountView();
                             ProTradeNavigation.OpenWidget(openAccount, L10n.Localize("OpenAnAccount", ""), false, null, false);
@@ -390,7 +390,7 @@ namespace ProTrade
                     CustomAlert alert = new CustomAlert();
                     alert.ShowAlert(L10n.Localize("AlertMessage", ""), (obj) =>
                     {
-                        if (obj == CustomAlertButtonType.Button1)
+                        if (obj == CustomAlertButtonType.PositiveButton)
                         {
                             PreLoginOpenAccountView openAccount = new PreLoginOpenAccountView();
                             ProTradeNavigation.OpenWidget(openAccount, L10n.Localize("OpenAnAccount", ""), false, null, false);

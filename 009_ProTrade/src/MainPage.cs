@@ -628,7 +628,7 @@ namespace ProTrade
             CustomAlert customAlert = new CustomAlert();
             ShowPopup = true;
             customAlert.ShowAlert(L10n.Localize("LogoutMessage", ""), (CustomAlertButtonType obj) => {
-                if (obj == CustomAlertButtonType.Yes)
+                if (obj == CustomAlertButtonType.PositiveButton)
                 {
                     CustomActivityIndicatorManager.Show();
                     JObject obj1 = new JObject();

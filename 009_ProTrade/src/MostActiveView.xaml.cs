@@ -132,7 +132,7 @@ namespace ProTrade
                     {
                         switch (buttonIndex)
                         {
-                            case CustomAlertButtonType.OtherButton1:
+                            case CustomAlertButtonType.PositiveButton:
                                 {
                                     PreLoginOpenAccountView openAccountPage = new PreLoginOpenAccountView();
                                     ProTradeNavigation.OpenWidget(openAccountPage, L10n.Localize("OpenAnAccount"), false);
@@ -163,7 +163,7 @@ namespace ProTrade
                     {
                         switch (buttonIndex)
                         {
-                            case CustomAlertButtonType.OtherButton1:
+                            case CustomAlertButtonType.PositiveButton:
                                 {
                                     PreLoginOpenAccountView openAccountPage = new PreLoginOpenAccountView();
                                     ProTradeNavigation.OpenWidget(openAccountPage, L10n.Localize("OpenAnAccount"), false);
@@ -223,7 +223,7 @@ namespace ProTrade
             // table is built.
             ScripLayout.IsVisible = true;
             HeaderDivider.IsVisible = true;
-            ScripLayout.setUpHeader();
+            ScripLayout.setUpHeader(0);
             ScripLayout.setUpDummyCompany();
             HSTableViewValue.ExpListener = this;
             // These resources are cast directly, so a missing key or a key of the wrong type

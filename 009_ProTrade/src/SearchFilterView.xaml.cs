@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ProTrade.Constants;
+using static ProTrade.Constants;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -737,5 +737,133 @@ namespace ProTrade
         }
 
 
+
+        void onSerachClicked(object sender, EventArgs args)
+        {
+            RefreshNewsSearchModelList();
+            if (newsSearchModelList.Count < 1)
+            {
+                return;
+            }
+            listner.FilterSearch(ServerUrl.SEARCH_NEWS_BY_FILTER, "FILTER", JsonConvert.SerializeObject(newsSearchModelList));
+        }
+
+        /// <summary>
+        /// Rebuilds the search from the chips in column order: a chip with a topic is a
+        /// MetaDataConstraint, one without is free text; each carries its AND/OR/NOT operator.
+        /// </summary>
+        private void RefreshNewsSearchModelList()
+        {
+            newsSearchModelList = filterGridView.Children.OfType<NewsFilterView>().OrderBy(chip => Grid.GetColumn(chip)).Select(chip => new NewsSearchModel
+            {
+                text = chip.entry.Text,
+                isFreeText = chip.newsTopicModel == null,
+                selectedPosition = chip.condition,
+                newsTopicModel = chip.newsTopicModel
+            }).ToList();
+        }
+
+        /// <summary>
+        /// A saved filter's chips replace those in the bar; null only clears the bar.
+        /// </summary>
+        private void setCustomFilter(CustomNewsFilterModel filter)
+        {
+            customNewsFilter = filter;
+            DeleteAllTopics();
+            if (filter?.filter == null)
+            {
+                return;
+            }
+            foreach (NewsSearchModel model in filter.filter)
+            {
+                AddTopic(model.text, model.newsTopicModel, model.selectedPosition);
+            }
+            onSerachClicked(null, EventArgs.Empty);
+        }
+
+        private void ProcessFilterInServer(CustomNewsFilterModel filter, string url, Action<object> responseCallback)
+        {
+            filter.filter = newsSearchModelList;
+            NetworkManager.GetDataThirdParty(url, JsonConvert.SerializeObject(filter, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }), responseCallback);
+        }
+
+        private void ShowAddFilterPopup()
+        {
+            entryPopup = new EntryPopup("1");
+            entryPopup.entryPopUpDelegate = this;
+            entryPopup.TitleLbl.Text = L10n.Localize("Save");
+            Rg.Plugins.Popup.Services.PopupNavigation.PushAsync(entryPopup);
+        }
+
+        void FetchAllTopicResponse(Object data)
+        {
+            JObject Response = (JObject)data;
+            if (Response["status"].ToString().Equals("SUCCESS") && Response["data"] != null)
+            {
+                newsTopicModelList = JsonConvert.DeserializeObject<List<NewsTopicModel>>(Response["data"].ToString());
+            }
+        }
+
+        void AddFilterResponse(Object data)
+        {
+            FilterResponse(data, saved =>
+            {
+                AddNewFilter(saved);
+                customNewsFilter = saved;
+            });
+        }
+
+        void EditFilterResponse(Object data)
+        {
+            FilterResponse(data, saved => customNewsFilter.filter = saved.filter);
+        }
+
+        void DeleteFilterResponse(Object data)
+        {
+            FilterResponse(data, saved =>
+            {
+                DeleteNewFilter(customNewsFilter);
+                customNewsFilter = null;
+                ShowAndHideAddFilterView(false, false);
+            });
+        }
+
+        /// <summary>
+        /// On the server's SUCCESS the saved filter goes to onSaved on the main thread; otherwise
+        /// its message shows as a toast.
+        /// </summary>
+        private void FilterResponse(Object data, Action<CustomNewsFilterModel> onSaved)
+        {
+            JObject Response = (JObject)data;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                if (Response["status"].ToString().Equals("SUCCESS"))
+                {
+                    onSaved(Response["data"].ToObject<CustomNewsFilterModel>());
+                }
+                else
+                {
+                    Utility.MakeToast(Response["message"]?.ToString() ?? Response["status"].ToString());
+                }
+            });
+        }
+
+        public void textChanged(string entryText, Entry entry, RelativeLayout parent, ActivityIndicator entryPopUpThrobber, string countryData)
+        {
+        }
+
+        /// <summary>
+        /// The name typed in the popup saves the chips as a new filter.
+        /// </summary>
+        public void saveBtnPressed(EntryPopup entryPopup)
+        {
+            Rg.Plugins.Popup.Services.PopupNavigation.PopAsync(true);
+            ProcessFilterInServer(new CustomNewsFilterModel { name = entryPopup.entryText }, ServerUrl.ADD_FILTER, AddFilterResponse);
+        }
+
+        public void closeBtnPressed()
+        {
+            Rg.Plugins.Popup.Services.PopupNavigation.PopAsync(true);
+        }
     }
 }

@@ -11,12 +11,9 @@ using System;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using static ProTrade.Internal.Enumeration;
-using static ProTrade.Internal.Constants;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using ProTrade;
-using ProTrade.Internal;
 using System.Linq;
 
 namespace ProTrade

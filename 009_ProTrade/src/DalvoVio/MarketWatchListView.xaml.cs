@@ -370,7 +370,7 @@ namespace DalvoVio
             {
                 alert.ShowAlert("Do you want to delete " + selectedList.Count + " scrips?", (obj) =>
                 {
-                    if (obj == CustomAlertButtonType.Yes)
+                    if (obj == CustomAlertButtonType.PositiveButton)
                     {
                         CustomActivityIndicatorManager.Show();
 
