@@ -1,7 +1,6 @@
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ProTrade.ViewModel;
 using System.Collections.ObjectModel;
 using Xamarin.Essentials;
 using Localization;

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Newtonsoft.Json.Linq;
-using ProTradeProtocol;
 
 namespace ProTrade
 {
@@ -394,7 +393,7 @@ namespace ProTrade
             return priceCircuitUpPerLabel;
         }
 
-        async void IExpandableContextMenu.OnExpandableItemSelected(ProTradeProtocol.MenuOption item, int SelectedIndex, ExpandableContextMenu ExpandableContextMenu)
+        async void IExpandableContextMenu.OnExpandableItemSelected(MenuOption item, int SelectedIndex, ExpandableContextMenu ExpandableContextMenu)
         {
             // On tablets the menu acts by position: indexes 0 to 2 open stock detail and any other
             // index moves to the trade dashboard, whatever the item text says.

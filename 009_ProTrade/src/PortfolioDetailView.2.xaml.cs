@@ -8,7 +8,7 @@ using Rg.Plugins.Popup.Extensions;
 
 namespace ProTrade
 {
-    public partial class PortfolioDetailView : WidgetView, HSTableViewListener<PortfolioDetailModel>, HSTableViewListener<PortfolioBenchmarkModel>, DropDownButtonClicked, BaseView.ItemListener, PortfolioDetailModel.IPortfolioDetailModelListner, PortfolioSaleView.IInvetmentTotalAmount
+    public partial class PortfolioDetailView : WidgetView, HSTableViewListener<PortfolioDetailModel>, HSTableViewListener<PortfolioBenchmarkModel>, DropDownButtonClicked, ItemListener, IPortfolioDetailModelListner, IInvetmentTotalAmount
     {
         /// <summary>
         /// Builds the layout in code; every named element must be registered in the name scope
