@@ -3,6 +3,12 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade {
     public partial class BasketOrderWidget : WidgetView {
+        private SegmentControl transcationTypeSegement;
+        private StackLayout headerfirstcolumn, headersecondcolumn, headerthirdcolumn, firstcolumn, secondcolumn, thirdcolumn, StockDetailLayout;
+        private BoxView Separator;
+        private ScrollView scrollView;
+        private Button placeOrderButton;
+
         private static string TranslateKey(string key)
         {
             // Passes a null service provider, so TranslateExtension must not depend on one for
@@ -34,7 +40,7 @@ namespace ProTrade {
             AbsoluteLayout.SetLayoutBounds(headerfirstcolumn, new Rectangle(0d, 0d, 0.33, 1d));
             AbsoluteLayout.SetLayoutFlags(headerfirstcolumn, AbsoluteLayoutFlags.All);
             headerfirstcolumn.SetDynamicResource(StackLayout.SpacingProperty, "PROTRADE_LINE_SPACING");
-            headerfirstcolumn.SetDynamicResource(Layout.PaddingProperty, "PROTRADE_CELLMARGIN_FIRST_COL");
+            headerfirstcolumn.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "PROTRADE_CELLMARGIN_FIRST_COL");
 
             var orderTypeTitle = new BaseLabel
             {
@@ -61,7 +67,7 @@ namespace ProTrade {
             AbsoluteLayout.SetLayoutBounds(headersecondcolumn, new Rectangle(0.35, 0d, 0.33, 1d));
             AbsoluteLayout.SetLayoutFlags(headersecondcolumn, AbsoluteLayoutFlags.All);
             headersecondcolumn.SetDynamicResource(StackLayout.SpacingProperty, "PROTRADE_LINE_SPACING");
-            headersecondcolumn.SetDynamicResource(Layout.PaddingProperty, "PROTRADE_CELLMARGIN_OTHER_COL");
+            headersecondcolumn.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "PROTRADE_CELLMARGIN_OTHER_COL");
 
             var productTypeTitle = new BaseLabel
             {
@@ -94,7 +100,7 @@ namespace ProTrade {
             headerthirdcolumn.SetDynamicResource(StackLayout.SpacingProperty, "PROTRADE_LINE_SPACING");
             AbsoluteLayout.SetLayoutBounds(headerthirdcolumn, new Rectangle(1d, 0d, 0.33, 1d));
             AbsoluteLayout.SetLayoutFlags(headerthirdcolumn, AbsoluteLayoutFlags.All);
-            headerthirdcolumn.SetDynamicResource(Layout.PaddingProperty, "PROTRADE_CELLMARGIN_LAST_COL");
+            headerthirdcolumn.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "PROTRADE_CELLMARGIN_LAST_COL");
 
             var retentionTitle = new BaseLabel
             {
@@ -139,7 +145,7 @@ namespace ProTrade {
             AbsoluteLayout.SetLayoutBounds(firstcolumn, new Rectangle(0d, 0d, 0.44, 1d));
             firstcolumn.SetDynamicResource(StackLayout.SpacingProperty, "PROTRADE_LINE_SPACING");
             AbsoluteLayout.SetLayoutFlags(firstcolumn, AbsoluteLayoutFlags.All);
-            firstcolumn.SetDynamicResource(Layout.PaddingProperty, "PROTRADE_CELLMARGIN_FIRST_COL");
+            firstcolumn.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "PROTRADE_CELLMARGIN_FIRST_COL");
 
             var symbolTitle = new BaseLabel
             {
@@ -171,7 +177,7 @@ namespace ProTrade {
             secondcolumn.SetDynamicResource(StackLayout.SpacingProperty, "PROTRADE_LINE_SPACING");
             AbsoluteLayout.SetLayoutBounds(secondcolumn, new Rectangle(0.61, 0d, 0.28, 1d));
             AbsoluteLayout.SetLayoutFlags(secondcolumn, AbsoluteLayoutFlags.All);
-            secondcolumn.SetDynamicResource(Layout.PaddingProperty, "PROTRADE_CELLMARGIN_OTHER_COL");
+            secondcolumn.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "PROTRADE_CELLMARGIN_OTHER_COL");
 
             var priceTitle = new BaseLabel
             {
@@ -202,7 +208,7 @@ namespace ProTrade {
             thirdcolumn = new StackLayout();
             AbsoluteLayout.SetLayoutBounds(thirdcolumn, new Rectangle(1d, 0d, 0.27, 1d));
             AbsoluteLayout.SetLayoutFlags(thirdcolumn, AbsoluteLayoutFlags.All);
-            thirdcolumn.SetDynamicResource(Layout.PaddingProperty, "PROTRADE_CELLMARGIN_LAST_COL");
+            thirdcolumn.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "PROTRADE_CELLMARGIN_LAST_COL");
 
             var totalTitle = new BaseLabel
             {

@@ -10,6 +10,17 @@ namespace ProTrade
 {
     public partial class PortfolioDetailView : WidgetView, HSTableViewListener<PortfolioDetailModel>, HSTableViewListener<PortfolioBenchmarkModel>, DropDownButtonClicked, ItemListener, IPortfolioDetailModelListner, IInvetmentTotalAmount
     {
+        private RelativeLayout parentLayout;
+        private StackLayout ContainerLayout, PortfolioLayout, BasketListLayout, CompareListLayout, ErrorLayout, bottom_layout, bottom_value_layout;
+        private Grid BenchmarkTitleLayout;
+        private SegmentControl BasketBenchSegment;
+        private DropDownButtonView NiftyDropdownButtonView;
+        private CircleImage DisplayImage;
+        private Label PortfolioName, Percent, bottom_cost_market, bottom_purchase_cost;
+        private BaseLabel CreationTime, Description, ErrorInfoLabel, NoLabel, TransactionID, YesLabel;
+        private FontLabel InfoIcon, Sign;
+        private SellThemeButton bottom_percent;
+
         /// <summary>
         /// Builds the layout in code; every named element must be registered in the name scope
         /// below for FindByName to find it.
