@@ -125,6 +125,24 @@ namespace ProTrade
             LoginImageMargin = LogoImage.Margin;
         }
 
+        /// <summary>
+        /// The server's unblock flag "Y" offers the user-blocked link; the indicator shown before
+        /// the request is hidden here.
+        /// </summary>
+        private void UnblockFlagResponse(Object data)
+        {
+            JObject Response = (JObject)data;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                CustomActivityIndicatorManager.Hide();
+                if (Convert.ToInt32(Response["status"].ToString()) == 1)
+                {
+                    JObject result = (JObject)Response["data"];
+                    UserBlockedLayout.IsVisible = result["stat"].ToString().Equals("Ok") && "Y".Equals(result["unblockFlag"]?.ToString());
+                }
+            });
+        }
+
         void ShowBrabeVikPopup()
         {
             Device.BeginInvokeOnMainThread(() =>
@@ -434,6 +452,19 @@ namespace ProTrade
             Login.GetDeviceIMEI(reqObj, GetImeiResponse);
         }
 
+        private void GetImeiResponse(Object data)
+        {
+            JObject Response = (JObject)data;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                CustomActivityIndicatorManager.Hide();
+                if (Convert.ToInt32(Response["status"].ToString()) != 1)
+                {
+                    customAlert.ShowAlert(Response["error_message"].ToString(), (obj) => { }, L10n.Localize("Alert"), L10n.Localize("Ok"), null, null, false, false, false);
+                }
+            });
+        }
+
         /// <summary>
         /// Help links pass localized titles, while the info, about and contact links pass fixed
         /// keys that PerformActionFor matches exactly. The terms link opens a URL directly.
@@ -619,8 +650,56 @@ namespace ProTrade
             loginIDEntry.Focus();
         }
 
+        /// <summary>
+        /// Both fields must hold more than blanks before the password step starts; without a
+        /// network only a toast shows. Every early return re-enables the login button.
+        /// </summary>
+        void OnLoginByNextButton()
+        {
+            if (!Utility.IsInternetAvailable())
+            {
+                Utility.MakeToast(L10n.Localize("CheckInternet"));
+                LoginButton.IsEnabled = true;
+                return;
+            }
+            loginId = loginIDEntry.Text;
+            Password = passwordEntry.Text;
+            string missing = loginId == null || loginId.Trim().Length <= 0 ? "EnterID" : Password == null || Password.Trim().Length <= 0 ? "EnterPassword" : null;
+            if (missing != null)
+            {
+                customAlert.ShowAlert(L10n.Localize(missing), (obj) => { LoginButton.IsEnabled = true; }, L10n.Localize("Error"), L10n.Localize("Ok"), null, null, false, false, false);
+                return;
+            }
+            LoginProcess();
+        }
+
         void OnOpenAccountClicked(object sender, EventArgs args)
         {
+        }
+
+        public void OnPopupClose()
+        {
+        }
+
+        /// <summary>
+        /// The compliance page calls this once the user has closed it; sign-in then goes on as
+        /// after a quick login.
+        /// </summary>
+        public void LoginProcessCall()
+        {
+            loginManager = new LoginManager(loginId, false, this);
+            loginManager.DefaultLogin();
+        }
+
+        public void checkBoxSelected(bool isChecked, CustomCheckBoxView customCheckBoxView)
+        {
+            this.isChecked = isChecked;
+        }
+
+        public void UnderMaintenance(Dictionary<string, string> MaintenanceDict, bool isNoData)
+        {
+            this.MaintenanceDict = MaintenanceDict;
+            this.isNoData = isNoData;
         }
     }
 }
