@@ -50,6 +50,12 @@ namespace ProTrade
             iconLabel.Text = FontIcon.CHECKBOX_ON;
         }
 
+        public void ResetCheckbox()
+        {
+            isChecked = false;
+            iconLabel.Text = FontIcon.CHECKBOX_OFF;
+        }
+
         public void checkBoxTapped()
         {
             isChecked = !isChecked;

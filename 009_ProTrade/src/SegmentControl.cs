@@ -48,6 +48,14 @@ namespace ProTrade
             SelectedSegment = index;
         }
 
+        /// <summary>
+        /// While disabled, taps on the segments do nothing; the selection stays as it is shown.
+        /// </summary>
+        public void SetUserInteractionEnable(bool enable)
+        {
+            _SegmentLayout.InputTransparent = !enable;
+        }
+
         public void setSegmentDefaultWidth(int width)
         {
             defaultWidth = width;
