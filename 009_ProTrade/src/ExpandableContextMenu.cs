@@ -1,5 +1,5 @@
 /*
- * The row of actions that opens inside a tapped row of an ExpandableHSTableView. Each MenuOption
+ * The row of actions shown inside a tapped row of an ExpandableHSTableView or on the order screens. Each MenuOption
  * is a button of icon over text; a tap reports the option and its index (to OptionSelected and to the
  * screen set as Listner).
  */
