@@ -1,0 +1,13 @@
+namespace ProTrade
+{
+    /// <summary>
+    /// The pre-login market data service (ACCORD feeds).
+    /// </summary>
+    public static class PreLoginRest
+    {
+        public static IPreLoginService GetInstance()
+        {
+            return PreLoginAccordRest.GetInstance();
+        }
+    }
+}
