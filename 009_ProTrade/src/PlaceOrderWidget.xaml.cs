@@ -4,6 +4,11 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Syncfusion.SfDataGrid.XForms;
+using Size = Xamarin.Forms.Size;
+using Plugin.Connectivity.Abstractions;
+using Newtonsoft.Json;
+using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
@@ -796,6 +801,1177 @@ namespace ProTrade
         {
             viewModel.TransactionType = "B";
             return LoadProductTypes();
+        }
+
+        private void CancelClicked(object sender, EventArgs e)
+        {
+            CloseWidget();
+        }
+        private void ConfirmOrderClicked(object sender, EventArgs e)
+        {
+            IsCalledFromBrokerage = false;
+            ConfirmOrder();
+        }
+        private void BrokerageClicked(object sender, EventArgs e)
+        {
+            IsCalledFromBrokerage = true;
+            ConfirmOrder();
+        }
+
+        private void ConfirmOrder(bool IsCalledFromBrokerage = false)
+        {
+            // Also true for a CO order being edited, but only while its status is trigger pending
+            // in either letter case.
+            var IsCOAvailableforSquareoff = viewModel.ProductType.Equals("CO") && ! viewModel.IsEditMode || viewModel.ProductType.Equals("CO") && viewModel.IsEditMode && (viewModel.OrderStatus.Equals("trigger pending") || viewModel.OrderStatus.Equals("TRIGGER PENDING"));
+            // Server responses write their errors into validationMessage and
+            // circuitPriceValidationMessage, so both are reset to "success" here. Without this, an
+            // error from an earlier attempt would block this one.
+            if (!validationMessage.Equals("success"))
+            {
+                validationMessage = "success";
+            }
+            if (!circuitPriceValidationMessage.Equals("success"))
+            {
+                circuitPriceValidationMessage = "success";
+            }
+            double doubleDummy;
+            int intDummy;
+            int boardLotQuantity = scriptModel.BodLotQuantity.GetValueOrDefault();
+            // A board lot of 0 (missing scrip data) becomes 1, so the quantity modulo checks below
+            // never divide by zero. Every quantity is then a valid multiple.
+            if (boardLotQuantity == 0)
+            {
+                boardLotQuantity = 1;
+            }
+            double tickSize = scriptModel.TickSize.GetValueOrDefault();
+            int multiplier = scriptModel.Multiplier.GetValueOrDefault();
+            int decimalPrecision = scriptModel.DecimalPrecision.GetValueOrDefault();
+
+            double tickSizeToShow = Utility.TickSizeToDisplay(tickSize, multiplier, decimalPrecision);
+
+            // Adds a "0" after a trailing decimal point, so "12." becomes "12.0" before it is
+            // checked, shown or sent.
+            viewModel.Price = viewModel.Price.EndsWith(".") ? viewModel.Price + "0" : viewModel.Price;
+            viewModel.TriggerPrice = viewModel.TriggerPrice.EndsWith(".") ? viewModel.TriggerPrice + "0" : viewModel.TriggerPrice;
+            viewModel.MarketProtectionPer = viewModel.MarketProtectionPer.EndsWith(".") ? viewModel.MarketProtectionPer + "0" : viewModel.MarketProtectionPer;
+
+            // Stop-loss and target values exist only for BO orders, so only these are completed
+            // here.
+            if (viewModel.ProductType.Equals("BO"))
+            {
+                viewModel.SLvalue = viewModel.SLvalue.EndsWith(".") ? viewModel.SLvalue + "0" : viewModel.SLvalue;
+                viewModel.SquareOffValue = viewModel.SquareOffValue.EndsWith(".") ? viewModel.SquareOffValue + "0" : viewModel.SquareOffValue;
+            }
+
+            // Limit and stop-loss-limit orders carry no market protection. Setting it to "0" keeps
+            // the SLM server check below from running for them.
+            if (viewModel.OrderType.Equals("L") || viewModel.OrderType.Equals("SL"))
+            {
+                viewModel.MarketProtectionPer = "0";
+            }
+
+            /* price validation */
+            if (viewModel.IsPriceCheck)
+            {
+                if (viewModel.Price == null || viewModel.Price.Equals("") || !double.TryParse(viewModel.Price, out doubleDummy))
+                {
+                    Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_PRICE", "Please enter valid price."));
+                    return;
+                }
+            }
+
+            if (viewModel.IsPriceCheck && Convert.ToDouble(viewModel.Price) <= 0)
+            {
+                Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_PRICE", "Please enter valid price."));
+                return;
+            }
+
+            /* secondray check of price tick size */
+            if (viewModel.IsPriceCheck && Convert.ToDouble(viewModel.Price) > 0)
+            {
+                 // PriceValidation receives the same tick size, multiplier and precision used to
+                 // build tickSizeToShow, so the toast shows the step that the check uses.
+                 var priceValidationStatus = Utility.PriceValidation(Convert.ToDouble(viewModel.Price),tickSize,multiplier,decimalPrecision);
+                 if(!priceValidationStatus)
+                 {
+                    Utility.MakeToast(L10n.Localize("PRICE_TICK_SIZE", "Price should be multiple of") + " " + tickSizeToShow.ToString() );
+                    return;
+                 }
+            }
+
+            
+            /* trigger Price validation */
+            if (viewModel.IsTriggerPriceCheck)
+            {
+                if (viewModel.TriggerPrice == null || viewModel.TriggerPrice.Equals("") || !double.TryParse(viewModel.TriggerPrice, out doubleDummy))
+                {
+                    Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_TIGGER_PRICE", "Please enter valid tigger price."));
+                    return;
+                }
+            }
+
+            if (viewModel.IsTriggerPriceCheck && Convert.ToDouble(viewModel.TriggerPrice) <= 0)
+            {
+                Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_TIGGER_PRICE", "Please enter valid tigger price."));
+                return;
+            }
+
+            /* secondray check of trigger price tick size */
+            if (viewModel.IsTriggerPriceCheck && Convert.ToDouble(viewModel.TriggerPrice) > 0)
+            {
+                 var priceValidationStatus = Utility.PriceValidation(Convert.ToDouble(viewModel.TriggerPrice),tickSize,multiplier,decimalPrecision);
+                 if(!priceValidationStatus)
+                 {
+                    Utility.MakeToast(L10n.Localize("TIRGGER_PRICE_TICK_SIZE", "Trigger Price should be multiple of") + " " + tickSizeToShow.ToString() );
+                    return;
+                 }
+            }
+            // The range bounds are read from the label text set up in updateCORange, so they
+            // follow the scrip's bound values.
+            if (IsCOAvailableforSquareoff)
+            {
+                if (Convert.ToDouble(viewModel.TriggerPrice) < Convert.ToDouble(rangeStart.Text) || Convert.ToDouble(viewModel.TriggerPrice) > Convert.ToDouble(rangeEnd.Text))
+                {
+                    Utility.MakeToast(L10n.Localize("TRIGGER_PRICE_SHOULD", "Trigger price should be in trigger range."));
+                    return;
+                }
+            }
+
+            if (viewModel.ProductType.Equals("CO") && viewModel.OrderType.Equals("L") 
+                || viewModel.OrderType.Equals("SL"))
+            {
+                if (viewModel.TransactionType.Equals("B") 
+                    && Convert.ToDouble(viewModel.TriggerPrice) > Convert.ToDouble(viewModel.Price))
+                {
+                    Utility.MakeToast(L10n.Localize("TIRGGER_PRICE_LT_PRICE", "Trigger price should be less than buy price."));
+                    return;
+                }
+            }
+
+            if (viewModel.ProductType.Equals("CO") && viewModel.OrderType.Equals("L") 
+                || viewModel.OrderType.Equals("SL"))
+            {
+                if (viewModel.TransactionType.Equals("S") 
+                    && Convert.ToDouble(viewModel.TriggerPrice) < Convert.ToDouble(viewModel.Price))
+                {
+                    Utility.MakeToast(L10n.Localize("TIRGGER_PRICE_GT_PRICE", "Trigger price should be greater than sell price"));
+                    return;
+                }
+            }
+
+            // Stop-loss and target inputs are checked only when placing a new BO order. In edit
+            // mode they pass through unchecked.
+            if(!viewModel.IsEditMode &&  viewModel.ProductType.Equals("BO") && viewModel.SLType.Equals("Absolute"))
+            {
+                if (viewModel.SLvalue == null || viewModel.SLvalue.Equals("") || !double.TryParse(viewModel.SLvalue, out doubleDummy))
+                {
+                    Utility.MakeToast(L10n.Localize("VALID_SL_PRICE", "Please enter valid stop loss price."));
+                    return;
+                }
+            }
+
+            // In Ticks mode the stop loss must be a whole number, so int parsing is used here
+            // instead of double.
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.SLType.Equals("Ticks"))
+            {
+                if(viewModel.SLvalue == null || viewModel.SLvalue.Equals("") || !int.TryParse(viewModel.SLvalue,out intDummy))
+                {
+                    Utility.MakeToast(L10n.Localize("VALID_SL_TICKS", "Please enter valid stop loss ticks."));
+                    return;
+                }
+            }
+
+            // Runs after the int parse check above, so Convert.ToInt32 receives a valid integer.
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.SLType.Equals("Ticks")
+            && Convert.ToInt32(viewModel.SLvalue) <= 0) {
+                Utility.MakeToast(L10n.Localize("VALID_SL_TICKS", "Please enter valid stop loss ticks."));
+                return;
+            }
+
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.SLType.Equals("Absolute")
+            && Convert.ToDouble(viewModel.SLvalue) <= 0) {
+                Utility.MakeToast(L10n.Localize("VALID_SL_PRICE", "Please enter valid stop loss price."));
+                return;
+            }
+
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.SLType.Equals("Absolute")
+            && Convert.ToDouble(viewModel.SLvalue) > 0) 
+            {
+                 var stoplossPriceValidationStatus = Utility.PriceValidation(Convert.ToDouble(viewModel.SLvalue),tickSize,multiplier,decimalPrecision);
+                 if(!stoplossPriceValidationStatus)
+                 {
+                    Utility.MakeToast(L10n.Localize("SL_MULTIPLE_TICKS", "Stop loss Price should be multiple of ")  + " " + tickSizeToShow.ToString() );
+                    return;
+                 }
+            }
+
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.TargetType.Equals("Absolute"))
+            {
+                if (viewModel.SquareOffValue == null || viewModel.SquareOffValue.Equals("") || !double.TryParse(viewModel.SquareOffValue, out doubleDummy))
+                {
+                    Utility.MakeToast(L10n.Localize("VALID_TARGET_PRICE", "Please enter valid target price."));
+                    return;
+                }
+            }
+
+            // In Ticks mode the target must be a whole number of ticks.
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.TargetType.Equals("Ticks"))
+            {
+                if(viewModel.SquareOffValue == null || viewModel.SquareOffValue.Equals("") || !int.TryParse(viewModel.SquareOffValue,out intDummy))
+                {
+                    Utility.MakeToast(L10n.Localize("VALID_TARGET_TICKS", "Please enter valid target ticks."));
+                    return;
+                }
+            }
+
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.TargetType.Equals("Ticks")
+            && Convert.ToInt32(viewModel.SquareOffValue)  <= 0) {
+                Utility.MakeToast(L10n.Localize("VALID_TARGET_TICKS", "Please enter valid target ticks."));
+                return;
+            }
+
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.TargetType.Equals("Absolute")
+            && Convert.ToDouble(viewModel.SquareOffValue) <= 0) {
+                Utility.MakeToast(L10n.Localize("VALID_TARGET_PRICE", "Please enter valid target price."));
+                return;
+            }
+
+            if(!viewModel.IsEditMode && viewModel.ProductType.Equals("BO") && viewModel.TargetType.Equals("Absolute")
+            && Convert.ToDouble(viewModel.SquareOffValue) > 0) 
+            {
+                 var targetPriceValidationStatus = Utility.PriceValidation(Convert.ToDouble(viewModel.SquareOffValue),tickSize,multiplier,decimalPrecision);
+                 if(!targetPriceValidationStatus)
+                 {
+                    Utility.MakeToast(L10n.Localize("TARGET_MULTIPLE_TICKS", "Target Price should be multiple of ")  + " " + tickSizeToShow.ToString() );
+                    return;
+                 }
+            }
+
+
+            /*quantity validation*/
+            if (viewModel.Quantity == null || viewModel.Quantity.Equals("") 
+            || !int.TryParse(viewModel.Quantity, out intDummy) || Convert.ToInt32(viewModel.Quantity) < 1) {
+                Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_QUANTITY", ""));
+                return;
+            }
+
+            // Lot-based entry skips the board lot rule. For example, with a board lot of 50, a
+            // quantity of 120 is rejected and 150 is accepted.
+            if(!viewModel.IsItLot && Convert.ToInt32(viewModel.Quantity) % boardLotQuantity != 0) {
+                Utility.MakeToast(L10n.Localize("VALID_BOARD_LOT_QUANTITY", "Quantitiy should be multiple of") + " " + boardLotQuantity.ToString() );
+                return;
+            }
+
+            if (viewModel.IsDiscQuantityVisible) {
+                if (viewModel.DiscQuantity == null || viewModel.DiscQuantity.Equals("") || !int.TryParse(viewModel.DiscQuantity, out intDummy)) {
+                    Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_DISC_QUANTITY", ""));
+                    return;
+                }
+            }
+
+            if (!viewModel.IsItLot && Convert.ToInt32(viewModel.DiscQuantity) % boardLotQuantity != 0) {
+                Utility.MakeToast(L10n.Localize("VALID_BOARD_LOT_DISC_QUANTITY", "Disclosed Quantitiy should be multiple of") + " " + boardLotQuantity.ToString() );
+                return;
+            }
+
+            // AllowedMaxQuantity applies only when IsMaxQuantityCheck is set.
+            if (viewModel.IsMaxQuantityCheck && Convert.ToInt32(viewModel.Quantity) > viewModel.AllowedMaxQuantity) {
+                Utility.MakeToast(L10n.Localize("MAXIMUM_AVILABLE_QUENTITY_IS", "") + " " + viewModel.AllowedMaxQuantity.ToString());
+                return;
+            }
+
+            // ProcessDiscQuantityCheck returns "success" or the message to show, and it is called
+            // again to get that message.
+            if(! viewModel.ProcessDiscQuantityCheck().Equals("success")) {
+                Utility.MakeToast(viewModel.ProcessDiscQuantityCheck());
+                return;
+            }
+
+            if (viewModel.IsMarketProtectionEnabled) {
+                if (viewModel.MarketProtectionPer == null || viewModel.MarketProtectionPer.Equals("") || !double.TryParse(viewModel.MarketProtectionPer, out doubleDummy)) {
+                    Utility.MakeToast(L10n.Localize("ENTER_VALID_MARKET_PROTECTION", ""));
+                    return;
+                }
+            }
+
+            if (viewModel.IsMarketProtectionEnabled) {
+                // Market protection is a percentage and must lie from 0 to 100, both ends
+                // included.
+                if (Convert.ToDouble(viewModel.MarketProtectionPer) > 100 || Convert.ToDouble(viewModel.MarketProtectionPer) < 0) {
+                    Utility.MakeToast(L10n.Localize("MARKET_PROTECTION", ""));
+                    return;
+                }
+            }
+
+            // Server checks run only when one of these flags applies; otherwise the page goes
+            // straight to ValidatePage. The SLM check needs a numeric market protection above 0,
+            // and the same condition is repeated below.
+            if (viewModel.IsCircuitCheck || viewModel.IsGTDCheck 
+            || (viewModel.IsSLMCheck && double.TryParse(viewModel.MarketProtectionPer, out doubleDummy) 
+            && double.Parse(viewModel.MarketProtectionPer) > 0))
+            {
+                if(viewModel.IsCircuitCheck) {
+                    CheckCrktPriceRange();
+                }
+
+                if(viewModel.IsGTDCheck ) {
+                    ValidateGTD();
+                }
+
+                // Each server check runs on its own flag, so one, two or all three calls can be
+                // outstanding at once.
+                if (viewModel.IsSLMCheck && double.TryParse(viewModel.MarketProtectionPer, out doubleDummy) && double.Parse(viewModel.MarketProtectionPer) > 0)
+                {
+                    ValidateSLMPrice();
+                }
+            } else {
+                ValidatePage();
+            }
+        }
+
+        public void ValidatePage()
+        {
+            if (validationMessage.Equals("success"))
+            {
+                if (circuitPriceValidationMessage.Equals("success"))
+                {
+                    // Uses the field set by the button handlers to choose between the confirmation
+                    // page and the brokerage view.
+                    if (!IsCalledFromBrokerage)
+                    {
+                        this.IsCalledFromBrokerage = false;
+                        OpenConfirmationPage();
+                    }
+                    else
+                    {
+                        GetBrokerageInfo();
+                    }
+                }
+                else
+                {
+                    // A failed circuit check is only a warning. Choosing Continue opens the
+                    // confirmation page, while any other choice leaves the order on this screen.
+                    CustomAlert customAlert = new CustomAlert();
+                    customAlert.ShowAlert(circuitPriceValidationMessage, obj =>
+                    {
+                        if (obj.ToString().Equals("PositiveButton"))
+                        {
+                            OpenConfirmationPage();
+                        }
+                    }, L10n.Localize("WARNING", ""), L10n.Localize("Continue", ""), L10n.Localize("Cancel", ""));
+                }
+            }
+            else {
+                Utility.MakeToast(validationMessage);
+            }
+        }
+
+        private void OpenConfirmationPage()
+        {
+            // The confirmation page shows stop loss and target only for BO orders, and "NA" for
+            // every other product.
+            if (viewModel.ProductType.Equals("BO")) {
+                viewModel.SquareOffValueStr = viewModel.SquareOffValue;
+                viewModel.SLvalueStr = viewModel.SLvalue;
+            } else {
+                viewModel.SquareOffValueStr = "NA";
+                viewModel.SLvalueStr = "NA";
+            }
+
+            viewModel.MarketProtectionPerStr = viewModel.MarketProtectionPer;
+
+            // Limit orders show no market protection. A plain limit order, which is not CO, sends
+            // trigger price 0.
+            if (viewModel.OrderType.Equals("L") || viewModel.OrderType.Equals("SL")) {
+                viewModel.MarketProtectionPerStr = "NA";
+                if(viewModel.OrderType.Equals("L") && !viewModel.ProductType.Equals("CO")) {
+                    viewModel.TriggerPrice = "0";
+                }
+            } else if (viewModel.OrderType.Equals("MKT") || viewModel.OrderType.Equals("SL-M")) {
+                viewModel.Price = "0";
+                if(viewModel.MarketProtectionPer.Equals("")) {
+                    viewModel.MarketProtectionPerStr = "NA";
+                }
+            }
+
+            // Dated retentions show the formatted date from DateDays. Any other retention shows
+            // its own name, and DateDays becomes "NA".
+            if (viewModel.Retention.Equals("GTD") || viewModel.Retention.Equals("GTDys") || viewModel.Retention.Equals("GTT")) {
+                viewModel.DisplayValidity = Utility.FormatDateTime(viewModel.DateDays + "", Utility.DateType.GENERALDATE);
+            } else {
+                viewModel.DisplayValidity = viewModel.Retention;
+                viewModel.DateDays = "NA";
+            }
+
+            // The lock and the disabled button together let only one confirmation page open, even
+            // when several server responses reach ValidatePage close together. The button is
+            // enabled again in onAppearing.
+            lock (this) 
+            {
+                if(! ConfirmOrderButton.IsEnabled) {
+                    return;
+                }
+                ConfirmOrderButton.IsEnabled = false;
+            }
+
+            ConfirmOrderWidget confirmOrderWidget = new ConfirmOrderWidget(getConfirmPageData());
+            this.OpenWidget(confirmOrderWidget, "Confirm Order");
+        }
+
+        /// <summary>
+        /// Builds a separate model for the confirmation page, so that page does not hold this
+        /// screen's view model.
+        /// </summary>
+        private PlaceOrderModel getConfirmPageData()
+        {
+            PlaceOrderModel confirmPageData = new PlaceOrderModel();
+            confirmPageData.Symbol = viewModel.Symbol;
+            confirmPageData.Exchange = viewModel.Exchange;
+            confirmPageData.TransactionTypeStr = viewModel.TransactionTypeStr;
+            confirmPageData.OrderTypeValue = viewModel.OrderTypeValue;
+            confirmPageData.ProductType = viewModel.ProductType;
+            confirmPageData.Quantity = viewModel.Quantity;
+            confirmPageData.DiscQuantity = viewModel.DiscQuantity;
+            confirmPageData.Price = viewModel.Price;
+            confirmPageData.TriggerPrice = viewModel.TriggerPrice;
+            confirmPageData.SLvalueStr = viewModel.SLvalueStr;
+            confirmPageData.SquareOffValueStr = viewModel.SquareOffValueStr;
+            confirmPageData.MarketProtectionPerStr = viewModel.MarketProtectionPerStr;
+            confirmPageData.DisplayValidity = viewModel.DisplayValidity;
+            confirmPageData.Amo = viewModel.Amo;
+            confirmPageData.NestOrderNo = viewModel.NestOrderNo;
+            confirmPageData.ExchangeOrderNo = viewModel.ExchangeOrderNo;
+            confirmPageData.TransactionType = viewModel.TransactionType;
+            confirmPageData.IsEditMode = viewModel.IsEditMode;
+            confirmPageData.OrderType = viewModel.OrderType;
+            confirmPageData.Retention = viewModel.Retention;
+            confirmPageData.CompanyName = viewModel.CompanyName;
+            confirmPageData.SymbolName = viewModel.SymbolName;
+            confirmPageData.OrderStatus = viewModel.OrderStatus;
+            confirmPageData.FilledQuantity = viewModel.FilledQuantity;
+            confirmPageData.DateDays = viewModel.DateDays;
+            confirmPageData.RequestID = viewModel.RequestID;
+            confirmPageData.TokenNo = viewModel.TokenNo;            
+            confirmPageData.TargetType = viewModel.TargetType;
+            confirmPageData.SLType = viewModel.SLType;
+            confirmPageData.PriceType = viewModel.PriceType;
+            confirmPageData.PosSquareFlg = viewModel.PosSquareFlg;
+            confirmPageData.MinQuantity = viewModel.MinQuantity;
+            confirmPageData.BrokerClient = viewModel.BrokerClient;
+            confirmPageData.ScripModel = viewModel.ScripModel;
+            confirmPageData.ordergenerationtype = viewModel.ordergenerationtype;
+            confirmPageData.IsSquareOff = viewModel.IsSquareOff;
+            confirmPageData.IsItLot = viewModel.IsItLot;
+            confirmPageData.LotSize = viewModel.LotSize;
+
+            return confirmPageData;
+        }
+
+        /// <summary>
+        /// Applies the choice made in the shared drop-down to whichever button opened it.
+        /// </summary>
+        public void itemSelected(DropDownDataModel dropDownDataModel)
+        {
+            dropDownView.hideDropDown();
+            string topLblString = dropDownDataModel.topLblString;
+            activeDropDownBtn.Text = topLblString;
+            if (activeDropDownBtn == productButton)
+            {
+                viewModel.ProductType = dropDownDataModel.key;
+                // CO orders are day orders only, so the retention button is forced to the day
+                // label with its "DROPDOWN_" prefix removed.
+                if (viewModel.ProductType.Equals("CO")) {
+                    retentionButton.Text = L10n.Localize("DROPDOWN_DAY","").Replace("DROPDOWN_","");
+                }
+                if (viewModel.ProductType.Equals("CO")) {
+                    updateCORange();
+                }
+                if(retentionList != null) {
+                    updateRetentionType();
+                }
+            }
+            else if (activeDropDownBtn == retentionButton)
+            {
+                // Changing the retention reloads the order types, since the allowed order types
+                // depend on the retention.
+                viewModel.Retention = dropDownDataModel.key;
+                LoadOrderTypes();
+            }
+            else if (activeDropDownBtn == orderTypeButton)
+            {
+                viewModel.OrderType = dropDownDataModel.key;
+            }
+        }
+
+        /// <summary>
+        /// Binds the CO trigger range labels to the scrip's price fields, formatted to the scrip's
+        /// decimal precision.
+        /// </summary>
+        public void updateCORange() {
+            triggerRangeLayout.BindingContext = scriptModel;
+            coverPercentage.SetBinding(Label.TextProperty, "CoverPercentageData");
+            NumberFormatConverter formatConverter = new NumberFormatConverter(scriptModel.DecimalPrecision);   
+
+            bool IsCOAvailableforSquareoff = false;
+            if(viewModel.IsEditMode && viewModel.ProductType.Equals("CO")) {
+                if(viewModel.OrderStatus.Equals("trigger pending") || viewModel.OrderStatus.Equals("TRIGGER PENDING")) {
+                    IsCOAvailableforSquareoff = true;
+                }
+            }
+
+            // Sell orders use a range from the buy-side price up to the sell trigger. Buy orders
+            // use a range from the buy trigger up to the best sell price. For a CO in trigger
+            // pending, COLTP becomes one bound of the range.
+            if(viewModel.TransactionType.Equals("S")) {
+                rangeStart.SetBinding(Label.TextProperty,new Binding(IsCOAvailableforSquareoff? "TriggerPriceBuy": "BestBuyPrice",BindingMode.Default,formatConverter));
+                rangeEnd.SetBinding(Label.TextProperty, new Binding(IsCOAvailableforSquareoff ? "COLTP" : "TriggerPriceSell",BindingMode.Default,formatConverter));
+            } else {
+                rangeStart.SetBinding(Label.TextProperty,new Binding(IsCOAvailableforSquareoff? "COLTP": "TriggerPriceBuy",BindingMode.Default,formatConverter));
+                rangeEnd.SetBinding(Label.TextProperty,new Binding(IsCOAvailableforSquareoff? "TriggerPriceSell": "BestSellPrice",BindingMode.Default,formatConverter));
+            }
+        }
+
+        public void CheckCrktPriceRange()
+        {
+            JObject circuitObject = new JObject();
+            circuitObject.Add("Exchange", viewModel.Exchange);
+            circuitObject.Add("Token", viewModel.TokenNo);
+            circuitObject.Add("Price", viewModel.Price);
+
+            IncreaseReqCount();
+            orderService.CheckCrktPriceRange(circuitObject, CheckCrktPriceRangeResponse);
+        }
+
+        /// <summary>
+        /// Responses can arrive off the main thread, and this one changes UI state and messages, so
+        /// the work is moved to the main thread.
+        /// </summary>
+        void CheckCrktPriceRangeResponse(JObject data, int responseCode, string message)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                DecreaseReqCount();
+                if (responseCode == 1)
+                {
+                    Log.print(data.ToString());
+                }
+                else
+                {
+                    // Only a failed circuit response sets the message, which ValidatePage then
+                    // shows as a warning.
+                    circuitPriceValidationMessage = message;
+                    Log.print(circuitPriceValidationMessage);
+                }
+                // RequestCount goes up before each server call and down in each response, so it
+                // reaches 0 only when every check started by ConfirmOrder has answered.
+                // ValidatePage therefore runs once, after the last response.
+                if (viewModel.RequestCount == 0)
+                {
+                    ValidatePage();
+                }
+            });
+
+        }
+
+        public void ValidateGTD() {
+            JObject gtdObject = new JObject();
+            gtdObject.Add("Exchange", viewModel.Exchange);
+            gtdObject.Add("Expdate", viewModel.ExpiryDate);
+            gtdObject.Add("Retention", viewModel.Retention);
+            gtdObject.Add("Gtdval", viewModel.ValidateDateDays);
+
+            IncreaseReqCount();
+            orderService.ValidateGTD(gtdObject, ValidateGTDResponse);
+        }
+
+        void ValidateGTDResponse(JObject data, int responseCode, string message)
+        {
+
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                DecreaseReqCount();
+                if (responseCode == 1)
+                {
+                    Log.print(data.ToString());
+                    // Keeps ValidateDateDays as it was before DateDays is assigned from the
+                    // response, and writes it back afterwards.
+                    string ValidateDays = viewModel.ValidateDateDays;
+                    viewModel.DateDays = data["Date"].ToString();
+                    viewModel.ValidateDateDays = ValidateDays;
+                }
+                else
+                {
+                    validationMessage = message;
+                }
+
+                // As with the circuit check, only the last outstanding response moves on to
+                // ValidatePage.
+                if (viewModel.RequestCount == 0)
+                {
+                    ValidatePage();
+                }
+            });
+        }
+
+        public void ValidateSLMPrice() {
+            JObject SLMObject = new JObject();
+            SLMObject.Add("sExchange", viewModel.Exchange);
+            SLMObject.Add("sToken", viewModel.TokenNo);
+            SLMObject.Add("sSLPrice", viewModel.TriggerPrice);
+            // The transaction type (B or S) is sent under the key sOrderType.
+            SLMObject.Add("sOrderType", viewModel.TransactionType);
+            SLMObject.Add("sMarketProtection", viewModel.MarketProtectionPer + "");
+
+            IncreaseReqCount();
+            orderService.ValidateSLMPrice(SLMObject, ValidateSLMPriceResponse);
+        }
+
+        void ValidateSLMPriceResponse(JObject data, int responseCode, string message)
+        {
+
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                DecreaseReqCount();
+                Log.print("ValidateSLMPriceResponse - Output ");
+                if (responseCode == 1)
+                {
+                    // A "msg" of "Y" means the SLM price was accepted. Any other text becomes the
+                    // error shown to the user.
+                    string msg = data["msg"].ToString();
+                    if (!msg.Equals("Y"))
+                    {
+                        validationMessage = msg;
+                    }
+                    Log.print(data.ToString());
+                }
+                else
+                {
+                    validationMessage = message;
+                }
+
+                // As with the circuit check, only the last outstanding response moves on to
+                // ValidatePage.
+                if (viewModel.RequestCount == 0)
+                {
+                    ValidatePage();
+                }
+            });
+        }
+
+        public override void onAdd()
+        {
+
+        }
+
+        public override void onMaximize()
+        {
+
+        }
+
+        public override void onMinimize()
+        {
+
+        }
+
+        public override void onPause()
+        {
+
+        }
+
+        public override void onRemove()
+        {
+
+        }
+
+        public override void onResize()
+        {
+
+        }
+
+        public override void onResume()
+        {
+
+        }
+        public override void onLandscapeChange()
+        {
+
+        }
+
+        public override void onPotraitChange()
+        {
+
+        }
+
+        /// <summary>
+        /// Runs each time the screen is shown, including when coming back from the confirmation
+        /// page.
+        /// </summary>
+        public override void onAppearing()
+        {
+            MainPage.MenuItems.NormalPageIcon();
+            scripLayout.SetupCell(scriptModel);
+            // The context menu is built only on the first appearance.
+            if (prepareContextMenu)
+            {
+                ExpContextMenu.IsVisible = true;
+                PrepareContextMenu();
+                prepareContextMenu = false;
+            }
+
+            ExpContextMenu.MakeMenuItemsClickable();
+            
+            if (viewModel.ProductType != null && viewModel.ProductType.Equals("CO")) {
+                 updateCORange();
+            }
+
+            // Enables the button again after OpenConfirmationPage disabled it, and restores its
+            // colour binding to the transaction colour.
+            if(! ConfirmOrderButton.IsEnabled) {
+                ConfirmOrderButton.IsEnabled = true;
+                ConfirmOrderButton.RemoveBinding(VisualElement.BackgroundColorProperty);
+                ConfirmOrderButton.SetBinding(VisualElement.BackgroundColorProperty, "TransactionColor");
+            }
+        }
+
+        private void PrepareContextMenu()
+        {
+            var menuList = new List<MenuOption>{
+              new MenuOption {
+                  Text = "Chart",
+                  Identifier = "Chart",
+                  Icon = FontIcon.CHART,
+                  TextColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  IconColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  FontSize = (double)Application.Current.Resources["PROTRADE_SMALL"]
+              },
+              new MenuOption {
+                  Text = "Detail",
+                  Identifier = "Detail",
+                  Icon = FontIcon.DETAIL,
+                  TextColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  IconColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  FontSize = (double)Application.Current.Resources["PROTRADE_SMALL"]
+              },
+              new MenuOption {
+                  Text = "Depth",
+                  Identifier = "Depth",
+                  Icon = FontIcon.DEPTH,
+                  TextColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  IconColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  FontSize = (double)Application.Current.Resources["PROTRADE_SMALL"]
+              },
+              new MenuOption {
+                  Text = "Order",
+                  Identifier = "Order",
+                  Icon = FontIcon.NAV_BOOK_ORDER,
+                  TextColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  IconColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  FontSize = (double)Application.Current.Resources["PROTRADE_SMALL"]
+              },
+              new MenuOption {
+                  Text = "Position",
+                  Identifier = "Position",
+                  Icon = FontIcon.NAV_POSITION,
+                  TextColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  IconColor = (Color)Application.Current.Resources["Light_Secondary_Text"],
+                  FontSize = (double)Application.Current.Resources["PROTRADE_SMALL"]
+              }
+          };
+
+
+
+            // Item width is taken from Content.Width, which is read on the main thread after the
+            // layout. For example, a width of 380 gives (380 - 30) / 5 = 70 per item.
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                ExpContextMenu.SetItemSize((int)((Content.Width - 30) / menuList.Count()));
+                ExpContextMenu.RenderContextMenu(menuList);
+                ExpContextMenu.Listner = this;
+            });
+        }
+
+        public override void onDisappearing()
+        {
+            // Clears the bindings while the screen is hidden, so the scrip model does not update
+            // views that are not visible.
+            triggerRangeLayout.BindingContext = null;
+            scripLayout.removeBinding();
+        }
+
+        private void SetOfflineData()
+        {
+            // Interpolated string, so every literal brace is doubled; the parsed result is a
+            // single JSON object describing a demo account: exchanges, products, order types and
+            // per-segment product lists.
+            string response = $"{{" +
+                              $"\"MaxMWCount\": \"10\"," +
+                              $"\"sAccountId\": \"DUMMY2\"," +
+                              $"\"exarr\": [" +
+                              $"\"NSE\"," +
+                              $"\"BSE\"," +
+                              $"\"MCX\"," +
+                              $"\"NFO\"," +
+                              $"\"CDS\"," +
+                              $"\"BCD\"," +
+                              $"\"BFO\"" +
+                              $"]," +
+                              $"\"prarr\": [" +
+                              $"\"NRML\"," +
+                              $"\"MIS\"," +
+                              $"\"CNC\"," +
+                              $"\"CO\"" +
+                              $"],"
+                              +
+                              $"\"brkname\": \"PRIDEREN\"," +
+                              $"\"ltwtEnable\": \"Y\"," +
+                              $"\"Weblink\": [" +
+                              $"{{" +
+                              $"\"name\": \"NCDEX\"," +
+                              $"\"Secure\": \"N\"," +
+                              $"\"url\": \"http://www.ncdex.com/\"" +
+                              $"}}" +
+                              $"]," +
+                              $"\"brnchid\": \"NETMAGIC\"," +
+                              $"\"dmw\": \"TEST\"," +
+                              $"\"stat\": \"Ok\"," +
+                              $"\"accountName\": \"dummy2\"," +
+                              $"\"orarr\": [" +
+                              $"\"L\"," +
+                              $"\"MKT\"" +
+                              $"]," +
+                              $"\"sTransFlg\": \"NO\"," +
+                              $"\"email\": \"demo.user@example.com\"," +
+                              $"\"exchDeatil\": {{" +
+                              $"\"CURRENCY\": [" +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"cde_fo\"," +
+                              $"\"exch\": \"CDS\"" +
+                              $"}}," +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"bcs_fo\"," +
+                              $"\"exch\": \"BCD\"" +
+                              $"}}" +
+                              $"]," +
+                              $"\"EQUITY\": [" +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"CNC\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"nse_cm\"," +
+                              $"\"exch\": \"NSE\"" +
+                              $"}}," +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"CNC\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"bse_cm\"," +
+                              $"\"exch\": \"BSE\"" +
+                              $"}}" +
+                              $"]," +
+                              $"\"DERIVATIVE\": [" +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"nse_fo\"," +
+                              $"\"exch\": \"NFO\"" +
+                              $"}}," +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"bse_fo\"," +
+                              $"\"exch\": \"BFO\"" +
+                              $"}}" +
+                              $"]," +
+                              $"\"COMMODITY\": [" +
+                              $"{{" +
+                              $"\"product\": [" +
+                              $"\"CO\"," +
+                              $"\"MIS\"," +
+                              $"\"NRML\"" +
+                              $"]," +
+                              $"\"exchseg\": \"mcx_fo\"," +
+                              $"\"exch\": \"MCX\"" +
+                              $"}}" +
+                              $"]" +
+                              $"}}," +
+                              $"\"s_prdt_ali\": \"NRML:NRML||MIS:MIS||CNC:CNC||CO:CO\"," +
+                              $"\"pwdSplChar\": \"N\"" +
+                              $"}}";
+
+            // Loading the parsed object straight into the shared user parameters means later
+            // screens read these demo values exactly as they read a live account's.
+            RestClient.Instance.UserParameter.SetUserParameter(JObject.Parse(response));
+        }
+
+        #region "bottom menu and popup"
+        /// <summary>
+        /// The third argument is always true for widgets opened through this helper.
+        /// </summary>
+        private void OpenWidget(WidgetView widgetView, string title)
+        {
+            MainPage.ProTradeNavigation.OpenWidget(widgetView, title, true);
+        }
+        /// <summary>
+        /// Any pending request count is reset to zero before the widget closes.
+        /// </summary>
+        private void CloseWidget()
+        {
+            if (viewModel.RequestCount > 0)
+            {
+                viewModel.RequestCount = 0;
+            }
+            MainPage.ProTradeNavigation.CloseWidget();
+        }
+
+        /// <summary>
+        /// Tablets pick the target by menu position, while phones pick it by item text, so
+        /// reordering or renaming the menu affects each idiom differently.
+        /// </summary>
+        async void IExpandableContextMenu.OnExpandableItemSelected(MenuOption item, int SelectedIndex, ExpandableContextMenu ExpandableContextMenu)
+        {
+            if (DeviceInfo.Idiom == DeviceIdiom.Tablet)
+            {
+
+                // The order widget is closed before anything else is opened, so the new page
+                // replaces it instead of stacking on top.
+                MainPage.ProTradeNavigation.CloseWidget();
+
+                // The first three positions all lead to the stock detail page. Any other position
+                // switches the main list to the trade dashboard.
+                if (SelectedIndex == 0 || SelectedIndex == 1 || SelectedIndex == 2)
+                {
+                    StockDetailPage stockDetailPage = new StockDetailPage(this.scriptModel)
+                    {
+                        Title = scriptModel.TradingSymbol
+                    };
+                    stockDetailPage.isFromWatchlist = true;
+                    MainPage.ProTradeNavigation.OpenWidget(stockDetailPage, scriptModel.TradingSymbol);
+                }
+                else
+                {
+                    MainPage mainPage = (MainPage)Application.Current.MainPage;
+                    mainPage.expandableListView.SelectItem("TradeDashboard");
+                }
+            }
+            else
+            {
+                if (item.Text == "Detail")
+                {
+                    this.ShowStockDetail();
+                }
+                else if (item.Text == "Order")
+                {
+                    // The orders or positions view is selected first, and then the stack is popped
+                    // to home so that the view is shown.
+                    MainPage.ProTradeNavigation.openOrder();
+                    await MainPage.ProTradeNavigation.PopToHomePage();
+                }
+                else if (item.Text == "Position")
+                {
+                    MainPage.ProTradeNavigation.openPosition();
+                    await MainPage.ProTradeNavigation.PopToHomePage();
+                }
+                else if (item.Text == "Depth")
+                {
+                    this.ShowStockDepth();
+                }
+                else if (item.Text == "Chart")
+                {
+                    this.ShowStockChart();
+                }
+            }
+
+        }
+
+        private void ShowStockDetail()
+        {
+            StockDetailLazyLoadPage stockDetailPage = new StockDetailLazyLoadPage(this.scriptModel, StockPageSelectedTab.Detail)
+            {
+                Title = ""
+            };
+            MainPage.ProTradeNavigation.StockDetailPageIcons();
+            stockDetailPage.AddAddToWatchlistIcon();
+            stockDetailPage.AddAlertMenuIcon();
+            MainPage.ProTradeNavigation.OpenWidget(stockDetailPage, scriptModel.TradingSymbol);
+        }
+
+        private void ShowStockDepth()
+        {
+            StockDetailLazyLoadPage stockDetailPage = new StockDetailLazyLoadPage(this.scriptModel, StockPageSelectedTab.Depth)
+            {
+                Title = ""
+            };
+            MainPage.ProTradeNavigation.StockDetailPageIcons();
+            stockDetailPage.AddAddToWatchlistIcon();
+            stockDetailPage.AddAlertMenuIcon();
+            // Only on tablets is the extra OpenWidget flag set for depth; the detail path leaves
+            // it at its default.
+            MainPage.ProTradeNavigation.OpenWidget(stockDetailPage, scriptModel.TradingSymbol, DeviceInfo.Idiom == DeviceIdiom.Tablet);
+        }
+        /// <summary>
+        /// Rotation is enabled before the modal is pushed so the landscape chart can turn.
+        /// ChartBackButton reverses this through tradingViewBackButton.
+        /// </summary>
+        private async void ShowStockChart()
+        {
+            StockDetailLazyLoadPage stockDetailPage = new StockDetailLazyLoadPage(this.scriptModel, StockPageSelectedTab.Detail);
+            IsChartOpen = true;
+            DependencyService.Get<IOrientationHandler>().shouldRotate(true);
+            TradingView _tradingView = new TradingView();
+            // Registering this widget as the back handler routes the chart's back action to
+            // ChartBackButton below.
+            _tradingView.tradingViewBackButton = this;
+            _tradingView.mode = "landscape";
+            _tradingView.SetScriptModel(this.scriptModel);
+
+            WidgetPage _widgetPage = new WidgetPage(_tradingView, true, true);
+            await Navigation.PushModalAsync(_widgetPage, false);
+        }
+        #endregion
+
+        /// <summary>
+        /// Every hook is attached only on Android. Each "next" press just drops focus from its own
+        /// field and never moves focus to another field.
+        /// </summary>
+        private void SetEntryAction()
+        {
+            if (Device.RuntimePlatform == Device.Android)
+            {
+                PriceEntry.NextPressed += delegate (object s, EventArgs e) { PriceEntry.Unfocus(); };
+                OrderStopLossEntry.NextPressed += delegate (object s, EventArgs e) { OrderStopLossEntry.Unfocus(); };
+                OrdertargetEntry.NextPressed += delegate (object s, EventArgs e) { OrdertargetEntry.Unfocus(); };
+                QuantityEntry.NextPressed += delegate (object s, EventArgs e) { QuantityEntry.Unfocus(); };
+                DiscQuantityEntry.NextPressed += delegate (object s, EventArgs e) { DiscQuantityEntry.Unfocus(); };
+                ValidDaysEntry.NextPressed += delegate (object s, EventArgs e) { ValidDaysEntry.Unfocus(); };
+                MarketProtectionEntry.NextPressed += delegate (object s, EventArgs e) { MarketProtectionEntry.Unfocus(); };
+                TriggerPriceEntry.NextPressed += delegate (object s, EventArgs e) { TriggerPriceEntry.Unfocus(); };
+            }
+        }
+
+        /// <summary>
+        /// Portrait is forced and rotation turned off before the pop, so the screen underneath
+        /// reappears upright.
+        /// </summary>
+        public async void ChartBackButton()
+        {
+            IsChartOpen = false;
+            DependencyService.Get<IOrientationHandler>().ForcePortrait();
+            DependencyService.Get<IOrientationHandler>().shouldRotate(false);
+            // The modal is popped only when one is present, so a repeated back action does not pop
+            // an empty modal stack.
+            if (Navigation.ModalStack.Count > 0)
+            {
+                await Navigation.PopModalAsync(false);
+            }
+        }
+
+        private void GetBrokerageInfo()
+        {
+            // The flag is raised before the token request and lowered first thing in its callback,
+            // so it marks only the time spent waiting for the token.
+            IsCalledFromBrokerage = true;
+            CustomActivityIndicatorManager.Show();
+            userService.GetOMSessionToken(ResponseOMSessionToken);
+        }
+
+        /// <summary>
+        /// This callback may arrive off the UI thread. The flag is cleared at once, but the
+        /// indicator, URL launch and toasts must run on the main thread.
+        /// </summary>
+        private void ResponseOMSessionToken(string token, int code, string message)
+        {
+            IsCalledFromBrokerage = false;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                CustomActivityIndicatorManager.Hide(false);
+                // A code of 1 is the only outcome that builds the URL; any other code shows the
+                // same "unable to open link" toast as a failed launch.
+                if (code == 1)
+                {
+                    string BrokerageURL = ServerUrl.BrokerageInfoUrl;
+                    LoginParameter loginParm = RestClient.Instance.LoginParameter;
+                    UserParameter userParameter = RestClient.Instance.UserParameter;
+                    string slType = "";
+                    string mktType = "";
+                    string UID = loginParm.getUserId();
+                    string AID = userParameter.getAccountId();
+                    // Only stop-loss types carry a trigger price; slType stays empty for every
+                    // other order type.
+                    if (viewModel.OrderType.Equals("SL") ||
+                        viewModel.OrderType.Equals("SL-M"))
+                    {
+                        slType = viewModel.OrderType;
+                    }
+                    // "SL-M" is both a stop-loss and a market type, so it fills mktType as well as
+                    // slType.
+                    if (viewModel.OrderType.Equals("MKT") ||
+                            viewModel.OrderType.Equals("SL-M"))
+                    {
+                        mktType = viewModel.OrderType;
+                    }
+                    // Placeholders {16} and {17} are appended only when their type is set;
+                    // otherwise an empty string is appended, and string.Format ignores the unused
+                    // trailing arguments. For example, "SL-M" adds both &tp= and &mp=, "SL" adds
+                    // only &tp=, "MKT" adds only &mp=, and "L" adds neither.
+                    BrokerageURL = string.Format("{0}" +
+                            "sLoginId={1}&sAccountId={2}&token={3}" +
+                            "&wtype={4}&pt={5}&price={6}&qty={7}&discqty={8}&ret={9}" +
+                            "&type={10}&tkn={11}&prdcode={12}&ltp={13}&src={14}&exch={15}" +
+                            (!slType.Equals("") ? "&tp={16}" : slType) +
+                            (!mktType.Equals("") ? "&mp={17}" : mktType),
+                                BrokerageURL,
+                                UID,
+                                AID, token,
+                                "NR",
+                                viewModel.OrderType,
+                                viewModel.Price,
+                                viewModel.Quantity,
+                                viewModel.DiscQuantity,
+                                viewModel.Retention,
+                                viewModel.TransactionType,
+                                viewModel.TokenNo,
+                                viewModel.ProductType,
+                                viewModel.ScripModel.LastTradePriceString,
+                                "PROMOB",
+                                Utility.ExchangeToSegment(viewModel.Exchange),
+                                !slType.Equals("") ? viewModel.TriggerPrice : slType,
+                                !mktType.Equals("") ? viewModel.MarketProtectionPer : mktType
+                        );
+                    // A false return means the browser could not be launched, and the user is
+                    // told.
+                    bool opened = Utility.OpenURL(BrokerageURL);
+                    if (!opened)
+                    {
+                        Utility.MakeToast(L10n.Localize("UNABLE_TO_OPEN_LINK", ""));
+                    }
+                }
+                else
+                {
+                    Utility.MakeToast(L10n.Localize("UNABLE_TO_OPEN_LINK", ""));
+                }
+            });
         }
     }
 }
