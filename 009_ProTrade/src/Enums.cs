@@ -27,6 +27,7 @@ namespace ProTrade
 		Default = 0,
 		Form = 1,
 		Page = 2,
+		PARENT = 3,
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 /*
  * List row cell whose layout and bindings all come from InitializeComponent.
  */
-using ProTrade.Resx;
 using Xamarin.Forms;
 
 namespace ProTrade

@@ -38,7 +38,7 @@ namespace ProTrade
                     // Only a title exactly equal to "Top Gainer" selects GAINER; any other title,
                     // such as "Top Losers", selects LOOSER. Each widget config must carry a title,
                     // because ToString is called on the value with no null check.
-                    topView.setMode(widget.WidgetConfig.GetValue("title").ToString().Equals("Top Gainer")?Mode.GAINER:Mode.LOOSER);
+                    topView.setMode(widget.WidgetConfig.GetValue("title").ToString().Equals("Top Gainer")?Mode.Gainer:Mode.Loser);
                 }
             }
             prepareNavigationBtn();

@@ -133,7 +133,7 @@ namespace ProTrade
             {
                 // Only the Retry button resends. It rebuilds the request from the current fields,
                 // so edits made in the meantime are sent.
-                if (obj.Equals(CustomAlertButtonType.CustomOKBtn)) SubmitQuery();
+                if (obj.Equals(CustomAlertButtonType.PositiveButton)) SubmitQuery();
             }, L10n.Localize("Alert"), L10n.Localize("RETRY"),
                 L10n.Localize("Cancel"), null, false, false, false);
         }

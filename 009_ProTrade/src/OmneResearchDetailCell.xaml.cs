@@ -32,7 +32,7 @@ namespace ProTrade
 
                 Description.Text = eventModel.description;
                 Time.Text = eventModel.time;
-                if (eventModel.IsTrade)
+                if (eventModel.IsTrade == true)
                 {
                     Subject.Text = eventModel.subject;
                     // "B" shows BUY in the gain colour and "S" shows SELL in the loss colour.

@@ -36,7 +36,7 @@ namespace ProTrade
                 // typo, gives losers.
                 if (view is TopMarketView)
                 {
-                    (view as TopMarketView).setMode(((string)view.WidgetConfig.GetValue("title")).ToString().Equals("Top Gainer") ? Mode.TOP_GAINERS : Mode.TOP_LOSERS);
+                    (view as TopMarketView).setMode(((string)view.WidgetConfig.GetValue("title")).ToString().Equals("Top Gainer") ? Mode.Gainer : Mode.Loser);
                 }
             }
 

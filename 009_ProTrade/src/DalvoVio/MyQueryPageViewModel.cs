@@ -126,7 +126,7 @@ namespace DalvoVio
                
                 CustomAlert alert = new CustomAlert();
                 alert.ShowAlert(message, obj => {
-                    if (obj == CustomAlertButtonType.OkButton)
+                    if (obj == CustomAlertButtonType.PositiveButton)
                     {
                         GetData();
                     }
