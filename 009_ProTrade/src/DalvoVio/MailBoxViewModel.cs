@@ -89,7 +89,7 @@ namespace DalvoVio
                     CustomAlert customAlert = new CustomAlert();
                     customAlert.ShowAlert(L10n.Localize("ErrorMessage", ""), obj =>{
                         
-                        if (obj == CustomAlertButtonType.OkButton)
+                        if (obj == CustomAlertButtonType.PositiveButton)
                         {
                             GetMailViewData();
                         }
