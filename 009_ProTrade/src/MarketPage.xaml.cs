@@ -35,8 +35,8 @@ namespace ProTrade
             foreach(WidgetView widget in dbView.GetAllDashboardWidgets()){
                 if(widget is TopMarketView){
                     TopMarketView topView = widget as TopMarketView;
-                    // Only a title exactly equal to "Top Gainer" selects GAINER; any other title,
-                    // such as "Top Losers", selects LOOSER. Each widget config must carry a title,
+                    // Only a title exactly equal to "Top Gainer" selects Gainer; any other title,
+                    // such as "Top Losers", selects Loser. Each widget config must carry a title,
                     // because ToString is called on the value with no null check.
                     topView.setMode(widget.WidgetConfig.GetValue("title").ToString().Equals("Top Gainer")?Mode.Gainer:Mode.Loser);
                 }
