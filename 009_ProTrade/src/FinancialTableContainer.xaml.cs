@@ -6,7 +6,6 @@ using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json.Linq;
-using ProTrade.Resx;
 using Xamarin.Essentials;
 
 namespace ProTrade
