@@ -200,6 +200,8 @@ namespace ProTrade.Host
             {
                 case Label l:
                     var t = Text(l);
+                    if (!string.IsNullOrEmpty(t) && t.All(c => c >= '\uE000' && c <= '\uF8FF'))
+                        t = "(icon)";
                     return string.IsNullOrWhiteSpace(t) && !Tappable(l) ? null : head("label") + ": " + t;
                 case Button b: return head("button") + ": " + b.Text;
                 case ImageButton _: return head("button");
