@@ -194,7 +194,7 @@ namespace ProTrade
             {
                 stackNodataView.IsVisible = false;
                 stackNoServerdataView.IsVisible = true;
-                DataUnavailableView dataUnavailableView = new DataUnavailableView("No data available", "Significant Development");
+                DataUnavailableView dataUnavailableView = new DataUnavailableView("No data available", "Significant Development", true);
                 dataUnavailableView.HorizontalOptions = LayoutOptions.FillAndExpand;
                 dataUnavailableView.VerticalOptions = LayoutOptions.FillAndExpand;
                 // A new notice view is added on each empty result without removing earlier ones.
@@ -214,7 +214,7 @@ namespace ProTrade
             dataList.Clear();
             stackNodataView.IsVisible = false;
             stackNoServerdataView.IsVisible = true;
-            DataUnavailableView dataUnavailableView = new DataUnavailableView("No data available", "Significant Development");
+            DataUnavailableView dataUnavailableView = new DataUnavailableView("No data available", "Significant Development", true);
             dataUnavailableView.HorizontalOptions = LayoutOptions.FillAndExpand;
             dataUnavailableView.VerticalOptions = LayoutOptions.FillAndExpand;
             stackNoServerdataView.Children.Add(dataUnavailableView);
