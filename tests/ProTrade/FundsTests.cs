@@ -1,0 +1,59 @@
+using System;
+using global::ProTrade;
+using global::ProTrade.Host;
+using global::DalvoVio;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests.ProTrade
+{
+    public class FundsTests
+    {
+        static FundsTests()
+        {
+            HeadlessPlatform.Init(TargetIdiom.Phone);
+        }
+
+        // The replies come back through the main thread (whichever test platform is current), as the screens expect.
+        internal static T OnMain<T>(Action<Action<T>> call) where T : class
+        {
+            T result = null;
+            call(r => result = r);
+            Assert.True(((HeadlessPlatform)Device.PlatformServices).RunUntil(() => result != null, TimeSpan.FromSeconds(5)));
+            return result;
+        }
+
+        [Fact]
+        public void FundMovementRepliesTakeTheRowsStatAndTheSegmentTransferItsCapitalisedStat()
+        {
+            var rest = new ManageFundRest();
+            JObject Reply(int status, JToken data) => new JObject { ["status"] = status, ["error_message"] = "server down", ["data"] = data };
+
+            var refused = OnMain<Tuple<BankInfoModel, int, string>>(done => rest.FundTransferResponse(
+                Reply(1, new JArray(new JObject { ["stat"] = "Not_Ok", ["emsg"] = "Insufficient bank balance" })), (m, c, s) => done(Tuple.Create(m, c, s))));
+            Assert.Equal(-1, refused.Item2);
+            Assert.Equal("Insufficient bank balance", refused.Item3);
+
+            var done1 = OnMain<Tuple<BankInfoModel, int, string>>(done => rest.FundTransferResponse(
+                Reply(1, new JArray(new JObject { ["stat"] = "Ok", ["txnAmt"] = "1500.50", ["merRefNo"] = "M1", ["bankRefNo"] = "B7", ["comments"] = "FT of 1500.50 for CASH done" })),
+                (m, c, s) => done(Tuple.Create(m, c, s))));
+            Assert.Equal(1, done1.Item2);
+            Assert.Equal("FT of 1500.50 for CASH done", done1.Item3);
+            Assert.Equal(1500.50, done1.Item1.TransactionAmount);
+            Assert.Equal("B7", done1.Item1.BankRefNumber);
+
+            var down = OnMain<Tuple<BankInfoModel, int, string>>(done => rest.FundTransferResponse(Reply(0, null), (m, c, s) => done(Tuple.Create(m, c, s))));
+            Assert.Equal(-1, down.Item2);
+            Assert.Equal("server down", down.Item3);
+
+            var segment = OnMain<Tuple<int, string>>(done => rest.FundTransferSegmentWiseResponse(
+                Reply(1, new JObject { ["Stat"] = "not_ok", ["Status"] = "Amount exceeds the transferable amount 10.00" }), (c, s) => done(Tuple.Create(c, s))));
+            Assert.Equal(Tuple.Create(-1, "Amount exceeds the transferable amount 10.00"), segment);
+
+            var payout = OnMain<Tuple<string, int, string>>(done => rest.FundMaxPayoutResponse(
+                Reply(0, new JObject { ["emsg"] = "Invalid segment" }), (p, c, s) => done(Tuple.Create(p, c, s))));
+            Assert.Equal(Tuple.Create("", -1, "Invalid segment"), payout);
+        }
+    }
+}
