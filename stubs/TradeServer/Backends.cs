@@ -356,11 +356,11 @@ namespace TradeServer
                         });
                     case "tpingeneration/tpingeneration":
                         string tpin = (string)req["tpin"] ?? "";
-                        bool valid = u != null && u.Accounts.Contains((string)req["accountid"]) && Regex.IsMatch(tpin, "^[0-9]{6}$");
+                        bool valid = u != null && u.Accounts.Contains((string)req["accountid"]) && Regex.IsMatch(tpin, "^[0-9]{4}$");
                         return R(new JObject
                         {
-                            ["code"] = valid ? 200 : 400, ["message"] = valid ? "OK" : "TPIN must be 6 digits for your own account",
-                            ["data"] = new JObject { ["GenerateTpinResult"] = valid ? "TPIN generated for " + req["accountid"] : "" }
+                            ["code"] = valid ? 200 : 510, ["message"] = valid ? "OK" : "TPIN must be 4 digits for your own account",
+                            ["data"] = new JObject { ["GenerateTpinResult"] = valid ? "1" : "" }
                         });
                     case "category/getcategory/product_type":
                         return R(st.Seed["productTypes"].DeepClone());

@@ -261,8 +261,8 @@ namespace Tests.TradeServer
             string today = DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             JToken mail = await admin(ServerUrl.MailUrl, "{\"msgType\":\"My Inbox\",\"start_date\":\"" + today + "\",\"end_date\":\"" + today + "\",\"userid\":\"TEST1\",\"accountid\":\"TEST1\"}", secure);
             Assert.Contains(mail["data"], m => ((string)m["message"]).StartsWith("Query " + ((string)sent["data"]).Split(' ').Last() + ":"));
-            Assert.Equal(400, (int)(await admin(ServerUrl.SOAPURL, "{\"tpin\":\"12345\",\"accountid\":\"TEST1\",\"userid\":\"TEST1\"}", secure))["code"]);
-            Assert.Equal(200, (int)(await admin(ServerUrl.SOAPURL, "{\"tpin\":\"123456\",\"accountid\":\"TEST1\",\"userid\":\"TEST1\"}", secure))["code"]);
+            Assert.Equal(510, (int)(await admin(ServerUrl.SOAPURL, "{\"tpin\":\"12345\",\"accountid\":\"TEST1\",\"userid\":\"TEST1\"}", secure))["code"]);
+            Assert.Equal(200, (int)(await admin(ServerUrl.SOAPURL, "{\"tpin\":\"1234\",\"accountid\":\"TEST1\",\"userid\":\"TEST1\"}", secure))["code"]);
 
             Assert.Equal(2, (await admin(ServerUrl.Open_Account_Product_Type, null, new string[0])).Count());
             string applicant = "{\"name\":\"New One\",\"mobile\":\"9000000009\",\"email\":\"new1@mail.example\"}";
