@@ -434,6 +434,7 @@ namespace TradeServer
             {
                 ["accountId"] = account.Length > 0 ? account : c.S.Account, ["accountName"] = u.Name, ["cellAddr"] = u.Mobile, ["emailAddr"] = u.Email,
                 ["pan"] = u.Pan.ToUpperInvariant(), ["dob"] = u.Dob, ["dpAccountNumber"] = u.Dp, ["exchEnabled"] = string.Join("|", u.Exchanges),
+                ["bankName"] = "Bank of " + u.Name, ["bankAccountNo"] = u.Bank,
                 ["bankdetails"] = new JArray(new JObject { ["bankAccountNo"] = u.Bank, ["bankName"] = "Bank of " + u.Name, ["ifscCode"] = "BANK0000001" }),
                 ["brokerName"] = (string)st.Seed["broker"]["name"], ["branchId"] = (string)st.Seed["broker"]["branch"]
             });
