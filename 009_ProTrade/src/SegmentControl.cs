@@ -3,7 +3,7 @@
  * _selectedTextColor, the others in _deselectBGColor with _deselectTextColor (colours are set
  * before the segments are added). Setting the
  * selection (SelectedSegment or SetSelectedSegment, also before the segments exist) or tapping a
- * segment raises SelectedSegmentChanged with the index.
+ * segment raises SelectedSegmentChanged with the index when the selection changes (it starts at 0).
  */
 using System;
 using System.Collections.Generic;
@@ -37,9 +37,13 @@ namespace ProTrade
             get { return selectedSegment; }
             set
             {
+                bool changed = selectedSegment != value;
                 selectedSegment = value;
                 Restyle();
-                SelectedSegmentChanged?.Invoke(this, value);
+                if (changed)
+                {
+                    SelectedSegmentChanged?.Invoke(this, value);
+                }
             }
         }
 
