@@ -1,4 +1,3 @@
-using ProTrade.ViewModel;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
