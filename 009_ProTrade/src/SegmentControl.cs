@@ -3,7 +3,8 @@
  * _selectedTextColor, the others in _deselectBGColor with _deselectTextColor (colours are set
  * before the segments are added). Setting the
  * selection (SelectedSegment or SetSelectedSegment, also before the segments exist) or tapping a
- * segment raises SelectedSegmentChanged with the index when the selection changes (it starts at 0).
+ * segment raises SelectedSegmentChanged with the index when the selection changes (it starts at 0);
+ * SetSelectedSegment raises it every time.
  */
 using System;
 using System.Collections.Generic;
@@ -47,9 +48,18 @@ namespace ProTrade
             }
         }
 
+        /// <summary>
+        /// Selects the segment and raises SelectedSegmentChanged even when it is already selected,
+        /// so a screen can reload the segment shown.
+        /// </summary>
         public void SetSelectedSegment(int index)
         {
+            bool changed = selectedSegment != index;
             SelectedSegment = index;
+            if (!changed)
+            {
+                SelectedSegmentChanged?.Invoke(this, index);
+            }
         }
 
         /// <summary>
