@@ -480,9 +480,9 @@ namespace TradeServer
                 ["isin"] = h.Isin, ["Pcode"] = "CNC", ["Tprod"] = "CNC", ["Series"] = main.Series, ["Holdqty"] = h.Qty.ToString(), ["HUqty"] = "0", ["WHqty"] = "0", ["Btst"] = "0",
                 ["Usedqty"] = h.Used.ToString(), ["SellableQty"] = (h.Qty - h.Used - h.Blocked).ToString(), ["Colqty"] = h.Collateral.ToString(), ["CUqty"] = "0", ["WCqty"] = "0",
                 ["Price"] = main.P(h.Price), ["Ltp"] = main.P(main.Ltp), ["Haircut"] = "20", ["Coltype"] = "HC", ["csflag"] = "N", ["Ttrind"] = "N", ["LTPValuation"] = "1",
-                ["Token1"] = nse?.Token ?? "0", ["Exch1"] = nse?.Exch ?? "0", ["ExchSeg1"] = nse?.Seg ?? "0", ["Nsetsym"] = nse?.Tsym ?? "0", ["LTnse"] = nse?.P(nse.Ltp) ?? "0.00",
+                ["Token1"] = nse?.Token ?? "0", ["Exch1"] = nse?.Seg ?? "0", ["ExchSeg1"] = nse?.Exch ?? "0", ["Nsetsym"] = nse?.Tsym ?? "0", ["LTnse"] = nse?.P(nse.Ltp) ?? "0.00",
                 ["NSEHOldingValue"] = value(nse).ToString("F2", CultureInfo.InvariantCulture),
-                ["Token2"] = bse?.Token ?? "0", ["Exch2"] = bse?.Exch ?? "0", ["ExchSeg2"] = bse?.Seg ?? "0", ["Bsetsym"] = bse?.Tsym ?? "0", ["LTbse"] = bse?.P(bse.Ltp) ?? "0.00",
+                ["Token2"] = bse?.Token ?? "0", ["Exch2"] = bse?.Seg ?? "0", ["ExchSeg2"] = bse?.Exch ?? "0", ["Bsetsym"] = bse?.Tsym ?? "0", ["LTbse"] = bse?.P(bse.Ltp) ?? "0.00",
                 ["BSEHOldingValue"] = value(bse).ToString("F2", CultureInfo.InvariantCulture), ["Scripcode"] = bse?.Token ?? "0",
                 ["Token3"] = "0", ["Exch3"] = "0", ["ExchSeg3"] = "0", ["Mcxsxcmsym"] = "0", ["LTmcxsxcm"] = "0.00", ["MCXHOldingValue"] = "0.00",
                 ["Token5"] = "0", ["Exch5"] = "0", ["ExchSeg5"] = "0", ["Ysxtsym"] = "0", ["LTysx"] = "0.00", ["YSXHOldingValue"] = "0.00"
