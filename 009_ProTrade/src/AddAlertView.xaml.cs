@@ -831,7 +831,7 @@ namespace ProTrade
         /// </summary>
         void GetAlertIndex()
         {
-            JArray exchangeArray = (JArray)RestClient.Instance.UserParameter.GetUserParameter("exarr");
+            JArray exchangeArray = (JArray)RestClient.Instance.UserParameter.GetUserParameter(Keys.Exarr);
             CustomActivityIndicatorManager.Show();
             AlertRest.GetAlertIndex(exchangeArray, GetAlertIndexResponse);
         }
@@ -1206,7 +1206,7 @@ namespace ProTrade
                 {
                     // The exchange list comes from the stored user parameters; an empty or missing
                     // list stops the dropdown from opening.
-                    JArray jArray = (JArray)RestClient.Instance.UserParameter.GetUserParameter("exarr");
+                    JArray jArray = (JArray)RestClient.Instance.UserParameter.GetUserParameter(Keys.Exarr);
                     if (jArray == null || jArray.Count <= 0)
                     {
                         Utility.MakeToast(L10n.Localize("EXCHANGE_LIST_IS_EMPTY"));

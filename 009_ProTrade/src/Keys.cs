@@ -48,7 +48,7 @@ namespace ProTrade
         public const string dpId = "dpId";
         public const string DPMaintenanceMessage = "DPMaintenanceMessage";
         public const string EquityProductType = "EquityProductType";
-        public const string Exarr = "Exarr";
+        public const string Exarr = "exarr";
         public const string Exchange = "Exchange";
         public const string ExchC = "ExchC";
         public const string ExchordID = "ExchordID";
@@ -135,7 +135,7 @@ namespace ProTrade
         public const string SymbolName = "SymbolName";
         public const string symbolName = "symbolName";
         public const string symbolname = "symbolname";
-        public const string S_Prdt_Ali = "S_Prdt_Ali";
+        public const string S_Prdt_Ali = "s_prdt_ali";
         public const string s_prdt_ali = "s_prdt_ali";
         public const string Time = "Time";
         public const string TomcatName = "TomcatName";

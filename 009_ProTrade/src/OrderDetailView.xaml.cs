@@ -364,7 +364,7 @@ namespace ProTrade
                                 if (orderModel.ProductCode.Equals("CO"))
                                 {
                                     json.Add("NestOrd", orderModel.Id);
-                                    json.Add("s_prdt_ali", RestClient.Instance.UserParameter.GetUserParameter(Keys.s_prdt_ali).ToString());
+                                    json.Add("s_prdt_ali", RestClient.Instance.UserParameter.GetUserParameter(Keys.S_Prdt_Ali).ToString());
 
                                     orderService.ExecuteExitOrder(json, "CO", CancelOrderResponse);
 

@@ -434,7 +434,7 @@ namespace ProTrade
                                 // CO exits send the order id together with the user's S_Prdt_Ali
                                 // parameter. BO exits instead send the order id under
                                 // "nestordernumber", along with SyomOrderId and status.
-                                var s_prd_ali = RestClient.Instance.UserParameter.GetUserParameter(Keys.s_prdt_ali).ToString();
+                                var s_prd_ali = RestClient.Instance.UserParameter.GetUserParameter(Keys.S_Prdt_Ali).ToString();
                                 request.Add("NestOrd", item.Id);
                                 request.Add("s_prdt_ali", s_prd_ali);
                                 this.OrderService.ExecuteExitOrder(request, "CO", ExitOrderResponse);

@@ -190,7 +190,7 @@ namespace ProTrade
             jObj.Add(Keys.UserID, RestClient.Instance.LoginParameter.getUserId());
             jObj.Add(Keys.AccountID, RestClient.Instance.UserParameter.getAccountId());
             jObj.Add(Keys.Exchange , exchange);
-            jObj.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.s_prdt_ali).ToString());
+            jObj.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.S_Prdt_Ali).ToString());
 
             string crypt = Crypto.prepareParameters(jObj.ToString(), RestClient.Instance.LoginParameter.GetLoginParameter("sUserToken").ToString());
             NetworkManager.GetData(ServerUrl.OpenOrders, crypt, (object o) =>
@@ -327,7 +327,7 @@ namespace ProTrade
         {
             JObject jObj = new JObject();
             jObj.Add("uid", RestClient.Instance.LoginParameter.getUserId());
-            jObj.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.s_prdt_ali).ToString());
+            jObj.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.S_Prdt_Ali).ToString());
             Log.print(jObj.ToString());
             string crypt = Crypto.prepareParameters(jObj.ToString(), RestClient.Instance.LoginParameter.GetLoginParameter("sUserToken").ToString());
             NetworkManager.GetData(ServerUrl.AlertHistory, crypt, (object o) =>
@@ -432,7 +432,7 @@ namespace ProTrade
         {
             sendJson.Add(Keys.UserID, RestClient.Instance.LoginParameter.getUserId());
             sendJson.Add(Keys.AccountID, RestClient.Instance.UserParameter.getAccountId());
-            sendJson.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.s_prdt_ali).ToString());
+            sendJson.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.S_Prdt_Ali).ToString());
           
             string crypt = Crypto.prepareParameters(sendJson.ToString(), RestClient.Instance.LoginParameter.GetLoginParameter("sUserToken").ToString());
             NetworkManager.GetData(ServerUrl.ModifyPerTradeAlert, crypt, (object o) =>
@@ -449,7 +449,7 @@ namespace ProTrade
         {
             sendJson.Add(Keys.UserID, RestClient.Instance.LoginParameter.getUserId());
             sendJson.Add(Keys.AccountID, RestClient.Instance.UserParameter.getAccountId());
-            sendJson.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.s_prdt_ali).ToString());
+            sendJson.Add(Keys.S_Prdt_Ali, RestClient.Instance.UserParameter.GetUserParameter(Keys.S_Prdt_Ali).ToString());
             Log.print(sendJson.ToString());
             string crypt = Crypto.prepareParameters(sendJson.ToString(), RestClient.Instance.LoginParameter.GetLoginParameter("sUserToken").ToString());
             NetworkManager.GetData(ServerUrl.ModifySecTradeAlert, crypt, (object o) =>
