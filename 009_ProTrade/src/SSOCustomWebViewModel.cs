@@ -24,10 +24,29 @@ namespace ProTrade
 
         public ICommand GetWebViewCommand { get; }
 
+        private bool isNoDataVisible, isWebViewVisible;
+
+        /// <summary>
+        /// The page's retry button and web view; the token reply shows one of them.
+        /// </summary>
+        public bool IsNoDataVisible
+        {
+            get { return isNoDataVisible; }
+            set { isNoDataVisible = value; OnPropertyChanged("IsNoDataVisible"); }
+        }
+
+        public bool IsWebViewVisible
+        {
+            get { return isWebViewVisible; }
+            set { isWebViewVisible = value; OnPropertyChanged("IsWebViewVisible"); }
+        }
+
         private void GetWebView()
         {
             RestClient.Instance.GetUserDetailService().GetOMSessionToken((token, code, message) =>
             {
+                IsNoDataVisible = code != 1;
+                IsWebViewVisible = code == 1;
                 if (code != 1)
                 {
                     Utility.MakeToast(message);
