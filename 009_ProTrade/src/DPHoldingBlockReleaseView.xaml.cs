@@ -140,11 +140,12 @@ namespace ProTrade
             {
                 JObject holdingMapObj = tempDataModel.HoldingISINMAP[tempDataModel.Isin];
 
-                // Keeps the smaller of the ISIN map's cashQty and the model's own CashDPQty, so
-                // release never offers more than both sources allow.
+                // Keeps, per segment, the smaller of the ISIN map's quantity (cashQty, foQty,
+                // curQty) and the model's own blocked quantity, so release never offers more than
+                // both sources allow.
                 tempDataModel.CashDPQty = Utility.ParseInt(((holdingMapObj["cashQty"])).ToString()) < tempDataModel.CashDPQty ? Utility.ParseInt(((holdingMapObj["cashQty"])).ToString()) : tempDataModel.CashDPQty;
-                tempDataModel.FoDPQty = Utility.ParseInt(((holdingMapObj["foQty"])).ToString()) < tempDataModel.CashDPQty ? Utility.ParseInt(((holdingMapObj["foQty"])).ToString()) : tempDataModel.CashDPQty;
-                tempDataModel.CurrDPQty = Utility.ParseInt(((holdingMapObj["curQty"])).ToString()) < tempDataModel.CashDPQty ? Utility.ParseInt(((holdingMapObj["curQty"])).ToString()) : tempDataModel.CashDPQty;
+                tempDataModel.FoDPQty = Utility.ParseInt(((holdingMapObj["foQty"])).ToString()) < tempDataModel.FoDPQty ? Utility.ParseInt(((holdingMapObj["foQty"])).ToString()) : tempDataModel.FoDPQty;
+                tempDataModel.CurrDPQty = Utility.ParseInt(((holdingMapObj["curQty"])).ToString()) < tempDataModel.CurrDPQty ? Utility.ParseInt(((holdingMapObj["curQty"])).ToString()) : tempDataModel.CurrDPQty;
             }
             else
             {

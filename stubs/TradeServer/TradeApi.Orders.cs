@@ -475,9 +475,12 @@ namespace TradeServer
             Scrip nse = h.Scrips.FirstOrDefault(s => s.Exch == "NSE"), bse = h.Scrips.FirstOrDefault(s => s.Exch == "BSE");
             Scrip main = nse ?? bse;
             Func<Scrip, double> value = s => s == null ? 0 : Math.Round(h.Qty * s.Ltp, 2);
+            // Quantity pledged from the DP as margin for derivatives (HUqty) and currency (WHqty) stands apart from Holdqty.
+            Func<string, int> pledged = seg => h.BlockedBySegment.TryGetValue(seg, out int q) ? q : 0;
             return new JObject
             {
-                ["isin"] = h.Isin, ["Pcode"] = "CNC", ["Tprod"] = "CNC", ["Series"] = main.Series, ["Holdqty"] = h.Qty.ToString(), ["HUqty"] = "0", ["WHqty"] = "0", ["Btst"] = "0",
+                ["isin"] = h.Isin, ["Pcode"] = "CNC", ["Tprod"] = "CNC", ["Series"] = main.Series, ["Holdqty"] = (h.Qty - pledged("FO") - pledged("CUR")).ToString(),
+                ["HUqty"] = pledged("FO").ToString(), ["WHqty"] = pledged("CUR").ToString(), ["Btst"] = "0",
                 ["Usedqty"] = h.Used.ToString(), ["SellableQty"] = (h.Qty - h.Used - h.Blocked).ToString(), ["Colqty"] = h.Collateral.ToString(), ["CUqty"] = "0", ["WCqty"] = "0",
                 ["Price"] = main.P(h.Price), ["Ltp"] = main.P(main.Ltp), ["Haircut"] = "20", ["Coltype"] = "HC", ["csflag"] = "N", ["Ttrind"] = "N", ["LTPValuation"] = "1",
                 ["Token1"] = nse?.Token ?? "0", ["Exch1"] = nse?.Seg ?? "0", ["ExchSeg1"] = nse?.Exch ?? "0", ["Nsetsym"] = nse?.Tsym ?? "0", ["LTnse"] = nse?.P(nse.Ltp) ?? "0.00",
