@@ -75,7 +75,8 @@ namespace ProTrade.Host
         {
             if (e is TargetInvocationException && e.InnerException != null)
                 e = e.InnerException;
-            var frame = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
+            var frames = e.StackTrace?.Split('\n').Select(f => f.Trim()).ToList();
+            var frame = frames?.FirstOrDefault(f => !f.StartsWith("at Xamarin.") && !f.StartsWith("at System.")) ?? frames?.FirstOrDefault();
             return e.GetType().Name + ": " + e.Message + (frame != null ? " " + frame : "");
         }
 
