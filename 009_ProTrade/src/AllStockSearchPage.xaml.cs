@@ -207,13 +207,10 @@ namespace ProTrade
             {
                 await Navigation.PopModalAsync();
             }
-            else if (PopupClose != null)
-            {
-                PopupClose.OnPopupClose();
-            }
             else
             {
                 MainPage.ProTradeNavigation.CloseWidget();
+                PopupClose?.OnPopupClose();
             }
         }
 
