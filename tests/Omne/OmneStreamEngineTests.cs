@@ -187,7 +187,7 @@ namespace Tests.Omne
             {
                 Recorder oRec = new Recorder();
                 OmneStreamEngine oEngine = PRI_engine(oListener, oRec);
-                oEngine.getOmneChannel().enableHeartbeat(100);
+                oEngine.getOmneChannel().enableHeartbeat(1000);
                 oEngine.start();
                 NetworkStream oPeer = PRI_accept(oListener);
                 Assert.Equal(OMFrame.KIND_HELLO, OMWire.OMread(oPeer).OMgetKind());
