@@ -1,5 +1,6 @@
 // Stands in for the Android head's activity: Forms on the headless platform, the device services, then App and its lifecycle.
 using System;
+using System.Runtime.Loader;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
@@ -9,6 +10,8 @@ namespace ProTrade.Host
     {
         public static int Main(string[] args)
         {
+            // As on a device, the app runs with Essentials' platform assembly in place of the one it was built against.
+            AssemblyLoadContext.Default.Resolving += (context, name) => name.Name == "Xamarin.Essentials" ? context.LoadFromStream(typeof(Program).Assembly.GetManifestResourceStream("Xamarin.Essentials.dll")) : null;
             string idiom = Environment.GetEnvironmentVariable("PROTRADE_IDIOM") ?? "phone";
             if (!Enum.TryParse(idiom, true, out TargetIdiom target) || target != TargetIdiom.Phone && target != TargetIdiom.Tablet && target != TargetIdiom.Desktop)
             {

@@ -81,11 +81,17 @@ namespace ProTrade.Host
             var page = pages.LastOrDefault(p => !IsPopup(p));
             if (page == null)
                 return "(no page)\n";
-            sb.Append("== ").Append(page.GetType().Name);
-            if (!string.IsNullOrEmpty(page.Title))
-                sb.Append(" \"").Append(page.Title).Append('"');
+            var chain = pages.Where(p => !IsPopup(p) && !(p is NavigationPage || p is MultiPage<Page>)).ToList();
+            chain.ForEach(Learn);
+            var view = Visible(page).FirstOrDefault(e => e is ContentView && e.GetType().Assembly == page.GetType().Assembly && e.GetType() != page.GetType());
+            sb.Append("== ").Append(string.Join(" > ", chain.Select(p => p.GetType().Name)));
+            if (view != null)
+                sb.Append(" (").Append(view.GetType().Name).Append(')');
+            var title = pages.Where(p => !IsPopup(p)).Select(p => p.Title).LastOrDefault(t => !string.IsNullOrEmpty(t));
+            if (title != null)
+                sb.Append(" \"").Append(title).Append('"');
             sb.AppendLine(" ==");
-            var toolbar = pages.Where(p => !IsPopup(p)).SelectMany(p => p.ToolbarItems).Select(t => "[" + (t.Text ?? Name(t)) + "]").ToList();
+            var toolbar = pages.Where(p => !IsPopup(p)).SelectMany(p => p.ToolbarItems).Select(t => "[" + (!string.IsNullOrEmpty(t.Text) ? t.Text : Name(t) ?? (t.IconImageSource as FileImageSource)?.File) + "]").ToList();
             if (toolbar.Count > 0)
                 sb.AppendLine("toolbar: " + string.Join(" ", toolbar));
             if (pages.Any(p => p is MasterDetailPage md && md.IsPresented || p is FlyoutPage fp && fp.IsPresented))
@@ -192,6 +198,9 @@ namespace ProTrade.Host
             }
         }
 
+        // A glyph of an icon font shows as (icon).
+        static string Shown(string text) => !string.IsNullOrEmpty(text) && text.All(c => c >= '\uE000' && c <= '\uF8FF') ? "(icon)" : text;
+
         string Describe(Element e)
         {
             string name = Name(e);
@@ -199,11 +208,9 @@ namespace ProTrade.Host
             switch (e)
             {
                 case Label l:
-                    var t = Text(l);
-                    if (!string.IsNullOrEmpty(t) && t.All(c => c >= '\uE000' && c <= '\uF8FF'))
-                        t = "(icon)";
+                    var t = Shown(Text(l));
                     return string.IsNullOrWhiteSpace(t) && !Tappable(l) ? null : head("label") + ": " + t;
-                case Button b: return head("button") + ": " + b.Text;
+                case Button b: return head("button") + ": " + Shown(b.Text);
                 case ImageButton _: return head("button");
                 case Entry en: return head("entry") + ": \"" + (en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text) + "\"" + (string.IsNullOrEmpty(en.Text) && en.Placeholder != null ? " (" + en.Placeholder + ")" : "");
                 case Editor ed: return head("editor") + ": \"" + ed.Text + "\"";
