@@ -6,6 +6,8 @@ using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using DalvoVio;
 using Localization;
+using Newtonsoft.Json.Linq;
+using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -20,6 +22,8 @@ namespace ProTrade.Host
             DependencyService.Register<IDeviceInternet, DeviceInternet>();
             DependencyService.Register<ILocalize, Localize>();
             DependencyService.Register<IDownloader, Downloader>();
+            DependencyService.Register<LoginInterface, WebLogin>();
+            DependencyService.Register<GoogleSignIn, GoogleAccount>();
             DependencyService.Register<IDeviceToast, DeviceToast>();
             DependencyService.Register<IStatusBar, StatusBar>();
             var orientation = new Orientation();
@@ -99,6 +103,19 @@ namespace ProTrade.Host
             }
             Device.BeginInvokeOnMainThread(() => OnFileDownloaded?.Invoke(this, new DownLoadFileEvent(saved)));
         }
+    }
+
+    // No web view here: the provider's sign-in page opens in the browser, and nothing signs in from there.
+    public class WebLogin : LoginInterface
+    {
+        public async void Login(OAuth2Authenticator auth) => Device.OpenUri(await auth.GetInitialUrlAsync());
+        public void DismissView() { }
+    }
+
+    // The device has no Google account, so the sign-in ends without one.
+    public class GoogleAccount : GoogleSignIn
+    {
+        public void googleLogin(Action<object> method) => method(new JObject { ["code"] = "failed" });
     }
 
     public class DeviceToast : IDeviceToast
