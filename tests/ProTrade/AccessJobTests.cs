@@ -155,7 +155,7 @@ namespace Tests.ProTrade
                 Assert.Contains("toast: Account changed to TEST13.", host.Do("row NROPIS", "toast"));
                 Assert.Contains("accountIDLabel: Account ID: TEST13", host.Do("menu", "accountIDLabel"));
                 host.Do("menu", "LongPosition");
-                Assert.Contains("== PageWithFooter \"Positions\"", host.Do("tap PositionLayout", "== "));
+                Assert.Contains("> PageWithFooter (PositionView) \"Positions\"", host.Do("tap PositionLayout", "== "));
                 host.Do("back", "LongPosition");
                 Assert.Contains("Do you want to log out?", host.Do("back", "messageLabel"));
             }

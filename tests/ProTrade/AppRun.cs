@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Tests.ProTrade
+{
+    /// <summary>
+    /// The app as the start command runs it: the host process on the given idiom against an
+    /// in-process stand-in, driven one command at a time; each step returns the screen it printed.
+    /// </summary>
+    sealed class AppRun : IDisposable
+    {
+        // Started and stopped off the test thread, which may carry a headless platform's main-thread context.
+        public readonly Tests.TradeServer.Backend Backend = Task.Run(() => new Tests.TradeServer.Backend()).Result;
+        readonly Process host;
+        readonly StringBuilder output = new StringBuilder();
+        readonly string preferences = Path.Combine(Path.GetTempPath(), "protrade-jobs-" + Guid.NewGuid().ToString("N") + ".json");
+
+        public AppRun(string idiom = "phone")
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "ProTrade.Host.dll"))
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+            };
+            string root = Backend.Base;
+            string[][] settings =
+            {
+                new[] { "TRADE", "MobileTradeApi/" }, new[] { "CONTENT", "pronorrivan/" }, new[] { "DATA", "TRKDConnect/" }, new[] { "DATASERVER", "finspotdataserver/" },
+                new[] { "GLOBAL_DATASERVER", "finspotdataserver/" }, new[] { "ACCORD_NEWS", "" }, new[] { "ACCORD_STOCK", "" }, new[] { "BACKOFFICE", "ReportsApi/Service1.svc?wsdl=" },
+                new[] { "BACKOFFICE_DOWNLOAD", "ReportsApi/Download/" }, new[] { "SSO", "trade/sso/" }, new[] { "ADMIN", "content/webserver/api/content/" },
+                new[] { "BROKERAGE", "PaymentGateway_BRK/Main/BrokerageCalculation.jsp?" }, new[] { "CHARTS", "dataserver/" },
+            };
+            foreach (string[] setting in settings)
+            {
+                start.Environment["PROTRADE_" + setting[0] + "_URL"] = root + setting[1];
+            }
+            start.Environment["PROTRADE_IDIOM"] = idiom;
+            start.Environment["PROTRADE_PREFERENCES"] = preferences;
+            host = Process.Start(start);
+            host.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            host.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            host.BeginOutputReadLine();
+            host.BeginErrorReadLine();
+            Until(() => Text.Contains("== LoginPage"), "the login page");
+        }
+
+        public string Text
+        {
+            get { lock (output) return output.ToString(); }
+        }
+
+        void Until(Func<bool> done, string what)
+        {
+            var end = DateTime.UtcNow.AddSeconds(40);
+            while (!done())
+            {
+                Assert.True(DateTime.UtcNow < end && !host.HasExited, "waited for " + what + ":\n" + Text);
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// One command; returns what the host printed for it (the echo, any toast, the screen).
+        /// </summary>
+        public string Do(string command)
+        {
+            int from = Text.Length;
+            host.StandardInput.WriteLine(command);
+            host.StandardInput.Flush();
+            string echo = "> " + command;
+            Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0, echo);
+            Thread.Sleep(300);
+            return Text.Substring(Text.IndexOf(echo, from, StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// TEST1 signs in with the one-time password the stand-in mailed, and the main page shows.
+        /// </summary>
+        public string LogIn()
+        {
+            Do("type loginIDEntry TEST1");
+            Do("type passwordEntry Test@123");
+            Do("tap LoginButton");
+            Do("wait OTPSignInPage");
+            string otp;
+            lock (Backend.Store.Sync)
+            {
+                otp = ((string)Backend.Store.Outbox.Last()["body"]).Split(' ').Last();
+            }
+            Do("type OTPEntry " + otp);
+            return Do("tap SigninButton");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!host.HasExited)
+                {
+                    host.StandardInput.WriteLine("quit");
+                    host.StandardInput.Close();
+                    if (!host.WaitForExit(10000))
+                    {
+                        host.Kill(true);
+                    }
+                }
+            }
+            finally
+            {
+                Task.Run(() => Backend.Dispose()).Wait();
+                File.Delete(preferences);
+            }
+        }
+    }
+}
