@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -16,6 +17,7 @@ namespace ProTrade.Host
         public AlertArguments Alert;
         public ActionSheetArguments Sheet;
         readonly Dictionary<Element, string> names = new Dictionary<Element, string>();
+        readonly ConditionalWeakTable<ListView, Dictionary<object, Cell>> kept = new ConditionalWeakTable<ListView, Dictionary<object, Cell>>();
         List<Page> shown = new List<Page>();
 
         public Screen()
@@ -121,7 +123,7 @@ namespace ProTrade.Host
                     sb.AppendLine(line);
                 if (e is ListView list)
                     foreach (var cell in Rows(list))
-                        sb.AppendLine("  " + ++row + ". " + CellText(cell.Item3));
+                        sb.AppendLine("  " + ++row + ". " + CellText(cell.Cell));
             }
         }
 
@@ -140,21 +142,59 @@ namespace ProTrade.Host
                         yield return e;
         }
 
-        public static IEnumerable<Tuple<int, int, Cell>> Rows(ListView list)
+        // The rows as numbered on screen: the lists of the page on top, then of the popups above it.
+        public List<(ListView List, int Group, int Index, Cell Cell)> NumberedRows()
         {
+            var pages = Shown();
+            return pages.Where(p => !IsPopup(p)).TakeLast(1).Concat(pages.Where(IsPopup)).SelectMany(Visible).OfType<ListView>().SelectMany(Rows).ToList();
+        }
+
+        // A list's rows with the cell the list made for each item, kept while the item is listed, as the
+        // platform's renderer keeps its cells (a recycling list makes a new cell at every read); a cell gets
+        // Appearing when its row first shows and Disappearing when its item leaves the list.
+        public List<(ListView List, int Group, int Index, Cell Cell)> Rows(ListView list)
+        {
+            var rows = new List<(ListView, int, int, Cell)>();
+            var cells = kept.GetValue(list, l => new Dictionary<object, Cell>(new ItemComparer()));
+            var now = new Dictionary<object, Cell>(new ItemComparer());
             var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            void Read(ITemplatedItemsList<Cell> group, int g, int i)
+            {
+                object item = group.ListProxy[i];
+                if (item == null || !cells.TryGetValue(item, out var cell) && !now.TryGetValue(item, out cell))
+                {
+                    cell = group[i];
+                    ((ICellController)cell).SendAppearing();
+                }
+                if (item != null)
+                    now[item] = cell;
+                rows.Add((list, g, i, cell));
+            }
             if (!list.IsGroupingEnabled)
-            {
                 for (int i = 0; i < items.Count; i++)
-                    yield return Tuple.Create(i, -1, items[i]);
-                yield break;
-            }
-            for (int g = 0; g < items.Count; g++)
-            {
-                var group = items.GetGroup(g);
-                for (int i = 0; i < group.Count; i++)
-                    yield return Tuple.Create(g, i, group[i]);
-            }
+                    Read(items, -1, i);
+            else
+                for (int g = 0; g < items.Count; g++)
+                    for (int i = 0, n = items.GetGroup(g).Count; i < n; i++)
+                        Read(items.GetGroup(g), g, i);
+            foreach (var gone in cells.Where(c => !now.ContainsKey(c.Key)))
+                ((ICellController)gone.Value).SendDisappearing();
+            kept.AddOrUpdate(list, now);
+            return rows;
+        }
+
+        class ItemComparer : IEqualityComparer<object>
+        {
+            public new bool Equals(object x, object y) => x is ValueType ? x.Equals(y) : ReferenceEquals(x, y);
+
+            public int GetHashCode(object o) => o is ValueType ? o.GetHashCode() : RuntimeHelpers.GetHashCode(o);
+        }
+
+        // Elements a touch reaches under root: its own, then those inside its list rows.
+        public IEnumerable<Element> Reachable(Element root)
+        {
+            var own = Visible(root).ToList();
+            return own.Concat(own.OfType<ListView>().SelectMany(Rows).Select(r => (r.Cell as ViewCell)?.View).Where(v => v != null).SelectMany(Visible));
         }
 
         public string CellText(Cell cell)

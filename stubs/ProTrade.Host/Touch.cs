@@ -124,12 +124,12 @@ namespace ProTrade.Host
         {
             var pages = screen.Shown();
             pages.Reverse();
-            return pages.TakeWhile(p => !(p is NavigationPage || p is MasterDetailPage || p is FlyoutPage || p is MultiPage<Page>)).SelectMany(p => screen.Visible(p)).ToArray();
+            return pages.TakeWhile(p => !(p is NavigationPage || p is MasterDetailPage || p is FlyoutPage || p is MultiPage<Page>)).SelectMany(p => screen.Reachable(p)).ToArray();
         }
 
-        Element Find(string target, Func<Element, bool> usable)
+        Element Find(string target, Func<Element, bool> usable, Element[] among = null)
         {
-            var all = Reachable().Where(usable).ToArray();
+            var all = (among ?? Reachable()).Where(usable).ToArray();
             return all.FirstOrDefault(e => Same(screen.Name(e), target) || Same(Screen.Text(e), target) || e is Entry en && Same(en.Placeholder, target))
                 ?? all.FirstOrDefault(e => Screen.Text(e)?.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0);
         }
@@ -152,17 +152,17 @@ namespace ProTrade.Host
             return true;
         }
 
-        string Tap(string target)
+        string Tap(string target, Element[] among = null)
         {
             if (target == "")
                 return "tap what?";
-            var item = screen.Shown().SelectMany(p => p.ToolbarItems).FirstOrDefault(t => Same(t.Text, target) || Same(screen.Name(t), target));
+            var item = among != null ? null : screen.Shown().SelectMany(p => p.ToolbarItems).FirstOrDefault(t => Same(t.Text, target) || Same(screen.Name(t), target));
             if (item != null)
             {
                 ((IMenuItemController)item).Activate();
                 return null;
             }
-            var e = Find(target, x => x is Button || x is ImageButton || x is Switch || x is CheckBox || TapArea(x) != null);
+            var e = Find(target, x => x is Button || x is ImageButton || x is Switch || x is CheckBox || TapArea(x) != null, among);
             if (e == null)
                 return "nothing to tap called '" + target + "'";
             if (!Enabled(e))
@@ -230,17 +230,19 @@ namespace ProTrade.Host
             return null;
         }
 
-        // Rows are numbered across the screen as printed; a row is given by number or by its text.
+        // Rows are numbered as printed; a row is given by number or by its text; "row N X" taps X inside row N.
         string Row(string arg)
         {
-            var rows = screen.Shown().SelectMany(p => screen.Visible(p)).OfType<ListView>()
-                .SelectMany(list => Screen.Rows(list).Select(r => (list, r.Item1, r.Item2, r.Item3))).ToList();
-            int i = int.TryParse(arg, out var n) ? n - 1 : rows.FindIndex(r => screen.CellText(r.Item4)?.IndexOf(arg, StringComparison.OrdinalIgnoreCase) >= 0);
+            var rows = screen.NumberedRows();
+            var parts = arg.Split(new[] { ' ' }, 2);
+            if (parts.Length > 1 && int.TryParse(parts[0], out var r) && r > 0 && r <= rows.Count)
+                return rows[r - 1].Cell is ViewCell vc && vc.View != null ? Tap(parts[1], screen.Reachable(vc.View).ToArray()) : "row " + r + " has nothing to tap";
+            int i = int.TryParse(arg, out var n) ? n - 1 : rows.FindIndex(x => screen.CellText(x.Cell)?.IndexOf(arg, StringComparison.OrdinalIgnoreCase) >= 0);
             if (i < 0 || i >= rows.Count)
                 return "no row '" + arg + "' (" + rows.Count + " rows)";
             var (list, group, index, cell) = rows[i];
-            if (index < 0)
-                list.NotifyRowTapped(group, cell);
+            if (group < 0)
+                list.NotifyRowTapped(index, cell);
             else
                 list.NotifyRowTapped(group, index, cell);
             return null;
