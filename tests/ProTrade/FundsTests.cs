@@ -56,4 +56,53 @@ namespace Tests.ProTrade
             Assert.Equal(Tuple.Create("", -1, "Invalid segment"), payout);
         }
     }
+
+    // Jobs through the host; apart from FundsTests, whose headless platform takes the test thread's context.
+    public class FundJobTests
+    {
+        [Fact]
+        public void DashboardShowsEachSegmentsWithdrawableAmount()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                app.LogIn();
+                Assert.Contains("withdrawalBalanceLabel: 2,50,000.00", app.Do("wait withdrawalBalanceLabel: 2,50,000.00"));
+                app.Do("tap FO");
+                Assert.Contains("withdrawalBalanceLabel: 1,00,000.00", app.Do("wait withdrawalBalanceLabel: 1,00,000.00"));
+                app.Do("tap CUR");
+                Assert.Contains("withdrawalBalanceLabel: 20,000.00", app.Do("wait withdrawalBalanceLabel: 20,000.00"));
+            }
+        }
+
+        [Fact]
+        public void FundScreensMoveMoneyRefuseTooMuchAndStopForMaintenance()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Fund Transfer");
+                app.Do("wait AccountBlncLabel: 5,00,000.00");
+                app.Do("type TransactionEntry 1500");
+                app.Do("tap Submit");
+                Assert.Contains("DisplayMessage: FT of 1500.00 for CASH done", app.Do("wait FT of 1500.00"));
+
+                app.Do("menu");
+                app.Do("tap Fund Withdraw");
+                app.Do("wait AccountBlncLabel: 2,51,500.00");
+                app.Do("type TransactionEntry 300000");
+                Assert.Contains("toast: Please enter an amount less than the withdrawable balance.", app.Do("tap Submit"));
+                app.Do("tap CUR");
+                string paused = app.Do("wait BottomBarLable: Withdrawals from currency are paused");
+                Assert.Contains("button SubmitButton (disabled)", paused);
+
+                app.Do("menu");
+                app.Do("tap Inter Segment Fund");
+                app.Do("wait AccountBlncLabel: 2,51,500.00");
+                app.Do("type TransactionEntry 5000");
+                app.Do("tap Submit");
+                Assert.Contains("DisplayMessage: 5000.00 transferred from CASH to CUR", app.Do("wait transferred from CASH"));
+            }
+        }
+    }
 }
