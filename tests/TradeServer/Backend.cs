@@ -15,13 +15,28 @@ namespace Tests.TradeServer
     /// </summary>
     public sealed class Backend : IDisposable
     {
+        /// <summary>
+        /// Each ServerUrl setting (PROTRADE_X_URL) and the stand-in's path that answers it.
+        /// </summary>
+        public static readonly string[][] Roots =
+        {
+            new[] { "TRADE", "MobileTradeApi/" }, new[] { "CONTENT", "pronorrivan/" }, new[] { "DATA", "TRKDConnect/" }, new[] { "DATASERVER", "finspotdataserver/" },
+            new[] { "GLOBAL_DATASERVER", "finspotdataserver/" }, new[] { "ACCORD_NEWS", "" }, new[] { "ACCORD_STOCK", "" }, new[] { "BACKOFFICE", "ReportsApi/Service1.svc?wsdl=" },
+            new[] { "BACKOFFICE_DOWNLOAD", "ReportsApi/Download/" }, new[] { "SSO", "trade/sso/" }, new[] { "ADMIN", "content/webserver/api/content/" },
+            new[] { "BROKERAGE", "PaymentGateway_BRK/Main/BrokerageCalculation.jsp?" }, new[] { "CHARTS", "dataserver/" },
+        };
+
         public readonly server::TradeServer.Store Store = server::TradeServer.Store.Load();
         public readonly string Root, Base;
         private readonly WebApplication app;
 
-        public Backend()
+        public Backend() : this(0)
         {
-            app = server::TradeServer.Program.Build(new[] { "--urls", "http://127.0.0.1:0", "--tickms", "0" }, Store);
+        }
+
+        internal Backend(int port)
+        {
+            app = server::TradeServer.Program.Build(new[] { "--urls", "http://127.0.0.1:" + port, "--tickms", "0" }, Store);
             app.StartAsync().Wait(TimeSpan.FromSeconds(20));
             Base = app.Urls.First() + "/";
             Root = Base + "MobileTradeApi/";
