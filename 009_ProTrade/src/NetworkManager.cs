@@ -92,6 +92,12 @@ namespace ProTrade
 
         public static void PostPronorriVanAdminData(string url, string postData, bool isAdminSecure, Action<object> responseCallback)
         {
+            // A secured call without an admin access token (none yet, or dropped when it expired) gets one first.
+            if (isAdminSecure && string.IsNullOrEmpty(App.AdminAcccessToken))
+            {
+                RestClient.Instance.GetUserDetailService().GetAccessToken((token, code, message) => new HttpClientRest().PronorriVanAdminPostDataRequest(url, postData, responseCallback, true));
+                return;
+            }
             new HttpClientRest().PronorriVanAdminPostDataRequest(url, postData, responseCallback, isAdminSecure);
         }
 

@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tests.ProTrade
@@ -47,6 +49,23 @@ namespace Tests.ProTrade
                 string cash = app.Do("wait RELIANCE-EQ");
                 Assert.Contains("1. RELIANCE-EQ | NSE | 40 | 40 | 0", cash);
                 Assert.Contains("2. INFY-EQ | NSE | 25 | 25 | 0", cash);
+            }
+        }
+
+        [Fact]
+        public void WebDpHoldingsOpenTheSignOnPageOfTheSessionWhichListsTheHoldings()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Web DP Holdings");
+                var url = Regex.Match(app.Do("wait token="), "BuyingPowerWebView: url (\\S+)").Groups[1].Value;
+                Assert.StartsWith(app.Backend.Base + "trade/sso/ssodp?sLoginId=TEST1&sAccountId=TEST11&token=", url);
+                var page = Task.Run(() => app.Backend.Send(url.Substring(app.Backend.Base.Length), null)).Result;
+                Assert.Equal(200, page.Code);
+                Assert.Contains("DP holdings", page.Text);
+                Assert.Contains(": 40 free, 0 blocked", page.Text);
             }
         }
     }

@@ -104,5 +104,31 @@ namespace Tests.ProTrade
                 Assert.Contains("DisplayMessage: 5000.00 transferred from CASH to CUR", app.Do("wait transferred from CASH"));
             }
         }
+
+        [Fact]
+        public void LienAndUnlienMarkBankMoneyAndTheServersRefusalShows()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Lien Amount");
+                app.Do("wait AccountBlncLabel: 5,00,000.00");
+                app.Do("type TransactionEntry 2000");
+                app.Do("tap Submit");
+                Assert.Contains("DisplayMessage: LN of 2000.00 for CASH done", app.Do("wait LN of 2000.00"));
+
+                app.Do("menu");
+                app.Do("tap UnLien Amount");
+                app.Do("wait AccountBlncLabel: 2,52,000.00");
+                app.Do("type TransactionEntry 3000");
+                app.Do("tap Submit");
+                Assert.Contains("messageLabel: Amount exceeds the lien that can be released", app.Do("wait messageLabel"));
+                app.Do("tap Cancel");
+                app.Do("type TransactionEntry 500");
+                app.Do("tap Submit");
+                Assert.Contains("DisplayMessage: UL of 500.00 for CASH done", app.Do("wait UL of 500.00"));
+            }
+        }
     }
 }
