@@ -6,7 +6,7 @@ namespace ProTrade
 {
     /// <summary>
     /// Gets the bearer token of the data server for a user who has not logged in. Login hands the
-    /// callback the token from the reply's "token" field, or null when the reply has none.
+    /// callback the token from the reply's data.token field, or null when the reply has none.
     /// </summary>
     public class AnonymousLogin
     {
@@ -17,7 +17,7 @@ namespace ProTrade
             RequestStatus status = NetworkManager.GetDataThirdParty(ServerUrl.ANONYMOUS_LOGIN, parameters, (o) =>
             {
                 JObject reply = o as JObject;
-                responseCallback(reply?["token"]?.ToString());
+                responseCallback(reply?["data"]?["token"]?.ToString());
             }, true);
             if (status == RequestStatus.NoNetwork)
             {
