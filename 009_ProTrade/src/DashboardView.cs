@@ -1,7 +1,8 @@
 /*
  * A dashboard: the widgets a config lists ({"widget_config":[{"className","title","position":
  * [x, y, width, height]}]}), each in a WidgetViewContainer placed by its proportional position.
- * The colours set before loadConfig go to every container.
+ * The colours set before loadConfig go to every container. The widgets get the appearing and
+ * disappearing of the page the dashboard is on.
  */
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,22 @@ namespace ProTrade
         public DashboardView()
         {
             Content = layout;
+            // The widgets appear and disappear with the page the dashboard is on.
+            if (Application.Current != null)
+            {
+                Application.Current.PageAppearing += (sender, page) => { if (IsOn(page)) widgets.ForEach(w => w.OnAppearing()); };
+                Application.Current.PageDisappearing += (sender, page) => { if (IsOn(page)) widgets.ForEach(w => w.onDisappearing()); };
+            }
+        }
+
+        private bool IsOn(Page page)
+        {
+            Element e = Parent;
+            while (e != null && !(e is Page))
+            {
+                e = e.Parent;
+            }
+            return e == page;
         }
 
         public void SetTitleColor(string hex) { titleColor = Color.FromHex(hex); }

@@ -202,7 +202,7 @@ namespace ProTrade.Host
             if (cell is TextCell text)
                 return (text.Text + " " + text.Detail).Trim();
             if (cell is ViewCell vc && vc.View != null)
-                return string.Join(" | ", Visible(vc.View).Select(Text).Where(t => !string.IsNullOrEmpty(t)));
+                return string.Join(" | ", Visible(vc.View).Select(e => Shown(Text(e))).Where(t => !string.IsNullOrEmpty(t)));
             return cell.BindingContext?.ToString();
         }
 
@@ -262,6 +262,7 @@ namespace ProTrade.Host
                 case ListView lv: return head("list") + ":";
                 case ActivityIndicator ai: return ai.IsRunning ? "(busy)" : null;
                 case WebView w: return head("web") + ": " + (w.Source as UrlWebViewSource)?.Url;
+                case CustomWebView cw: return head("web") + ": " + WebRenderer.Describe(cw);
                 default: return Tappable(e) ? head("area") : null;
             }
         }
