@@ -52,6 +52,25 @@ namespace TradeServer
             });
         }
 
+        /// <summary>
+        /// A scrip's daily bars over the asked number of days, oldest first, as the full-screen
+        /// chart reads them.
+        /// </summary>
+        private Reply StockChart(Call c)
+        {
+            int days = int.TryParse((string)c.Req["days"], out int n) && n > 0 ? n : 1;
+            return OfScrip(c, "exchange", s =>
+            {
+                List<Candle> bars = s.Candles(1440, days);
+                return new JObject
+                {
+                    ["status"] = "SUCCESS", ["code"] = 200, ["timestamparray"] = new JArray(bars.Select(b => b.Time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture))),
+                    ["openpricearray"] = new JArray(bars.Select(b => b.Open)), ["highpricearray"] = new JArray(bars.Select(b => b.High)), ["lowpricearray"] = new JArray(bars.Select(b => b.Low)),
+                    ["closepricearray"] = new JArray(bars.Select(b => b.Close)), ["volumearray"] = new JArray(bars.Select(b => b.Volume))
+                };
+            });
+        }
+
         private static JArray Pairs(IEnumerable<double> values)
         {
             return new JArray(values.Select((v, i) => new JArray(i, Math.Round(v, 2))));

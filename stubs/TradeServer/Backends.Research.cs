@@ -23,6 +23,7 @@ namespace TradeServer
         {
             dataWatchlist = st.Seed["dataWatchlist"].Select(i => (string)i).ToList();
             filters = st.Seed["newsFilters"].Select(f => (JObject)f.DeepClone()).ToList();
+            content["api/trkd/chart/stockchart"] = StockChart;
             content["api/trkd/news/getnewspapernews"] = c => R(Success(new JArray(Items("news").OrderByDescending(NewsTime).Select(n => new JObject
             {
                 ["title"] = n["headline"], ["datetime"] = NewsTime(n).ToString(Stamp, CultureInfo.InvariantCulture), ["source"] = n["source"],

@@ -303,7 +303,7 @@ namespace TradeServer
             u.Fails = 0;
             st.Mail(u, "Password reset", "Your new password is " + u.Password);
             u.Note("Password reset");
-            return "A new password has been sent to your registered email id";
+            return "OK";
         }
 
         private JToken ForgotLoginId(Call c)
@@ -317,7 +317,7 @@ namespace TradeServer
                 return No("Details entered do not match our records");
             }
             st.Mail(u, "Login id", "Your login id is " + u.Uid);
-            return Ok(new JObject { ["msg"] = "Your login id has been sent to your registered email id" });
+            return Ok(new JObject { ["msg"] = "SUCCESS" });
         }
 
         private JToken Devices(Call c, bool change)
@@ -342,7 +342,7 @@ namespace TradeServer
                     }
                 }
             }
-            return Ok(new JObject { ["imeiDevice"] = new JArray(u.Devices.Select(d => new JObject(d))), ["Result"] = "OK" });
+            return Ok(new JObject { ["imeiDevice"] = new JArray(u.Devices.Select(d => d.ToString(Newtonsoft.Json.Formatting.None))), ["Result"] = "OK" });
         }
 
         private JToken DefaultLogin(Call c)

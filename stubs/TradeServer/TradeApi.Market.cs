@@ -34,6 +34,7 @@ namespace TradeServer
             Add(Auth.Session, TopN, "Topn");
             Add(Auth.Session, ExchangeMessages, "ExchangeMessage");
             Add(Auth.Session, c => Ok(new JObject { ["Marketstaus"] = new JArray(st.MarketStatus.Where(m => Matches(m.Key, Str(c.Req, "Exchange"))).Select(m => new JObject { ["Exchange"] = m.Key, ["MarketMode"] = (string)st.Seed["markets"][m.Key][0], ["MktStatus"] = m.Value })) }), "MarketStatus");
+            Add(Auth.Session, ResearchCalls, "researchCall");
             Add(Auth.Session, c => Ok(new JObject { ["news"] = new JArray(Messages(c.U.Exchanges).Select(m => new JObject { ["title"] = (string)m["text"], ["exchange"] = (string)m["exch"], ["time"] = Time(m).ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture) })) }), "user/news");
 
             Add(Auth.Session, c => Ok(new JObject { ["values"] = new JArray(c.U.Watchlists.Select(w => w.Key)) }), "MWList");
@@ -45,6 +46,33 @@ namespace TradeServer
             Add(Auth.Session, DeleteWatchlist, "DeleteMW");
             Add(Auth.Session, SetDefaultWatchlist, "SetDefaultMarketWatch");
             Add(Auth.Session, SortWatchlist, "SortMarketwatchScrips");
+        }
+
+        /// <summary>
+        /// The broker's calls on scrips of the user's exchanges: each priced at its scrip's close,
+        /// target and stop loss at the seeded percentages from there, and the return still expected
+        /// from the last price to the target.
+        /// </summary>
+        private JToken ResearchCalls(Call c)
+        {
+            JArray calls = new JArray();
+            foreach (JToken r in st.Seed["researchCalls"])
+            {
+                Scrip s = st.Find((string)r["exch"], (string)r["token"]);
+                if (s == null || !c.U.Exchanges.Contains(s.Exch))
+                {
+                    continue;
+                }
+                int sign = (string)r["side"] == "SELL" ? -1 : 1;
+                double target = s.Round(s.Close * (1 + sign * (double)r["target"] / 100));
+                calls.Add(new JObject
+                {
+                    ["category"] = r["category"], ["symbol"] = s.Tsym, ["transaction_type"] = r["side"], ["price"] = s.Close, ["target_price"] = target,
+                    ["stoploss"] = s.Round(s.Close * (1 - sign * (double)r["stoploss"] / 100)), ["expected_result_per"] = Math.Round(sign * (target - s.Ltp) / s.Ltp * 100, 2),
+                    ["target_date"] = DateTime.Today.AddDays((double)r["days"]).AddHours(15.5).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
+                });
+            }
+            return Ok(new JObject { ["researchCalls"] = calls });
         }
 
         private static bool Matches(string exch, string wanted)

@@ -71,6 +71,11 @@ namespace Tests.TradeServer
             Assert.All(income, row => Assert.Equal(7, row.Count()));
             Assert.Equal("240893.00", (string)income.Single(r => (string)r[0] == "Total Revenue")[1]);
 
+            var bars = live.Await<JObject>(done => new StockDataRest().GetFullChartData(new ScripModel { Token = "2885", ExchangeSegment = "nse_cm" }, "7", done));
+            Assert.Equal(1, bars.Item2);
+            Assert.Equal(7, bars.Item1["closepricearray"].Count());
+            Assert.Equal(Scrip("2885").Ltp, (double)bars.Item1["closepricearray"].Last());
+
             Func<JObject> overview = () => (JObject)Content(ServerUrl.IndicesData, "exchange_segment=nse_cm")["data"];
             live.Backend.Store.Trade(Scrip("1333"), Scrip("1333").Close - 1);
             int advancing = (int)overview()["Nifty Bank"]["advance"];

@@ -1,5 +1,6 @@
 extern alias server;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
@@ -43,6 +44,12 @@ namespace Tests.TradeServer
             string token = RestClient.Instance.LoginParameter.GetLoginParameter("sUserToken").ToString();
             Assert.True(live.Backend.Store.Sessions.Values.Any(x => x.Token == token));
 
+            Func<ObservableCollection<DeviceModel>> devices = () => live.Await<ObservableCollection<DeviceModel>>(done => new DeviceRest().GetDeviceIMEI(done)).Item1;
+            Assert.Equal("Pixel 7", devices().Single(d => d.Guid == "device-guid-1").DeviceName);
+            JObject remove = new JObject { ["ImeiDevice"] = new JArray(new JObject { ["imei"] = "device-guid-1", ["device"] = "Pixel 7" }), ["type"] = "delete", ["user"] = "TEST1" };
+            Assert.Equal(1, live.Await<Tuple<object, int, string>>(done => new DeviceRest().SetDeviceIMEI(remove, (o, c, m) => done(Tuple.Create(o, c, m)))).Item2);
+            Assert.DoesNotContain(devices(), d => d.Guid == "device-guid-1");
+
             JObject bye = live.Await<JObject>(done => new LoginRest().Logout(new JObject { ["uid"] = "TEST1" }, o => done((JObject)o)));
             Assert.Equal("Ok", (string)bye["data"]["stat"]);
             Assert.False(live.Backend.Store.Sessions.Values.Any(x => x.Token == token));
@@ -70,6 +77,21 @@ namespace Tests.TradeServer
             Assert.Equal(1912.35, infy.LastTradePrice);
             Assert.Equal("INFY-EQ", infy.TradingSymbol);
             Assert.Equal(-1, live.Await<ScripModel>(done => new StockDataRest().ShowQuotes(new ScripModel { Token = "1", ExchangeName = "NSE" }, true, done)).Item2);
+        }
+
+        [Fact]
+        public void Research_calls_group_by_category_and_expect_the_return_left_from_the_last_price()
+        {
+            live.LogIn();
+            server::TradeServer.Scrip tcs = Scrip("11536");
+            live.Backend.Store.Trade(tcs, tcs.Close + 40);
+            var research = live.Await<Dictionary<string, ObservableCollection<ResearchModel>>>(done => ResearchServiceRest.GetInstance().GetResearchDetails(done));
+            Assert.Equal("SUCCESS", research.Item3);
+            Assert.Equal(new[] { "equity", "intraday" }, research.Item1.Keys);
+            ResearchModel call = research.Item1["equity"].Single(r => r.symbol == "TCS-EQ");
+            Assert.Equal(tcs.Round(tcs.Close * 1.08), call.target_price);
+            Assert.Equal(Math.Round((call.target_price.Value - tcs.Ltp) / tcs.Ltp * 100, 2), call.expected_result_per);
+            Assert.Equal(DateTime.Today.AddDays(30).ToString("dd-MMM-yyyy"), call.TargetDate);
         }
 
         private static JObject Order(string side, int qty, double price)
