@@ -1,9 +1,12 @@
 // Stands in for the Android head's DependencyService implementations (preferences, device identity, network, toast, orientation, ...).
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using DalvoVio;
 using Localization;
 using Newtonsoft.Json.Linq;
@@ -26,6 +29,7 @@ namespace ProTrade.Host
             DependencyService.Register<GoogleSignIn, GoogleAccount>();
             DependencyService.Register<IDeviceToast, DeviceToast>();
             DependencyService.Register<IStatusBar, StatusBar>();
+            DependencyService.Register<IDeserializer, AppProperties>();
             var orientation = new Orientation();
             DependencyService.RegisterSingleton<IOrientationHandler>(orientation);
             DependencyService.RegisterSingleton<IHandleScreenOrientation>(orientation);
@@ -43,6 +47,26 @@ namespace ProTrade.Host
         });
 
         public Droid.Preferences GetInstance() => store.Value;
+    }
+
+    // The app's Properties dictionary, kept with the preferences as the Android head keeps it in the app's storage.
+    public class AppProperties : IDeserializer
+    {
+        const string Key = "Xamarin.Forms.Application.Properties";
+
+        public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+        {
+            string saved = new PlatformPreferences().GetInstance().GetData(Key);
+            IDictionary<string, object> properties = string.IsNullOrEmpty(saved) ? new Dictionary<string, object>()
+                : JObject.Parse(saved).Properties().ToDictionary(p => p.Name, p => p.Value is JValue v ? v.Value : (object)p.Value);
+            return Task.FromResult(properties);
+        }
+
+        public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+        {
+            new PlatformPreferences().GetInstance().SaveData(Key, JObject.FromObject(properties).ToString(Newtonsoft.Json.Formatting.None));
+            return Task.CompletedTask;
+        }
     }
 
     // The device the host presents: an Android of API level 30 running this app build.
