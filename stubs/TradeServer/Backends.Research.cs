@@ -2,8 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
@@ -63,9 +65,40 @@ namespace TradeServer
             dataServer["userfilter/addfilter"] = c => SaveFilter(c.Req, null);
             dataServer["userfilter/editfilter"] = c => filters.FirstOrDefault(f => (string)f["id"] == (string)c.Req["id"]) is JObject old ? SaveFilter(c.Req, old) : R(Fail(404, "No filter " + c.Req["id"]));
             dataServer["userfilter/deletefilter"] = c => filters.RemoveAll(f => (string)f["id"] == c.Arg(0)) > 0 ? R(Success(new JObject { ["id"] = c.Arg(0) })) : R(Fail(404, "No filter " + c.Arg(0)));
+            dataServer["news/searchnewsbyfilter"] = c => R(Headlines(Items("news").Where(n => Matches(n, RawBody(c))), c.Arg(0), c.Arg(1)));
             dataServer["news/getalltopics"] = c => R(Success(st.Seed["newsTopics"].DeepClone()));
             dataServer["researchreport/searchreports"] = c => Reports(Items("reports").Where(r => (r["heading"] + " " + Of(Instrument((string)r["symbol"])).Name + " " + r["symbol"])
                 .IndexOf(c.Arg(0), StringComparison.OrdinalIgnoreCase) >= 0), c.Arg(1), c.Arg(2));
+        }
+
+        /// <summary>
+        /// The search's terms in order, each a topic code or free text found in the headline or
+        /// story; a term's AND / OR joins it to what the terms before it matched.
+        /// </summary>
+        private static bool Matches(JObject news, string terms)
+        {
+            bool? matched = null;
+            foreach (JToken term in terms.TrimStart().StartsWith("[") ? JArray.Parse(terms) : new JArray())
+            {
+                string text = (string)term["text"] ?? "", code = (string)(term["newsTopicField"] as JObject)?["Code"];
+                bool hit = code != null && !(bool)term["isFreeText"] ? news["topics"].Any(t => (string)t == code)
+                    : (news["headline"] + " " + news["story"]).IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0;
+                matched = matched == null ? hit : (string)term["selectedPosition"] == "OR" ? matched.Value || hit : matched.Value && hit;
+            }
+            return matched ?? false;
+        }
+
+        /// <summary>
+        /// The request body as sent (the data server's search takes a JSON array, not fields).
+        /// </summary>
+        private static string RawBody(Call c)
+        {
+            c.C.Request.Body.Position = 0;
+            using (MemoryStream copy = new MemoryStream())
+            {
+                c.C.Request.Body.CopyToAsync(copy).Wait();
+                return Encoding.UTF8.GetString(copy.ToArray());
+            }
         }
 
         private IEnumerable<JObject> Items(string name)

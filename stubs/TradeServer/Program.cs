@@ -35,6 +35,11 @@ namespace TradeServer
             store = store ?? Store.Load(builder.Configuration["seed"]);
             WebApplication app = builder.Build();
             app.UseWebSockets();
+            app.Use((context, next) =>
+            {
+                context.Request.EnableBuffering();
+                return next(context);
+            });
             TradeApi trade = new TradeApi(store);
             Feed feed = new Feed(store);
             app.MapMethods("/MobileTradeApi/rest/{**path}", new[] { "GET", "POST" }, (HttpContext ctx, string path) => trade.Handle(ctx, path));

@@ -146,6 +146,16 @@ namespace Tests.TradeServer
             JToken left = Data(ServerUrl.GET_FILTERS)["data"].Single();
             Assert.Equal("Banks and results", (string)left["name"]);
             Assert.Contains(Data(ServerUrl.GET_ALL_TOPICS)["data"], t => (string)t["Code"] == "BNK");
+
+            Func<string, NewsSearchModel[], string[]> search = (topic, terms) =>
+            {
+                terms[0].newsTopicModel = new NewsTopicModel { Code = topic };
+                JToken found = live.Await<object>(done => { NetworkManager.GetDataThirdParty(ServerUrl.SEARCH_NEWS_BY_FILTER, new[] { "-1", "-1" }, Newtonsoft.Json.JsonConvert.SerializeObject(terms), done); }) as JToken;
+                Assert.True(found?["data"]?["headlines"] != null, found?.ToString());
+                return found["data"]["headlines"].Select(h => (string)h["story_id"]).OrderBy(x => x).ToArray();
+            };
+            Assert.Equal(new[] { "N102", "N104" }, search("BNK", new[] { new NewsSearchModel { text = "Banking", selectedPosition = "AND" }, new NewsSearchModel { text = "monsoon", isFreeText = true, selectedPosition = "OR" } }));
+            Assert.Equal(new[] { "N103" }, search("RES", new[] { new NewsSearchModel { text = "Results", selectedPosition = "AND" }, new NewsSearchModel { text = "margins", isFreeText = true, selectedPosition = "AND" } }));
         }
 
         [Fact]
