@@ -8,12 +8,17 @@ namespace ProTrade
     public class MessageModel
     {
         [JsonProperty("title")]
-        public string Title { get; set; }
+        public string Message { get; set; }
 
         [JsonProperty("exchange")]
         public string Exchange { get; set; }
 
         [JsonProperty("time")]
         public string Time { get; set; }
+
+        /// <summary>
+        /// The time the message came, with the exchange that sent it (the row's second line).
+        /// </summary>
+        public string DateTimeWithSender => Time + " - " + Exchange;
     }
 }

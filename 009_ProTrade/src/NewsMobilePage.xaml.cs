@@ -55,6 +55,7 @@ namespace ProTrade
         void LoadView()
         {
             searchfilter = new SearchFilterView(isWatchlistFilterVisible);
+            topLayout.Children.Add(searchfilter);
             // Country and currency are fetched only when no country is stored in the application
             // properties yet.
             if (!Xamarin.Forms.Application.Current.Properties.ContainsKey(Constants.COUNTRY))
