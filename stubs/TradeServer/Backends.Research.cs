@@ -73,7 +73,7 @@ namespace TradeServer
 
         /// <summary>
         /// The search's terms in order, each a topic code or free text found in the headline or
-        /// story; a term's AND / OR joins it to what the terms before it matched.
+        /// story; a term's AND / OR / NOT joins it to what the terms before it matched.
         /// </summary>
         private static bool Matches(JObject news, string terms)
         {
@@ -83,7 +83,8 @@ namespace TradeServer
                 string text = (string)term["text"] ?? "", code = (string)(term["newsTopicField"] as JObject)?["Code"];
                 bool hit = code != null && !(bool)term["isFreeText"] ? news["topics"].Any(t => (string)t == code)
                     : (news["headline"] + " " + news["story"]).IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0;
-                matched = matched == null ? hit : (string)term["selectedPosition"] == "OR" ? matched.Value || hit : matched.Value && hit;
+                string join = (string)term["selectedPosition"];
+                matched = matched == null ? hit : join == "OR" ? matched.Value || hit : matched.Value && (join == "NOT" ? !hit : hit);
             }
             return matched ?? false;
         }

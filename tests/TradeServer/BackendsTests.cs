@@ -138,13 +138,19 @@ namespace Tests.TradeServer
             Assert.Equal("R201", (string)Data(ServerUrl.REPORTS_FOR_STOCK + "/1001/-1/-1/all")["data"].Single()["id"]);
             Assert.StartsWith("%PDF", Page(ServerUrl.REPORTS_FILE_URL + "/" + all[0]["document_id"] + "/" + all[0]["document_name"] + "/" + AnonymousLogin.token));
 
-            Assert.Equal("Tech results", (string)Data(ServerUrl.GET_FILTERS)["data"].Single()["name"]);
-            string id = (string)Data(ServerUrl.ADD_FILTER, "{\"name\":\"Banks\",\"topics\":[\"BNK\"]}")["data"]["id"];
-            Assert.Equal(400, (int)Data(ServerUrl.EDIT_FILTER, "{\"id\":" + id + ",\"name\":\"tech RESULTS\"}")["code"]);
-            Assert.Equal("SUCCESS", (string)Data(ServerUrl.EDIT_FILTER, "{\"id\":" + id + ",\"name\":\"Banks and results\",\"topics\":[\"BNK\",\"RES\"]}")["status"]);
+            Func<string, string, string, JToken> save = (url, id, name) => Data(url, Newtonsoft.Json.JsonConvert.SerializeObject(new CustomNewsFilterModel
+            {
+                id = id, name = name, filter = new List<NewsSearchModel> { new NewsSearchModel { text = "Banking", selectedPosition = "AND", newsTopicModel = new NewsTopicModel { Code = "BNK" } } }
+            }, new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore }));
+            CustomNewsFilterModel tech = Data(ServerUrl.GET_FILTERS)["data"].Single().ToObject<CustomNewsFilterModel>();
+            Assert.Equal(new[] { "TEC", "RES" }, tech.filter.Select(f => f.newsTopicModel.Code));
+            string id = (string)save(ServerUrl.ADD_FILTER, null, "Banks")["data"]["id"];
+            Assert.Equal(400, (int)save(ServerUrl.EDIT_FILTER, id, "tech RESULTS")["code"]);
+            Assert.Equal("SUCCESS", (string)save(ServerUrl.EDIT_FILTER, id, "Banks and results")["status"]);
             Assert.Equal("SUCCESS", (string)Data(ServerUrl.DELETE_FILTER + "/1")["status"]);
-            JToken left = Data(ServerUrl.GET_FILTERS)["data"].Single();
-            Assert.Equal("Banks and results", (string)left["name"]);
+            CustomNewsFilterModel left = Data(ServerUrl.GET_FILTERS)["data"].Single().ToObject<CustomNewsFilterModel>();
+            Assert.Equal("Banks and results", left.name);
+            Assert.Equal("BNK", left.filter.Single().newsTopicModel.Code);
             Assert.Contains(Data(ServerUrl.GET_ALL_TOPICS)["data"], t => (string)t["Code"] == "BNK");
 
             Func<string, NewsSearchModel[], string[]> search = (topic, terms) =>
@@ -155,7 +161,7 @@ namespace Tests.TradeServer
                 return found["data"]["headlines"].Select(h => (string)h["story_id"]).OrderBy(x => x).ToArray();
             };
             Assert.Equal(new[] { "N102", "N104" }, search("BNK", new[] { new NewsSearchModel { text = "Banking", selectedPosition = "AND" }, new NewsSearchModel { text = "monsoon", isFreeText = true, selectedPosition = "OR" } }));
-            Assert.Equal(new[] { "N103" }, search("RES", new[] { new NewsSearchModel { text = "Results", selectedPosition = "AND" }, new NewsSearchModel { text = "margins", isFreeText = true, selectedPosition = "AND" } }));
+            Assert.Equal(new[] { "N101" }, search("RES", new[] { new NewsSearchModel { text = "Results", selectedPosition = "AND" }, new NewsSearchModel { text = "margins", isFreeText = true, selectedPosition = "NOT" } }));
         }
 
         [Fact]
