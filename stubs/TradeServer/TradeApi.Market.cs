@@ -196,19 +196,25 @@ namespace TradeServer
             return found.Count == 0 ? No("No Data") : Ok(new JObject { ["values"] = new JArray(found.Select(s => s.Quote())) });
         }
 
+        /// <summary>
+        /// Gainers and losers of a basket ("EXCH_OPEN_MARKET" is that exchange's equities, else an
+        /// index's members), ranked by the category's change: from the previous close or from the
+        /// day's open.
+        /// </summary>
         private JToken TopN(Call c)
         {
-            MarketIndex index = st.FindIndex(Str(c.Req, "Basket"));
-            string category = Str(c.Req, "Category");
-            List<Scrip> pool = index != null ? index.Members : st.Scrips.Where(s => s.Exch == category && !s.Derivative).ToList();
+            string basket = Str(c.Req, "Basket");
+            MarketIndex index = st.FindIndex(basket);
+            List<Scrip> pool = index != null ? index.Members : st.Scrips.Where(s => basket == s.Exch + "_OPEN_MARKET" && !s.Derivative).ToList();
             if (pool.Count == 0)
             {
                 return No("No Data");
             }
+            Func<Scrip, double> change = Str(c.Req, "Category") == "%CHANGE_OPEN" ? s => s.Open == 0 ? 0 : (s.Ltp - s.Open) / s.Open : (Func<Scrip, double>)(s => s.PerChange);
             return Ok(new JObject
             {
-                ["TopScrip"] = new JArray(pool.OrderByDescending(s => s.PerChange).Take(10).Select(s => s.Quote())),
-                ["BotScrip"] = new JArray(pool.OrderBy(s => s.PerChange).Take(10).Select(s => s.Quote()))
+                ["TopScrip"] = new JArray(pool.OrderByDescending(change).Take(10).Select(s => s.Quote())),
+                ["BotScrip"] = new JArray(pool.OrderBy(change).Take(10).Select(s => s.Quote()))
             });
         }
 

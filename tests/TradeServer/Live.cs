@@ -107,6 +107,11 @@ namespace Tests.TradeServer
         /// </summary>
         public JObject LogIn(string uid = "TEST1", string password = "Test@123")
         {
+            // Each test starts from the market at its close, whatever the tests before moved.
+            foreach (var scrip in Backend.Store.Scrips)
+            {
+                Backend.Store.Trade(scrip, scrip.Close);
+            }
             RestClient.Instance.Disconnect();
             LoginRest.PublicKey3Str = null;
             LoginRest login = new LoginRest();

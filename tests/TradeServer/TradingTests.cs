@@ -80,6 +80,20 @@ namespace Tests.TradeServer
         }
 
         [Fact]
+        public void Top_movers_rank_the_basket_by_the_categorys_change()
+        {
+            live.LogIn();
+            TopNRest top = new TopNRest();
+            JArray keys = live.Await<JArray>(done => top.GetTopKeys(done)).Item1;
+            Assert.Contains("NSE_OPEN_MARKET", keys.Single(k => (string)k["Category"] == "%CHANGE_OPEN")["Basket"].Select(b => (string)b));
+            server::TradeServer.Scrip tcs = Scrip("11536"), sbin = Scrip("3045");
+            live.Backend.Store.Trade(tcs, tcs.Round(tcs.Open * 1.05));
+            live.Backend.Store.Trade(sbin, sbin.Round(sbin.Open * 0.95));
+            Assert.Equal("11536", live.Await<ObservableCollection<ScripModel>>(done => top.GetTopN("%CHANGE_OPEN", "Nifty 50", "Gainers", done)).Item1.First().Token);
+            Assert.Equal("3045", live.Await<ObservableCollection<ScripModel>>(done => top.GetTopN("%CHANGE_OPEN", "NSE_OPEN_MARKET", "Losers", done)).Item1.First().Token);
+        }
+
+        [Fact]
         public void Research_calls_group_by_category_and_expect_the_return_left_from_the_last_price()
         {
             live.LogIn();
