@@ -146,6 +146,7 @@ namespace ProTrade
                     model.MaxOrderSize = info["maxQty"]?.ToString();
                     model.HCircuitLimit = info["ucl"]?.ToString();
                     model.LCircuitLimit = info["lcl"]?.ToString();
+                    model.Freeze = info["Freeze"]?.ToString();
                     model.ISSecurityInformationCalled = true;
                 }
                 responseCallback?.Invoke(model, code, message);
