@@ -586,6 +586,11 @@ namespace TradeServer
         /// The pre-login feeds: live indices, advance/decline of an index, stock feeds, the top
         /// indices and the news section, checked against the token in the query string.
         /// </summary>
+        private static JObject AccordTable(IEnumerable<JObject> rows)
+        {
+            return new JObject { ["Table"] = new JArray(rows) };
+        }
+
         private async Task<Reply> Accord(HttpContext c, string action)
         {
             if (c.Request.Query["token"] != Key("accord"))
@@ -599,43 +604,40 @@ namespace TradeServer
                 switch (action)
                 {
                     case "GetLiveIndices":
+                        return R(AccordTable(indices.Select(i => new JObject
+                        {
+                            ["INDEX_NAME"] = i.Name, ["SYMBOL"] = i.Name, ["PRICE"] = Math.Round(i.Value, 2), ["CHANGE"] = i.Change, ["PER_CHANGE"] = i.PerChange, ["PREV_CLOSE"] = i.Close
+                        })));
                     case "BSENSEPrice":
-                        return R(new JObject
+                        return R(AccordTable(indices.Take(1).Select(i => new JObject
                         {
-                            ["Table"] = new JArray(indices.Select(i => new JObject
-                            {
-                                ["IndexName"] = i.Name, ["Exchange"] = exch, ["IndexValue"] = F(i.Value), ["Change"] = F(i.Change), ["PerChange"] = F(i.PerChange), ["PrevClose"] = F(i.Close),
-                                ["UpdTime"] = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture)
-                            }))
-                        });
+                            ["SYMBOL"] = i.Name.Split(' ')[0].ToUpperInvariant(), ["PRICE"] = F(i.Value), ["ChangePer"] = F(i.Change), ["PER_CHANGE"] = F(i.PerChange)
+                        })));
                     case "GetAdvanceDeclineDetails":
-                        return R(new JObject
+                        return R(AccordTable((indices.FirstOrDefault()?.Members ?? new List<Scrip>()).Select(s => new JObject
                         {
-                            ["Table"] = new JArray(indices.Select(i => new JObject
-                            {
-                                ["IndexName"] = i.Name, ["Advances"] = i.Members.Count(m => m.Ltp > m.Close), ["Declines"] = i.Members.Count(m => m.Ltp < m.Close), ["Unchanged"] = i.Members.Count(m => m.Ltp == m.Close)
-                            }))
-                        });
+                            ["SYMBOL"] = s.Symbol, ["SCRIPCODE"] = s.Token, ["CLOSE_PRICE"] = s.Ltp, ["PREVCLOSE"] = s.Close, ["PERCHG"] = s.PerChange, ["VOLUME"] = s.Volume
+                        })));
                     case "GetStocksFeeds":
                         MarketIndex index = exch == "NIFTIFIFTY" ? st.FindIndex("Nifty 50") : null;
                         IEnumerable<Scrip> scrips = index != null ? index.Members : st.Scrips.Where(s => s.Exch == exch && !s.Derivative);
-                        return R(new JObject
+                        return R(AccordTable(scrips.Select(s =>
                         {
-                            ["Table"] = new JArray(scrips.Select(s => new JObject
+                            bool nse = s.Exch == "NSE";
+                            return new JObject
                             {
-                                ["Symbol"] = s.Symbol, ["CompanyName"] = s.Name, ["Exchange"] = s.Exch, ["Token"] = s.Token, ["LTP"] = s.P(s.Ltp), ["Change"] = s.P(s.Change),
-                                ["PerChange"] = F(s.PerChange), ["Volume"] = s.Volume.ToString(), ["High"] = s.P(s.High), ["Low"] = s.P(s.Low), ["Open"] = s.P(s.Open), ["PrevClose"] = s.P(s.Close)
-                            }))
-                        });
+                                [nse ? "stk_exchng" : "STK_EXCHANGE"] = s.Exch, [nse ? "symbol" : "SYMBOL"] = s.Symbol, [nse ? "volume" : "Volume"] = s.Volume.ToString(),
+                                [nse ? "netchg" : "NETCHG"] = Math.Round(s.Change, 2), ["CLOSE_PRICE"] = s.Ltp, ["PERCHG"] = s.PerChange, ["SCRIPCODE"] = s.Token, ["S_NAME"] = s.Name,
+                                ["OPEN_PRICE"] = s.Open, ["HIGH_PRICE"] = s.High, ["LOW_PRICE"] = s.Low, ["PREVCLOSE"] = s.Close
+                            };
+                        })));
                     case "GetNewsSection":
                         int size = int.TryParse(c.Request.Query["PageSize"], out int n) ? n : 30;
-                        return R(new JObject
+                        return R(AccordTable(st.Seed["messages"].Take(size).Select(m =>
                         {
-                            ["Table"] = new JArray(st.Seed["messages"].Take(size).Select((m, i) => new JObject
-                            {
-                                ["NewsID"] = i + 1, ["Heading"] = (string)m["text"], ["Caption"] = (string)m["exch"] + " update", ["Date"] = DateTime.Now.AddMinutes((double)m["time"]).ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture)
-                            }))
-                        });
+                            string at = DateTime.Now.AddMinutes((double)m["time"]).ToString("M/d/yyyy h:mm:ss tt", CultureInfo.InvariantCulture);
+                            return new JObject { ["Heading"] = (string)m["text"], ["Caption"] = (string)m["exch"] + " update", ["Details"] = "", ["Newsdate"] = at, ["NewsTime"] = at };
+                        })));
                     default:
                         return R(new JObject { ["Status"] = "FAILURE", ["Message"] = "Unknown feed " + action }, 404);
                 }

@@ -248,5 +248,19 @@ namespace Tests.TradeServer
             Assert.Equal(1, demat.Item1);
             Assert.NotEmpty(demat.Item3);
         }
+
+        [Fact]
+        public void Pre_login_feeds_answer_the_exchange_asked()
+        {
+            IPreLoginService accord = PreLoginRest.GetInstance();
+            var bse = live.Await<ObservableCollection<PLScripModel>>(done => accord.GetIndicesData("BSE", done));
+            Assert.Equal(1, bse.Item2);
+            Assert.Equal("SENSEX", bse.Item1.Single().TradingSymbol);
+            Assert.Equal(4, live.Await<ObservableCollection<PreLoginNewsModel>>(done => accord.GetPreNews(done)).Item1.Count);
+            live.Backend.Store.Trade(Scrip("2885"), Scrip("2885").Close + 12);
+            var members = live.Await<ObservableCollection<MarketOverviewModel>>(done => new ACCORDMOImplementation().GetIndexConstituentData("", "NSE", done));
+            Assert.Equal(5, members.Item1.Count);
+            Assert.Equal(12, (double)members.Item1.Single(m => m.scripToken == "2885").netChange, 2);
+        }
     }
 }
