@@ -1,0 +1,48 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.ProTrade
+{
+    /// <summary>
+    /// News as a phone user reaches it: the toolbar's news button, the filter bar, a headline's story.
+    /// </summary>
+    public class NewsJobTests
+    {
+        [Fact]
+        public void NewsButtonListsTheLatestHeadlinesUnderTheFilterBarAndAHeadlineOpensItsStory()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                app.LogIn();
+                app.Do("tap NewsIcon");
+                string news = app.Do("wait Global");
+                JObject[] latest;
+                lock (app.Backend.Store.Sync)
+                {
+                    latest = app.Backend.Store.Seed["news"].Cast<JObject>().OrderByDescending(n => (double)n["minutes"]).ToArray();
+                }
+                Assert.Contains("button: Global\n", news);
+                Assert.Contains("button: " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"] + "\n", news);
+                for (int i = 0; i < latest.Length; i++)
+                {
+                    Assert.Contains("  " + (i + 1) + ". " + (string)latest[i]["headline"] + " | ", news);
+                }
+
+                Assert.Contains("browser: " + app.Backend.Base + "pronorrivan/story/" + (string)latest[1]["id"] + "\n", app.Do("row 2"));
+
+                // The saved filter's terms show as chips joined by AND, and only news carrying every topic is listed.
+                string filtered = app.Do("tap " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"]);
+                Assert.Contains("label notesEntry: Information Technology\nbutton andOrBtn (disabled): AND\nlabel notesEntry: Results\n", filtered);
+                JObject[] both = latest.Where(n => n["topics"].Any(t => (string)t == "TEC") && n["topics"].Any(t => (string)t == "RES")).ToArray();
+                Assert.NotEmpty(both);
+                Assert.True(both.Length < latest.Length);
+                Assert.DoesNotContain("  " + (both.Length + 1) + ". ", filtered);
+                for (int i = 0; i < both.Length; i++)
+                {
+                    Assert.Contains("  " + (i + 1) + ". " + (string)both[i]["headline"] + " | ", filtered);
+                }
+            }
+        }
+    }
+}

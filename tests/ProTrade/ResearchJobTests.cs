@@ -1,0 +1,48 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.ProTrade
+{
+    /// <summary>
+    /// The broker's research calls as a phone user reaches them: the Research menu item, a tab per
+    /// category, a call's menu that opens the order ticket for its scrip.
+    /// </summary>
+    public class ResearchJobTests
+    {
+        [Fact]
+        public void ResearchListsTheCallsByCategoryAndACallsBuyOpensTheOrderTicketForItsScrip()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                app.LogIn();
+                app.Do("menu");
+                string research = app.Do("tap Research");
+                JObject[] calls;
+                lock (app.Backend.Store.Sync)
+                {
+                    calls = app.Backend.Store.Seed["researchCalls"].Cast<JObject>().ToArray();
+                }
+                foreach (var category in calls.GroupBy(c => (string)c["category"]))
+                {
+                    Assert.Contains("button: " + category.Key.ToUpperInvariant() + " (" + category.Count() + ")\n", research);
+                }
+                var first = calls.First();
+                var scrip = app.Backend.Store.Scrips.First(s => s.Exch == (string)first["exch"] && s.Token == (string)first["token"]);
+                Assert.Contains("  1. " + (string)first["side"] + " " + scrip.Tsym + " @ " + scrip.Close.ToString("N2") + " | ", research);
+                Assert.Contains(" | " + scrip.Round(scrip.Close * (1 + (double)first["target"] / 100)).ToString("N2") + " | ", research);
+
+                Assert.Contains(" | Buy | ", app.Do("row 1"));
+                string ticket = app.Do("tap Buy");
+                Assert.Contains("(PlaceOrderWidget)", ticket);
+                Assert.Contains("label symbol: " + scrip.Tsym + "\n", ticket);
+
+                app.Do("back");
+                string intraday = app.Do("tap INTRADAY");
+                var only = calls.Single(c => (string)c["category"] == "intraday");
+                Assert.Contains("  1. " + (string)only["side"] + " " + app.Backend.Store.Scrips.First(s => s.Token == (string)only["token"] && s.Exch == (string)only["exch"]).Tsym + " @ ", intraday);
+                Assert.DoesNotContain("  2. ", intraday);
+            }
+        }
+    }
+}
