@@ -44,5 +44,28 @@ namespace Tests.ProTrade
                 }
             }
         }
+
+        [Fact]
+        public void StockDetailOnATabletListsTheStocksOwnNews()
+        {
+            using (var app = new AppRun("tablet"))
+            {
+                app.LogIn();
+                app.Do("tap SearchbarItem");
+                app.Do("type searchBarEntry TCS");
+                app.Do("wait TCS-EQ");
+                app.Do("row TCS-EQ");
+                app.Do("tap detailButton");
+                string detail = app.Do("wait label: NEWS");
+                string news = detail.Substring(detail.IndexOf("label: NEWS", System.StringComparison.Ordinal));
+                lock (app.Backend.Store.Sync)
+                {
+                    foreach (JObject item in app.Backend.Store.Seed["news"])
+                    {
+                        Assert.Equal(item["symbols"].Any(x => (string)x == "TCS"), news.Contains(". " + (string)item["headline"] + " | "));
+                    }
+                }
+            }
+        }
     }
 }
