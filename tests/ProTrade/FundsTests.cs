@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using global::ProTrade;
 using global::ProTrade.Host;
 using global::DalvoVio;
@@ -128,6 +129,21 @@ namespace Tests.ProTrade
                 app.Do("type TransactionEntry 500");
                 app.Do("tap Submit");
                 Assert.Contains("DisplayMessage: UL of 500.00 for CASH done", app.Do("wait UL of 500.00"));
+            }
+        }
+
+        [Fact]
+        public void WithTheServerDownTheFundScreenOffersNoTransfer()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                app.LogIn();
+                Task.Run(() => app.Backend.Dispose()).Wait();
+                app.Do("menu");
+                app.Do("tap Fund Transfer");
+                string refused = app.Do("wait not allowed");
+                Assert.Contains("MessageLable: User is not allowed for Fund Transfer transaction", refused);
+                Assert.DoesNotContain("SubmitButton", refused);
             }
         }
     }
