@@ -146,5 +146,30 @@ namespace Tests.ProTrade
                 Assert.DoesNotContain("SubmitButton", refused);
             }
         }
+
+        [Fact]
+        public void FundFormsRefuseNoAmountAndMoreThanTheBalanceBeforeSending()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Fund Transfer");
+                app.Do("wait AccountBlncLabel: 5,00,000.00");
+                Assert.Contains("toast: The amount should be more than zero.", app.Do("tap Submit"));
+                app.Do("type TransactionEntry 500000.01");
+                Assert.Contains("toast: Please enter an amount less than the bank balance.", app.Do("tap Submit"));
+
+                app.Do("menu");
+                app.Do("tap Inter Segment Fund");
+                app.Do("wait AccountBlncLabel: 2,50,000.00");
+                app.Do("type TransactionEntry 250000.01");
+                Assert.Contains("toast: Please enter an amount less than the balance.", app.Do("tap Submit"));
+                lock (app.Backend.Store.Sync)
+                {
+                    Assert.Empty(app.Backend.Store.Users["TEST1"].FundTxns);
+                }
+            }
+        }
     }
 }
