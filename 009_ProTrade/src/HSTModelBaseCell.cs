@@ -84,7 +84,11 @@ namespace ProTrade
             {
                 return "";
             }
-            object value = model.GetType().GetProperty(propertyName)?.GetValue(model);
+            object value = model;
+            foreach (string name in propertyName.Split('.'))
+            {
+                value = value?.GetType().GetProperty(name)?.GetValue(value);
+            }
             return value == null ? "" : string.Format(config.Formatter ?? "{0}", value);
         }
     }

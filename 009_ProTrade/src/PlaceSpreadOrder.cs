@@ -30,7 +30,7 @@ namespace ProTrade
                 AllStockSearchPage searchPage = new AllStockSearchPage(false, null, null);
                 searchPage.stockSearchListener = this;
                 searchPage.ChangeDetailButtonTitle(L10n.Localize("SELECT", ""));
-                MainPage.ProTradeNavigation.OpenWidget(searchPage, L10n.Localize("STOCK_SEARCH", ""), true, null, false);
+                MainPage.ProTradeNavigation.OpenWidgetInModel(searchPage, L10n.Localize("STOCK_SEARCH", ""), false);
             };
             placeButton.Clicked += PlaceClicked;
             Content = new ScrollView { Content = new StackLayout { Padding = 10, Children = { legLayout, addLegButton, productPicker, quantityEntry, placeButton } } };

@@ -170,5 +170,26 @@ namespace Tests.ProTrade
                 Assert.Equal("rejected", app.Backend.Store.Orders.Single().Status);
             }
         }
+
+        [Fact]
+        public void TabletSellsFromTheHomeWatchlistRowInItsPopupTicket()
+        {
+            using (var app = new AppRun("tablet"))
+            {
+                app.LogIn();
+                app.Do("row 3");
+                string ticket = app.Do("row 3 Sell");
+                Assert.Contains("-- popup WidgetPopup --", ticket);
+                Assert.Contains("symbol: INFY-EQ", ticket);
+                Assert.Contains("REVIEW SELL ORDER", ticket);
+                app.Do("type QuantityEntry 4");
+                app.Do("type PriceEntry 1900");
+                Assert.Contains("placeOrderButton: Confirm sell", app.Do("tap ConfirmOrderButton"));
+                app.Do("tap placeOrderButton");
+                Assert.Contains("(DashboardView) \"Trade Dashboard\"", app.Do("tap Yes"));
+                var order = app.Backend.Store.Orders.Single();
+                Assert.Equal(("S", "CNC", 4, 1900.0, "open"), (order.Side, order.Product, order.Qty, order.Price, order.Status));
+            }
+        }
     }
 }
