@@ -51,6 +51,7 @@ namespace ProTrade
         public void SetRetryMessageLabelText(string text)
         {
             SetInfoLabelText(text);
+            infoLabel.IsVisible = false;
         }
 
         public void HideExpandableMenu()

@@ -60,6 +60,7 @@ namespace ProTrade
             bool empty = items == null || items.Count == 0;
             noDataLabel.IsVisible = empty;
             retryButton.IsVisible = items == null;
+            infoLabel.IsVisible = items == null && !string.IsNullOrEmpty(infoLabel.Text);
             listView.IsVisible = !empty;
             listView.CallTableViewDataLoaded(items);
         }

@@ -34,7 +34,9 @@ namespace Tests.ProTrade
             {
                 Bought(app);
                 app.LogIn();
-                Assert.Contains("INFY-EQ | NSE | INFOSYS LIMITED | CNC |  |  | 1,850.00 | 0.00 | -0.00 | 5", Open(app, "Positions"));
+                string book = Open(app, "Positions");
+                Assert.Contains("INFY-EQ | NSE | INFOSYS LIMITED | CNC |  |  | 1,850.00 | 0.00 | -0.00 | 5", book);
+                Assert.DoesNotContain("Something went wrong", book);
                 app.Do("row 1");
                 string conversion = app.Do("row 1 Conversion");
                 Assert.Contains("INFY-EQ (CNC)", conversion);
