@@ -127,7 +127,11 @@ namespace ProTrade
             base.OnDisappearing();
             openPopups.Remove(this);
             stack.Last().Key.onDisappearing();
-            popupClose?.OnPopupClose();
+            // MainPage, the listener when none is given, reads the call as a close request: this one is closed already.
+            if (popupClose != MainPage.ProTradeNavigation)
+            {
+                popupClose?.OnPopupClose();
+            }
         }
 
         protected override bool OnBackButtonPressed()
