@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using global::ProTrade;
 using global::ProTrade.Host;
@@ -64,7 +65,11 @@ namespace Tests.TradeServer
             int port = ((IPEndPoint)LiveRoots.Held.LocalEndpoint).Port;
             LiveRoots.Held.Stop();
             Backend = Task.Run(() => new Backend(port)).Result;
+            // The platform's main-thread context stays off xunit's thread, whose own awaits would
+            // otherwise wait for a queue that only a test pumps.
+            SynchronizationContext runner = SynchronizationContext.Current;
             platform = HeadlessPlatform.Init(TargetIdiom.Phone);
+            SynchronizationContext.SetSynchronizationContext(runner);
             DeviceServices.Register();
             // The feed marks a price move in the app's trend colours.
             Application.Current = Application.Current ?? new Application();
