@@ -191,5 +191,43 @@ namespace Tests.ProTrade
                 Assert.Equal(("S", "CNC", 4, 1900.0, "open"), (order.Side, order.Product, order.Qty, order.Price, order.Status));
             }
         }
+
+        [Fact]
+        public void CommodityTicketRunsTheServersCircuitSlmAndGtdChecks()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                app.LogIn();
+                app.Do("tap SearchbarItem");
+                app.Do("type Search GOLD");
+                app.Do("wait MCX");
+                app.Do("row 1");
+                app.Do("tap Detail");
+                Assert.Contains("symbol: GOLD27FEBFUT", app.Do("tap btn_buy"));
+                app.Do("type PriceEntry 90000");
+                Assert.Contains("Price should be within the circuit range 64800.00 - 79200.00", app.Do("tap ConfirmOrderButton"));
+                app.Do("tap Cancel");
+
+                app.Do("tap orderTypeButton");
+                app.Do("row 4");
+                app.Do("type TriggerPriceEntry 71000");
+                app.Do("type MarketProtectionEntry 2");
+                Assert.Contains("toast: Trigger price should be above the last traded price 72000.00", app.Do("tap ConfirmOrderButton"));
+
+                app.Do("tap orderTypeButton");
+                app.Do("row 1");
+                app.Do("type PriceEntry 72000");
+                app.Do("tap retentionButton");
+                string today = System.Text.RegularExpressions.Regex.Match(app.Do("row 3"), "date: (\\S+)").Groups[1].Value;
+                Assert.Contains("toast: GTD date must be after today and not later than the contract expiry", app.Do("tap ConfirmOrderButton"));
+                app.Do("pick " + today + " " + System.DateTime.Today.AddDays(10).ToString("yyyy-MM-dd"));
+                string gtd = System.DateTime.Today.AddDays(10).ToString("dd-MM-yyyy");
+                Assert.Contains("Validity | " + gtd, app.Do("tap ConfirmOrderButton"));
+                app.Do("tap placeOrderButton");
+                app.Do("tap Yes");
+                var order = app.Backend.Store.Orders.Single();
+                Assert.Equal(("GTD", 72000.0, gtd), (order.Validity, order.Price, order.GtdDate));
+            }
+        }
     }
 }
