@@ -12,7 +12,7 @@ namespace TradeServer
         public string Exch, Seg, Token, Tsym, Symbol, Name, Inst, Series, Isin, Opt;
         public DateTime? Expiry;
         public double Strike, Close, Ltp, Open, High, Low, YearHigh, YearLow, Circuit;
-        public int Lot = 1, Tick = 5, Decimals = 2, Ltq;
+        public int Lot = 1, Tick = 5, Decimals = 2, Ltq, Freeze;
         public long Volume, Turnover;
         public DateTime LastTrade = DateTime.Now;
 

@@ -121,7 +121,7 @@ namespace TradeServer
             {
                 Exch = (string)j["exch"], Token = (string)j["token"], Symbol = (string)j["symbol"], Name = (string)j["name"], Inst = (string)j["inst"],
                 Series = (string)j["series"] ?? "XX", Isin = (string)j["isin"], Opt = (string)j["opt"] ?? "XX", Strike = (double?)j["strike"] ?? 0,
-                Lot = (int?)j["lot"] ?? 1, Decimals = (int?)j["decimals"] ?? 2, Close = (double)j["close"], Circuit = (double)Seed["circuitPercent"]
+                Lot = (int?)j["lot"] ?? 1, Decimals = (int?)j["decimals"] ?? 2, Close = (double)j["close"], Circuit = (double)Seed["circuitPercent"], Freeze = (int?)j["freeze"] ?? 0
             };
             s.Tick = (int?)j["tick"] ?? (s.Exch == "MCX" ? 100 : 5);
             s.Seg = Segment(s.Exch);

@@ -169,7 +169,7 @@ namespace TradeServer
                 ["Instrument"] = s.Inst, ["Series"] = s.Series, ["expdate"] = s.ExpiryText, ["strikeprice"] = s.P(s.Strike), ["optiontype"] = s.Opt,
                 ["bodlot"] = s.Lot.ToString(), ["tcksize"] = s.Tick.ToString(), ["decimalPrecision"] = s.Decimals.ToString(), ["multiplier"] = "1",
                 ["ucl"] = s.P(s.Upper), ["lcl"] = s.P(s.Lower), ["yh"] = s.P(s.YearHigh), ["yl"] = s.P(s.YearLow), ["close"] = s.P(s.Close),
-                ["faceValue"] = s.Derivative ? "NA" : "10", ["maxQty"] = (s.Lot * 10000).ToString(), ["marketStatus"] = st.MarketStatus[s.Exch]
+                ["faceValue"] = s.Derivative ? "NA" : "10", ["maxQty"] = (s.Lot * 10000).ToString(), ["marketStatus"] = st.MarketStatus[s.Exch], ["Freeze"] = s.Freeze.ToString()
             });
         }
 
