@@ -229,5 +229,23 @@ namespace Tests.ProTrade
                 Assert.Equal(("GTD", 72000.0, gtd), (order.Validity, order.Price, order.GtdDate));
             }
         }
+
+        [Fact]
+        public void OrderBookRowTurnsCompleteWhenTheFeedReportsTheFill()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                var order = Rest(app, 5, 1800);
+                app.LogIn();
+                Assert.Contains("CNC | OPEN | 5/5 | 1,800.00", OrderBook(app));
+                var store = app.Backend.Store;
+                lock (store.Sync)
+                {
+                    store.Trade(order.S, 1795);
+                    store.Match(order);
+                }
+                Assert.Contains("CNC | COMP | 0/5 | 1,800.00", app.Do("wait COMP"));
+            }
+        }
     }
 }
