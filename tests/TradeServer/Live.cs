@@ -71,10 +71,11 @@ namespace Tests.TradeServer
             platform = HeadlessPlatform.Init(TargetIdiom.Phone);
             SynchronizationContext.SetSynchronizationContext(runner);
             DeviceServices.Register();
-            // The feed marks a price move in the app's trend colours.
+            // The feed and the books colour a price move in the app's trend colours.
             Application.Current = Application.Current ?? new Application();
             Application.Current.Resources["PositiveTrand"] = Color.Green;
             Application.Current.Resources["NegativeTrand"] = Color.Red;
+            Application.Current.Resources["NeutralTrand"] = Color.Gray;
         }
 
         /// <summary>

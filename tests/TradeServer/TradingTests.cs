@@ -140,6 +140,19 @@ namespace Tests.TradeServer
         }
 
         [Fact]
+        public void Holdings_are_valued_at_the_last_price_with_the_days_change_on_the_free_quantity()
+        {
+            live.LogIn();
+            server::TradeServer.Scrip reliance = Scrip("2885");
+            live.Backend.Store.Trade(reliance, reliance.Close + 10);
+            Holdings book = live.Await<Holdings>(done => new HoldingsRest().GetAllHoldings(done)).Item1;
+            HoldingModel held = book.HoldingsModel.Single(h => h.Isin == "INE002A01018");
+            Assert.NotEqual(0, held.AvailableQty);
+            Assert.Equal(10 * held.AvailableQty, held.DayPNL.Value, 2);
+            Assert.Equal(book.HoldingsModel.Sum(h => h.DayPNL ?? 0), book.TotalDayPNL.Value, 2);
+        }
+
+        [Fact]
         public void Withdrawals_stop_at_the_payout_and_transfers_raise_it()
         {
             live.LogIn();
