@@ -30,11 +30,21 @@ namespace TradeServer
             Add(Auth.Session, c => Rows(st.Fills.Where(f => f.O.Uid == c.U.Uid).OrderByDescending(f => f.Time).Select(TradeRow)), "TradeBook");
             Add(Auth.Session, c => Rows(st.Positions.Where(p => p.Uid == c.U.Uid && (p.BuyQty + p.SellQty + p.CfBuyQty + p.CfSellQty) > 0).Select(p => PositionRow(p, Str(c.Req, "type")))), "PositionBook");
             Add(Auth.Session, SquareOff, "SquareOffPosition");
-            Add(Auth.Session, c => ConvertPosition(c, st.Find(Str(c.Req, "Exchange"), Str(c.Req, "Token", "Tsym")), Str(c.Req, "Pcode"), Str(c.Req, "Ptocode"), (int)Num(c.Req, "Qty")), "PartialPositionconvertion");
+            Add(Auth.Session, c => st.Find(Str(c.Req, "Exchange"), Str(c.Req, "Token", "Tsym")) is Scrip s
+                ? ConvertPosition(c, s, Str(c.Req, "Pcode"), Str(c.Req, "Ptocode"), (int)Num(c.Req, "Qty") * Units(c.U.Uid, s)) : No("Position not found"), "PartialPositionconvertion");
             Add(Auth.Session, TradeConversion, "PositionConvertion");
             Add(Auth.Session, Holdings, "Holding");
             Add(Auth.Session, SquareOffCollateral, "SqrOffColletral");
             Add(Auth.Session, c => Rows(Segments(Str(c.Req, "segment", "Segment", "type")).Select(s => LimitRow(c.U, s))), "Limits");
+        }
+
+        /// <summary>
+        /// Shares per unit of quantity the user trades in on the scrip's exchange: its lot where
+        /// the user's lot weight is "L" (quantities are sent and shown in lots), else 1.
+        /// </summary>
+        private int Units(string uid, Scrip s)
+        {
+            return s != null && st.Users.TryGetValue(uid, out User u) && u.LotWeight.TryGetValue(s.Exch, out string weight) && weight == "L" ? s.Lot : 1;
         }
 
         private Order MyOrder(Call c, string id)
@@ -198,10 +208,11 @@ namespace TradeServer
         private Order NewOrder(Call c, Scrip s, string product)
         {
             JObject r = c.Req;
+            int unit = Units(c.U.Uid, s);
             return new Order
             {
                 Uid = c.U.Uid, Account = c.S.Account, S = s, Product = product, Side = Side(Str(r, "Ttranstype", "Transtype")), PriceType = PriceType(Str(r, "prctyp", "Prctype")),
-                Validity = Str(r, "Ret", "Validity"), Qty = (int)Num(r, "qty", "Qty"), DiscQty = (int)Num(r, "discqty", "Dscqty"), Price = Num(r, "Price"),
+                Validity = Str(r, "Ret", "Validity"), Qty = (int)Num(r, "qty", "Qty") * unit, DiscQty = (int)Num(r, "discqty", "Dscqty") * unit, Price = Num(r, "Price"),
                 Trigger = Num(r, "TrigPrice", "Trgprc"), Amo = Str(r, "AMO") == "YES", GtdDate = Str(r, "DateDays") is string d && d.Length > 0 ? d : "NA",
                 Source = Str(r, "orderSource") is string src && src.Length > 0 ? src : "MOB"
             };
@@ -246,10 +257,11 @@ namespace TradeServer
             {
                 return No(o == null ? "Order not found" : "Order is " + o.Status + " and cannot be modified");
             }
+            int unit = Units(o.Uid, o.S);
             Order changed = new Order
             {
                 Uid = o.Uid, S = o.S, Product = o.Product, Side = o.Side, PriceType = PriceType(Str(c.Req, "Prctype")), Validity = Str(c.Req, "Validity"),
-                Qty = (int)Num(c.Req, "Qty"), DiscQty = (int)Num(c.Req, "Dscqty"), Price = Num(c.Req, "Price"), Trigger = Num(c.Req, "Trgprc"), Amo = o.Amo, Leg = o.Leg
+                Qty = (int)Num(c.Req, "Qty") * unit, DiscQty = (int)Num(c.Req, "Dscqty") * unit, Price = Num(c.Req, "Price"), Trigger = Num(c.Req, "Trgprc"), Amo = o.Amo, Leg = o.Leg
             };
             if (o.Leg == "" && o.Product == "CO")
             {
@@ -327,12 +339,13 @@ namespace TradeServer
         private JObject OrderRow(Order o)
         {
             Scrip s = o.S;
+            int unit = Units(o.Uid, s);
             return new JObject
             {
                 ["Nstordno"] = o.Id, ["Exchange"] = s.Exch, ["Exseg"] = s.Seg, ["Trsym"] = s.Tsym, ["Sym"] = s.Symbol, ["Scripname"] = s.Name, ["token"] = s.Token,
                 ["ExchOrdID"] = o.ExchOrdId, ["Trantype"] = o.Side, ["Prctype"] = o.PriceType, ["Pcode"] = o.Product, ["Validity"] = o.Validity, ["Status"] = o.Status,
-                ["Qty"] = o.Qty.ToString(), ["Dscqty"] = o.DiscQty.ToString(), ["Fillshares"] = o.Filled.ToString(), ["Unfilledsize"] = o.Pending.ToString(),
-                ["Cancelqty"] = o.Cancelled.ToString(), ["Prc"] = s.P(o.Price), ["Trgprc"] = s.P(o.Trigger), ["Avgprc"] = s.P(o.AvgPrice), ["RefLmtPrice"] = s.P(o.Price),
+                ["Qty"] = (o.Qty / unit).ToString(), ["Dscqty"] = (o.DiscQty / unit).ToString(), ["Fillshares"] = (o.Filled / unit).ToString(), ["Unfilledsize"] = (o.Pending / unit).ToString(),
+                ["Cancelqty"] = (o.Cancelled / unit).ToString(), ["Prc"] = s.P(o.Price), ["Trgprc"] = s.P(o.Trigger), ["Avgprc"] = s.P(o.AvgPrice), ["RefLmtPrice"] = s.P(o.Price),
                 ["ExchConfrmtime"] = o.Updated.ToString("dd-MMM-yyyy HH:mm:ss", CultureInfo.InvariantCulture), ["OrderedTime"] = o.Placed.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture),
                 ["RejReason"] = o.RejReason, ["Ordvaldate"] = o.GtdDate, ["Mktpro"] = "NA", ["accountId"] = o.Account, ["user"] = o.Uid, ["BrokerClient"] = "--",
                 ["ExpSsbDate"] = s.ExpiryText, ["ExpDate"] = s.ExpiryText, ["COPercentage"] = o.Product == "CO" ? ((double?)st.Seed["coverPercent"][s.Exch] ?? 0) / 100 : 0,
@@ -348,11 +361,12 @@ namespace TradeServer
         {
             Order o = f.O;
             Scrip s = o.S;
+            int unit = Units(o.Uid, s);
             return new JObject
             {
                 ["Nstordno"] = o.Id, ["FillId"] = f.Id, ["FillLeg"] = 1, ["Exchange"] = s.Exch, ["Exchseg"] = s.Seg, ["Tsym"] = s.Tsym, ["Symbol"] = s.Symbol,
                 ["symbolname"] = s.Symbol, ["companyname"] = s.Name, ["Trantype"] = o.Side, ["Prctype"] = o.PriceType, ["Pcode"] = o.Product, ["Ordduration"] = o.Validity,
-                ["Qty"] = o.Qty, ["Fillqty"] = f.Qty, ["Filledqty"] = o.Filled, ["Minqty"] = 0, ["Price"] = s.P(f.Price), ["AvgPrice"] = s.P(o.AvgPrice),
+                ["Qty"] = o.Qty / unit, ["Fillqty"] = f.Qty / unit, ["Filledqty"] = o.Filled / unit, ["Minqty"] = 0, ["Price"] = s.P(f.Price), ["AvgPrice"] = s.P(o.AvgPrice),
                 ["Filldate"] = f.Time.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), ["Filltime"] = f.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture),
                 ["Time"] = f.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), ["Exchtime"] = f.Time.ToString("dd-MMM-yyyy HH:mm:ss", CultureInfo.InvariantCulture),
                 ["ExchordID"] = o.ExchOrdId, ["NOReqID"] = o.RequestId, ["Custofrm"] = "C", ["BrokerClient"] = "--", ["accountId"] = o.Account, ["user"] = o.Uid,
@@ -363,13 +377,14 @@ namespace TradeServer
         private JObject PositionRow(Position p, string type)
         {
             Scrip s = p.S;
+            int unit = Units(p.Uid, s);
             return new JObject
             {
                 ["Type"] = type.Length > 0 ? type : "NET", ["Exchange"] = s.Exch, ["Exchangeseg"] = s.Seg, ["Tsym"] = s.Tsym, ["Token"] = s.Token, ["Symbol"] = s.Symbol,
                 ["companyname"] = s.Name, ["Instname"] = s.Inst, ["Series"] = s.Series, ["Opttype"] = s.Opt, ["Stikeprc"] = s.P(s.Strike), ["Expdate"] = s.ExpiryText,
-                ["Pcode"] = p.Product, ["BLQty"] = s.Lot.ToString(), ["Bqty"] = p.BuyQty.ToString(), ["Sqty"] = p.SellQty.ToString(), ["Netqty"] = p.Net.ToString(),
-                ["Fillbuyqty"] = p.BuyQty.ToString(), ["Fillsellqty"] = p.SellQty.ToString(), ["CFbuyqty"] = p.CfBuyQty.ToString(), ["CFsellqty"] = p.CfSellQty.ToString(),
-                ["netbuyqty"] = (p.BuyQty + p.CfBuyQty).ToString(), ["netsellqty"] = (p.SellQty + p.CfSellQty).ToString(),
+                ["Pcode"] = p.Product, ["BLQty"] = s.Lot.ToString(), ["Bqty"] = (p.BuyQty / unit).ToString(), ["Sqty"] = (p.SellQty / unit).ToString(), ["Netqty"] = (p.Net / unit).ToString(),
+                ["Fillbuyqty"] = (p.BuyQty / unit).ToString(), ["Fillsellqty"] = (p.SellQty / unit).ToString(), ["CFbuyqty"] = (p.CfBuyQty / unit).ToString(), ["CFsellqty"] = (p.CfSellQty / unit).ToString(),
+                ["netbuyqty"] = ((p.BuyQty + p.CfBuyQty) / unit).ToString(), ["netsellqty"] = ((p.SellQty + p.CfSellQty) / unit).ToString(),
                 ["Fillbuyamt"] = s.P(p.BuyAmt), ["Fillsellamt"] = s.P(p.SellAmt), ["FillbuyamtCF"] = s.P(p.CfBuyAmt), ["FillsellamtCF"] = s.P(p.CfSellAmt),
                 ["Buyavgprc"] = s.P(p.BuyAvg), ["Sellavgprc"] = s.P(p.SellAvg), ["NetBuyavgprc"] = s.P(p.NetBuyAvg), ["NetSellavgprc"] = s.P(p.NetSellAvg),
                 ["CFBuyavgprc"] = s.P(p.CfBuyQty == 0 ? 0 : p.CfBuyAmt / p.CfBuyQty), ["CFSellavgprc"] = s.P(p.CfSellQty == 0 ? 0 : p.CfSellAmt / p.CfSellQty),
@@ -448,7 +463,7 @@ namespace TradeServer
         private JToken TradeConversion(Call c)
         {
             Fill f = st.Fills.FirstOrDefault(x => x.O.Uid == c.U.Uid && x.Id == Str(c.Req, "FillID", "FillId") && x.O.Id == Str(c.Req, "Nstordno"));
-            return f == null ? No("Trade not found") : ConvertPosition(c, f.O.S, f.O.Product, Str(c.Req, "Pchange"), Math.Min(f.Qty, (int)Num(c.Req, "Fillqty")));
+            return f == null ? No("Trade not found") : ConvertPosition(c, f.O.S, f.O.Product, Str(c.Req, "Pchange"), Math.Min(f.Qty, (int)Num(c.Req, "Fillqty") * Units(c.U.Uid, f.O.S)));
         }
 
         private JToken Holdings(Call c)

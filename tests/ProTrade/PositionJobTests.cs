@@ -2,6 +2,7 @@ extern alias server;
 using System.Linq;
 using Xunit;
 using Order = server::TradeServer.Order;
+using Position = server::TradeServer.Position;
 
 namespace Tests.ProTrade
 {
@@ -28,7 +29,7 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void PositionIsPartlyConvertedToIntraday()
+        public void PositionIsPartlyConvertedToIntradayThenSquaredOffAtMarket()
         {
             using (var app = new AppRun("phone"))
             {
@@ -45,6 +46,48 @@ namespace Tests.ProTrade
                 string positions = app.Do("tap convertButton");
                 Assert.Contains("CNC |  |  | 1,850.00 | 0.00 | -0.00 | 3", positions);
                 Assert.Contains("MIS |  |  | 1,850.00 | 0.00 | -0.00 | 2", positions);
+
+                app.Do("row 1");
+                string ticket = app.Do("row 1 Square off");
+                Assert.Contains("\"Square off positions\"", ticket);
+                Assert.Contains("orderTypeButton: Market", ticket);
+                Assert.Contains("QuantityEntry: \"3\"", ticket);
+                Assert.Contains("REVIEW SELL ORDER", ticket);
+                app.Do("tap ConfirmOrderButton");
+                app.Do("tap placeOrderButton");
+                app.Do("tap Yes");
+                var sell = app.Backend.Store.Orders.Last();
+                Assert.Equal(("S", "MKT", "CNC", 3, "complete"), (sell.Side, sell.PriceType, sell.Product, sell.Qty, sell.Status));
+                var left = app.Backend.Store.Positions.Select(p => (p.Product, p.Net)).ToList();
+                Assert.Equal(new[] { ("CNC", 0), ("MIS", 2) }, left);
+
+            }
+        }
+
+        [Fact]
+        public void SquareOffAboveTheFreezeQuantityIsSplitAfterTheUserAgrees()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                var store = app.Backend.Store;
+                lock (store.Sync)
+                {
+                    var future = store.Find("NFO", "35001");
+                    store.Positions.Add(new Position { Uid = "TEST1", S = future, Product = "NRML", BuyQty = 2000, BuyAmt = 2000 * future.Ltp });
+                    store.Users["TEST1"].Funds["FO"] = 1e9;
+                }
+                app.LogIn();
+                Assert.Contains("NIFTY | NFO", Open(app, "Positions"));
+                app.Do("row 1");
+                string ticket = app.Do("row 1 Square off");
+                Assert.Contains("QuantityEntry: \"80\"", ticket);
+                Assert.Contains("2000 Units", ticket);
+                app.Do("tap ConfirmOrderButton");
+                Assert.Contains("it will be placed as 2 Orders.", app.Do("tap placeOrderButton"));
+                app.Do("tap Continue");
+                app.Do("tap Yes");
+                Assert.Equal(new[] { 1800, 200 }, store.Orders.Select(o => o.Qty));
+                Assert.All(store.Orders, o => Assert.Equal(("S", "MKT", "complete"), (o.Side, o.PriceType, o.Status)));
             }
         }
 
