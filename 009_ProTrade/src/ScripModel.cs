@@ -367,14 +367,14 @@ namespace ProTrade
             set { Set(ref isCheckLayout, value, nameof(IsCheckLayout)); }
         }
 
-        private bool secondColumnVisiblity;
+        private bool secondColumnVisiblity = true;
         public bool SecondColumnVisiblity
         {
             get { return secondColumnVisiblity; }
             set { Set(ref secondColumnVisiblity, value, nameof(SecondColumnVisiblity)); }
         }
 
-        private bool thirdColumnVisiblity;
+        private bool thirdColumnVisiblity = true;
         public bool ThirdColumnVisiblity
         {
             get { return thirdColumnVisiblity; }

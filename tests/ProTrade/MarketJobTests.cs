@@ -57,6 +57,31 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void MarketPageRanksTheTopGainersAndLosersOfTheExchange()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                var store = app.Backend.Store;
+                var gainer = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
+                var loser = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
+                lock (store.Sync)
+                {
+                    gainer.Ltp = gainer.Round(gainer.Close * 1.04);
+                    loser.Ltp = loser.Round(loser.Close * 0.95);
+                }
+                app.LogIn();
+                app.Do("menu");
+                string market = app.Do("tap Market");
+                int equities = store.Scrips.Count(s => s.Exch == "NSE" && !s.Derivative);
+                Assert.Contains("button basketButton: NSE\n", market);
+                Assert.Contains("  1. RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | 3,016.00 |   | 116.00 | 4.00%\n", market);
+                Assert.Contains("  " + equities + ". SBIN-EQ | NSE | STATE BANK OF INDIA | 779.00 |   | -41.00 | -5.00%\n", market);
+                Assert.Contains("  " + (equities + 1) + ". SBIN-EQ | ", market);
+                Assert.Contains("  " + (2 * equities) + ". RELIANCE-EQ | ", market);
+            }
+        }
+
+        [Fact]
         public void TabletHomeListsEachExchangesIndicesWithTheirValues()
         {
             using (var app = new AppRun("tablet"))
