@@ -186,7 +186,9 @@ namespace Tests.ProTrade
                 app.Do("type PriceEntry 1900");
                 Assert.Contains("placeOrderButton: Confirm sell", app.Do("tap ConfirmOrderButton"));
                 app.Do("tap placeOrderButton");
-                Assert.Contains("(DashboardView) \"Trade Dashboard\"", app.Do("tap Yes"));
+                string done = app.Do("tap Yes");
+                Assert.Contains("(DashboardView) \"Trade Dashboard\"", done);
+                Assert.DoesNotContain("No Page in PopupStack", done);
                 var order = app.Backend.Store.Orders.Single();
                 Assert.Equal(("S", "CNC", 4, 1900.0, "open"), (order.Side, order.Product, order.Qty, order.Price, order.Status));
             }

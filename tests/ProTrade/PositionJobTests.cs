@@ -124,5 +124,25 @@ namespace Tests.ProTrade
                 Assert.Contains("Net Available | 273200.00", limits);
             }
         }
+
+        [Fact]
+        public void HoldingIsSquaredOffOnItsNseRow()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                app.LogIn();
+                Open(app, "Holdings");
+                app.Do("row 1");
+                string ticket = app.Do("row 1 Square off NSE");
+                Assert.Contains("symbol: RELIANCE-EQ", ticket);
+                Assert.Contains("QuantityEntry: \"40\"", ticket);
+                Assert.Contains("REVIEW SELL ORDER", ticket);
+                app.Do("tap ConfirmOrderButton");
+                app.Do("tap placeOrderButton");
+                Assert.Contains("RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | CNC | COMP | 0/40", app.Do("tap Yes"));
+                var sell = app.Backend.Store.Orders.Single();
+                Assert.Equal(("NSE", "S", "MKT", 40), (sell.S.Exch, sell.Side, sell.PriceType, sell.Qty));
+            }
+        }
     }
 }
