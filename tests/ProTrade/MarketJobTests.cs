@@ -82,6 +82,42 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void DesktopMarketOverviewShowsEachIndexsBreadthAndItsConstituents()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                var store = app.Backend.Store;
+                var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
+                var down = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
+                lock (store.Sync)
+                {
+                    up.Ltp = up.Round(up.Close * 1.04);
+                    down.Ltp = down.Round(down.Close * 0.95);
+                }
+                app.LogIn();
+                app.Do("menu");
+                string overview = app.Do("tap Market Overview");
+                foreach (var index in store.Indices.Where(i => i.Seg == "nse_cm"))
+                {
+                    int n = index.Members.Count, adv = index.Members.Count(m => m == up), dec = index.Members.Count(m => m == down);
+                    Assert.Contains(". " + index.Name + " | ", overview);
+                    Assert.Contains(string.Format(CultureInfo.InvariantCulture, "Adv: {0:F2}% | Dec: {1:F2}% | Unchanged: {2:F2}%", 100.0 * adv / n, 100.0 * dec / n, 100.0 * (n - adv - dec) / n), overview);
+                }
+                Assert.DoesNotContain("SENSEX", overview);
+
+                app.Do("row Nifty 50");
+                string members = app.Do("tap Constituents");
+                Assert.Contains("-- popup WidgetPopup --\nlabel titleLabel: Nifty 50\n", members);
+                foreach (var member in store.FindIndex("Nifty 50").Members)
+                {
+                    Assert.Contains(". " + member.Tsym + " | NSE | " + member.Ltp.ToString("N2", new CultureInfo("en-IN")) + " | ", members);
+                }
+                app.Do("back");
+                Assert.Contains("  1. SENSEX | ", app.Do("tap BSE"));
+            }
+        }
+
+        [Fact]
         public void TabletHomeListsEachExchangesIndicesWithTheirValues()
         {
             using (var app = new AppRun("tablet"))
