@@ -21,6 +21,23 @@ namespace Tests.ProTrade
             }
         }
 
+        /// <summary>
+        /// NSE's RELIANCE up 4% and SBIN down 5% from their close, then TEST1 logs in and opens the drawer.
+        /// </summary>
+        static void MoveAndLogIn(AppRun app)
+        {
+            var store = app.Backend.Store;
+            var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
+            var down = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
+            lock (store.Sync)
+            {
+                up.Ltp = up.Round(up.Close * 1.04);
+                down.Ltp = down.Round(down.Close * 0.95);
+            }
+            app.LogIn();
+            app.Do("menu");
+        }
+
         [Fact]
         public void MarketTabsShowEachExchangesMessagesItsStatusAndTheUsersMessages()
         {
@@ -62,15 +79,7 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 var store = app.Backend.Store;
-                var gainer = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
-                var loser = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
-                lock (store.Sync)
-                {
-                    gainer.Ltp = gainer.Round(gainer.Close * 1.04);
-                    loser.Ltp = loser.Round(loser.Close * 0.95);
-                }
-                app.LogIn();
-                app.Do("menu");
+                MoveAndLogIn(app);
                 string market = app.Do("tap Market");
                 int equities = store.Scrips.Count(s => s.Exch == "NSE" && !s.Derivative);
                 Assert.Contains("button basketButton: NSE\n", market);
@@ -87,15 +96,9 @@ namespace Tests.ProTrade
             using (var app = new AppRun("desktop"))
             {
                 var store = app.Backend.Store;
+                MoveAndLogIn(app);
                 var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
                 var down = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
-                lock (store.Sync)
-                {
-                    up.Ltp = up.Round(up.Close * 1.04);
-                    down.Ltp = down.Round(down.Close * 0.95);
-                }
-                app.LogIn();
-                app.Do("menu");
                 string overview = app.Do("tap Market Overview");
                 foreach (var index in store.Indices.Where(i => i.Seg == "nse_cm"))
                 {
