@@ -26,18 +26,20 @@ namespace Tests.ProTrade
         // From home: search INFY, its page, then the order ticket for the given side.
         internal static string Ticket(AppRun app, string side)
         {
-            app.Do("tap SearchbarItem");
+            JobSteps.Shows(app, "tap SearchbarItem", "searchBarEntry");
             app.Do("type Search INFY");
             app.Do("wait INFOSYS");
             app.Do("row 1");
-            app.Do("tap Detail");
-            return app.Do("tap btn_" + side);
+            JobSteps.Shows(app, "tap Detail", "btn_" + side);
+            JobSteps.Shows(app, "tap btn_" + side, "ConfirmOrderButton");
+            JobSteps.Waits(app, "QuantityEntry: \"1\"");
+            return JobSteps.Waits(app, "PriceEntry: \"18");
         }
 
-        static string OrderBook(AppRun app)
+        static string OrderBook(AppRun app, string row)
         {
             app.Do("menu");
-            return app.Do("tap Order Book");
+            return JobSteps.Shows(app, "tap Order Book", row);
         }
 
         [Fact]
@@ -45,16 +47,16 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("phone"))
             {
-                app.LogIn();
+                JobSteps.LogIn(app);
                 Assert.Contains("REVIEW BUY ORDER", Ticket(app, "buy"));
                 app.Do("type QuantityEntry 5");
                 app.Do("type PriceEntry 1800");
-                string review = app.Do("tap ConfirmOrderButton");
+                string review = JobSteps.Shows(app, "tap ConfirmOrderButton", "Price | 1800");
                 Assert.Contains("ConfirmOrderWidget", review);
                 Assert.Contains("Quantity | 5", review);
                 Assert.Contains("Price | 1800", review);
-                Assert.Contains("last traded at 1850.00", app.Do("tap placeOrderButton"));
-                string book = app.Do("tap Yes");
+                JobSteps.Shows(app, "tap placeOrderButton", "last traded at 1850.00");
+                string book = JobSteps.Shows(app, "tap Yes", "OPEN | 5/5");
 
                 Assert.Contains("(OrderView)", book);
                 Assert.Contains("INFY-EQ | NSE | INFOSYS LIMITED | CNC | OPEN | 5/5 | 1,800.00", book);
@@ -69,25 +71,23 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 var order = Rest(app, 5, 1800);
-                app.LogIn();
-                OrderBook(app);
+                JobSteps.LogIn(app);
+                OrderBook(app, "OPEN | 5/5");
                 app.Do("row 1");
-                string ticket = app.Do("row 1 Modify");
+                string ticket = JobSteps.Shows(app, "row 1 Modify", "QuantityEntry: \"5\"");
                 Assert.Contains("\"Modify Order\"", ticket);
                 Assert.Contains("QuantityEntry: \"5\"", ticket);
                 app.Do("type PriceEntry 1810");
-                Assert.Contains("Order No. | " + order.Id, app.Do("tap ConfirmOrderButton"));
-                app.Do("tap placeOrderButton");
-                string book = app.Do("tap Yes");
-                Assert.Contains("toast: Order modified successfully.", book);
-                Assert.Contains("OPEN | 5/5 | 1,810.00", book);
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "Order No. | " + order.Id);
+                JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
+                JobSteps.Toasts(app, "tap Yes", "toast: Order modified successfully.");
+                JobSteps.Waits(app, "OPEN | 5/5 | 1,810.00");
                 Assert.Equal(1810, order.Price);
 
                 app.Do("row 1");
-                Assert.Contains("Do you want to cancel this order?", app.Do("row 1 Cancel"));
-                book = app.Do("tap Yes");
-                Assert.Contains("toast: Order cancelled", book);
-                Assert.Contains("CNC | CANC | 0/5 | 1,810.00", book);
+                JobSteps.Shows(app, "row 1 Cancel", "Do you want to cancel this order?");
+                JobSteps.Toasts(app, "tap Yes", "toast: Order cancelled");
+                JobSteps.Waits(app, "CNC | CANC | 0/5 | 1,810.00");
                 Assert.Equal("cancelled", order.Status);
             }
         }
@@ -99,11 +99,11 @@ namespace Tests.ProTrade
             {
                 var first = Rest(app, 5, 1800);
                 var second = Rest(app, 2, 1790, "MIS");
-                app.LogIn();
-                Assert.Contains("CancelAllBtn", OrderBook(app));
-                app.Do("tap CancelAllBtn");
-                app.Do("tap Yes");
-                app.Do("wait 1");
+                JobSteps.LogIn(app);
+                OrderBook(app, "CancelAllBtn");
+                JobSteps.Shows(app, "tap CancelAllBtn", "Do you want to cancel all open orders?");
+                JobSteps.Shows(app, "tap Yes", "MIS | CANC | 0/2");
+                JobSteps.Waits(app, "CNC | CANC | 0/5");
                 Assert.Equal(("cancelled", "cancelled"), (first.Status, second.Status));
             }
         }
@@ -114,14 +114,14 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 var order = Rest(app, 5, 1800);
-                app.LogIn();
-                OrderBook(app);
+                JobSteps.LogIn(app);
+                OrderBook(app, "OPEN | 5/5");
                 app.Do("row 1");
-                string detail = app.Do("row 1 Detail");
+                string detail = JobSteps.Shows(app, "row 1 Detail", "Pending Qty | 5");
                 Assert.Contains("(OrderDetailView)", detail);
                 Assert.Contains("Order No. | " + order.Id, detail);
                 Assert.Contains("Quantity | 5 | Pending Qty | 5", detail);
-                string history = app.Do("tap HISTORY");
+                string history = JobSteps.Shows(app, "tap HISTORY", "Validation Pending | ");
                 Assert.Contains("Validation Pending | ", history);
             }
         }
@@ -131,23 +131,24 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("phone"))
             {
-                app.LogIn();
+                JobSteps.LogIn(app);
                 Ticket(app, "buy");
-                app.Do("tap productButton");
-                string ticket = app.Do("row 4");
+                JobSteps.Shows(app, "tap productButton", "listViewRef");
+                string ticket = JobSteps.Shows(app, "row 4", "rangeStart: 1,803.75");
                 Assert.Contains("productButton: CO", ticket);
                 Assert.Contains("rangeStart: 1,803.75", ticket);
                 app.Do("type QuantityEntry 5");
                 app.Do("type TriggerPriceEntry 1700");
-                Assert.Contains("toast: Trigger price should be in trigger range.", app.Do("tap ConfirmOrderButton"));
+                JobSteps.Toasts(app, "tap ConfirmOrderButton", "toast: Trigger price should be in trigger range.");
                 app.Do("type TriggerPriceEntry 1810");
-                Assert.Contains("Trigger Price | 1810", app.Do("tap ConfirmOrderButton"));
-                app.Do("tap placeOrderButton");
-                Assert.Contains("CO | TRIG PEND | 5/5", app.Do("tap Yes"));
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "Trigger Price | 1810");
+                JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
+                JobSteps.Shows(app, "tap Yes", "CO | TRIG PEND | 5/5");
 
                 app.Do("row 1");
-                Assert.Contains("Do you want to exit this order?", app.Do("row 1 Exit"));
-                Assert.Contains("toast: Order exited.", app.Do("tap Yes"));
+                JobSteps.Shows(app, "row 1 Exit", "Do you want to exit this order?");
+                JobSteps.Toasts(app, "tap Yes", "toast: Order exited.");
+                JobSteps.Waits(app, "CO | CANC");
                 var orders = app.Backend.Store.Orders;
                 Assert.Equal(new[] { "complete", "cancelled", "complete" }, orders.Select(o => o.Status));
                 Assert.Equal(new[] { "B", "S", "S" }, orders.Select(o => o.Side));
@@ -159,12 +160,12 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("phone"))
             {
-                app.LogIn();
+                JobSteps.LogIn(app);
                 Ticket(app, "buy");
                 app.Do("type QuantityEntry 1000");
-                app.Do("tap ConfirmOrderButton");
-                app.Do("tap placeOrderButton");
-                string shown = app.Do("tap Yes");
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "Quantity | 1000");
+                JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
+                string shown = JobSteps.Toasts(app, "tap Yes", "toast: RMS:Margin Exceeds");
                 Assert.Contains("toast: RMS:Margin Exceeds,Required:1850050.00, Available:250000.00", shown);
                 Assert.Contains("(ConfirmOrderWidget)", shown);
                 Assert.Equal("rejected", app.Backend.Store.Orders.Single().Status);
@@ -176,17 +177,19 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("tablet"))
             {
-                app.LogIn();
+                JobSteps.LogIn(app);
+                JobSteps.Waits(app, "INFY-EQ");
                 app.Do("row 3");
-                string ticket = app.Do("row 3 Sell");
+                string ticket = JobSteps.Shows(app, "row 3 Sell", "REVIEW SELL ORDER");
+                JobSteps.Waits(app, "QuantityEntry: \"1\"");
                 Assert.Contains("-- popup WidgetPopup --", ticket);
                 Assert.Contains("symbol: INFY-EQ", ticket);
                 Assert.Contains("REVIEW SELL ORDER", ticket);
                 app.Do("type QuantityEntry 4");
                 app.Do("type PriceEntry 1900");
-                Assert.Contains("placeOrderButton: Confirm sell", app.Do("tap ConfirmOrderButton"));
-                app.Do("tap placeOrderButton");
-                string done = app.Do("tap Yes");
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "placeOrderButton: Confirm sell");
+                JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
+                string done = JobSteps.Shows(app, "tap Yes", "Trade Dashboard");
                 Assert.Contains("(DashboardView) \"Trade Dashboard\"", done);
                 Assert.DoesNotContain("No Page in PopupStack", done);
                 var order = app.Backend.Store.Orders.Single();
@@ -199,34 +202,37 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("phone"))
             {
-                app.LogIn();
-                app.Do("tap SearchbarItem");
+                JobSteps.LogIn(app);
+                JobSteps.Shows(app, "tap SearchbarItem", "searchBarEntry");
                 app.Do("type Search GOLD");
                 app.Do("wait MCX");
                 app.Do("row 1");
-                app.Do("tap Detail");
-                Assert.Contains("symbol: GOLD27FEBFUT", app.Do("tap btn_buy"));
+                JobSteps.Shows(app, "tap Detail", "btn_buy");
+                JobSteps.Shows(app, "tap btn_buy", "ConfirmOrderButton");
+                JobSteps.Waits(app, "PriceEntry: \"72001\"");
+                JobSteps.Waits(app, "symbol: GOLD27FEBFUT");
                 app.Do("type PriceEntry 90000");
-                Assert.Contains("Price should be within the circuit range 64800.00 - 79200.00", app.Do("tap ConfirmOrderButton"));
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "Price should be within the circuit range 64800.00 - 79200.00");
                 app.Do("tap Cancel");
 
-                app.Do("tap orderTypeButton");
-                app.Do("row 4");
+                JobSteps.Shows(app, "tap orderTypeButton", "listViewRef");
+                JobSteps.Shows(app, "row 4", "TriggerPriceEntry");
                 app.Do("type TriggerPriceEntry 71000");
                 app.Do("type MarketProtectionEntry 2");
-                Assert.Contains("toast: Trigger price should be above the last traded price 72000.00", app.Do("tap ConfirmOrderButton"));
+                JobSteps.Toasts(app, "tap ConfirmOrderButton", "toast: Trigger price should be above the last traded price 72000.00");
 
-                app.Do("tap orderTypeButton");
-                app.Do("row 1");
+                JobSteps.Shows(app, "tap orderTypeButton", "listViewRef");
+                JobSteps.Shows(app, "row 1", "PriceEntry");
                 app.Do("type PriceEntry 72000");
-                app.Do("tap retentionButton");
-                string today = System.Text.RegularExpressions.Regex.Match(app.Do("row 3"), "date: (\\S+)").Groups[1].Value;
-                Assert.Contains("toast: GTD date must be after today and not later than the contract expiry", app.Do("tap ConfirmOrderButton"));
+                JobSteps.Shows(app, "tap retentionButton", "listViewRef");
+                string today = System.Text.RegularExpressions.Regex.Match(JobSteps.Shows(app, "row 3", "date: "), "date: (\\S+)").Groups[1].Value;
+                JobSteps.Toasts(app, "tap ConfirmOrderButton", "toast: GTD date must be after today and not later than the contract expiry");
                 app.Do("pick " + today + " " + System.DateTime.Today.AddDays(10).ToString("yyyy-MM-dd"));
                 string gtd = System.DateTime.Today.AddDays(10).ToString("dd-MM-yyyy");
-                Assert.Contains("Validity | " + gtd, app.Do("tap ConfirmOrderButton"));
-                app.Do("tap placeOrderButton");
-                app.Do("tap Yes");
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "Validity | " + gtd);
+                JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
+                JobSteps.Shows(app, "tap Yes", "(OrderView)");
+                JobSteps.Waits(app, "NRML | OPEN");
                 var order = app.Backend.Store.Orders.Single();
                 Assert.Equal(("GTD", 72000.0, gtd), (order.Validity, order.Price, order.GtdDate));
             }
@@ -238,16 +244,61 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 var order = Rest(app, 5, 1800);
-                app.LogIn();
-                Assert.Contains("CNC | OPEN | 5/5 | 1,800.00", OrderBook(app));
+                JobSteps.LogIn(app);
+                OrderBook(app, "CNC | OPEN | 5/5 | 1,800.00");
                 var store = app.Backend.Store;
                 lock (store.Sync)
                 {
                     store.Trade(order.S, 1795);
                     store.Match(order);
                 }
-                Assert.Contains("CNC | COMP | 0/5 | 1,800.00", app.Do("wait COMP"));
+                JobSteps.Waits(app, "CNC | COMP | 0/5 | 1,800.00");
             }
+        }
+    }
+
+    /// <summary>
+    /// Steps that wait for what they expect: the screen a command leads to may come after the
+    /// command's own print on a busy machine.
+    /// </summary>
+    static class JobSteps
+    {
+        // TEST1 signs in; the main page shows.
+        internal static void LogIn(AppRun app)
+        {
+            app.LogIn();
+            Shows(app, "wait MainPage", "MainPage");
+        }
+
+        internal static string Waits(AppRun app, string expect)
+        {
+            return Shows(app, "wait " + expect, expect);
+        }
+
+        // The command, then (unless its print already shows it) a wait for the text; asserts it and returns both prints.
+        internal static string Shows(AppRun app, string command, string expect)
+        {
+            string shown = app.Do(command);
+            if (!shown.Contains(expect))
+            {
+                shown += app.Do("wait " + expect);
+            }
+            Assert.Contains(expect, shown);
+            return shown;
+        }
+
+        // The command, then up to 30 s for the toast, which the host prints as it comes.
+        internal static string Toasts(AppRun app, string command, string toast)
+        {
+            int from = app.Text.Length;
+            app.Do(command);
+            for (var until = System.DateTime.UtcNow.AddSeconds(30); app.Text.IndexOf(toast, from, System.StringComparison.Ordinal) < 0 && System.DateTime.UtcNow < until;)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            string shown = app.Text.Substring(from);
+            Assert.Contains(toast, shown);
+            return shown;
         }
     }
 }

@@ -22,10 +22,19 @@ namespace Tests.ProTrade
             }
         }
 
-        static string Open(AppRun app, string item)
+        static string Open(AppRun app, string item, string expect)
         {
             app.Do("menu");
-            return app.Do("tap " + item);
+            return JobSteps.Shows(app, "tap " + item, expect);
+        }
+
+        // Review, confirm and yes: the order book shows the placed order in the given state.
+        static string Place(AppRun app, string state)
+        {
+            JobSteps.Shows(app, "tap ConfirmOrderButton", "placeOrderButton");
+            JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
+            JobSteps.Shows(app, "tap Yes", "(OrderView)");
+            return JobSteps.Shows(app, "wait " + state, state);
         }
 
         [Fact]
@@ -34,28 +43,22 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 Bought(app);
-                app.LogIn();
-                string book = Open(app, "Positions");
-                Assert.Contains("INFY-EQ | NSE | INFOSYS LIMITED | CNC |  |  | 1,850.00 | 0.00 | -0.00 | 5", book);
+                JobSteps.LogIn(app);
+                string book = Open(app, "Positions", "INFY-EQ | NSE | INFOSYS LIMITED | CNC |  |  | 1,850.00 | 0.00 | -0.00 | 5");
                 Assert.DoesNotContain("Something went wrong", book);
                 app.Do("row 1");
-                string conversion = app.Do("row 1 Conversion");
-                Assert.Contains("INFY-EQ (CNC)", conversion);
+                string conversion = JobSteps.Shows(app, "row 1 Conversion", "INFY-EQ (CNC)");
                 Assert.Contains("productPicker: MIS [MIS|NRML|CO|BO]", conversion);
                 app.Do("type quantityEntry 2");
-                string positions = app.Do("tap convertButton");
-                Assert.Contains("CNC |  |  | 1,850.00 | 0.00 | -0.00 | 3", positions);
-                Assert.Contains("MIS |  |  | 1,850.00 | 0.00 | -0.00 | 2", positions);
+                JobSteps.Shows(app, "tap convertButton", "MIS |  |  | 1,850.00 | 0.00 | -0.00 | 2");
+                JobSteps.Waits(app, "CNC |  |  | 1,850.00 | 0.00 | -0.00 | 3");
 
                 app.Do("row 1");
-                string ticket = app.Do("row 1 Square off");
+                string ticket = JobSteps.Shows(app, "row 1 Square off", "QuantityEntry: \"3\"");
                 Assert.Contains("\"Square off positions\"", ticket);
                 Assert.Contains("orderTypeButton: Market", ticket);
-                Assert.Contains("QuantityEntry: \"3\"", ticket);
                 Assert.Contains("REVIEW SELL ORDER", ticket);
-                app.Do("tap ConfirmOrderButton");
-                app.Do("tap placeOrderButton");
-                app.Do("tap Yes");
+                Place(app, "CNC | COMP | 0/3");
                 var sell = app.Backend.Store.Orders.Last();
                 Assert.Equal(("S", "MKT", "CNC", 3, "complete"), (sell.Side, sell.PriceType, sell.Product, sell.Qty, sell.Status));
                 var left = app.Backend.Store.Positions.Select(p => (p.Product, p.Net)).ToList();
@@ -76,16 +79,16 @@ namespace Tests.ProTrade
                     store.Positions.Add(new Position { Uid = "TEST1", S = future, Product = "NRML", BuyQty = 2000, BuyAmt = 2000 * future.Ltp });
                     store.Users["TEST1"].Funds["FO"] = 1e9;
                 }
-                app.LogIn();
-                Assert.Contains("NIFTY | NFO", Open(app, "Positions"));
+                JobSteps.LogIn(app);
+                Open(app, "Positions", "NIFTY | NFO");
                 app.Do("row 1");
-                string ticket = app.Do("row 1 Square off");
-                Assert.Contains("QuantityEntry: \"80\"", ticket);
+                string ticket = JobSteps.Shows(app, "row 1 Square off", "QuantityEntry: \"80\"");
                 Assert.Contains("2000 Units", ticket);
-                app.Do("tap ConfirmOrderButton");
-                Assert.Contains("it will be placed as 2 Orders.", app.Do("tap placeOrderButton"));
-                app.Do("tap Continue");
-                app.Do("tap Yes");
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "placeOrderButton");
+                JobSteps.Shows(app, "tap placeOrderButton", "it will be placed as 2 Orders.");
+                JobSteps.Shows(app, "tap Continue", "Are you sure");
+                JobSteps.Shows(app, "tap Yes", "(OrderView)");
+                JobSteps.Waits(app, "COMP | 0/8");
                 Assert.Equal(new[] { 1800, 200 }, store.Orders.Select(o => o.Qty));
                 Assert.All(store.Orders, o => Assert.Equal(("S", "MKT", "complete"), (o.Side, o.PriceType, o.Status)));
             }
@@ -97,13 +100,13 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 Bought(app);
-                app.LogIn();
-                Assert.Contains("INFY-EQ | NSE | INFOSYS LIMITED | CNC | 5 | 1,850.00", Open(app, "Trade Book"));
+                JobSteps.LogIn(app);
+                Open(app, "Trade Book", "INFY-EQ | NSE | INFOSYS LIMITED | CNC | 5 | 1,850.00");
                 app.Do("row 1");
-                string conversion = app.Do("row 1 Conversion");
-                Assert.Contains("quantityEntry (disabled): \"5\"", conversion);
+                JobSteps.Shows(app, "row 1 Conversion", "quantityEntry (disabled): \"5\"");
                 app.Do("pick productPicker NRML");
-                app.Do("tap convertButton");
+                JobSteps.Toasts(app, "tap convertButton", "toast: ");
+                JobSteps.Waits(app, "TradeBookView");
                 var positions = app.Backend.Store.Positions.Select(p => (p.Product, p.Net)).ToList();
                 Assert.Equal(new[] { ("CNC", 0), ("NRML", 5) }, positions);
             }
@@ -114,12 +117,12 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("phone"))
             {
-                app.LogIn();
-                string holdings = Open(app, "Holdings");
+                JobSteps.LogIn(app);
+                string holdings = Open(app, "Holdings", "INFY-EQ | 25");
                 Assert.Contains("1,62,250.00", holdings);
                 Assert.Contains("RELIANCE-EQ | 40 | 0 | 2,900.00 | 2,500.00 | 1,16,000.00 | 0.00", holdings);
                 Assert.Contains("INFY-EQ | 25 | 0 | 1,850.00 | 1,500.00 | 46,250.00 | 0.00", holdings);
-                string limits = Open(app, "Limits");
+                string limits = Open(app, "Limits", "Net Available");
                 Assert.Contains("Opening Balance | 250000.00", limits);
                 Assert.Contains("Net Available | 273200.00", limits);
             }
@@ -130,16 +133,13 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("phone"))
             {
-                app.LogIn();
-                Open(app, "Holdings");
+                JobSteps.LogIn(app);
+                Open(app, "Holdings", "RELIANCE-EQ | 40");
                 app.Do("row 1");
-                string ticket = app.Do("row 1 Square off NSE");
+                string ticket = JobSteps.Shows(app, "row 1 Square off NSE", "QuantityEntry: \"40\"");
                 Assert.Contains("symbol: RELIANCE-EQ", ticket);
-                Assert.Contains("QuantityEntry: \"40\"", ticket);
                 Assert.Contains("REVIEW SELL ORDER", ticket);
-                app.Do("tap ConfirmOrderButton");
-                app.Do("tap placeOrderButton");
-                Assert.Contains("RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | CNC | COMP | 0/40", app.Do("tap Yes"));
+                Assert.Contains("RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | CNC | COMP | 0/40", Place(app, "COMP | 0/40"));
                 var sell = app.Backend.Store.Orders.Single();
                 Assert.Equal(("NSE", "S", "MKT", 40), (sell.S.Exch, sell.Side, sell.PriceType, sell.Qty));
             }
