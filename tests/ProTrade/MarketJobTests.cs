@@ -121,7 +121,7 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void TabletHomeListsEachExchangesIndicesWithTheirValues()
+        public void TabletHomeListsEachExchangesIndicesAndARowsMenuMakesOneThePrimaryIndex()
         {
             using (var app = new AppRun("tablet"))
             {
@@ -137,6 +137,17 @@ namespace Tests.ProTrade
                         Assert.True(index.Seg != "nse_cm" || !bseIndices.Contains(row), row + " shown under BSE");
                     }
                 }
+
+                // The header takes the chosen index when home shows again; the same index cannot fill the other slot.
+                Assert.Contains("label DisplaySymbolName: Nifty 50\n", home);
+                app.Do("row SENSEX");
+                Assert.Contains("toast: SENSEX is set as the primary index.", app.Do("tap Primary"));
+                app.Do("row SENSEX");
+                Assert.Contains("toast: This index is already listed.", app.Do("tap Secondary"));
+                app.Do("menu");
+                app.Do("tap Market");
+                app.Do("menu");
+                Assert.Contains("label DisplaySymbolName: SENSEX\n", app.Do("tap Home"));
             }
         }
     }
