@@ -1,6 +1,7 @@
 // Stands in for touch, the keyboard and the back key: reads commands, acts on the screen, prints it after each step.
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -312,7 +313,7 @@ namespace ProTrade.Host
         string Wait(string arg)
         {
             string before = Refresh();
-            if (double.TryParse(arg, out var seconds))
+            if (double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
             {
                 platform.RunUntil(() => false, TimeSpan.FromSeconds(seconds));
                 return null;
