@@ -46,6 +46,35 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void ATopicPickedInTheFilterBarNarrowsTheNewsAndSavesAsANamedFilter()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                app.LogIn();
+                app.Do("tap NewsIcon");
+                app.Do("wait Global");
+                app.Do("tap addFilterBtn");
+                Assert.Contains(". Banking\n", app.Do("type defaultEntry Banking"));
+                app.Do("row Banking");
+                string banks = app.Do("tap searchBtn");
+                lock (app.Backend.Store.Sync)
+                {
+                    foreach (JObject item in app.Backend.Store.Seed["news"])
+                    {
+                        Assert.Equal(item["topics"].Any(t => (string)t == "BNK"), banks.Contains(". " + (string)item["headline"] + " | "));
+                    }
+                }
+
+                // A filter's name is one word of letters starting with a capital.
+                app.Do("tap saveBtn");
+                app.Do("type entry Banks only");
+                Assert.Contains("toast: Please enter valid name", app.Do("tap saveBtn"));
+                app.Do("type entry Banks");
+                Assert.Contains("button: Banks\n", app.Do("tap saveBtn"));
+            }
+        }
+
+        [Fact]
         public void StockDetailOnATabletListsTheStocksOwnNews()
         {
             using (var app = new AppRun("tablet"))
