@@ -28,14 +28,7 @@ namespace Tests.ProTrade
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
             };
             string root = Backend.Base;
-            string[][] settings =
-            {
-                new[] { "TRADE", "MobileTradeApi/" }, new[] { "CONTENT", "pronorrivan/" }, new[] { "DATA", "TRKDConnect/" }, new[] { "DATASERVER", "finspotdataserver/" },
-                new[] { "GLOBAL_DATASERVER", "finspotdataserver/" }, new[] { "ACCORD_NEWS", "" }, new[] { "ACCORD_STOCK", "" }, new[] { "BACKOFFICE", "ReportsApi/Service1.svc?wsdl=" },
-                new[] { "BACKOFFICE_DOWNLOAD", "ReportsApi/Download/" }, new[] { "SSO", "trade/sso/" }, new[] { "ADMIN", "content/webserver/api/content/" },
-                new[] { "BROKERAGE", "PaymentGateway_BRK/Main/BrokerageCalculation.jsp?" }, new[] { "CHARTS", "dataserver/" },
-            };
-            foreach (string[] setting in settings)
+            foreach (string[] setting in Tests.TradeServer.Backend.Roots)
             {
                 start.Environment["PROTRADE_" + setting[0] + "_URL"] = root + setting[1];
             }
