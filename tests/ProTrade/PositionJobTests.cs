@@ -144,5 +144,32 @@ namespace Tests.ProTrade
                 Assert.Equal(("NSE", "S", "MKT", 40), (sell.S.Exch, sell.Side, sell.PriceType, sell.Qty));
             }
         }
+
+        [Fact]
+        public void CommodityOptionPositionIsExercisedAndTheExerciseCancelled()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                var store = app.Backend.Store;
+                lock (store.Sync)
+                {
+                    store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("MCX", "42002"), Product = "NRML", Side = "B", PriceType = "MKT", Validity = "DAY", Qty = 1 });
+                }
+                JobSteps.LogIn(app);
+                Open(app, "Positions", "GOLD | MCX | 16 FEB 27 72000 CE | NRML");
+                app.Do("row 1");
+                JobSteps.Shows(app, "row 1 Exercise", "symbolLabel: GOLD27FEB72000CE EXERCISE");
+                string confirm = JobSteps.Shows(app, "tap reviewButton", "(ConfirmExerciseOrderWidget)");
+                Assert.Contains("Type | EXERCISE", confirm);
+                Assert.Contains("Quantity | 1", confirm);
+                JobSteps.Shows(app, "tap placeOrderButton", "GOLD27FEB72000CE | MCX | EXERCISE | 1 | open");
+                string detail = JobSteps.Shows(app, "row 1", "(ExerciseOrderDetail)");
+                Assert.Contains("Quantity | 1 | Product | NRML", detail);
+                JobSteps.Shows(app, "tap Cancel", "Do you want to cancel this order?");
+                JobSteps.Toasts(app, "tap positiveButton", "toast: Order cancelled");
+                var exercise = store.Users["TEST1"].FundTxns.Single(e => (string)e["kind"] == "exercise");
+                Assert.Equal("cancelled", (string)exercise["Status"]);
+            }
+        }
     }
 }
