@@ -75,7 +75,7 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void StockDetailOnATabletListsTheStocksOwnNews()
+        public void StockDetailOnATabletListsTheStocksOwnNewsAndOpensAStory()
         {
             using (var app = new AppRun("tablet"))
             {
@@ -94,6 +94,11 @@ namespace Tests.ProTrade
                         Assert.Equal(item["symbols"].Any(x => (string)x == "TCS"), news.Contains(". " + (string)item["headline"] + " | "));
                     }
                 }
+
+                string headline = (string)app.Backend.Store.Seed["news"].First(n => n["symbols"].Any(x => (string)x == "TCS"))["headline"];
+                app.Do("row " + headline);
+                Assert.Contains("-- popup NewsPopup --", app.Do("wait web dtlWebView: body"));
+                Assert.Contains("label headingNew: " + headline + "\n", app.Text.Substring(app.Text.LastIndexOf("-- popup NewsPopup --", System.StringComparison.Ordinal)));
             }
         }
     }
