@@ -1,0 +1,50 @@
+using System.Linq;
+using Xunit;
+
+namespace Tests.ProTrade
+{
+    /// <summary>
+    /// Price alerts as a user sets them from a stock's page: the add form's checks, the alert in
+    /// the history, modified and deleted from its row, through the host.
+    /// </summary>
+    public class AlertJobTests
+    {
+        [Fact]
+        public void StockAlertIsCheckedCreatedModifiedAndDeleted()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                JobSteps.LogIn(app);
+                JobSteps.Shows(app, "tap SearchbarItem", "searchBarEntry");
+                app.Do("type Search INFY");
+                app.Do("wait INFOSYS");
+                app.Do("row 1");
+                JobSteps.Shows(app, "tap Detail", "AlertIcon");
+                JobSteps.Shows(app, "tap AlertIcon", "SelectStockLabel: INFY-EQ");
+                JobSteps.Shows(app, "tap BasedOnDropDownButton", "listViewRef");
+                JobSteps.Shows(app, "row 1", "BasedOnDropDownButton: Security Last trade Price");
+                app.Do("tap >=");
+                JobSteps.Toasts(app, "tap SubmitButton", "toast: Please enter a value.");
+                app.Do("type ValueEntry 1900");
+                JobSteps.Toasts(app, "tap SubmitButton", "toast: Please select phone number or email.");
+                app.Do("tap MailCheckbox");
+                JobSteps.Toasts(app, "tap SubmitButton", " created successfully.");
+                JobSteps.Waits(app, "INFY-EQ | NSE | (icon) | (icon) | Last Traded Price");
+                var alert = app.Backend.Store.Users["TEST1"].Alerts.Single();
+                Assert.Equal(("1900", "open"), ((string)alert["Target"], (string)alert["Status"]));
+
+                JobSteps.Shows(app, "row 1", "alertIdLabel: Alert Id: " + alert["ATMNumbr"]);
+                app.Do("type ValueEntry 1950");
+                JobSteps.Toasts(app, "tap SubmitButton", "toast: Alert modified successfully.");
+                JobSteps.Waits(app, "Last Traded Price");
+                Assert.Equal("1950", (string)alert["Target"]);
+
+                JobSteps.Shows(app, "row 1", "alertIdLabel");
+                JobSteps.Shows(app, "tap CloseButton", "Delete alert");
+                app.Do("tap Ok");
+                JobSteps.Waits(app, "(AlertView)");
+                Assert.Equal("cancelled", (string)alert["Status"]);
+            }
+        }
+    }
+}
