@@ -51,11 +51,13 @@ namespace TradeServer
         /// <summary>
         /// The broker's calls on scrips of the user's exchanges: each priced at its scrip's close,
         /// target and stop loss at the seeded percentages from there, and the return still expected
-        /// from the last price to the target.
+        /// from the last price to the target. Asked for a kind of call (the dashboard's tile), each
+        /// comes as a row of subject and description.
         /// </summary>
         private JToken ResearchCalls(Call c)
         {
             JArray calls = new JArray();
+            List<JObject> tile = new List<JObject>();
             foreach (JToken r in st.Seed["researchCalls"])
             {
                 Scrip s = st.Find((string)r["exch"], (string)r["token"]);
@@ -71,8 +73,15 @@ namespace TradeServer
                     ["stoploss"] = s.Round(s.Close * (1 - sign * (double)r["stoploss"] / 100)), ["expected_result_per"] = Math.Round(sign * (target - s.Ltp) / s.Ltp * 100, 2),
                     ["target_date"] = DateTime.Today.AddDays((double)r["days"]).AddHours(15.5).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
                 });
+                JObject call = (JObject)calls.Last;
+                tile.Add(new JObject
+                {
+                    ["subject"] = r["side"] + " " + s.Tsym + " @ " + s.P(s.Close),
+                    ["description"] = "Target " + s.P((double)call["target_price"]) + ", stop loss " + s.P((double)call["stoploss"]) + ", by "
+                        + DateTime.Today.AddDays((double)r["days"]).ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture)
+                });
             }
-            return Ok(new JObject { ["researchCalls"] = calls });
+            return Str(c.Req, "type").Length > 0 ? Rows(tile) : Ok(new JObject { ["researchCalls"] = calls });
         }
 
         private static bool Matches(string exch, string wanted)

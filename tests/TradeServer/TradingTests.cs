@@ -106,6 +106,11 @@ namespace Tests.TradeServer
             Assert.Equal(tcs.Round(tcs.Close * 1.08), call.target_price);
             Assert.Equal(Math.Round((call.target_price.Value - tcs.Ltp) / tcs.Ltp * 100, 2), call.expected_result_per);
             Assert.Equal(DateTime.Today.AddDays(30).ToString("dd-MMM-yyyy"), call.TargetDate);
+
+            var tile = live.Await<ObservableCollection<OmneResearchCallModel>>(done => ZenberixResearchCallService.GetResearchCalls("Trading Calls", done));
+            Assert.Equal(1, tile.Item2);
+            Assert.Equal("BUY TCS-EQ @ " + tcs.P(tcs.Close), tile.Item1.First().subject);
+            Assert.StartsWith("Target " + tcs.P(call.target_price.Value) + ", stop loss ", tile.Item1.First().description);
         }
 
         private static JObject Order(string side, int qty, double price)
