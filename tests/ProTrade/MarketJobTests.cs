@@ -74,7 +74,7 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void MarketPageRanksTheTopGainersAndLosersOfTheExchange()
+        public void MarketPageRanksTheTopGainersAndLosersOfTheChosenBasket()
         {
             using (var app = new AppRun("phone"))
             {
@@ -87,6 +87,16 @@ namespace Tests.ProTrade
                 Assert.Contains("  " + equities + ". SBIN-EQ | NSE | STATE BANK OF INDIA | 779.00 |   | -41.00 | -5.00%\n", market);
                 Assert.Contains("  " + (equities + 1) + ". SBIN-EQ | ", market);
                 Assert.Contains("  " + (2 * equities) + ". RELIANCE-EQ | ", market);
+
+                // Another basket from the gainers' drop-down: the index's members only; the losers keep theirs.
+                app.Do("tap basketButton");
+                string sensex = app.Do("row SENSEX");
+                string gainers = sensex.Substring(0, sensex.IndexOf("Top Losers", StringComparison.Ordinal));
+                var members = store.FindIndex("SENSEX").Members;
+                Assert.Contains("button basketButton: SENSEX\n", gainers);
+                Assert.All(members, m => Assert.Matches("  [0-9]+\\. " + m.Tsym + " \\| BSE \\| ", gainers));
+                Assert.DoesNotContain("  " + (members.Count + 1) + ". ", gainers);
+                Assert.Contains("  " + (members.Count + 1) + ". ", sensex);
             }
         }
 
