@@ -255,6 +255,40 @@ namespace Tests.ProTrade
                 JobSteps.Waits(app, "CNC | COMP | 0/5 | 1,800.00");
             }
         }
+
+        [Fact]
+        public void BrokerageLinkOpensTheCalculatorForTheTicketsOrder()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                JobSteps.LogIn(app);
+                Ticket(app, "buy");
+                string shown = JobSteps.Toasts(app, "tap Brokerage", "BrokerageCalculation.jsp?sLoginId=TEST1&sAccountId=TEST11&token=");
+                Assert.Contains("&price=1850.05&qty=1&", shown);
+                Assert.Contains("&tkn=1594&prdcode=CNC&", shown);
+            }
+        }
+
+        [Fact]
+        public void ClosedMarketWarnsAndRefusesARegularOrder()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                JobSteps.LogIn(app);
+                JobSteps.Shows(app, "tap SearchbarItem", "searchBarEntry");
+                app.Do("type Search USDINR");
+                app.Do("wait CDS");
+                app.Do("row 1");
+                JobSteps.Shows(app, "tap Detail", "btn_buy");
+                JobSteps.Shows(app, "tap btn_buy", "ConfirmOrderButton");
+                JobSteps.Waits(app, "QuantityEntry: \"1\"");
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "placeOrderButton");
+                JobSteps.Shows(app, "tap placeOrderButton", "CDS market is closed, the order will be an after market order.");
+                JobSteps.Toasts(app, "tap Yes", "toast: CDS market is closed, please place an after market order");
+                JobSteps.Waits(app, "placeOrderButton: Confirm buy");
+                Assert.Empty(app.Backend.Store.Orders);
+            }
+        }
     }
 
     /// <summary>
