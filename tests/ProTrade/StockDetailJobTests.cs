@@ -17,18 +17,42 @@ namespace Tests.ProTrade
             {
                 WatchlistJobTests.OpenMarketWatch(app);
                 app.Do("row 1");
-                string quote = app.Do("row 1 Detail");
+                app.Do("row 1 Detail");
+                string quote = app.Do("wait 52W High");
                 Assert.Contains("== MainPage > StockDetailLazyLoadPage (StockDetailTopView) \"RELIANCE-EQ\" ==", quote);
                 Assert.Contains("label Price_s: 2,900.00", quote);
                 Assert.Contains("label TitleLabel: 52W High\n", quote);
-                string depth = app.Do("tap DEPTH");
+                app.Do("tap DEPTH");
+                string depth = app.Do("wait 5. 25");
                 Assert.Contains("label UpperCircuit: 3190.00", depth);
                 Assert.Contains("1. 27 | 1 | 2899.95 | 2900.05 | 45 | 1", depth);
                 Assert.Contains("5. 25 | 8 | 2899.75 | 2900.25 | 43 | 8", depth);
-                string info = app.Do("tap INFO");
+                app.Do("tap INFO");
+                string info = app.Do("wait Lower Circuit |");
                 Assert.Contains("1. Symbol | RELIANCE-EQ | Series | EQ", info);
                 Assert.Contains("4. Upper Circuit | 3190.00 | Lower Circuit | 2610.00", info);
                 Assert.Contains("== MainPage > PageWithFooter (WatchlistView)", app.Do("back"));
+            }
+        }
+
+        [Fact]
+        public void ToolbarSearchAddsAHitToTheDefaultListAndOpensTheDetailOfAnother()
+        {
+            using (var app = new AppRun())
+            {
+                WatchlistJobTests.OpenMarketWatch(app);
+                app.Do("tap SearchbarItem");
+                app.Do("type searchBarEntry SBIN");
+                Assert.Contains("3. SBIN27JANFUT | NFO | STATE BANK OF INDIA", app.Do("wait SBIN27JANFUT"));
+                app.Do("row 3 addStockBtn");
+                app.Do("row 1");
+                app.Do("tap detailButton");
+                Assert.Contains("== MainPage > StockDetailLazyLoadPage (StockDetailTopView) \"SBIN-EQ\" ==", app.Do("wait Price_s"));
+                Assert.Contains("toast: Scrip is added successfully to watchlist \"Default\"", app.Text);
+                lock (app.Backend.Store.Sync)
+                {
+                    Assert.Equal(5, app.Backend.Store.Users["TEST1"].Watchlist("Default").Count);
+                }
             }
         }
 
@@ -40,7 +64,8 @@ namespace Tests.ProTrade
                 app.LogIn();
                 app.Do("wait RELIANCE-EQ");
                 app.Do("row 1");
-                string detail = app.Do("row 1 Detail");
+                app.Do("row 1 Detail");
+                string detail = app.Do("wait 9. Upper Circuit");
                 Assert.Contains("== MainPage > StockDetailPage (DashboardView) \"RELIANCE-EQ\" ==", detail);
                 foreach (string shown in new[] { "label titleLabel: Quote", "label titleLabel: Market Depth", "label TotalBuy: 105", "1. 27 | 1 | 2899.95 | 2900.05 | 45 | 1",
                     "label titleLabel: Scrip Info", "9. Upper Circuit | 3190.00 | Lower Circuit | 2610.00", "button btn_buy: BUY" })

@@ -81,7 +81,8 @@ namespace Tests.ProTrade
                 app.Do("row 2");
                 app.Do("row 3");
                 Assert.Contains("toast: ", app.Do("row 4"));
-                Assert.Contains("Do you want to delete 3 scrips?", app.Do("tap btn_3"));
+                app.Do("tap btn_3");
+                Assert.Contains("Do you want to delete 3 scrips?", app.Do("wait Do you want"));
                 app.Do("tap positiveButton");
                 Assert.Equal(new[] { "35001" }, ServerList(app, "Default", t => t.Count == 1));
                 Assert.Contains("1. NIFTY | NFO", app.Do("wait 1. NIFTY"));
@@ -97,16 +98,18 @@ namespace Tests.ProTrade
                 app.Do("tap btn_2");
                 app.Do("row Manage Watchlist");
                 app.Do("type searchBarEntry Tech");
-                Assert.Contains("detailButton (disabled): Add", app.Do("tap doneButton"));
+                app.Do("tap doneButton");
+                Assert.Contains("detailButton (disabled): Add", app.Do("wait detailButton"));
                 app.Do("type searchBarEntry IN");
                 Assert.Contains("nodataView: Start typing", app.Do("wait 2"));
                 app.Do("type searchBarEntry ZZZZ");
                 Assert.Contains("nodataView: No data", app.Do("wait No data"));
                 app.Do("type searchBarEntry INFY");
                 Assert.Contains("1. INFY-EQ | NSE | INFOSYS LIMITED", app.Do("wait INFOSYS"));
-                string added = app.Do("row 1 addStockBtn");
-                Assert.Contains("toast: Scrip is added successfully to watchlist \"Tech\"", added);
+                app.Do("row 1 addStockBtn");
                 Assert.Equal(new[] { "1594" }, ServerList(app, "Tech", t => t.Count == 1));
+                app.Do("wait 1");
+                Assert.Contains("toast: Scrip is added successfully to watchlist \"Tech\"", app.Text);
                 app.Do("tap backButton");
                 Assert.Contains("button: Tech", app.Do("wait button: Tech"));
             }
@@ -128,9 +131,26 @@ namespace Tests.ProTrade
                 {
                     Assert.Equal("Banks", app.Backend.Store.Users["TEST1"].DefaultWatchlist);
                 }
-                string left = app.Do("tap backButton");
+                app.Do("tap backButton");
+                string left = app.Do("wait HDFCBANK");
+                Assert.Contains("button: Banks", left);
                 Assert.DoesNotContain("button: Default", left);
-                Assert.Contains("HDFCBANK", app.Do("wait HDFCBANK"));
+            }
+        }
+
+        [Fact]
+        public void IndexAndHoldingSegmentsListTheIndexMembersAndTheHoldings()
+        {
+            using (var app = new AppRun())
+            {
+                OpenMarketWatch(app);
+                string index = app.Do("tap Index Watch");
+                Assert.Matches("1. TCS-EQ[^\n]*\n *2. RELIANCE-EQ[^\n]*\n *3. SBIN-EQ[^\n]*\n *4. HDFCBANK-EQ[^\n]*\n *5. INFY-EQ", index);
+                Assert.Contains("toast: ", app.Do("tap btn_1"));
+                app.Do("tap Holding Watch");
+                string holdings = app.Do("wait 2. INFY-EQ");
+                Assert.Contains("1. RELIANCE-EQ | NSE", holdings);
+                Assert.DoesNotContain("  3. ", holdings);
             }
         }
 
