@@ -5,24 +5,26 @@ using Xunit;
 namespace Tests.ProTrade
 {
     /// <summary>
-    /// The broker's research calls as a phone user reaches them: the Research menu item, a tab per
-    /// category, a call's menu that opens the order ticket for its scrip.
+    /// The broker's research calls as a phone user reaches them: the home's recommendation tile, the
+    /// research page it opens with a tab per category, a call's menu that opens the order ticket.
     /// </summary>
     public class ResearchJobTests
     {
         [Fact]
-        public void ResearchListsTheCallsByCategoryAndACallsBuyOpensTheOrderTicketForItsScrip()
+        public void HomeTileListsTheCallsAndOpensThemByCategoryWhereACallsBuyOpensTheOrderTicket()
         {
             using (var app = new AppRun("phone"))
             {
                 app.LogIn();
-                app.Do("menu");
-                string research = app.Do("tap Research");
                 JObject[] calls;
                 lock (app.Backend.Store.Sync)
                 {
                     calls = app.Backend.Store.Seed["researchCalls"].Cast<JObject>().ToArray();
                 }
+                string[] subjects = calls.Select(c => (string)c["side"] + " " + app.Backend.Store.Scrips.First(s => s.Token == (string)c["token"] && s.Exch == (string)c["exch"]).Tsym + " @ ").ToArray();
+                string tile = app.Do("wait " + subjects[0].Trim());
+                Assert.All(subjects, subject => Assert.Contains("label: " + subject, tile));
+                string research = app.Do("tap TableLayout");
                 foreach (var category in calls.GroupBy(c => (string)c["category"]))
                 {
                     Assert.Contains("button: " + category.Key.ToUpperInvariant() + " (" + category.Count() + ")\n", research);
