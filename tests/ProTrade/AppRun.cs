@@ -72,6 +72,19 @@ namespace Tests.ProTrade
         }
 
         /// <summary>
+        /// The screen once done holds for it, read again each second for up to 20 s: a reply may land after a command's screen.
+        /// </summary>
+        public string Settled(Func<string, bool> done)
+        {
+            string screen = Do("wait 1");
+            for (int i = 0; i < 20 && !done(screen); i++)
+            {
+                screen = Do("wait 1");
+            }
+            return screen;
+        }
+
+        /// <summary>
         /// TEST1 signs in with the one-time password the stand-in mailed, and the main page shows.
         /// </summary>
         public string LogIn()

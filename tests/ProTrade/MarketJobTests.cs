@@ -49,23 +49,29 @@ namespace Tests.ProTrade
                 }
                 app.LogIn();
                 app.Do("menu");
-                Assert.Contains("Exchange status", app.Do("tap Market"));
+                app.Do("tap Market");
+                app.Do("wait Exchange status");
 
-                string nse = app.Do("tap Exchange message");
+                app.Do("tap Exchange message");
                 string[] nseMessages = Messages(app, m => (string)m["exch"] == "NSE");
                 Assert.Equal(2, nseMessages.Length);
+                string nse = app.Do("wait " + nseMessages[1]);
                 Assert.Contains("1. " + nseMessages[0] + " | ", nse);
-                Assert.Contains("2. " + nseMessages[1] + " | ", nse);
-                Assert.Contains("1. " + Messages(app, m => (string)m["exch"] == "BSE").Single() + " | ", app.Do("tap BSE"));
-                Assert.DoesNotContain("1. ", app.Do("tap CDS"));
+                string bse = Messages(app, m => (string)m["exch"] == "BSE").Single();
+                app.Do("tap BSE");
+                Assert.Contains("1. " + bse + " | ", app.Do("wait " + bse));
+                app.Do("tap CDS");
+                Assert.DoesNotContain("1. ", app.Settled(screen => !screen.Contains("1. ")));
                 app.Do("back");
 
                 // "PreOpen" ends in "open" too: the pre-open branch comes first.
-                Assert.Matches("  1\\. .*Normal \\| Pre Open\n", app.Do("tap Exchange status"));
+                app.Do("tap Exchange status");
+                Assert.Matches("  1\\. .*Normal \\| Pre Open\n", app.Settled(screen => screen.Contains("Pre Open")));
                 app.Do("back");
 
-                string mine = app.Do("tap Message");
+                app.Do("tap Message");
                 string[] all = Messages(app, m => true);
+                string mine = app.Settled(screen => screen.Contains("  " + all.Length + ". "));
                 for (int i = 0; i < all.Length; i++)
                 {
                     Assert.Matches("  " + (i + 1) + "\\. " + all[i] + " \\| [0-9/]+ [0-9:]+ - [A-Z]+\n", mine);

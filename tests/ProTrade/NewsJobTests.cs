@@ -56,7 +56,13 @@ namespace Tests.ProTrade
                 app.Do("tap addFilterBtn");
                 Assert.Contains(". Banking\n", app.Do("type defaultEntry Banking"));
                 app.Do("row Banking");
-                string banks = app.Do("tap searchBtn");
+                app.Do("tap searchBtn");
+                string[] others;
+                lock (app.Backend.Store.Sync)
+                {
+                    others = app.Backend.Store.Seed["news"].Where(item => item["topics"].All(t => (string)t != "BNK")).Select(item => ". " + (string)item["headline"] + " | ").ToArray();
+                }
+                string banks = app.Settled(screen => others.All(other => !screen.Contains(other)));
                 lock (app.Backend.Store.Sync)
                 {
                     foreach (JObject item in app.Backend.Store.Seed["news"])
