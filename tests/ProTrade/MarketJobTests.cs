@@ -86,8 +86,9 @@ namespace Tests.ProTrade
             {
                 var store = app.Backend.Store;
                 MoveAndLogIn(app);
-                string market = app.Do("tap Market");
+                app.Do("tap Market");
                 int equities = store.Scrips.Count(s => s.Exch == "NSE" && !s.Derivative);
+                string market = app.Settled(screen => screen.Contains("  1. RELIANCE-EQ | ") && screen.Contains("  " + (2 * equities) + ". RELIANCE-EQ | "));
                 Assert.Contains("button basketButton: NSE\n", market);
                 Assert.Contains("  1. RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | 3,016.00 |   | 116.00 | 4.00%\n", market);
                 Assert.Contains("  " + equities + ". SBIN-EQ | NSE | STATE BANK OF INDIA | 779.00 |   | -41.00 | -5.00%\n", market);
@@ -96,9 +97,10 @@ namespace Tests.ProTrade
 
                 // Another basket from the gainers' drop-down: the index's members only; the losers keep theirs.
                 app.Do("tap basketButton");
-                string sensex = app.Do("row SENSEX");
-                string gainers = sensex.Substring(0, sensex.IndexOf("Top Losers", StringComparison.Ordinal));
+                app.Do("row SENSEX");
                 var members = store.FindIndex("SENSEX").Members;
+                string sensex = app.Settled(screen => screen.Contains("button basketButton: SENSEX\n") && !screen.Substring(0, screen.IndexOf("Top Losers", StringComparison.Ordinal)).Contains("  " + (members.Count + 1) + ". "));
+                string gainers = sensex.Substring(0, sensex.IndexOf("Top Losers", StringComparison.Ordinal));
                 Assert.Contains("button basketButton: SENSEX\n", gainers);
                 Assert.All(members, m => Assert.Matches("  [0-9]+\\. " + m.Tsym + " \\| BSE \\| ", gainers));
                 Assert.DoesNotContain("  " + (members.Count + 1) + ". ", gainers);
@@ -115,7 +117,8 @@ namespace Tests.ProTrade
                 MoveAndLogIn(app);
                 var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
                 var down = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
-                string overview = app.Do("tap Market Overview");
+                app.Do("tap Market Overview");
+                string overview = app.Settled(screen => store.Indices.Where(i => i.Seg == "nse_cm").All(i => screen.Contains(". " + i.Name + " | ")));
                 foreach (var index in store.Indices.Where(i => i.Seg == "nse_cm"))
                 {
                     int n = index.Members.Count, adv = index.Members.Count(m => m == up), dec = index.Members.Count(m => m == down);
@@ -125,14 +128,16 @@ namespace Tests.ProTrade
                 Assert.DoesNotContain("SENSEX", overview);
 
                 app.Do("row Nifty 50");
-                string members = app.Do("tap Constituents");
+                app.Do("tap Constituents");
+                string members = app.Settled(screen => screen.Contains("-- popup WidgetPopup --") && screen.Contains(". " + store.FindIndex("Nifty 50").Members.Last().Tsym + " | NSE"));
                 Assert.Contains("-- popup WidgetPopup --\nlabel titleLabel: Nifty 50\n", members);
                 foreach (var member in store.FindIndex("Nifty 50").Members)
                 {
                     Assert.Contains(". " + member.Tsym + " | NSE | " + member.Ltp.ToString("N2", new CultureInfo("en-IN")) + " | ", members);
                 }
                 app.Do("back");
-                Assert.Contains("  1. SENSEX | ", app.Do("tap BSE"));
+                app.Do("tap BSE");
+                Assert.Contains("  1. SENSEX | ", app.Settled(screen => screen.Contains("  1. SENSEX | ")));
             }
         }
 
@@ -141,8 +146,10 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("tablet"))
             {
-                string home = app.LogIn();
-                string bse = app.Do("tap BSE");
+                app.LogIn();
+                string home = app.Settled(screen => app.Backend.Store.Indices.Where(i => i.Seg == "nse_cm").All(i => screen.Contains(". " + i.Name + " | ")));
+                app.Do("tap BSE");
+                string bse = app.Settled(screen => app.Backend.Store.Indices.Where(i => i.Seg != "nse_cm").All(i => screen.Contains(". " + i.Name + " | ")));
                 string bseIndices = bse.Substring(bse.IndexOf("Indices", StringComparison.Ordinal));
                 lock (app.Backend.Store.Sync)
                 {
@@ -163,7 +170,8 @@ namespace Tests.ProTrade
                 app.Do("menu");
                 app.Do("tap Market");
                 app.Do("menu");
-                Assert.Contains("label DisplaySymbolName: SENSEX\n", app.Do("tap Home"));
+                app.Do("tap Home");
+                Assert.Contains("label DisplaySymbolName: SENSEX\n", app.Settled(screen => screen.Contains("label DisplaySymbolName: SENSEX\n")));
             }
         }
     }
