@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.ProTrade
@@ -17,12 +18,20 @@ namespace Tests.ProTrade
     {
         // Started and stopped off the test thread, which may carry a headless platform's main-thread context.
         public readonly Tests.TradeServer.Backend Backend = Task.Run(() => new Tests.TradeServer.Backend()).Result;
-        readonly Process host;
+        readonly string idiom;
+        Process host;
         readonly StringBuilder output = new StringBuilder();
         readonly string preferences = Path.Combine(Path.GetTempPath(), "protrade-jobs-" + Guid.NewGuid().ToString("N") + ".json");
 
         public AppRun(string idiom = "phone")
         {
+            this.idiom = idiom;
+            Start("== LoginPage");
+        }
+
+        void Start(string first)
+        {
+            int from = Text.Length;
             var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "ProTrade.Host.dll"))
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
@@ -39,7 +48,24 @@ namespace Tests.ProTrade
             host.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
             host.BeginOutputReadLine();
             host.BeginErrorReadLine();
-            Until(() => Text.Contains("== LoginPage"), "the login page");
+            Until(() => Text.IndexOf(first, from, StringComparison.Ordinal) >= 0, first);
+        }
+
+        /// <summary>
+        /// The app closed and opened again on the same device, with what it saved.
+        /// </summary>
+        public void Restart()
+        {
+            Quit();
+            Start("== ");
+        }
+
+        /// <summary>
+        /// A value the app saved in its preferences.
+        /// </summary>
+        public string Saved(string key)
+        {
+            return (string)JObject.Parse(File.ReadAllText(preferences))[key];
         }
 
         public string Text
@@ -58,15 +84,16 @@ namespace Tests.ProTrade
         }
 
         /// <summary>
-        /// One command; returns what the host printed for it (the echo, any toast, the screen).
+        /// One command; returns what the host printed for it (the echo, any toast, the screen), once it shows expect.
         /// </summary>
-        public string Do(string command)
+        public string Do(string command, string expect = "\n== ")
         {
             int from = Text.Length;
             host.StandardInput.WriteLine(command);
             host.StandardInput.Flush();
             string echo = "> " + command;
-            Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0, echo);
+            Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0
+                && Text.IndexOf(expect, Text.IndexOf(echo, from, StringComparison.Ordinal) + echo.Length, StringComparison.Ordinal) >= 0, echo + " showing " + expect);
             Thread.Sleep(300);
             return Text.Substring(Text.IndexOf(echo, from, StringComparison.Ordinal));
         }
@@ -102,19 +129,24 @@ namespace Tests.ProTrade
             return Do("tap SigninButton");
         }
 
+        void Quit()
+        {
+            if (!host.HasExited)
+            {
+                host.StandardInput.WriteLine("quit");
+                host.StandardInput.Close();
+                if (!host.WaitForExit(10000))
+                {
+                    host.Kill(true);
+                }
+            }
+        }
+
         public void Dispose()
         {
             try
             {
-                if (!host.HasExited)
-                {
-                    host.StandardInput.WriteLine("quit");
-                    host.StandardInput.Close();
-                    if (!host.WaitForExit(10000))
-                    {
-                        host.Kill(true);
-                    }
-                }
+                Quit();
             }
             finally
             {

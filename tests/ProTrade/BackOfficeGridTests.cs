@@ -34,7 +34,7 @@ namespace Tests.ProTrade
         [Fact]
         public void BillReportShowsEveryColumnUnderTheHeaderItsPieceBuildsWithTheRowValues()
         {
-            Application.Current = new Application();
+            Application.Current = Application.Current ?? new Application();
             Application.Current.Resources["SimplePositiveEnabledButtonStyle"] = new Style(typeof(Button));
             var bill = new BOYearBillModel
             {
