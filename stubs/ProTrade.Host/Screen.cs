@@ -218,7 +218,10 @@ namespace ProTrade.Host
                         names[child] = f.Name;
         }
 
-        public string Name(Element e) => names.TryGetValue(e, out var n) ? n : e.StyleId ?? e.AutomationId;
+        public string Name(Element e) => names.TryGetValue(e, out var n) ? n : e.StyleId ?? e.AutomationId ?? (e is Switch || e is CheckBox ? LabelBefore(e) : null);
+
+        // An unnamed toggle goes by the label just before it in its layout.
+        static string LabelBefore(Element e) => e.Parent is Layout<View> layout && layout.Children.IndexOf((View)e) is int i && i > 0 ? Text(layout.Children[i - 1] as Label) : null;
 
         public static bool Tappable(Element e) => e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
