@@ -113,6 +113,7 @@ namespace TradeServer
         public void Mail(User u, string subject, string body)
         {
             Outbox.Add(new JObject { ["to"] = u.Email, ["uid"] = u.Uid, ["subject"] = subject, ["body"] = body, ["time"] = DateTime.Now });
+            Console.Error.WriteLine("mail to " + u.Uid + ": " + subject + ": " + body);
         }
 
         private Scrip NewScrip(JObject j)
