@@ -1,5 +1,6 @@
 // Stands in for touch, the keyboard and the back key: reads commands, acts on the screen, prints it after each step.
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO;
@@ -12,7 +13,7 @@ namespace ProTrade.Host
 {
     public class Touch
     {
-        const string Commands = "tap, type, pick, row, menu, back, answer, wait, quit";
+        const string Commands = "tap, type, pick, row, drag, menu, back, answer, wait, quit";
         readonly HeadlessPlatform platform;
         readonly Screen screen;
         readonly TextWriter output;
@@ -87,6 +88,7 @@ namespace ProTrade.Host
                 case "type": return Type(arg);
                 case "pick": return Pick(arg);
                 case "row": return Row(arg);
+                case "drag": return Drag(arg);
                 case "menu": return Menu();
                 case "back": return Back();
                 case "answer": return Answer(arg);
@@ -246,6 +248,22 @@ namespace ProTrade.Host
                 list.NotifyRowTapped(index, cell);
             else
                 list.NotifyRowTapped(group, index, cell);
+            return null;
+        }
+
+        // "drag N M" moves row N to row M of its list, as the list's renderer does while the list lets its rows be dragged.
+        string Drag(string arg)
+        {
+            var rows = screen.NumberedRows();
+            var n = arg.Split(' ').Select(x => int.TryParse(x, out var i) ? i - 1 : -1).ToArray();
+            if (n.Length != 2 || n.Any(i => i < 0 || i >= rows.Count) || rows[n[0]].List != rows[n[1]].List || rows[n[0]].Group >= 0)
+                return "drag row N to row M of the same list (" + rows.Count + " rows)";
+            if (!(rows[n[0]].List is HSListView list && list.isDraggableEnabled))
+                return "row " + (n[0] + 1) + " can't be dragged";
+            var items = (IList)list.ItemsSource;
+            var item = items[rows[n[0]].Index];
+            items.RemoveAt(rows[n[0]].Index);
+            items.Insert(rows[n[1]].Index, item);
             return null;
         }
 

@@ -155,6 +155,25 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void ReorderedRowsAreSavedOnTheServerAndShownAfterTheReload()
+        {
+            using (var app = new AppRun())
+            {
+                OpenMarketWatch(app);
+                Assert.Contains("? row 1 can't be dragged", app.Do("drag 1 3"));
+                app.Do("tap btn_2");
+                app.Do("row Reorder");
+                app.Do("wait RELIANCE INDUSTRIES LTD | (icon)");
+                Assert.Matches("1. SBIN-EQ[^\n]*\n *2. INFY-EQ[^\n]*\n *3. RELIANCE-EQ[^\n]*\n *4. NIFTY", app.Do("drag 1 3"));
+                app.Do("tap btn_3");
+                Assert.Equal(new[] { "3045", "1594", "2885", "35001" }, ServerList(app, "Default", t => t[0] == "3045"));
+                string saved = app.Settled(s => s.Contains("STATE BANK OF INDIA | 8") && app.Text.Contains("toast: Watchlist reordered."));
+                Assert.Matches("1. SBIN-EQ[^\n]*\n *2. INFY-EQ[^\n]*\n *3. RELIANCE-EQ[^\n]*\n *4. NIFTY", saved);
+                Assert.Contains("toast: Watchlist reordered.", app.Text);
+            }
+        }
+
+        [Fact]
         public void SortingOrdersTheShownRowsAndLeavesTheServerOrder()
         {
             using (var app = new AppRun())
