@@ -38,7 +38,7 @@ namespace TradeServer
             }))), "user/spread/orderhistory");
             Add(Auth.Session, ModifySpread, "user/spread/modify");
             Add(Auth.Session, c => Spread(c).Where(o => o.Live).ToList() is List<Order> live && live.Count > 0
-                ? Ok(new JObject { ["Result"] = live.Select(o => { st.Cancel(o); return o.Spread; }).First() }) : No("Spread order not open"), "user/spread/cancel");
+                ? Ok(new JObject { ["Result"] = live.Select(o => { st.Cancel(o); return o.Spread; }).ToList()[0] }) : No("Spread order not open"), "user/spread/cancel");
 
             Add(Auth.Session, PlaceExercise, "PlaceDelExOrder");
             Add(Auth.Session, c => Exercise(c, (e, qty) => { e["Qty"] = qty.ToString(); e["Status"] = "modified"; }), "ModifyDelExOrder");
@@ -439,12 +439,12 @@ namespace TradeServer
                 }
                 a.Merge(new JObject
                 {
-                    ["Source"] = source, ["Operation"] = Str(r, "Direction"), ["Exchange"] = index != null ? Exchange(index.Seg) : s.Exch, ["ExchSeg"] = index != null ? index.Seg : s.Seg,
+                    ["Source"] = source, ["Operation"] = Str(r, "Direction") == "l=" ? "<=" : ">=", ["Exchange"] = index != null ? Exchange(index.Seg) : s.Exch, ["ExchSeg"] = index != null ? index.Seg : s.Seg,
                     ["Symbol"] = index != null ? index.Name : s.Token, ["Tsym"] = index != null ? index.Name : s.Tsym, ["Target"] = Str(r, "Value"), ["Field"] = index != null ? "Index Value" : AlertFields[source]
                 });
             }
             c.U.Alerts.Add(a);
-            return Ok(new JObject { ["Result"] = "Alert created successfully, id " + a["ATMNumbr"] });
+            return Ok(new JObject { ["Result"] = a["ATMNumbr"] });
         }
 
         private JToken CancelAlert(Call c)
@@ -471,7 +471,7 @@ namespace TradeServer
                 return No("Invalid alert condition or value");
             }
             a["Target"] = target;
-            a["Operation"] = operation;
+            a["Operation"] = order ? operation : operation == "l=" ? "<=" : ">=";
             a["Senton"] = Str(c.Req, "Senton");
             return Ok(new JObject { ["Result"] = "Alert modified successfully" });
         }
@@ -496,7 +496,7 @@ namespace TradeServer
                         string source = (string)a["Source"];
                         double value = s == null ? index.Value : source == "TTVOLFD" ? s.Volume : source == "TTVALFD" ? s.Turnover / 100.0 : source == "SVWAP" ? s.Vwap : s.Ltp;
                         double target = double.Parse((string)a["Target"], CultureInfo.InvariantCulture);
-                        if ((string)a["Operation"] == "l=" ? value <= target : value >= target)
+                        if ((string)a["Operation"] == "<=" ? value <= target : value >= target)
                         {
                             Trigger(u, a, a["Field"] + " of " + a["Tsym"] + " reached " + value.ToString("F2", CultureInfo.InvariantCulture));
                         }

@@ -28,15 +28,16 @@ namespace Tests.ProTrade
                 app.Do("type ValueEntry 1900");
                 JobSteps.Toasts(app, "tap SubmitButton", "toast: Please select phone number or email.");
                 app.Do("tap MailCheckbox");
-                JobSteps.Toasts(app, "tap SubmitButton", " created successfully.");
-                JobSteps.Waits(app, "INFY-EQ | NSE | (icon) | (icon) | Last Traded Price");
+                string created = JobSteps.Toasts(app, "tap SubmitButton", " created successfully.");
+                JobSteps.Waits(app, "INFY-EQ | NSE | (icon) | (icon) | Last Traded Price | >= | 1900");
                 var alert = app.Backend.Store.Users["TEST1"].Alerts.Single();
+                Assert.Contains("toast: Alert " + alert["ATMNumbr"] + " created successfully.", created);
                 Assert.Equal(("1900", "open"), ((string)alert["Target"], (string)alert["Status"]));
 
                 JobSteps.Shows(app, "row 1", "alertIdLabel: Alert Id: " + alert["ATMNumbr"]);
                 app.Do("type ValueEntry 1950");
                 JobSteps.Toasts(app, "tap SubmitButton", "toast: Alert modified successfully.");
-                JobSteps.Waits(app, "Last Traded Price");
+                JobSteps.Waits(app, "Last Traded Price | >= | 1950");
                 Assert.Equal("1950", (string)alert["Target"]);
 
                 JobSteps.Shows(app, "row 1", "alertIdLabel");

@@ -1,0 +1,39 @@
+extern alias server;
+using System.Linq;
+using Xunit;
+using Order = server::TradeServer.Order;
+
+namespace Tests.ProTrade
+{
+    /// <summary>
+    /// Spread orders (two to four derivative legs) in their own book, through the host.
+    /// </summary>
+    public class SpreadJobTests
+    {
+        [Fact]
+        public void SpreadOrderShowsItsLegsAndIsCancelled()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                var store = app.Backend.Store;
+                lock (store.Sync)
+                {
+                    foreach (var (token, side, price) in new[] { ("35001", "B", 24000.0), ("35002", "S", 320.0) })
+                    {
+                        store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("NFO", token), Product = "NRML", Side = side, PriceType = "L", Validity = "DAY", Qty = 25, Price = price, Spread = "S1" });
+                    }
+                }
+                JobSteps.LogIn(app);
+                app.Do("menu");
+                JobSteps.Shows(app, "tap Spread Orders", "NFO | ");
+                string detail = JobSteps.Shows(app, "row 1", "Leg 2 Qty | 25 | Filled | 0");
+                Assert.Contains("Leg 1 | NIFTY27JANFUT | Price | 24000.00", detail);
+                Assert.Contains("Leg 2 | NIFTY27JAN24000CE | Price | 320.00", detail);
+                JobSteps.Shows(app, "tap Cancel", "Do you want to cancel this order?");
+                JobSteps.Toasts(app, "tap Yes", "toast: Order cancelled");
+                JobSteps.Waits(app, "NRML | cancelled | 0");
+                Assert.All(store.Orders, o => Assert.Equal("cancelled", o.Status));
+            }
+        }
+    }
+}
