@@ -270,7 +270,7 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void ClosedMarketWarnsAndRefusesARegularOrder()
+        public void ClosedMarketWarnsRefusesARegularOrderAndTakesAnAfterMarketOrder()
         {
             using (var app = new AppRun("phone"))
             {
@@ -287,6 +287,12 @@ namespace Tests.ProTrade
                 JobSteps.Toasts(app, "tap Yes", "toast: CDS market is closed, please place an after market order");
                 JobSteps.Waits(app, "placeOrderButton: Confirm buy");
                 Assert.Empty(app.Backend.Store.Orders);
+                JobSteps.Shows(app, "back", "switch AMO: off");
+                JobSteps.Shows(app, "tap AMO", "switch AMO: on");
+                JobSteps.Shows(app, "tap ConfirmOrderButton", "placeOrderButton: Confirm buy");
+                JobSteps.Shows(app, "tap placeOrderButton", "CDS market is closed, the order will be an after market order.");
+                JobSteps.Shows(app, "tap Yes", "| NRML | AFTER MARKET ORDER REQ RECEIVED | 1/1 |");
+                Assert.True(app.Backend.Store.Orders.Single().Amo);
             }
         }
     }
