@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -130,11 +131,14 @@ namespace ProTrade.Host
             return pages.TakeWhile(p => !(p is NavigationPage || p is MasterDetailPage || p is FlyoutPage || p is MultiPage<Page>)).SelectMany(p => screen.Reachable(p)).ToArray();
         }
 
-        Element Find(string target, Func<Element, bool> usable, Element[] among = null)
+        // "N:X" finds the Nth of the elements X finds, in the order touch reaches them.
+        Element Find(string target, Func<Element, bool> usable, Element[] among = null, int skip = 0)
         {
             var all = (among ?? Reachable()).Where(usable).ToArray();
-            return all.FirstOrDefault(e => Same(screen.Name(e), target) || Same(Screen.Text(e), target) || e is Entry en && Same(en.Placeholder, target))
-                ?? all.FirstOrDefault(e => Screen.Text(e)?.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0);
+            var nth = Regex.Match(target, @"^(\d+):(.+)$");
+            return all.Where(e => Same(screen.Name(e), target) || Same(Screen.Text(e), target) || e is Entry en && Same(en.Placeholder, target)).Skip(skip).FirstOrDefault()
+                ?? all.Where(e => Screen.Text(e)?.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0).Skip(skip).FirstOrDefault()
+                ?? (nth.Success ? Find(nth.Groups[2].Value, usable, all, int.Parse(nth.Groups[1].Value) - 1) : null);
         }
 
         static bool Same(string a, string b) => a != null && string.Equals(a.Trim(), b, StringComparison.OrdinalIgnoreCase);
