@@ -28,6 +28,7 @@ namespace ProTrade
 		Form = 1,
 		Page = 2,
 		PARENT = 3,
+		MobileSearch_scanner = 4,
 	}
 
 	/// <summary>

@@ -42,6 +42,7 @@ namespace ProTrade
     {
         public string id { get; set; }
         public string name { get; set; }
+        public string conditions { get; set; }
     }
 
     /// <summary>

@@ -48,6 +48,7 @@ namespace TradeServer
             charts["report/getindicatorsforprotrade"] = Indicators;
             AddResearch();
             AddThemes();
+            AddScanners();
         }
 
         public void Map(WebApplication app)
