@@ -60,6 +60,8 @@ namespace ProTrade
         public string DisplayName { get; set; }
         public string Unit { get; set; }
         public string Value { get; set; }
+        public string DataType { get; set; }
+        public bool IsCustom { get; set; }
     }
 
     /// <summary>
