@@ -35,5 +35,33 @@ namespace Tests.ProTrade
                 Assert.All(store.Orders, o => Assert.Equal("cancelled", o.Status));
             }
         }
+
+        [Fact]
+        public void SpreadOrderIsPlacedFromTheBookWithTwoSearchedLegs()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                JobSteps.LogIn(app);
+                app.Do("menu");
+                JobSteps.Shows(app, "tap Spread Orders", "PLACE SPREAD ORDER");
+                JobSteps.Shows(app, "tap PlaceOrder", "addLegButton");
+                foreach (string leg in new[] { "NIFTY27JANFUT", "NIFTY27JAN24000CE" })
+                {
+                    JobSteps.Shows(app, "tap addLegButton", "searchBarEntry");
+                    app.Do("type Search NIFTY");
+                    JobSteps.Waits(app, leg + " | NFO");
+                    app.Do("row " + leg + " | NFO");
+                    JobSteps.Shows(app, "tap Select", "label: " + leg);
+                }
+                app.Do("tap 2:B");
+                app.Do("type 1:Price 24000");
+                app.Do("type 2:Price 320");
+                app.Do("type quantityEntry 25");
+                JobSteps.Toasts(app, "tap placeButton", "toast: Order placed");
+                JobSteps.Waits(app, "NIFTY | 2L | DAY | 24000.00 | NRML | open | 0");
+                Assert.Equal(new[] { ("NIFTY27JANFUT", "B", 24000.0, 25), ("NIFTY27JAN24000CE", "S", 320.0, 25) },
+                    app.Backend.Store.Orders.Select(o => (o.S.Tsym, o.Side, o.Price, o.Qty)));
+            }
+        }
     }
 }
