@@ -23,6 +23,8 @@ namespace ProTrade
         private readonly Button addLegButton = new Button { Text = L10n.Localize("STOCK_SEARCH", "Search") };
         private readonly Button placeButton = new Button { Text = L10n.Localize("PLACE_SPREAD_ORDER", "Place spread order") };
 
+        private static SpreadOrderRest Service => (SpreadOrderRest)RestClient.Instance.GetSpreadOrderService();
+
         public PlaceSpreadOrder()
         {
             addLegButton.Clicked += (sender, e) =>
@@ -45,7 +47,7 @@ namespace ProTrade
         {
             if (legScrips.Count == 0)
             {
-                productPicker.ItemsSource = Utility.GetAllProductForExchange(scripModel.ExchangeName);
+                productPicker.ItemsSource = Service.GetSpreadExchangeDataDict().TryGetValue(scripModel.ExchangeName, out var segments) ? segments.Values.First() : new List<string>();
                 productPicker.SelectedIndex = productPicker.Items.Count > 0 ? 0 : -1;
             }
             var side = new Button { Text = transactionType };
@@ -98,7 +100,7 @@ namespace ProTrade
                 { "priceType", legScrips.Count + "L" },
                 { "exch", legScrips[0].ExchangeName },
                 { "product", productPicker.SelectedItem.ToString() },
-                { "orderDuration", "DAY" },
+                { "orderDuration", Service.GetSpreadRetentionTypes(legScrips[0].ExchangeName, legScrips.Count + "L")[0] },
                 { "Qty", quantity.ToString() }
             };
             for (int i = 0; i < legScrips.Count; i++)
@@ -116,7 +118,7 @@ namespace ProTrade
             }
             placeButton.IsEnabled = false;
             CustomActivityIndicatorManager.Show();
-            ((SpreadOrderRest)RestClient.Instance.GetSpreadOrderService()).PlaceSpreadOrder(order, (JObject data, int code, string message) =>
+            Service.PlaceSpreadOrder(order, (JObject data, int code, string message) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {

@@ -53,14 +53,15 @@ namespace Tests.ProTrade
                     app.Do("row " + leg + " | NFO");
                     JobSteps.Shows(app, "tap Select", "label: " + leg);
                 }
+                Assert.Contains("picker productPicker: NRML [NRML|MIS]\n", JobSteps.Waits(app, "picker productPicker: NRML"));
                 app.Do("tap 2:B");
-                app.Do("type 1:Price 24000");
-                app.Do("type 2:Price 320");
+                app.Do("type 1:Price 26000");
+                app.Do("type 2:Price 290");
                 app.Do("type quantityEntry 25");
                 JobSteps.Toasts(app, "tap placeButton", "toast: Order placed");
-                JobSteps.Waits(app, "NIFTY | 2L | DAY | 24000.00 | NRML | open | 0");
-                Assert.Equal(new[] { ("NIFTY27JANFUT", "B", 24000.0, 25), ("NIFTY27JAN24000CE", "S", 320.0, 25) },
-                    app.Backend.Store.Orders.Select(o => (o.S.Tsym, o.Side, o.Price, o.Qty)));
+                JobSteps.Waits(app, "NIFTY | 2L | IOC | 26000.00 | NRML | complete | 25");
+                Assert.Equal(new[] { ("NIFTY27JANFUT", "B", 26000.0, 25, "IOC"), ("NIFTY27JAN24000CE", "S", 290.0, 25, "IOC") },
+                    app.Backend.Store.Orders.Select(o => (o.S.Tsym, o.Side, o.Price, o.Qty, o.Validity)));
             }
         }
     }
