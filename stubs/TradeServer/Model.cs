@@ -220,7 +220,7 @@ namespace TradeServer
     public sealed class Order
     {
         public string Id, Uid, Account, Product, Side, PriceType, Validity, Status, RejReason = "--", ExchOrdId = "", Parent = "", Leg = "", Source = "MOB",
-            Remarks = "NA", GtdDate = "NA", ModifiedBy = "--", RequestId, Spread;
+            Remarks = "NA", GtdDate = "NA", ModifiedBy = "--", RequestId, Spread, SpreadType;
         public Scrip S;
         public int Qty, Filled, DiscQty, Cancelled;
         public double Price, Trigger, AvgPrice, Target, StopLoss, CoverPercent;

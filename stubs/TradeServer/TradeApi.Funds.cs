@@ -275,7 +275,7 @@ namespace TradeServer
             {
                 Uid = c.U.Uid, Account = c.S.Account, S = st.Find(exch, Str(c.Req, "TokenNo" + Leg(i))), Product = Str(c.Req, "product"), Side = Side(Str(c.Req, "Transtype" + Leg(i))),
                 PriceType = Num(c.Req, "Price" + Leg(i)) > 0 ? "L" : "MKT", Validity = Str(c.Req, "orderDuration") == "IOC" ? "IOC" : "DAY", Qty = (int)Num(c.Req, "Qty"),
-                Price = Num(c.Req, "Price" + Leg(i)), Spread = id
+                Price = Num(c.Req, "Price" + Leg(i)), Spread = id, SpreadType = type
             }).ToList();
             if (type != "SP" && type != "2L" && type != "3L" && type != "4L")
             {
@@ -301,7 +301,7 @@ namespace TradeServer
             JObject row = new JObject
             {
                 ["nestOrderNumber"] = first.Spread, ["nestOrderReqid"] = first.RequestId, ["accountId"] = first.Account, ["user"] = first.Uid, ["exchSeg"] = first.S.Seg,
-                ["priceType"] = legs.Count == 2 ? "2L" : legs.Count + "L", ["orderDuration"] = first.Validity, ["product"] = first.Product, ["status"] = status,
+                ["priceType"] = first.SpreadType ?? (legs.Count == 2 ? "2L" : legs.Count + "L"), ["orderDuration"] = first.Validity, ["product"] = first.Product, ["status"] = status,
                 ["secondsSinceBoe"] = ((long)(first.Placed - new DateTime(1980, 1, 1)).TotalSeconds).ToString(), ["orderGenerationType"] = "--", ["customerFirm"] = "C",
                 ["symbol"] = first.S.Token, ["text"] = legs.Select(o => o.RejReason).FirstOrDefault(r => r != "--") ?? "-", ["orderSource"] = first.Source,
                 ["exchOrderUpdateTime"] = legs.Max(o => o.Updated).ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture),

@@ -6,12 +6,12 @@ using Order = server::TradeServer.Order;
 namespace Tests.ProTrade
 {
     /// <summary>
-    /// Spread orders (two to four derivative legs) in their own book, through the host.
+    /// Spread orders (two to four derivative legs) in their own book: placed, modified and cancelled, through the host.
     /// </summary>
     public class SpreadJobTests
     {
         [Fact]
-        public void SpreadOrderShowsItsLegsAndIsCancelled()
+        public void SpreadOrderShowsItsLegsIsModifiedAndCancelled()
         {
             using (var app = new AppRun("phone"))
             {
@@ -20,7 +20,7 @@ namespace Tests.ProTrade
                 {
                     foreach (var (token, side, price) in new[] { ("35001", "B", 24000.0), ("35002", "S", 320.0) })
                     {
-                        store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("NFO", token), Product = "NRML", Side = side, PriceType = "L", Validity = "DAY", Qty = 25, Price = price, Spread = "S1" });
+                        store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("NFO", token), Product = "NRML", Side = side, PriceType = "L", Validity = "DAY", Qty = 25, Price = price, Spread = "S1", SpreadType = "SP" });
                     }
                 }
                 JobSteps.LogIn(app);
@@ -29,6 +29,14 @@ namespace Tests.ProTrade
                 string detail = JobSteps.Shows(app, "row 1", "Leg 2 Qty | 25 | Filled | 0");
                 Assert.Contains("Leg 1 | NIFTY27JANFUT | Price | 24000.00", detail);
                 Assert.Contains("Leg 2 | NIFTY27JAN24000CE | Price | 320.00", detail);
+                JobSteps.Shows(app, "tap Edit", "entry price: \"24000.00\"");
+                app.Do("type qty 50");
+                app.Do("type price 23900");
+                JobSteps.Shows(app, "tap submitButton", "Do you want to modify this order?");
+                JobSteps.Toasts(app, "tap Ok", "toast: Spread order modified successfully.");
+                JobSteps.Waits(app, "NIFTY | SP | DAY | 23900.00 | NRML | open | 0");
+                Assert.Equal(new[] { (50, 23900.0), (50, 320.0) }, store.Orders.Select(o => (o.Qty, o.Price)));
+                JobSteps.Shows(app, "row 1", "Leg 2 Qty | 50 | Filled | 0");
                 JobSteps.Shows(app, "tap Cancel", "Do you want to cancel this order?");
                 JobSteps.Toasts(app, "tap Yes", "toast: Order cancelled");
                 JobSteps.Waits(app, "NRML | cancelled | 0");
