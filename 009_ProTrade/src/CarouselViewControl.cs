@@ -1,6 +1,6 @@
 /*
  * Shows one view of ItemsSource at a time, the one at Position; a swipe along Orientation moves to
- * the next or previous one. PositionSelected is raised for every position shown, the first one
+ * the next or previous one while IsSwipingEnabled. PositionSelected is raised for every position shown, the first one
  * included once the items are set.
  */
 using System;
@@ -24,6 +24,8 @@ namespace ProTrade
         public bool AnimateTransition { get; set; }
 
         public bool MultipleView { get; set; }
+
+        public bool IsSwipingEnabled { get; set; } = true;
 
         public CarouselViewControl()
         {
@@ -52,7 +54,7 @@ namespace ProTrade
             {
                 bool along = Orientation == CarouselViewOrientation.Horizontal ? direction == SwipeDirection.Left || direction == SwipeDirection.Right : direction == SwipeDirection.Up || direction == SwipeDirection.Down;
                 int next = Position + step;
-                if (along && ItemsSource != null && next >= 0 && next < ItemsSource.Cast<object>().Count())
+                if (IsSwipingEnabled && along && ItemsSource != null && next >= 0 && next < ItemsSource.Cast<object>().Count())
                 {
                     Position = next;
                 }

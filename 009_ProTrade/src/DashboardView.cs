@@ -2,10 +2,12 @@
  * A dashboard: the widgets a config lists ({"widget_config":[{"className","title","position":
  * [x, y, width, height]}]}), each in a WidgetViewContainer placed by its proportional position.
  * The colours set before loadConfig go to every container. The widgets get the appearing and
- * disappearing of the page the dashboard is on.
+ * disappearing of the page the dashboard is on. A config whose widget_config is {"child":[{"className",
+ * "title"}]} is shown as tabs: a segment per widget above a carousel showing one widget at a time.
  */
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
@@ -18,6 +20,8 @@ namespace ProTrade
         private readonly AbsoluteLayout layout = new AbsoluteLayout();
         private readonly List<WidgetView> widgets = new List<WidgetView>();
         private readonly List<WidgetViewContainer> containers = new List<WidgetViewContainer>();
+        private SegmentControl segmentControl;
+        private CarouselViewControl carouselView;
         private Color titleColor = Color.Transparent, titleTextColor = Color.Default, iconColor = Color.Default, containerColor = Color.Transparent;
 
         public DashboardView()
@@ -76,17 +80,18 @@ namespace ProTrade
             layout.Children.Clear();
             widgets.Clear();
             containers.Clear();
-            Assembly assembly = typeof(DashboardView).GetTypeInfo().Assembly;
+            if (config["widget_config"] is JObject tabs)
+            {
+                LoadSegments((JArray)tabs["child"], nameSpace, defaultSegmentIndex);
+                return;
+            }
             foreach (JObject item in (JArray)config["widget_config"])
             {
-                string className = item["className"].ToString();
-                Type type = assembly.GetType(className.Contains(".") ? className : nameSpace + "." + className);
-                if (type == null)
+                WidgetView widget = NewWidget(item, nameSpace);
+                if (widget == null)
                 {
                     continue;
                 }
-                WidgetView widget = (WidgetView)Activator.CreateInstance(type);
-                widget.WidgetConfig = item;
                 WidgetViewContainer container = getWidgetVC(item["title"] != null, item["title"]?.ToString(), item["icon"]?.ToString());
                 container.SetWidget(widget);
                 JArray position = item["position"] as JArray;
@@ -94,8 +99,62 @@ namespace ProTrade
                 AbsoluteLayout.SetLayoutBounds(container, bounds);
                 AbsoluteLayout.SetLayoutFlags(container, AbsoluteLayoutFlags.All);
                 layout.Children.Add(container);
-                widgets.Add(widget);
             }
+        }
+
+        private WidgetView NewWidget(JObject item, string nameSpace)
+        {
+            string className = item["className"]?.ToString() ?? "";
+            Type type = typeof(DashboardView).GetTypeInfo().Assembly.GetType(className.Contains(".") ? className : nameSpace + "." + className);
+            if (type == null)
+            {
+                return null;
+            }
+            WidgetView widget = (WidgetView)Activator.CreateInstance(type);
+            widget.WidgetConfig = item;
+            widgets.Add(widget);
+            return widget;
+        }
+
+        /// <summary>
+        /// The tabbed form: a tap on a segment turns the carousel to its widget, and a swipe of the
+        /// carousel selects the segment of the widget shown.
+        /// </summary>
+        private void LoadSegments(JArray tabs, string nameSpace, int selected)
+        {
+            segmentControl = new SegmentControl { HorizontalOptions = LayoutOptions.FillAndExpand };
+            carouselView = new CarouselViewControl { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
+            var pages = new ObservableCollection<View>();
+            foreach (JObject item in tabs)
+            {
+                WidgetView widget = NewWidget(item, nameSpace);
+                if (widget != null)
+                {
+                    segmentControl.AddSegment(item["title"]?.ToString());
+                    pages.Add(widget);
+                }
+            }
+            segmentControl.SelectedSegmentChanged += (sender, index) => carouselView.Position = index;
+            carouselView.PositionSelected += (sender, index) => segmentControl.SelectedSegment = index;
+            carouselView.ItemsSource = pages;
+            setSelectedSegmentIndex(selected);
+            Content = new StackLayout { Spacing = 0, Children = { segmentControl, carouselView } };
+        }
+
+        public SegmentControl GetSegmentControl()
+        {
+            return segmentControl;
+        }
+
+        public CarouselViewControl getCarouselViewControl()
+        {
+            return carouselView;
+        }
+
+        public void setSelectedSegmentIndex(int index)
+        {
+            segmentControl.SelectedSegment = index;
+            carouselView.Position = index;
         }
 
         public List<WidgetView> GetAllDashboardWidgets()
