@@ -2,6 +2,7 @@
  * Gives view models a PropertyChanged event and a helper that raises it for a named property.
  */
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 
 namespace ProTrade
 {
@@ -13,7 +14,7 @@ namespace ProTrade
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public void OnPropertyChanged(string propertyName)
+        public void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             // Returns quietly when nothing has subscribed yet.
             if (PropertyChanged == null)

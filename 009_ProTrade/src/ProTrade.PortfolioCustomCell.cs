@@ -7,6 +7,8 @@
 #pragma warning disable 1591
 
 namespace ProTrade {
+    using global::Xamarin.Forms;
+    using global::Xamarin.Forms.Xaml;
     
     
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("/Users/gitlab/builds/stBR5QL3/0/welvirix/protrade/ProTrade/Portfolio/PortfolioCustomCell.xaml")]
