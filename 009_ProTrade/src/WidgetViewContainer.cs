@@ -31,6 +31,11 @@ namespace ProTrade
             ((StackLayout)frame.Content).Children.Add(widget);
         }
 
+        public void hideAllActions()
+        {
+            iconLabel.IsVisible = false;
+        }
+
         public void SetColors(Color titleColor, Color titleTextColor, Color iconColor, Color containerColor)
         {
             titleBar.BackgroundColor = titleColor;

@@ -23,7 +23,7 @@ namespace ProTrade {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WidgetViewContainerWithSegment : WidgetView {
         private DashboardView dashboardView;
-        private IDashboardViewDelegate iDashboardViewDelegate;
+        private DashboardView iDashboardViewDelegate;
         public SegmentControl SegementControls;
         public CarouselViewControl CarouselViewControl;
         private CarouselViewModel _vm;
@@ -353,7 +353,7 @@ namespace ProTrade {
                                 vc.hideAllActions();
 
                                 WidgetView widgetView = getWidgetViews(groupElement);
-                                vc.setWidgetView(widgetView);
+                                vc.SetWidget(widgetView);
                                 widgetView.WidgetConfig = groupElement;
                                 if (segment.GetValue("divide") == null || segment.GetValue("divide").ToString().Equals("H"))
                                 {
