@@ -169,7 +169,7 @@ namespace ProTrade
 						CustomActivityIndicatorManager.Hide();
 						LoginButton.IsEnabled = true;
 
-						if (obj == CustomAlertButtonType.Firstbutton)
+						if (obj == CustomAlertButtonType.PositiveButton)
 						{
 							LoginProcess();
 						}
