@@ -54,7 +54,7 @@ namespace Tests.ProTrade
                 app.Do("tap Back Office");
                 app.Do("row Contract Notes");
                 app.Do("pick " + new DateTime(Year, 4, 1).ToString("dd/MM/yyyy") + " " + Today.AddDays(1).ToString("yyyy-MM-dd"));
-                Assert.Contains("toast: Please select a start date.", app.Do("tap SubmitButton"));
+                Assert.Contains("toast: Please select a start date.", app.Do("tap SubmitButton", "toast: Please select a start date."));
                 app.Do("pick " + Today.AddDays(1).ToString("dd/MM/yyyy") + " " + new DateTime(Year, 4, 1).ToString("yyyy-MM-dd"));
                 app.Do("pick " + new DateTime(Year, 4, 2).ToString("dd/MM/yyyy") + " " + Today.ToString("yyyy-MM-dd"));
                 app.Do("tap SubmitButton");
@@ -103,7 +103,7 @@ namespace Tests.ProTrade
                 app.Do("menu");
                 app.Do("tap Back Office");
                 app.Do("row Profit & Loss");
-                Assert.Contains("toast: Please select a valid segment.", app.Do("tap SubmitButton"));
+                Assert.Contains("toast: Please select a valid segment.", app.Do("tap SubmitButton", "toast: Please select a valid segment."));
                 app.Do("back");
 
                 string gain, isin;

@@ -17,24 +17,24 @@ namespace Tests.ProTrade
                 app.Do("wait RELIANCE | 40");
                 app.Do("row 1");
                 app.Do("tap DPHoldingdropdownButton");
-                string paused = app.Do("row 5");
+                string paused = app.Do("row 5", "button submitBtn (disabled)");
                 Assert.Contains("toast: Pledging for currency is paused for settlement", paused);
                 Assert.Contains("button submitBtn (disabled)", paused);
                 app.Do("tap DPHoldingdropdownButton");
                 app.Do("row 4");
                 app.Do("type \"Enter quantity\" 5");
-                Assert.Contains("toast: Item blocked successfully", app.Do("tap submitBtn"));
+                Assert.Contains("toast: Item blocked successfully", app.Do("tap submitBtn", "toast: Item blocked successfully"));
 
                 app.Do("menu");
                 app.Do("tap DP Holdings");
-                Assert.Contains("1. RELIANCE | 35 | 40 | CASH: | 0 | FO: | 5 | CUR: | 0", app.Do("wait FO: | 5"));
+                Assert.Contains("1. RELIANCE | 35 | 40 | CASH: | 0 | FO: | 5 | CUR: | 0", app.Do("wait FO: | 5", "1. RELIANCE | 35 | 40 | CASH: | 0 | FO: | 5 | CUR: | 0"));
                 app.Do("tap Release");
                 app.Do("wait 2");
                 app.Do("row 1");
                 app.Do("tap DPHoldingdropdownButton");
-                Assert.Contains("FreeLabel: Blocked quantity\nlabel: 5", app.Do("row 4").Replace("\r", ""));
+                Assert.Contains("FreeLabel: Blocked quantity\nlabel: 5", app.Do("row 4", "Blocked quantity").Replace("\r", ""));
                 app.Do("type \"Enter quantity\" 2");
-                Assert.Contains("toast: Item released successfully", app.Do("tap submitBtn"));
+                Assert.Contains("toast: Item released successfully", app.Do("tap submitBtn", "toast: Item released successfully"));
             }
         }
 

@@ -67,11 +67,11 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 app.LogIn();
-                Assert.Contains("withdrawalBalanceLabel: 2,50,000.00", app.Do("wait withdrawalBalanceLabel: 2,50,000.00"));
+                Assert.Contains("withdrawalBalanceLabel: 2,50,000.00", app.Do("wait withdrawalBalanceLabel: 2,50,000.00", "withdrawalBalanceLabel: 2,50,000.00"));
                 app.Do("tap FO");
-                Assert.Contains("withdrawalBalanceLabel: 1,00,000.00", app.Do("wait withdrawalBalanceLabel: 1,00,000.00"));
+                Assert.Contains("withdrawalBalanceLabel: 1,00,000.00", app.Do("wait withdrawalBalanceLabel: 1,00,000.00", "withdrawalBalanceLabel: 1,00,000.00"));
                 app.Do("tap CUR");
-                Assert.Contains("withdrawalBalanceLabel: 20,000.00", app.Do("wait withdrawalBalanceLabel: 20,000.00"));
+                Assert.Contains("withdrawalBalanceLabel: 20,000.00", app.Do("wait withdrawalBalanceLabel: 20,000.00", "withdrawalBalanceLabel: 20,000.00"));
             }
         }
 
@@ -86,13 +86,13 @@ namespace Tests.ProTrade
                 app.Do("wait AccountBlncLabel: 5,00,000.00");
                 app.Do("type TransactionEntry 1500");
                 app.Do("tap Submit");
-                Assert.Contains("DisplayMessage: FT of 1500.00 for CASH done", app.Do("wait FT of 1500.00"));
+                Assert.Contains("DisplayMessage: FT of 1500.00 for CASH done", app.Do("wait FT of 1500.00", "DisplayMessage: FT of 1500.00 for CASH done"));
 
                 app.Do("menu");
                 app.Do("tap Fund Withdraw");
                 app.Do("wait AccountBlncLabel: 2,51,500.00");
                 app.Do("type TransactionEntry 300000");
-                Assert.Contains("toast: Please enter an amount less than the withdrawable balance.", app.Do("tap Submit"));
+                Assert.Contains("toast: Please enter an amount less than the withdrawable balance.", app.Do("tap Submit", "toast: Please enter an amount less than the withdrawable balance."));
                 app.Do("tap CUR");
                 string paused = app.Do("wait BottomBarLable: Withdrawals from currency are paused");
                 Assert.Contains("button SubmitButton (disabled)", paused);
@@ -102,7 +102,7 @@ namespace Tests.ProTrade
                 app.Do("wait AccountBlncLabel: 2,51,500.00");
                 app.Do("type TransactionEntry 5000");
                 app.Do("tap Submit");
-                Assert.Contains("DisplayMessage: 5000.00 transferred from CASH to CUR", app.Do("wait transferred from CASH"));
+                Assert.Contains("DisplayMessage: 5000.00 transferred from CASH to CUR", app.Do("wait transferred from CASH", "DisplayMessage: 5000.00 transferred from CASH to CUR"));
             }
         }
 
@@ -117,18 +117,18 @@ namespace Tests.ProTrade
                 app.Do("wait AccountBlncLabel: 5,00,000.00");
                 app.Do("type TransactionEntry 2000");
                 app.Do("tap Submit");
-                Assert.Contains("DisplayMessage: LN of 2000.00 for CASH done", app.Do("wait LN of 2000.00"));
+                Assert.Contains("DisplayMessage: LN of 2000.00 for CASH done", app.Do("wait LN of 2000.00", "DisplayMessage: LN of 2000.00 for CASH done"));
 
                 app.Do("menu");
                 app.Do("tap UnLien Amount");
                 app.Do("wait AccountBlncLabel: 2,52,000.00");
                 app.Do("type TransactionEntry 3000");
                 app.Do("tap Submit");
-                Assert.Contains("messageLabel: Amount exceeds the lien that can be released", app.Do("wait messageLabel"));
+                Assert.Contains("messageLabel: Amount exceeds the lien that can be released", app.Do("wait messageLabel", "messageLabel: Amount exceeds the lien that can be released"));
                 app.Do("tap Cancel");
                 app.Do("type TransactionEntry 500");
                 app.Do("tap Submit");
-                Assert.Contains("DisplayMessage: UL of 500.00 for CASH done", app.Do("wait UL of 500.00"));
+                Assert.Contains("DisplayMessage: UL of 500.00 for CASH done", app.Do("wait UL of 500.00", "DisplayMessage: UL of 500.00 for CASH done"));
             }
         }
 
@@ -156,15 +156,15 @@ namespace Tests.ProTrade
                 app.Do("menu");
                 app.Do("tap Fund Transfer");
                 app.Do("wait AccountBlncLabel: 5,00,000.00");
-                Assert.Contains("toast: The amount should be more than zero.", app.Do("tap Submit"));
+                Assert.Contains("toast: The amount should be more than zero.", app.Do("tap Submit", "toast: The amount should be more than zero."));
                 app.Do("type TransactionEntry 500000.01");
-                Assert.Contains("toast: Please enter an amount less than the bank balance.", app.Do("tap Submit"));
+                Assert.Contains("toast: Please enter an amount less than the bank balance.", app.Do("tap Submit", "toast: Please enter an amount less than the bank balance."));
 
                 app.Do("menu");
                 app.Do("tap Inter Segment Fund");
                 app.Do("wait AccountBlncLabel: 2,50,000.00");
                 app.Do("type TransactionEntry 250000.01");
-                Assert.Contains("toast: Please enter an amount less than the balance.", app.Do("tap Submit"));
+                Assert.Contains("toast: Please enter an amount less than the balance.", app.Do("tap Submit", "toast: Please enter an amount less than the balance."));
                 lock (app.Backend.Store.Sync)
                 {
                     Assert.Empty(app.Backend.Store.Users["TEST1"].FundTxns);

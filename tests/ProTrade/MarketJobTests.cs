@@ -164,9 +164,9 @@ namespace Tests.ProTrade
                 // The header takes the chosen index when home shows again; the same index cannot fill the other slot.
                 Assert.Contains("label DisplaySymbolName: Nifty 50\n", home);
                 app.Do("row SENSEX");
-                Assert.Contains("toast: SENSEX is set as the primary index.", app.Do("tap Primary"));
+                Assert.Contains("toast: SENSEX is set as the primary index.", app.Do("tap Primary", "toast: SENSEX is set as the primary index."));
                 app.Do("row SENSEX");
-                Assert.Contains("toast: This index is already listed.", app.Do("tap Secondary"));
+                Assert.Contains("toast: This index is already listed.", app.Do("tap Secondary", "toast: This index is already listed."));
                 app.Do("menu");
                 app.Do("tap Market");
                 app.Do("menu");

@@ -54,7 +54,7 @@ namespace Tests.ProTrade
                 app.Do("tap NewsIcon");
                 app.Do("wait Global");
                 app.Do("tap addFilterBtn");
-                Assert.Contains(". Banking\n", app.Do("type defaultEntry Banking"));
+                Assert.Contains(". Banking\n", app.Do("type defaultEntry Banking", ". Banking\n"));
                 app.Do("row Banking");
                 app.Do("tap searchBtn");
                 string[] others;
@@ -74,9 +74,9 @@ namespace Tests.ProTrade
                 // A filter's name is one word of letters starting with a capital.
                 app.Do("tap saveBtn");
                 app.Do("type entry Banks only");
-                Assert.Contains("toast: Please enter valid name", app.Do("tap saveBtn"));
+                Assert.Contains("toast: Please enter valid name", app.Do("tap saveBtn", "toast: Please enter valid name"));
                 app.Do("type entry Banks");
-                Assert.Contains("button: Banks\n", app.Do("tap saveBtn"));
+                Assert.Contains("button: Banks\n", app.Do("tap saveBtn", "button: Banks\n"));
             }
         }
 
@@ -103,7 +103,7 @@ namespace Tests.ProTrade
 
                 string headline = (string)app.Backend.Store.Seed["news"].First(n => n["symbols"].Any(x => (string)x == "TCS"))["headline"];
                 app.Do("row " + headline);
-                Assert.Contains("-- popup NewsPopup --", app.Do("wait web dtlWebView: body"));
+                Assert.Contains("-- popup NewsPopup --", app.Do("wait web dtlWebView: body", "-- popup NewsPopup --"));
                 Assert.Contains("label headingNew: " + headline + "\n", app.Text.Substring(app.Text.LastIndexOf("-- popup NewsPopup --", System.StringComparison.Ordinal)));
             }
         }

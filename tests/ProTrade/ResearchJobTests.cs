@@ -24,7 +24,8 @@ namespace Tests.ProTrade
                 string[] subjects = calls.Select(c => (string)c["side"] + " " + app.Backend.Store.Scrips.First(s => s.Token == (string)c["token"] && s.Exch == (string)c["exch"]).Tsym + " @ ").ToArray();
                 string tile = app.Do("wait " + subjects[0].Trim());
                 Assert.All(subjects, subject => Assert.Contains("label: " + subject, tile));
-                string research = app.Do("tap TableLayout");
+                app.Do("tap TableLayout");
+                string research = app.Settled(screen => calls.GroupBy(c => (string)c["category"]).All(category => screen.Contains("button: " + category.Key.ToUpperInvariant() + " (" + category.Count() + ")\n")) && screen.Contains("  1. "));
                 foreach (var category in calls.GroupBy(c => (string)c["category"]))
                 {
                     Assert.Contains("button: " + category.Key.ToUpperInvariant() + " (" + category.Count() + ")\n", research);
@@ -34,7 +35,7 @@ namespace Tests.ProTrade
                 Assert.Contains("  1. " + (string)first["side"] + " " + scrip.Tsym + " @ " + scrip.Close.ToString("N2") + " | ", research);
                 Assert.Contains(" | " + scrip.Round(scrip.Close * (1 + (double)first["target"] / 100)).ToString("N2") + " | ", research);
 
-                Assert.Contains(" | Buy | ", app.Do("row 1"));
+                Assert.Contains(" | Buy | ", app.Do("row 1", " | Buy | "));
                 string ticket = app.Do("tap Buy");
                 Assert.Contains("(PlaceOrderWidget)", ticket);
                 Assert.Contains("label symbol: " + scrip.Tsym + "\n", ticket);

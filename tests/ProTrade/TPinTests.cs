@@ -40,7 +40,7 @@ namespace Tests.ProTrade
                 app.Do("wait clientNameLabel: Test One");
                 app.Do("type enterTPinEntry 12345");
                 app.Do("type reEnterTPinEntry 1243");
-                Assert.Contains("The values must be the same.", app.Do("tap validateOtp"));
+                Assert.Contains("The values must be the same.", app.Do("tap validateOtp", "The values must be the same."));
                 app.Do("tap OK");
                 app.Do("type reEnterTPinEntry 1234");
                 app.Do("tap validateOtp");
@@ -51,9 +51,9 @@ namespace Tests.ProTrade
                     otp = ((string)app.Backend.Store.Outbox.Last()["body"]).Split(' ').Last();
                 }
                 app.Do("type otpEntry " + (otp == "000000" ? "111111" : "000000"));
-                Assert.Contains("toast: Invalid OTP", app.Do("tap validateOtp"));
+                Assert.Contains("toast: Invalid OTP", app.Do("tap validateOtp", "toast: Invalid OTP"));
                 app.Do("type otpEntry " + otp);
-                Assert.Contains("TPIN generated successfully.", app.Do("tap validateOtp"));
+                Assert.Contains("TPIN generated successfully.", app.Do("tap validateOtp", "TPIN generated successfully."));
             }
         }
     }
