@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
-	public partial class MainPage : MasterDetailPage, ExpandableListListner , IStockSearchListener  , HSTableViewListener<LoginAccountModel>  , NewsDetailListner , IPopupClose
+	public partial class MainPage : MasterDetailPage, ExpandableListListner , IStockSearchListener  , HSTableViewListener<LoginAccountModel>  , NewsDetailListner , IPopupClose , ScannerPageDelegate
 	{
         /// <summary>
         /// Clears the guard set in OpenSearchView first, so a new search can open again whichever
@@ -550,6 +550,7 @@ namespace ProTrade
         #region Scanner Listener methods
         public void scannerPageNavigation(WidgetView view, string title)
         {
+            ProTradeNavigation.OpenWidget(view, title);
         }
 
         #endregion

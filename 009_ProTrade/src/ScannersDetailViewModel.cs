@@ -49,7 +49,9 @@ namespace ProTrade
                     {
                         DisplayName = field["display_name"]?.ToString(),
                         Unit = field["unit"]?.ToString(),
-                        Value = field["field_name"]?.ToString()
+                        Value = field["field_name"]?.ToString(),
+                        DataType = field["data_type"]?.ToString(),
+                        IsCustom = (bool?)field["is_custom"] ?? false
                     });
                 }
                 LoadDropdownHandler?.Invoke(list);

@@ -26,6 +26,7 @@ namespace ProTrade
 
 			scannersViewModel = new ScannersViewModel();
 			BindingContext = scannersViewModel;
+			scannersListener = Application.Current.MainPage as ScannerPageDelegate;
 
 			fontIcon = FontIcon.getInstance();
 
@@ -175,12 +176,12 @@ namespace ProTrade
 			{
 				// A new row starts at every even index, so five tiles give three rows. Row height
 				// is half the grid width, which makes tiles roughly square; before the grid has
-				// been laid out Width is -1, which gives a negative height.
+				// been laid out Width is -1, so rows get no height until a later rebuild.
 				if (i % 2 == 0)
 				{
 					controlGrid.RowDefinitions.Add(new RowDefinition()
 					{
-						Height = controlGrid.Width / 2
+						Height = Math.Max(controlGrid.Width, 0) / 2
 					});
 				}
 

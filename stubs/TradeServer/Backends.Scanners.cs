@@ -13,17 +13,17 @@ namespace TradeServer
         private const double ShockPercent = 2;
         private const int AverageDays = 20, StreakDays = 3;
 
-        private static readonly (string Field, string Name, string Unit, Func<Scrip, double> Value)[] ScannerFields =
+        private static readonly (string Field, string Name, string Unit, string Type, Func<Scrip, double> Value)[] ScannerFields =
         {
-            ("ltp", "Last Price", "Rs", s => s.Ltp),
-            ("open", "Open", "Rs", s => s.Open),
-            ("high", "High", "Rs", s => s.High),
-            ("low", "Low", "Rs", s => s.Low),
-            ("close", "Previous Close", "Rs", s => s.Close),
-            ("per_change", "% Change", "%", s => s.PerChange),
-            ("volume", "Volume", "Shares", s => s.Volume),
-            ("year_high", "52 Week High", "Rs", s => s.YearHigh),
-            ("year_low", "52 Week Low", "Rs", s => s.YearLow)
+            ("ltp", "Last Price", "Rs", "double", s => s.Ltp),
+            ("open", "Open", "Rs", "double", s => s.Open),
+            ("high", "High", "Rs", "double", s => s.High),
+            ("low", "Low", "Rs", "double", s => s.Low),
+            ("close", "Previous Close", "Rs", "double", s => s.Close),
+            ("per_change", "% Change", "%", "double", s => s.PerChange),
+            ("volume", "Volume", "Shares", "int", s => s.Volume),
+            ("year_high", "52 Week High", "Rs", "double", s => s.YearHigh),
+            ("year_low", "52 Week Low", "Rs", "double", s => s.YearLow)
         };
 
         private readonly List<JObject> userScanners = new List<JObject>();
@@ -31,7 +31,7 @@ namespace TradeServer
 
         private void AddScanners()
         {
-            trkd["scanner/getsearchlist"] = c => R(Success(new JArray(ScannerFields.Select(f => new JObject { ["field_name"] = f.Field, ["display_name"] = f.Name, ["unit"] = f.Unit }))));
+            trkd["scanner/getsearchlist"] = c => R(Success(new JArray(ScannerFields.Select(f => new JObject { ["field_name"] = f.Field, ["display_name"] = f.Name, ["unit"] = f.Unit, ["data_type"] = f.Type, ["is_custom"] = true }))));
             content["api/content/scanner/getuserscanner"] = c => R(Success(new JArray(userScanners.Where(s => Same(s["name"], c.Req["name"])).Select(s => new JObject(s)))));
             content["api/content/scanner/createuserscanner"] = CreateScanner;
             content["api/content/scanner/deleteuserscanner"] = c => userScanners.FirstOrDefault(s => Same(s["id"], c.Req["id"]) && Same(s["name"], c.Req["name"])) is JObject s
@@ -71,10 +71,10 @@ namespace TradeServer
             string condition = (string)c.Req["condition"];
             if (!string.IsNullOrEmpty(condition))
             {
-                List<List<(Func<Scrip, double>, string, double)>> any = Conditions(condition);
+                List<List<(Func<Scrip, double>, string, Func<Scrip, double>)>> any = Conditions(condition);
                 return any == null
                     ? R(Code(400, "Bad conditions " + condition), 400)
-                    : R(Success(new JArray(cash.Where(s => any.Any(all => all.All(t => Holds(t.Item1(s), t.Item2, t.Item3)))).Select(s => Found(s, (string)c.Req["scanner"], "")))));
+                    : R(Success(new JArray(cash.Where(s => any.Any(all => all.All(t => Holds(t.Item1(s), t.Item2, t.Item3(s))))).Select(s => Found(s, (string)c.Req["scanner"], "")))));
             }
             switch ((string)c.Req["scanner"])
             {
@@ -131,25 +131,27 @@ namespace TradeServer
         }
 
         /// <summary>
-        /// The screener's where clause, e.g. "( ltp > 100 &amp;&amp; volume >= 5) || ( per_change &lt; -1)":
-        /// groups joined by OR, each a list of field-operator-number terms joined by AND. Null when a
+        /// The screener's where clause, e.g. "( ltp > 100 &amp;&amp; ltp >= open) || ( per_change &lt; -1)":
+        /// groups joined by OR, each a list of terms (a field, an operator, a number or a field of the
+        /// same unit) joined by AND. Null when a
         /// term or field is not understood.
         /// </summary>
-        private static List<List<(Func<Scrip, double>, string, double)>> Conditions(string where)
+        private static List<List<(Func<Scrip, double>, string, Func<Scrip, double>)>> Conditions(string where)
         {
-            List<List<(Func<Scrip, double>, string, double)>> any = new List<List<(Func<Scrip, double>, string, double)>>();
+            List<List<(Func<Scrip, double>, string, Func<Scrip, double>)>> any = new List<List<(Func<Scrip, double>, string, Func<Scrip, double>)>>();
             foreach (string group in where.Replace("%26%26", "&&").Split("||"))
             {
-                List<(Func<Scrip, double>, string, double)> all = new List<(Func<Scrip, double>, string, double)>();
+                List<(Func<Scrip, double>, string, Func<Scrip, double>)> all = new List<(Func<Scrip, double>, string, Func<Scrip, double>)>();
                 foreach (string term in group.Split("&&"))
                 {
-                    Match m = Regex.Match(term.Trim(' ', '(', ')'), @"^(\w+)\s*(>=|<=|!=|=|>|<)\s*(-?[\d.]+)$");
-                    int field = Array.FindIndex(ScannerFields, f => f.Field == m.Groups[1].Value);
-                    if (!m.Success || field < 0)
+                    Match m = Regex.Match(term.Trim(' ', '(', ')'), @"^(\w+)\s*(>=|<=|!=|==|=|>|<)\s*(-?[\d.]+|\w+)$");
+                    int field = Array.FindIndex(ScannerFields, f => f.Field == m.Groups[1].Value), other = Array.FindIndex(ScannerFields, f => f.Field == m.Groups[3].Value);
+                    double bound = 0;
+                    if (!m.Success || field < 0 || (other < 0 && !double.TryParse(m.Groups[3].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out bound)))
                     {
                         return null;
                     }
-                    all.Add((ScannerFields[field].Value, m.Groups[2].Value, double.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture)));
+                    all.Add((ScannerFields[field].Value, m.Groups[2].Value, other < 0 ? s => bound : ScannerFields[other].Value));
                 }
                 any.Add(all);
             }

@@ -1,0 +1,37 @@
+using System.Linq;
+using Xunit;
+
+namespace Tests.ProTrade
+{
+    public class ScannerJobTests
+    {
+        [Fact]
+        public void DesktopPriceShockersListTheScripsThatMovedMostFirst()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                var store = app.Backend.Store;
+                var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
+                var down = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "SBIN");
+                lock (store.Sync)
+                {
+                    up.Ltp = up.High = up.Round(up.Close * 1.03);
+                    down.Ltp = down.Low = down.Round(down.Close * 0.95);
+                }
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Scanners");
+                app.Do("wait Price Shockers");
+                app.Do("tap Price Shockers");
+                string found = app.Settled(screen => screen.Contains("-- popup WidgetPopup --") && screen.Contains("RELIANCE"));
+                Assert.Contains("label titleLabel: Price Shockers\n", found);
+                int sbin = found.IndexOf("SBIN |"), reliance = found.IndexOf("RELIANCE |");
+                Assert.True(sbin >= 0 && sbin < reliance, found);
+                Assert.Contains("Price Down", found);
+                Assert.Contains("Price Up", found);
+                Assert.Contains("-5.00%", found);
+                Assert.DoesNotContain("INFY", found);
+            }
+        }
+    }
+}
