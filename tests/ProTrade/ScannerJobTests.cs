@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tests.ProTrade
@@ -31,6 +33,37 @@ namespace Tests.ProTrade
                 Assert.Contains("Price Up", found);
                 Assert.Contains("-5.00%", found);
                 Assert.DoesNotContain("INFY", found);
+            }
+        }
+
+        [Fact]
+        public void DesktopCustomScannerListsOnlyTheScripsItsConditionsHoldFor()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                var store = app.Backend.Store;
+                var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
+                string key;
+                lock (store.Sync)
+                {
+                    up.Ltp = up.High = up.Round(up.Close * 1.01);
+                    key = (string)store.Seed["apiKeys"]["content"];
+                }
+                var saved = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/createuserscanner",
+                    "scanner_name=Gainers&name=TEST1&condition=" + Uri.EscapeDataString("( ltp > close %26%26 volume >= 0)"), "api-key", key)).Result;
+                Assert.Equal(200, saved.Code);
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Scanners");
+                app.Do("wait Gainers");
+                app.Do("tap CUSTOM");
+                string custom = app.Settled(screen => screen.Contains("label: Gainers") && !screen.Contains("label: Price Shockers"));
+                Assert.DoesNotContain("label: Price Shockers", custom);
+                app.Do("tap Gainers");
+                string found = app.Settled(screen => screen.Contains("-- popup WidgetPopup --") && screen.Contains("RELIANCE"));
+                Assert.Contains("label titleLabel: Gainers\n", found);
+                Assert.Contains("1. RELIANCE | ", found);
+                Assert.DoesNotContain("2. ", found.Substring(found.IndexOf("-- popup WidgetPopup --")));
             }
         }
     }
