@@ -31,7 +31,7 @@ namespace Tests.ProTrade
                 string info = app.Do("wait Lower Circuit |");
                 Assert.Contains("1. Symbol | RELIANCE-EQ | Series | EQ", info);
                 Assert.Contains("4. Upper Circuit | 3190.00 | Lower Circuit | 2610.00", info);
-                Assert.Contains("== MainPage > PageWithFooter (WatchlistView)", app.Do("back"));
+                Assert.Contains("== MainPage > PageWithFooter (WatchlistView)", app.Do("back", "== MainPage > PageWithFooter (WatchlistView)"));
             }
         }
 
@@ -43,11 +43,11 @@ namespace Tests.ProTrade
                 WatchlistJobTests.OpenMarketWatch(app);
                 app.Do("tap SearchbarItem");
                 app.Do("type searchBarEntry SBIN");
-                Assert.Contains("3. SBIN27JANFUT | NFO | STATE BANK OF INDIA", app.Do("wait SBIN27JANFUT"));
+                Assert.Contains("3. SBIN27JANFUT | NFO | STATE BANK OF INDIA", app.Do("wait SBIN27JANFUT", "3. SBIN27JANFUT | NFO | STATE BANK OF INDIA"));
                 app.Do("row 3 addStockBtn");
                 app.Do("row 1");
                 app.Do("tap detailButton");
-                Assert.Contains("== MainPage > StockDetailLazyLoadPage (StockDetailTopView) \"SBIN-EQ\" ==", app.Do("wait Price_s"));
+                Assert.Contains("== MainPage > StockDetailLazyLoadPage (StockDetailTopView) \"SBIN-EQ\" ==", app.Do("wait Price_s", "== MainPage > StockDetailLazyLoadPage (StockDetailTopView) \"SBIN-EQ\" =="));
                 Assert.Contains("toast: Scrip is added successfully to watchlist \"Default\"", app.Text);
                 lock (app.Backend.Store.Sync)
                 {
@@ -83,7 +83,7 @@ namespace Tests.ProTrade
             {
                 WatchlistJobTests.OpenMarketWatch(app);
                 app.Do("row 2");
-                Assert.Contains("label customHeaderLbl: SBIN-EQ", app.Do("row 2 Chart"));
+                Assert.Contains("label customHeaderLbl: SBIN-EQ", app.Do("row 2 Chart", "label customHeaderLbl: SBIN-EQ"));
                 Assert.Matches(ChartPoints, app.Do("wait setChartData"));
             }
         }
