@@ -64,8 +64,8 @@ namespace Tests.ProTrade
                     app.Backend.Store.Trade(app.Backend.Store.Find("NSE", "RELIANCE-EQ"), 2958);
                 }
                 app.Backend.Store.Tick();
-                Assert.Contains("1. RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | 2,958.00 |", app.Do("wait 2,958.00"));
-                Assert.Contains("58.00 | 2.00%", app.Do("wait 2.00%"));
+                Assert.Contains("1. RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | 2,958.00 |", app.Do("wait 2,958.00", "1. RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | 2,958.00 |"));
+                Assert.Contains("58.00 | 2.00%", app.Do("wait 2.00%", "58.00 | 2.00%"));
             }
         }
 
@@ -80,12 +80,12 @@ namespace Tests.ProTrade
                 app.Do("row 1");
                 app.Do("row 2");
                 app.Do("row 3");
-                Assert.Contains("toast: ", app.Do("row 4"));
+                Assert.Contains("toast: ", app.Do("row 4", "toast: "));
                 app.Do("tap btn_3");
-                Assert.Contains("Do you want to delete 3 scrips?", app.Do("wait Do you want"));
+                Assert.Contains("Do you want to delete 3 scrips?", app.Do("wait Do you want", "Do you want to delete 3 scrips?"));
                 app.Do("tap positiveButton");
                 Assert.Equal(new[] { "35001" }, ServerList(app, "Default", t => t.Count == 1));
-                Assert.Contains("1. NIFTY | NFO", app.Do("wait 1. NIFTY"));
+                Assert.Contains("1. NIFTY | NFO", app.Do("wait 1. NIFTY", "1. NIFTY | NFO"));
             }
         }
 
@@ -99,19 +99,19 @@ namespace Tests.ProTrade
                 app.Do("row Manage Watchlist");
                 app.Do("type searchBarEntry Tech");
                 app.Do("tap doneButton");
-                Assert.Contains("detailButton (disabled): Add", app.Do("wait detailButton"));
+                Assert.Contains("detailButton (disabled): Add", app.Do("wait detailButton", "detailButton (disabled): Add"));
                 app.Do("type searchBarEntry IN");
-                Assert.Contains("nodataView: Start typing", app.Do("wait 2"));
+                Assert.Contains("nodataView: Start typing", app.Do("wait 2", "nodataView: Start typing"));
                 app.Do("type searchBarEntry ZZZZ");
-                Assert.Contains("nodataView: No data", app.Do("wait No data"));
+                Assert.Contains("nodataView: No data", app.Do("wait No data", "nodataView: No data"));
                 app.Do("type searchBarEntry INFY");
-                Assert.Contains("1. INFY-EQ | NSE | INFOSYS LIMITED", app.Do("wait INFOSYS"));
+                Assert.Contains("1. INFY-EQ | NSE | INFOSYS LIMITED", app.Do("wait INFOSYS", "1. INFY-EQ | NSE | INFOSYS LIMITED"));
                 app.Do("row 1 addStockBtn");
                 Assert.Equal(new[] { "1594" }, ServerList(app, "Tech", t => t.Count == 1));
                 app.Do("wait 1");
                 Assert.Contains("toast: Scrip is added successfully to watchlist \"Tech\"", app.Text);
                 app.Do("tap backButton");
-                Assert.Contains("button: Tech", app.Do("wait button: Tech"));
+                Assert.Contains("button: Tech", app.Do("wait button: Tech", "button: Tech"));
             }
         }
 
@@ -123,7 +123,7 @@ namespace Tests.ProTrade
                 OpenMarketWatch(app);
                 app.Do("tap btn_2");
                 app.Do("row Manage Watchlist");
-                Assert.Contains("1. Default | (icon)", app.Do("wait Banks"));
+                Assert.Contains("1. Default | (icon)", app.Do("wait Banks", "1. Default | (icon)"));
                 app.Do("row 1 deleteButton");
                 app.Do("tap positiveButton");
                 Assert.Null(ServerList(app, "Default", t => false));
@@ -146,7 +146,7 @@ namespace Tests.ProTrade
                 OpenMarketWatch(app);
                 string index = app.Do("tap Index Watch");
                 Assert.Matches("1. TCS-EQ[^\n]*\n *2. RELIANCE-EQ[^\n]*\n *3. SBIN-EQ[^\n]*\n *4. HDFCBANK-EQ[^\n]*\n *5. INFY-EQ", index);
-                Assert.Contains("toast: ", app.Do("tap btn_1"));
+                Assert.Contains("toast: ", app.Do("tap btn_1", "toast: "));
                 app.Do("tap Holding Watch");
                 string holdings = app.Do("wait 2. INFY-EQ");
                 Assert.Contains("1. RELIANCE-EQ | NSE", holdings);
@@ -160,7 +160,7 @@ namespace Tests.ProTrade
             using (var app = new AppRun())
             {
                 OpenMarketWatch(app);
-                Assert.Contains("? row 1 can't be dragged", app.Do("drag 1 3"));
+                Assert.Contains("? row 1 can't be dragged", app.Do("drag 1 3", "? row 1 can't be dragged"));
                 app.Do("tap btn_2");
                 app.Do("row Reorder");
                 app.Do("wait RELIANCE INDUSTRIES LTD | (icon)");
