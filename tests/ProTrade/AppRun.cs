@@ -84,7 +84,8 @@ namespace Tests.ProTrade
         }
 
         /// <summary>
-        /// One command; returns what the host printed for it (the echo, any toast, the screen), once it shows expect.
+        /// One command; returns what the host printed for it (the echo, any toast, the screen), once it shows expect:
+        /// a reply that lands after the screen shows on the screen printed again each second, for up to 20 s.
         /// </summary>
         public string Do(string command, string expect = "\n== ")
         {
@@ -92,10 +93,14 @@ namespace Tests.ProTrade
             host.StandardInput.WriteLine(command);
             host.StandardInput.Flush();
             string echo = "> " + command;
-            Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0
-                && Text.IndexOf(expect, Text.IndexOf(echo, from, StringComparison.Ordinal) + echo.Length, StringComparison.Ordinal) >= 0, echo + " showing " + expect);
+            Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0, echo);
             Thread.Sleep(300);
-            return Text.Substring(Text.IndexOf(echo, from, StringComparison.Ordinal));
+            int start = Text.IndexOf(echo, from, StringComparison.Ordinal);
+            for (int i = 0; i < 20 && Text.IndexOf(expect, start + echo.Length, StringComparison.Ordinal) < 0; i++)
+            {
+                Do("wait 1");
+            }
+            return Text.Substring(start);
         }
 
         /// <summary>
