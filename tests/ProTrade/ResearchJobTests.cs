@@ -36,14 +36,16 @@ namespace Tests.ProTrade
                 Assert.Contains(" | " + scrip.Round(scrip.Close * (1 + (double)first["target"] / 100)).ToString("N2") + " | ", research);
 
                 Assert.Contains(" | Buy | ", app.Do("row 1", " | Buy | "));
-                string ticket = app.Do("tap Buy");
+                string ticket = app.Do("tap Buy", "label symbol: " + scrip.Tsym + "\n");
                 Assert.Contains("(PlaceOrderWidget)", ticket);
                 Assert.Contains("label symbol: " + scrip.Tsym + "\n", ticket);
 
                 app.Do("back");
-                string intraday = app.Do("tap INTRADAY");
+                app.Do("tap INTRADAY");
                 var only = calls.Single(c => (string)c["category"] == "intraday");
-                Assert.Contains("  1. " + (string)only["side"] + " " + app.Backend.Store.Scrips.First(s => s.Token == (string)only["token"] && s.Exch == (string)only["exch"]).Tsym + " @ ", intraday);
+                string listed = "  1. " + (string)only["side"] + " " + app.Backend.Store.Scrips.First(s => s.Token == (string)only["token"] && s.Exch == (string)only["exch"]).Tsym + " @ ";
+                string intraday = app.Settled(screen => screen.Contains(listed) && !screen.Contains("  2. "));
+                Assert.Contains(listed, intraday);
                 Assert.DoesNotContain("  2. ", intraday);
             }
         }

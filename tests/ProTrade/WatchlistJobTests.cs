@@ -144,7 +144,7 @@ namespace Tests.ProTrade
             using (var app = new AppRun())
             {
                 OpenMarketWatch(app);
-                string index = app.Do("tap Index Watch");
+                string index = app.Do("tap Index Watch", "5. INFY-EQ");
                 Assert.Matches("1. TCS-EQ[^\n]*\n *2. RELIANCE-EQ[^\n]*\n *3. SBIN-EQ[^\n]*\n *4. HDFCBANK-EQ[^\n]*\n *5. INFY-EQ", index);
                 Assert.Contains("toast: ", app.Do("tap btn_1", "toast: "));
                 app.Do("tap Holding Watch");
