@@ -89,6 +89,25 @@ namespace Tests.ProTrade
         /// </summary>
         public string Do(string command, string expect = "\n== ")
         {
+            // A screen still loading has nothing yet to tap: the step is tried again, as a user tries again a moment later.
+            for (int i = 0; ; i++)
+            {
+                string printed = Once(command, expect);
+                if (i == 20 || !Missed(printed))
+                {
+                    return printed;
+                }
+                Thread.Sleep(1000);
+            }
+        }
+
+        static bool Missed(string printed)
+        {
+            return printed.Contains("\n? nothing to ") || printed.Contains("\n? no row ") || printed.Contains("\n? no field ");
+        }
+
+        string Once(string command, string expect)
+        {
             int from = Text.Length;
             host.StandardInput.WriteLine(command);
             host.StandardInput.Flush();
@@ -96,7 +115,7 @@ namespace Tests.ProTrade
             Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0, echo);
             Thread.Sleep(300);
             int start = Text.IndexOf(echo, from, StringComparison.Ordinal);
-            for (int i = 0; i < 20 && Text.IndexOf(expect, start + echo.Length, StringComparison.Ordinal) < 0; i++)
+            for (int i = 0; i < 20 && !Missed(Text.Substring(start)) && Text.IndexOf(expect, start + echo.Length, StringComparison.Ordinal) < 0; i++)
             {
                 Do("wait 1");
             }
