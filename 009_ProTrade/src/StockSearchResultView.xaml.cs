@@ -3,7 +3,7 @@
  * item carrying a one-line summary of the requested columns, and shows the items in an
  * HSTableView, switching among the loader, the result list and the empty-state panels.
  * sendParameter must run first to store the parameters, columns and endpoint choice. The fetch
- * then runs at once on tablets, or on the next onAppearing while fromStockSearchView is set. In
+ * then runs at once on tablets and desktops, or on the next onAppearing while fromStockSearchView is set. In
  * selection mode, taps tick items into compareList, and the compare and watchlist buttons send the
  * ticked ids, or the whole result list when nothing is ticked, as a comma-separated string.
  */
@@ -123,9 +123,9 @@ namespace ProTrade
             this.columsArray = columsArray;
             this.paramDict = paramDict;
             this.isTrkd = isTrkd;
-            // Tablets fetch as soon as the parameters arrive, while phones wait for onAppearing to
-            // start the request.
-            if (DeviceInfo.Idiom == DeviceIdiom.Tablet)
+            // Tablets and desktops fetch as soon as the parameters arrive, while phones wait for
+            // onAppearing to start the request.
+            if (DeviceInfo.Idiom == DeviceIdiom.Tablet || DeviceInfo.Idiom == DeviceIdiom.Desktop)
             {
                 checkProj(paramDict);
             }

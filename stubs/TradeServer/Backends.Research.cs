@@ -199,6 +199,19 @@ namespace TradeServer
         }
 
         /// <summary>
+        /// The instrument's ratios and the fields of the screener's field list.
+        /// </summary>
+        private JObject Screened(JObject i)
+        {
+            JObject r = Ratios(i);
+            foreach (var f in ScannerFields)
+            {
+                r[f.Field] = f.Value(Of(i));
+            }
+            return r;
+        }
+
+        /// <summary>
         /// The stock screener: instruments of the country whose name holds the keyword and whose
         /// ratios meet the where clause, narrowed to the top or bottom of one column when asked,
         /// with the asked columns.
@@ -215,7 +228,7 @@ namespace TradeServer
                 return R(Fail(400, e.Message));
             }
             string keyword = (string)c.Req["keywordSearch"] ?? "", aggregate = ((string)c.Req["aggregate"] ?? "").ToLowerInvariant(), column = (string)c.Req["aggregate_col"] ?? "";
-            List<JObject> rows = Items("instruments").Where(i => Wanted((string)c.Req["country"] ?? "", i)).Select(Ratios)
+            List<JObject> rows = Items("instruments").Where(i => Wanted((string)c.Req["country"] ?? "", i)).Select(Screened)
                 .Where(r => ((string)r["company_name"] + " " + r["symbol"]).IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0).Where(where).ToList();
             if ((aggregate == "max" || aggregate == "min") && rows.Count > 0 && rows[0][column] != null)
             {

@@ -1,17 +1,28 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests.ProTrade
 {
     /// <summary>
-    /// The stock screener form of the desktop's Stocks page, filled from the stand-in's field list.
+    /// The stock screener form of the desktop's Stocks page, filled from the stand-in's field list and searched.
     /// </summary>
     public class StockSearchJobTests
     {
         [Fact]
-        public void AFilterPicksAServerFieldAndComparesItWithTheNextFieldOfItsUnit()
+        public void AFilterPicksAServerFieldComparesItWithTheNextFieldOfItsUnitAndTheSearchListsTheScripsItHoldsFor()
         {
             using (var app = new AppRun("desktop"))
             {
+                var store = app.Backend.Store;
+                string risen;
+                lock (store.Sync)
+                {
+                    foreach (var s in store.Scrips)
+                    {
+                        s.Ltp = s.Round(s.Open * (s.Symbol == "SBIN" ? 1.01 : 0.99));
+                    }
+                    risen = store.Scrips.First(s => s.Symbol == "SBIN").Name;
+                }
                 app.LogIn();
                 app.Do("menu");
                 app.Do("tap Stocks");
@@ -23,6 +34,8 @@ namespace Tests.ProTrade
                 string filter = app.Do("wait button: >=");
                 Assert.Contains("label:   Last Price\n", filter);
                 Assert.Contains("\nbutton: >=\nbutton: Open\n", filter);
+                string found = app.Do("tap SearchBtn", "Results Found");
+                Assert.Contains("label TopLabel: 1 Results Found\nlist listView:\n  1. " + risen + "\n", found);
             }
         }
     }
