@@ -14,7 +14,7 @@ namespace ProTrade.Host
 {
     public class Touch
     {
-        const string Commands = "tap, type, pick, row, drag, menu, back, answer, wait, quit";
+        const string Commands = "tap, hold, type, pick, row, drag, menu, back, answer, wait, quit";
         readonly HeadlessPlatform platform;
         readonly Screen screen;
         readonly TextWriter output;
@@ -86,6 +86,7 @@ namespace ProTrade.Host
             switch (parts[0].ToLowerInvariant())
             {
                 case "tap": return Tap(arg);
+                case "hold": return Hold(arg);
                 case "type": return Type(arg);
                 case "pick": return Pick(arg);
                 case "row": return Row(arg);
@@ -186,6 +187,17 @@ namespace ProTrade.Host
                         tap.SendTapped(area);
                     break;
             }
+            return null;
+        }
+
+        // A long press on X reaches the LongPressLabel laid over X's tap area, as that label's Android renderer passes it on.
+        string Hold(string target)
+        {
+            var e = Find(target, x => true);
+            var label = e as LongPressLabel ?? (TapArea(e) is View area ? screen.Reachable(area).OfType<LongPressLabel>().LastOrDefault() : null);
+            if (label == null)
+                return "nothing to hold called '" + target + "'";
+            label.HandleLongPress(label.Text, "LongPress");
             return null;
         }
 

@@ -66,5 +66,36 @@ namespace Tests.ProTrade
                 Assert.DoesNotContain("2. ", found.Substring(found.IndexOf("-- popup WidgetPopup --")));
             }
         }
+
+        [Fact]
+        public void DesktopLongPressDeletesACustomScannerButNoDefaultOne()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                string key;
+                lock (app.Backend.Store.Sync)
+                {
+                    key = (string)app.Backend.Store.Seed["apiKeys"]["content"];
+                }
+                foreach (string name in new[] { "Gainers", "Losers" })
+                {
+                    var saved = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/createuserscanner",
+                        "scanner_name=" + name + "&name=TEST1&condition=" + Uri.EscapeDataString("( ltp > close)"), "api-key", key)).Result;
+                    Assert.Equal(200, saved.Code);
+                }
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Scanners");
+                app.Do("wait Losers");
+                app.Do("hold Open = High/Low");
+                app.Do("hold Losers");
+                string left = app.Settled(screen => !screen.Contains("label: Losers"));
+                Assert.Contains("label: Open = High/Low", left);
+                Assert.Contains("label: Gainers", left);
+                var listed = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/getuserscanner", "name=TEST1", "api-key", key)).Result;
+                Assert.Contains("\"scanner_name\":\"Gainers\"", listed.Text);
+                Assert.DoesNotContain("Losers", listed.Text);
+            }
+        }
     }
 }
