@@ -62,7 +62,7 @@ namespace ProTrade.Host
         // What touch reaches: the top popup, else the page on top.
         public Page Top => Shown().LastOrDefault();
 
-        // Sends Disappearing/Appearing as pages leave or come on screen, as the platform's renderers do.
+        // Lays out pages that come on screen at the screen's size and sends Disappearing/Appearing as pages leave or come, as the platform's renderers do.
         public void UpdateLifecycle()
         {
             var now = Shown();
@@ -71,6 +71,7 @@ namespace ProTrade.Host
             foreach (var come in now.Where(p => !shown.Contains(p)))
             {
                 come.IsPlatformEnabled = true;
+                come.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
                 come.SendAppearing();
             }
             shown = now;
