@@ -70,12 +70,7 @@ namespace ProTrade
                 if ("SUCCESS".Equals(response["status"]?.ToString()) && response["data"] != null)
                 {
                     ObservableCollection<CustomScannerModel> created = new ObservableCollection<CustomScannerModel>();
-                    created.Add(new CustomScannerModel
-                    {
-                        id = response["data"]["id"]?.ToString(),
-                        name = response["data"]["scanner_name"]?.ToString(),
-                        conditions = response["data"]["condition"]?.ToString()
-                    });
+                    created.Add(response["data"].ToObject<CustomScannerModel>());
                     CustomScannerHandler?.Invoke(created);
                 }
                 else

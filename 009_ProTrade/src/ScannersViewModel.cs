@@ -69,12 +69,7 @@ namespace ProTrade
                     {
                         foreach (JToken scanner in (JArray)response["data"])
                         {
-                            CustomScannerModelProperty.Add(new CustomScannerModel
-                            {
-                                id = scanner["id"]?.ToString(),
-                                name = scanner["scanner_name"]?.ToString(),
-                                conditions = scanner["condition"]?.ToString()
-                            });
+                            CustomScannerModelProperty.Add(scanner.ToObject<CustomScannerModel>());
                             CustomScannerAry.Add(scanner["scanner_name"]?.ToString());
                             CustomScannerIcon.Add(FontIcon.ROUND);
                         }

@@ -41,7 +41,9 @@ namespace ProTrade
     public class CustomScannerModel
     {
         public string id { get; set; }
+        [JsonProperty("scanner_name")]
         public string name { get; set; }
+        [JsonProperty("condition")]
         public string conditions { get; set; }
     }
 

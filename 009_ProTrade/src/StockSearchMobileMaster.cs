@@ -15,6 +15,7 @@ namespace ProTrade
         {
             StockSearchMobileDetail detail = new StockSearchMobileDetail();
             stockSearchView.scannerFlag = scannerFlag;
+            stockSearchView.scannerList = scannerNames;
             stockSearchView.callbackpage = this;
             stockSearchView.sDetailPage = detail;
             stockSearchView.stockSearchDelegate = detail.resultView;

@@ -7,6 +7,30 @@ namespace Tests.ProTrade
 {
     public class ScannerJobTests
     {
+        /// <summary>
+        /// Saves TEST1's scanners on the content server as the app does, and the server's key.
+        /// </summary>
+        static string SaveScanners(AppRun app, string condition, params string[] names)
+        {
+            string key;
+            lock (app.Backend.Store.Sync)
+            {
+                key = (string)app.Backend.Store.Seed["apiKeys"]["content"];
+            }
+            foreach (string name in names)
+            {
+                var saved = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/createuserscanner",
+                    "scanner_name=" + name + "&name=TEST1&condition=" + Uri.EscapeDataString(condition), "api-key", key)).Result;
+                Assert.Equal(200, saved.Code);
+            }
+            return key;
+        }
+
+        static string Listed(AppRun app, string key)
+        {
+            return Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/getuserscanner", "name=TEST1", "api-key", key)).Result.Text;
+        }
+
         [Fact]
         public void DesktopPriceShockersListTheScripsThatMovedMostFirst()
         {
@@ -43,15 +67,11 @@ namespace Tests.ProTrade
             {
                 var store = app.Backend.Store;
                 var up = store.Scrips.First(s => s.Exch == "NSE" && s.Symbol == "RELIANCE");
-                string key;
                 lock (store.Sync)
                 {
                     up.Ltp = up.High = up.Round(up.Close * 1.01);
-                    key = (string)store.Seed["apiKeys"]["content"];
                 }
-                var saved = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/createuserscanner",
-                    "scanner_name=Gainers&name=TEST1&condition=" + Uri.EscapeDataString("( ltp > close %26%26 volume >= 0)"), "api-key", key)).Result;
-                Assert.Equal(200, saved.Code);
+                SaveScanners(app, "( ltp > close %26%26 volume >= 0)", "Gainers");
                 app.LogIn();
                 app.Do("menu");
                 app.Do("tap Scanners");
@@ -72,17 +92,7 @@ namespace Tests.ProTrade
         {
             using (var app = new AppRun("desktop"))
             {
-                string key;
-                lock (app.Backend.Store.Sync)
-                {
-                    key = (string)app.Backend.Store.Seed["apiKeys"]["content"];
-                }
-                foreach (string name in new[] { "Gainers", "Losers" })
-                {
-                    var saved = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/createuserscanner",
-                        "scanner_name=" + name + "&name=TEST1&condition=" + Uri.EscapeDataString("( ltp > close)"), "api-key", key)).Result;
-                    Assert.Equal(200, saved.Code);
-                }
+                string key = SaveScanners(app, "( ltp > close)", "Gainers", "Losers");
                 app.LogIn();
                 app.Do("menu");
                 app.Do("tap Scanners");
@@ -92,9 +102,38 @@ namespace Tests.ProTrade
                 string left = app.Settled(screen => !screen.Contains("label: Losers"));
                 Assert.Contains("label: Open = High/Low", left);
                 Assert.Contains("label: Gainers", left);
-                var listed = Task.Run(() => app.Backend.Send("pronorrivan/api/content/scanner/getuserscanner", "name=TEST1", "api-key", key)).Result;
-                Assert.Contains("\"scanner_name\":\"Gainers\"", listed.Text);
-                Assert.DoesNotContain("Losers", listed.Text);
+                string listed = Listed(app, key);
+                Assert.Contains("\"scanner_name\":\"Gainers\"", listed);
+                Assert.DoesNotContain("Losers", listed);
+            }
+        }
+
+        [Fact]
+        public void DesktopCustomScannerFormSavesTheFiltersUnderANewName()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                string key = SaveScanners(app, "( ltp > close)", "Gainers");
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Scanners");
+                app.Do("wait Gainers");
+                app.Do("tap addScannerBtn");
+                app.Do("wait AddFilterBtn");
+                app.Do("tap AddFilterBtn");
+                app.Do("wait 52 Week Low");
+                app.Do("row 1");
+                app.Do("wait button: >=");
+                app.Do("tap SearchBtn");
+                app.Do("wait Enter Scanner Name");
+                app.Do("type entry Gainers");
+                Assert.Contains("toast: Name Already Exists", app.Do("tap saveBtn", "toast:"));
+                app.Do("type entry Risers");
+                app.Do("tap saveBtn");
+                string shown = app.Settled(screen => screen.Contains("label: Risers") && !screen.Contains("-- popup"));
+                Assert.Contains("label: Gainers", shown);
+                string listed = Listed(app, key);
+                Assert.Contains("\"scanner_name\":\"Risers\",\"condition\":\"( ltp >= open)\"", listed);
             }
         }
     }
