@@ -164,7 +164,7 @@ namespace ProTrade
         /// <summary>
         /// The feed's model of the hit, with what the search told about it.
         /// </summary>
-        private static ScripModel ToScripModel(StockSearchModel hit)
+        internal static ScripModel ToScripModel(StockSearchModel hit)
         {
             ScripModel scripModel = RestClient.Instance.OmneFeeder.GetScripModels(hit.token, hit.exchange, false);
             scripModel.ExchangeName = Utility.SegmentToExchange(hit.exchange);

@@ -476,7 +476,7 @@ namespace ProTrade
                 changeButtonColor("OFF");
                 scrollview.IsVisible = false;
                 useAddFilterLabel.IsVisible = true;
-                stockSearchDelegate.clearData();
+                stockSearchDelegate?.clearData();
             }
 
         }

@@ -3,13 +3,15 @@
  * delegate. Its public calls pass country, watchlist and appear or disappear settings on to the
  * panel that handles them.
  */
+using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ProTrade
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class StocksPage : WidgetView
+	public partial class StocksPage : WidgetView, StockSearchNavDelegate
 	{
 		public StockSearchResultView getStockResultView => stockSearchResultView;
 
@@ -19,6 +21,7 @@ namespace ProTrade
 			// Named panels are only set after InitializeComponent, so the delegate link must come
 			// after it.
 			stockSearchView.stockSearchDelegate = stockSearchResultView;
+			stockSearchResultView.stockSearchNavDelegate = this;
 		}
 
 		public void EnableMultiCountry(bool value)
@@ -49,6 +52,31 @@ namespace ProTrade
 		public void WatchlistBtnNeeded(bool value)
 		{
 			stockSearchResultView.IsWatchlistBtnNeened(value);
+		}
+
+		public void stockSearchNav(object page, string name)
+		{
+			MainPage.ProTradeNavigation.OpenWidget(page, name);
+		}
+
+		/// <summary>
+		/// The screener names a stock by its company name; the symbol search finds its scrip on
+		/// the row's exchange, which opens as a toolbar search pick does.
+		/// </summary>
+		public void openStockDetailPage(string symbol, string exchange)
+		{
+			new GlobalSearchRest(false).GetGlobalSearchData(10, symbol, "ALL", null, null, null, (hits, status) =>
+			{
+				// The hits are added after this call, so they are read on the main thread.
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					StockSearchModel hit = hits?.FirstOrDefault(h => h.exchange == exchange);
+					if (hit != null)
+					{
+						MainPage.ProTradeNavigation.SelectedItem(AllStockSearchPage.ToScripModel(hit));
+					}
+				});
+			}, new Dictionary<string, StockSearchModel>());
 		}
 
 		public override void onAppearing()

@@ -4,17 +4,17 @@ using Xunit;
 namespace Tests.ProTrade
 {
     /// <summary>
-    /// The stock screener form of the desktop's Stocks page, filled from the stand-in's field list and searched.
+    /// The stock screener form of the desktop's Stocks page, filled from the stand-in's field list and searched, and a found stock opened.
     /// </summary>
     public class StockSearchJobTests
     {
         [Fact]
-        public void AFilterPicksAServerFieldComparesItWithTheNextFieldOfItsUnitAndTheSearchListsTheScripsItHoldsFor()
+        public void AFilterPicksAServerFieldComparesItWithTheNextFieldOfItsUnitTheSearchListsTheScripsItHoldsForAndARowOpensItsStock()
         {
             using (var app = new AppRun("desktop"))
             {
                 var store = app.Backend.Store;
-                string risen;
+                string risen, symbol;
                 lock (store.Sync)
                 {
                     foreach (var s in store.Scrips)
@@ -22,6 +22,7 @@ namespace Tests.ProTrade
                         s.Ltp = s.Round(s.Open * (s.Symbol == "SBIN" ? 1.01 : 0.99));
                     }
                     risen = store.Scrips.First(s => s.Symbol == "SBIN").Name;
+                    symbol = store.Scrips.First(s => s.Symbol == "SBIN" && s.Seg == "nse_cm").Tsym;
                 }
                 app.LogIn();
                 app.Do("menu");
@@ -36,6 +37,8 @@ namespace Tests.ProTrade
                 Assert.Contains("\nbutton: >=\nbutton: Open\n", filter);
                 string found = app.Do("tap SearchBtn", "Results Found");
                 Assert.Contains("label TopLabel: 1 Results Found\nlist listView:\n  1. " + risen + "\n", found);
+                app.Do("row 1");
+                Assert.Contains("label customHeaderLbl: " + symbol + "\n", app.Do("wait == MainPage > StockDetailPage", "customHeaderLbl"));
             }
         }
     }
