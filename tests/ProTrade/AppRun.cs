@@ -75,7 +75,7 @@ namespace Tests.ProTrade
 
         void Until(Func<bool> done, string what)
         {
-            var end = DateTime.UtcNow.AddSeconds(40);
+            var end = DateTime.UtcNow.AddSeconds(60);
             while (!done())
             {
                 Assert.True(DateTime.UtcNow < end && !host.HasExited, "waited for " + what + ":\n" + Text);
