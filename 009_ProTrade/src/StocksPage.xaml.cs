@@ -67,15 +67,22 @@ namespace ProTrade
 		{
 			new GlobalSearchRest(false).GetGlobalSearchData(10, symbol, "ALL", null, null, null, (hits, status) =>
 			{
-				// The hits are added after this call, so they are read on the main thread.
-				Device.BeginInvokeOnMainThread(() =>
+				if (hits == null)
 				{
-					StockSearchModel hit = hits?.FirstOrDefault(h => h.exchange == exchange);
-					if (hit != null)
+					return;
+				}
+				// The hits are added after this call, so the first on the row's exchange is taken
+				// as it comes.
+				bool opened = false;
+				hits.CollectionChanged += (sender, e) =>
+				{
+					StockSearchModel hit = e.NewItems?.OfType<StockSearchModel>().FirstOrDefault(h => h.exchange == exchange);
+					if (hit != null && !opened)
 					{
-						MainPage.ProTradeNavigation.SelectedItem(AllStockSearchPage.ToScripModel(hit));
+						opened = true;
+						Device.BeginInvokeOnMainThread(() => MainPage.ProTradeNavigation.SelectedItem(AllStockSearchPage.ToScripModel(hit)));
 					}
-				});
+				};
 			}, new Dictionary<string, StockSearchModel>());
 		}
 
