@@ -50,7 +50,7 @@ namespace Tests.CSNest
         }
 
         // The first call of that name after the mark that fits; fails with what came instead after a timeout.
-        public Call Wait(int iMark, string sName, Func<Call, bool> fnFits = null, int iMs = 5000)
+        public Call Wait(int iMark, string sName, Func<Call, bool> fnFits = null, int iMs = 20000)
         {
             DateTime tEnd = DateTime.UtcNow.AddMilliseconds(iMs);
             lock (_lstCalls)

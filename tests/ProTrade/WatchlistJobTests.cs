@@ -22,7 +22,7 @@ namespace Tests.ProTrade
         {
             app.LogIn();
             app.Do("menu");
-            app.Do("tap Market Watch");
+            app.Do("tap Market Watch", "button: Index Watch");
             return app.Do("wait RELIANCE-EQ");
         }
 
