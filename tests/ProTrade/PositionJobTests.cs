@@ -54,7 +54,9 @@ namespace Tests.ProTrade
                 JobSteps.Waits(app, "CNC |  |  | 1,850.00 | 0.00 | -0.00 | 3");
 
                 app.Do("row 1");
-                string ticket = JobSteps.Shows(app, "row 1 Square off", "QuantityEntry: \"3\"");
+                app.Do("row 1 Square off");
+                string ticket = app.Settled(screen => screen.Contains("QuantityEntry: \"3\"") && screen.Contains("orderTypeButton: Market") && screen.Contains("REVIEW SELL ORDER"));
+                Assert.Contains("QuantityEntry: \"3\"", ticket);
                 Assert.Contains("\"Square off positions\"", ticket);
                 Assert.Contains("orderTypeButton: Market", ticket);
                 Assert.Contains("REVIEW SELL ORDER", ticket);
