@@ -69,8 +69,9 @@ namespace ProTrade
                     {
                         foreach (JToken scanner in (JArray)response["data"])
                         {
-                            CustomScannerModelProperty.Add(scanner.ToObject<CustomScannerModel>());
-                            CustomScannerAry.Add(scanner["scanner_name"]?.ToString());
+                            CustomScannerModel model = scanner.ToObject<CustomScannerModel>();
+                            CustomScannerModelProperty.Add(model);
+                            CustomScannerAry.Add(model.name);
                             CustomScannerIcon.Add(FontIcon.ROUND);
                         }
                     }
