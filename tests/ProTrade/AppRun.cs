@@ -111,7 +111,7 @@ namespace Tests.ProTrade
             int from = Text.Length;
             host.StandardInput.WriteLine(command);
             host.StandardInput.Flush();
-            string echo = "> " + command;
+            string echo = "> " + command.Trim();
             Until(() => Text.IndexOf(echo, from, StringComparison.Ordinal) >= 0 && Text.IndexOf("\n== ", Text.IndexOf(echo, from, StringComparison.Ordinal), StringComparison.Ordinal) >= 0, echo);
             Thread.Sleep(300);
             int start = Text.IndexOf(echo, from, StringComparison.Ordinal);
@@ -136,7 +136,7 @@ namespace Tests.ProTrade
         }
 
         /// <summary>
-        /// TEST1 signs in with the one-time password the stand-in mailed, and the main page shows.
+        /// TEST1 signs in with the one-time password the stand-in mailed; returns once the main page shows.
         /// </summary>
         public string LogIn()
         {
@@ -150,7 +150,7 @@ namespace Tests.ProTrade
                 otp = ((string)Backend.Store.Outbox.Last()["body"]).Split(' ').Last();
             }
             Do("type OTPEntry " + otp);
-            return Do("tap SigninButton");
+            return Do("tap SigninButton", "== MainPage");
         }
 
         void Quit()

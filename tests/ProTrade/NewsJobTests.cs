@@ -16,14 +16,16 @@ namespace Tests.ProTrade
             {
                 app.LogIn();
                 app.Do("tap NewsIcon");
-                string news = app.Do("wait Global");
                 JObject[] latest;
                 lock (app.Backend.Store.Sync)
                 {
                     latest = app.Backend.Store.Seed["news"].Cast<JObject>().OrderByDescending(n => (double)n["minutes"]).ToArray();
                 }
+                string saved = "button: " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"] + "\n";
+                app.Do("wait Global");
+                string news = app.Settled(s => s.Contains(saved) && s.Contains("  " + latest.Length + ". "));
                 Assert.Contains("button: Global\n", news);
-                Assert.Contains("button: " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"] + "\n", news);
+                Assert.Contains(saved, news);
                 for (int i = 0; i < latest.Length; i++)
                 {
                     Assert.Contains("  " + (i + 1) + ". " + (string)latest[i]["headline"] + " | ", news);
@@ -32,11 +34,12 @@ namespace Tests.ProTrade
                 Assert.Contains("browser: " + app.Backend.Base + "pronorrivan/story/" + (string)latest[1]["id"] + "\n", app.Do("row 2"));
 
                 // The saved filter's terms show as chips joined by AND, and only news carrying every topic is listed.
-                string filtered = app.Do("tap " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"]);
-                Assert.Contains("label notesEntry: Information Technology\nbutton andOrBtn (disabled): AND\nlabel notesEntry: Results\n", filtered);
                 JObject[] both = latest.Where(n => n["topics"].Any(t => (string)t == "TEC") && n["topics"].Any(t => (string)t == "RES")).ToArray();
                 Assert.NotEmpty(both);
                 Assert.True(both.Length < latest.Length);
+                app.Do("tap " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"], "label notesEntry: Results\n");
+                string filtered = app.Settled(s => s.Contains("  " + both.Length + ". ") && !s.Contains("  " + (both.Length + 1) + ". "));
+                Assert.Contains("label notesEntry: Information Technology\nbutton andOrBtn (disabled): AND\nlabel notesEntry: Results\n", filtered);
                 Assert.DoesNotContain("  " + (both.Length + 1) + ". ", filtered);
                 for (int i = 0; i < both.Length; i++)
                 {
@@ -57,12 +60,12 @@ namespace Tests.ProTrade
                 Assert.Contains(". Banking\n", app.Do("type defaultEntry Banking", ". Banking\n"));
                 app.Do("row Banking");
                 app.Do("tap searchBtn");
-                string[] others;
+                ILookup<bool, string> rows;
                 lock (app.Backend.Store.Sync)
                 {
-                    others = app.Backend.Store.Seed["news"].Where(item => item["topics"].All(t => (string)t != "BNK")).Select(item => ". " + (string)item["headline"] + " | ").ToArray();
+                    rows = app.Backend.Store.Seed["news"].ToLookup(item => item["topics"].Any(t => (string)t == "BNK"), item => ". " + (string)item["headline"] + " | ");
                 }
-                string banks = app.Settled(screen => others.All(other => !screen.Contains(other)));
+                string banks = app.Settled(screen => rows[false].All(other => !screen.Contains(other)) && rows[true].All(screen.Contains));
                 lock (app.Backend.Store.Sync)
                 {
                     foreach (JObject item in app.Backend.Store.Seed["news"])
@@ -91,7 +94,8 @@ namespace Tests.ProTrade
                 app.Do("wait TCS-EQ");
                 app.Do("row TCS-EQ");
                 app.Do("tap detailButton");
-                string detail = app.Do("wait label: NEWS");
+                string headline = (string)app.Backend.Store.Seed["news"].First(n => n["symbols"].Any(x => (string)x == "TCS"))["headline"];
+                string detail = app.Do("wait label: NEWS", ". " + headline + " | ");
                 string news = detail.Substring(detail.IndexOf("label: NEWS", System.StringComparison.Ordinal));
                 lock (app.Backend.Store.Sync)
                 {
@@ -101,7 +105,6 @@ namespace Tests.ProTrade
                     }
                 }
 
-                string headline = (string)app.Backend.Store.Seed["news"].First(n => n["symbols"].Any(x => (string)x == "TCS"))["headline"];
                 app.Do("row " + headline);
                 Assert.Contains("-- popup NewsPopup --", app.Do("wait web dtlWebView: body", "-- popup NewsPopup --"));
                 Assert.Contains("label headingNew: " + headline + "\n", app.Text.Substring(app.Text.LastIndexOf("-- popup NewsPopup --", System.StringComparison.Ordinal)));
