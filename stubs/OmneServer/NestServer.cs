@@ -201,7 +201,7 @@ namespace OmneServer
             Push(oMsg, l => l.sUser != null && (l.sUser == sUser || (sAccount != null && State.dctUsers[l.sUser].ClientOverview == "Y" && State.dctUsers[l.sUser].Accounts.Contains(sAccount))));
         }
 
-        // Ends every other session of the user, telling it why.
+        // Ends every other session of the user, then tells it why: a session that logs in again on the notice stays.
         public void EndSessions(NestLink oExcept, string sUser, OMNM oMsg)
         {
             List<NestLink> lstLinks;
@@ -209,9 +209,9 @@ namespace OmneServer
                 lstLinks = _lstLinks.Where(l => l != oExcept && l.sUser == sUser).ToList();
             foreach (NestLink oLink in lstLinks)
             {
+                oLink.sUser = null;
                 if (oLink.Watches(oMsg))
                     oLink.Send(OMFrame.OMpush(oMsg));
-                oLink.sUser = null;
             }
         }
 

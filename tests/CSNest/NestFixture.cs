@@ -120,6 +120,9 @@ namespace Tests.CSNest
             int iMark = Rec.Mark();
             Nest.Login(sUser, State.dctUsers[sUser].Password, "127.0.0.1");
             Assert.Equal("Login Success", Rec.Wait(iMark, "LoginResponse").S(0));
+            // The reply to a later request on the same link shows the server holds the session's watches too.
+            Nest.GetUserDetails();
+            Rec.Wait(iMark, "SendUserDetails");
             User = sUser;
         }
 
