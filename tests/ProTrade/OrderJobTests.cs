@@ -210,7 +210,7 @@ namespace Tests.ProTrade
                 JobSteps.Shows(app, "tap Detail", "btn_buy");
                 JobSteps.Shows(app, "tap btn_buy", "ConfirmOrderButton");
                 JobSteps.Waits(app, "PriceEntry: \"72001\"");
-                JobSteps.Waits(app, "symbol: GOLD27FEBFUT");
+                JobSteps.Waits(app, "symbol: " + app.Backend.Store.Find("MCX", "42001").Tsym);
                 app.Do("type PriceEntry 90000");
                 JobSteps.Shows(app, "tap ConfirmOrderButton", "Price should be within the circuit range 64800.00 - 79200.00");
                 app.Do("tap Cancel");

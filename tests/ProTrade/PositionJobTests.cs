@@ -157,14 +157,15 @@ namespace Tests.ProTrade
                 {
                     store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("MCX", "42002"), Product = "NRML", Side = "B", PriceType = "MKT", Validity = "DAY", Qty = 1 });
                 }
+                var option = store.Find("MCX", "42002");
                 JobSteps.LogIn(app);
-                Open(app, "Positions", "GOLD | MCX | 16 FEB 27 72000 CE | NRML");
+                Open(app, "Positions", "GOLD | MCX | " + option.Expiry.Value.ToString("dd MMM yy", System.Globalization.CultureInfo.InvariantCulture).ToUpperInvariant() + " 72000 CE | NRML");
                 app.Do("row 1");
-                JobSteps.Shows(app, "row 1 Exercise", "symbolLabel: GOLD27FEB72000CE EXERCISE");
+                JobSteps.Shows(app, "row 1 Exercise", "symbolLabel: " + option.Tsym + " EXERCISE");
                 string confirm = JobSteps.Shows(app, "tap reviewButton", "(ConfirmExerciseOrderWidget)");
                 Assert.Contains("Type | EXERCISE", confirm);
                 Assert.Contains("Quantity | 1", confirm);
-                JobSteps.Shows(app, "tap placeOrderButton", "GOLD27FEB72000CE | MCX | EXERCISE | 1 | open");
+                JobSteps.Shows(app, "tap placeOrderButton", option.Tsym + " | MCX | EXERCISE | 1 | open");
                 string detail = JobSteps.Shows(app, "row 1", "(ExerciseOrderDetail)");
                 Assert.Contains("Quantity | 1 | Product | NRML", detail);
                 JobSteps.Shows(app, "tap Cancel", "Do you want to cancel this order?");

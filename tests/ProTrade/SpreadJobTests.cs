@@ -27,8 +27,8 @@ namespace Tests.ProTrade
                 app.Do("menu");
                 JobSteps.Shows(app, "tap Spread Orders", "NFO | ");
                 string detail = JobSteps.Shows(app, "row 1", "Leg 2 Qty | 25 | Filled | 0");
-                Assert.Contains("Leg 1 | NIFTY27JANFUT | Price | 24000.00", detail);
-                Assert.Contains("Leg 2 | NIFTY27JAN24000CE | Price | 320.00", detail);
+                Assert.Contains("Leg 1 | " + store.Find("NFO", "35001").Tsym + " | Price | 24000.00", detail);
+                Assert.Contains("Leg 2 | " + store.Find("NFO", "35002").Tsym + " | Price | 320.00", detail);
                 JobSteps.Shows(app, "tap Edit", "entry price: \"24000.00\"");
                 app.Do("type qty 50");
                 app.Do("type price 23900");
@@ -53,7 +53,8 @@ namespace Tests.ProTrade
                 app.Do("menu");
                 JobSteps.Shows(app, "tap Spread Orders", "PLACE SPREAD ORDER");
                 JobSteps.Shows(app, "tap PlaceOrder", "addLegButton");
-                foreach (string leg in new[] { "NIFTY27JANFUT", "NIFTY27JAN24000CE" })
+                string[] legs = { app.Backend.Store.Find("NFO", "35001").Tsym, app.Backend.Store.Find("NFO", "35002").Tsym };
+                foreach (string leg in legs)
                 {
                     JobSteps.Shows(app, "tap addLegButton", "searchBarEntry");
                     app.Do("type Search NIFTY");
@@ -68,7 +69,7 @@ namespace Tests.ProTrade
                 app.Do("type quantityEntry 25");
                 JobSteps.Toasts(app, "tap placeButton", "toast: Order placed");
                 JobSteps.Waits(app, "NIFTY | 2L | IOC | 26000.00 | NRML | complete | 25");
-                Assert.Equal(new[] { ("NIFTY27JANFUT", "B", 26000.0, 25, "IOC"), ("NIFTY27JAN24000CE", "S", 290.0, 25, "IOC") },
+                Assert.Equal(new[] { (legs[0], "B", 26000.0, 25, "IOC"), (legs[1], "S", 290.0, 25, "IOC") },
                     app.Backend.Store.Orders.Select(o => (o.S.Tsym, o.Side, o.Price, o.Qty, o.Validity)));
             }
         }

@@ -43,7 +43,8 @@ namespace Tests.ProTrade
                 WatchlistJobTests.OpenMarketWatch(app);
                 app.Do("tap SearchbarItem");
                 app.Do("type searchBarEntry SBIN");
-                Assert.Contains("3. SBIN27JANFUT | NFO | STATE BANK OF INDIA", app.Do("wait SBIN27JANFUT", "3. SBIN27JANFUT | NFO | STATE BANK OF INDIA"));
+                string future = "3. " + app.Backend.Store.Find("NFO", "35011").Tsym + " | NFO | STATE BANK OF INDIA";
+                Assert.Contains(future, app.Do("wait " + future, future));
                 app.Do("row 3 addStockBtn");
                 app.Do("row 1");
                 app.Do("tap detailButton");
