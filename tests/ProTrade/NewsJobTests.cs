@@ -21,7 +21,8 @@ namespace Tests.ProTrade
                 {
                     latest = app.Backend.Store.Seed["news"].Cast<JObject>().OrderByDescending(n => (double)n["minutes"]).ToArray();
                 }
-                string saved = "button: " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"] + "\n";
+                string filter = (string)app.Backend.Store.Seed["newsFilters"][0]["name"];
+                string saved = "button: " + filter + "\n";
                 app.Do("wait Global");
                 string news = app.Settled(s => s.Contains(saved) && s.Contains("  " + latest.Length + ". "));
                 Assert.Contains("button: Global\n", news);
@@ -37,7 +38,7 @@ namespace Tests.ProTrade
                 JObject[] both = latest.Where(n => n["topics"].Any(t => (string)t == "TEC") && n["topics"].Any(t => (string)t == "RES")).ToArray();
                 Assert.NotEmpty(both);
                 Assert.True(both.Length < latest.Length);
-                app.Do("tap " + (string)app.Backend.Store.Seed["newsFilters"][0]["name"], "label notesEntry: Results\n");
+                app.Do("tap " + filter, "label notesEntry: Results\n");
                 string filtered = app.Settled(s => s.Contains("  " + both.Length + ". ") && !s.Contains("  " + (both.Length + 1) + ". "));
                 Assert.Contains("label notesEntry: Information Technology\nbutton andOrBtn (disabled): AND\nlabel notesEntry: Results\n", filtered);
                 Assert.DoesNotContain("  " + (both.Length + 1) + ". ", filtered);

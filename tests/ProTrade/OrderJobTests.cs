@@ -310,6 +310,12 @@ namespace Tests.ProTrade
             Shows(app, "wait MainPage", "MainPage");
         }
 
+        // A contract's expiry as the app shows it; the stand-in dates contracts a set number of days from today.
+        internal static string Expiry(server::TradeServer.Scrip contract)
+        {
+            return contract.Expiry.Value.ToString("dd MMM yy", System.Globalization.CultureInfo.InvariantCulture).ToUpperInvariant();
+        }
+
         internal static string Waits(AppRun app, string expect)
         {
             return Shows(app, "wait " + expect, expect);

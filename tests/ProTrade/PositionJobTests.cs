@@ -153,13 +153,13 @@ namespace Tests.ProTrade
             using (var app = new AppRun("phone"))
             {
                 var store = app.Backend.Store;
+                var option = store.Find("MCX", "42002");
                 lock (store.Sync)
                 {
-                    store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("MCX", "42002"), Product = "NRML", Side = "B", PriceType = "MKT", Validity = "DAY", Qty = 1 });
+                    store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = option, Product = "NRML", Side = "B", PriceType = "MKT", Validity = "DAY", Qty = 1 });
                 }
-                var option = store.Find("MCX", "42002");
                 JobSteps.LogIn(app);
-                Open(app, "Positions", "GOLD | MCX | " + option.Expiry.Value.ToString("dd MMM yy", System.Globalization.CultureInfo.InvariantCulture).ToUpperInvariant() + " 72000 CE | NRML");
+                Open(app, "Positions", "GOLD | MCX | " + JobSteps.Expiry(option) + " 72000 CE | NRML");
                 app.Do("row 1");
                 JobSteps.Shows(app, "row 1 Exercise", "symbolLabel: " + option.Tsym + " EXERCISE");
                 string confirm = JobSteps.Shows(app, "tap reviewButton", "(ConfirmExerciseOrderWidget)");

@@ -52,8 +52,7 @@ namespace Tests.ProTrade
             using (var app = new AppRun())
             {
                 string watch = OpenMarketWatch(app);
-                // Contracts expire a set number of days from today.
-                string expiry = app.Backend.Store.Find("NFO", "35001").Expiry.Value.ToString("dd MMM yy", System.Globalization.CultureInfo.InvariantCulture).ToUpperInvariant();
+                string expiry = JobSteps.Expiry(app.Backend.Store.Find("NFO", "35001"));
                 foreach (string shown in new[] { "button: Default", "button: Banks", "button: Holding Watch", "button: Index Watch",
                     "1. RELIANCE-EQ | NSE | RELIANCE INDUSTRIES LTD | 2,900.00", "2. SBIN-EQ | NSE | STATE BANK OF INDIA | 820.00", "4. NIFTY | NFO | " + expiry + " FUT | 24,050.00" })
                 {
