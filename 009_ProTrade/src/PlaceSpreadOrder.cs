@@ -1,7 +1,8 @@
 /*
  * Places a spread order: two to four legs (contracts picked through the stock search, the first
  * one given when opened from a scrip), each bought or sold at its own price, one quantity for all.
- * Leg 1 is sent under the plain keys, later legs with the Leg2..Leg4 suffix.
+ * Leg 1 is sent under the plain keys, later legs with the Leg2..Leg4 suffix; opened from an
+ * exchange-listed spread contract (SP-...) the order goes out as type SP, otherwise as 2L to 4L.
  */
 using System;
 using System.Collections.Generic;
@@ -95,12 +96,13 @@ namespace ProTrade
                 Utility.MakeToast(L10n.Localize("CAN_NOT_PLACE_SPREAD_ORDER_ON_THIS_SCRIP", ""));
                 return;
             }
+            string type = legScrips[0].InstrumentName?.StartsWith("SP-", StringComparison.Ordinal) == true ? "SP" : legScrips.Count + "L";
             var order = new JObject
             {
-                { "priceType", legScrips.Count + "L" },
+                { "priceType", type },
                 { "exch", legScrips[0].ExchangeName },
                 { "product", productPicker.SelectedItem.ToString() },
-                { "orderDuration", Service.GetSpreadRetentionTypes(legScrips[0].ExchangeName, legScrips.Count + "L")[0] },
+                { "orderDuration", Service.GetSpreadRetentionTypes(legScrips[0].ExchangeName, type)[0] },
                 { "Qty", quantity.ToString() }
             };
             for (int i = 0; i < legScrips.Count; i++)

@@ -130,7 +130,8 @@ namespace TradeServer
             {
                 s.Expiry = DateTime.Today.AddDays(int.Parse((string)j["expiry"], CultureInfo.InvariantCulture));
                 string month = s.Expiry.Value.ToString("yyMMM", CultureInfo.InvariantCulture).ToUpperInvariant();
-                s.Tsym = s.Symbol + month + (s.Opt == "XX" ? "FUT" : s.Strike.ToString(CultureInfo.InvariantCulture) + s.Opt);
+                s.Tsym = j["legs"] != null ? string.Join("-", j["legs"].Select(t => Scrips.First(l => l.Token == (string)t).Tsym))
+                    : s.Symbol + month + (s.Opt == "XX" ? "FUT" : s.Strike.ToString(CultureInfo.InvariantCulture) + s.Opt);
             }
             else
             {
