@@ -1,7 +1,5 @@
-extern alias server;
 using System.Linq;
 using Xunit;
-using Order = server::TradeServer.Order;
 
 namespace Tests.ProTrade
 {
@@ -16,40 +14,6 @@ namespace Tests.ProTrade
             app.Do("type Search NIFTY");
             JobSteps.Waits(app, tsym + " | NFO");
             app.Do("row " + tsym + " | NFO");
-        }
-
-        [Fact]
-        public void SpreadOrderShowsItsLegsIsModifiedAndCancelled()
-        {
-            using (var app = new AppRun("phone"))
-            {
-                var store = app.Backend.Store;
-                lock (store.Sync)
-                {
-                    foreach (var (token, side, price) in new[] { ("35001", "B", 24000.0), ("35002", "S", 320.0) })
-                    {
-                        store.Submit(new Order { Uid = "TEST1", Account = "TEST11", S = store.Find("NFO", token), Product = "NRML", Side = side, PriceType = "L", Validity = "DAY", Qty = 25, Price = price, Spread = "S1", SpreadType = "SP" });
-                    }
-                }
-                JobSteps.LogIn(app);
-                app.Do("menu");
-                JobSteps.Shows(app, "tap Spread Orders", "NFO | ");
-                string detail = JobSteps.Shows(app, "row 1", "Leg 2 Qty | 25 | Filled | 0");
-                Assert.Contains("Leg 1 | " + store.Find("NFO", "35001").Tsym + " | Price | 24000.00", detail);
-                Assert.Contains("Leg 2 | " + store.Find("NFO", "35002").Tsym + " | Price | 320.00", detail);
-                JobSteps.Shows(app, "tap Edit", "entry price: \"24000.00\"");
-                app.Do("type qty 50");
-                app.Do("type price 23900");
-                JobSteps.Shows(app, "tap submitButton", "Do you want to modify this order?");
-                JobSteps.Toasts(app, "tap Ok", "toast: Spread order modified successfully.");
-                JobSteps.Waits(app, "NIFTY | SP | DAY | 23900.00 | NRML | open | 0");
-                Assert.Equal(new[] { (50, 23900.0), (50, 320.0) }, store.Orders.Select(o => (o.Qty, o.Price)));
-                JobSteps.Shows(app, "row 1", "Leg 2 Qty | 50 | Filled | 0");
-                JobSteps.Shows(app, "tap Cancel", "Do you want to cancel this order?");
-                JobSteps.Toasts(app, "tap Yes", "toast: Order cancelled");
-                JobSteps.Waits(app, "NRML | cancelled | 0");
-                Assert.All(store.Orders, o => Assert.Equal("cancelled", o.Status));
-            }
         }
 
         [Fact]
@@ -77,7 +41,9 @@ namespace Tests.ProTrade
                 JobSteps.Shows(app, "tap Spread Orders", "NIFTY | SP | DAY | 180.00 | NRML | open | 0");
                 Assert.Equal(new[] { (legs[0], "B", 180.0, "DAY", "SP"), (legs[1], "S", 24500.0, "DAY", "SP") },
                     store.Orders.Select(o => (o.S.Tsym, o.Side, o.Price, o.Validity, o.SpreadType)));
-                JobSteps.Shows(app, "row 1", "Leg 2 Qty | 25 | Filled | 0");
+                string detail = JobSteps.Shows(app, "row 1", "Leg 2 Qty | 25 | Filled | 0");
+                Assert.Contains("Leg 1 | " + legs[0] + " | Price | 180.00", detail);
+                Assert.Contains("Leg 2 | " + legs[1] + " | Price | 24500.00", detail);
                 JobSteps.Shows(app, "tap Edit", "entry price: \"180.00\"");
                 app.Do("type qty 50");
                 app.Do("type price 181");
