@@ -243,11 +243,11 @@ namespace ProTrade
                     customAlert.ShowAlert(PasswordResult["Result"].ToString(), async (CustomAlertButtonType obj) =>
                     {
                         // After OK is pressed, the profile flow closes the page: all popups on a
-                        // tablet, one navigation page otherwise. The login flow logs in again with
-                        // the same ID.
+                        // tablet or desktop, one navigation page otherwise. The login flow logs in
+                        // again with the same ID.
                         if (calledFrom.Equals("Profile"))
                         {
-                            if (DeviceInfo.Idiom == DeviceIdiom.Tablet)
+                            if (DeviceInfo.Idiom == DeviceIdiom.Desktop || DeviceInfo.Idiom == DeviceIdiom.Tablet)
                             {
                                 await PopupNavigation.PopAllAsync();
                             }
@@ -310,7 +310,7 @@ namespace ProTrade
         {
             if (calledFrom.Equals("Profile"))
             {
-                if (DeviceInfo.Idiom == DeviceIdiom.Tablet)
+                if (DeviceInfo.Idiom == DeviceIdiom.Desktop || DeviceInfo.Idiom == DeviceIdiom.Tablet)
                 {
                     await PopupNavigation.PopAsync();
                 }

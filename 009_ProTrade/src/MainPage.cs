@@ -648,7 +648,7 @@ namespace ProTrade
             }
             else
             {
-                if (DeviceInfo.Idiom == DeviceIdiom.Tablet)
+                if (DeviceInfo.Idiom == DeviceIdiom.Desktop || DeviceInfo.Idiom == DeviceIdiom.Tablet)
                 {
                     if ((((TabbedPage)homeNavPage.Navigation.NavigationStack[0]).CurrentPage is HomePage))
                     {

@@ -21,6 +21,20 @@ namespace Tests.ProTrade
             return app;
         }
 
+        /// <summary>
+        /// A form in a popup sent, then OK on its answer: every popup closes, with no exception on the way;
+        /// returns the screen left.
+        /// </summary>
+        static string SubmitClosesThePopups(AppRun app, string answer)
+        {
+            Assert.Contains(answer, app.Do("tap SubmitButton", "messageLabel"));
+            app.Do("tap positiveButton");
+            string left = app.Settled(screen => !screen.Contains("-- popup"));
+            Assert.DoesNotContain("-- popup", left);
+            Assert.DoesNotContain("Exception", app.Text);
+            return left;
+        }
+
         [Fact]
         public void LogInWithTheMailedPasswordShowsHomeAndDrawerAndTheNextStartLogsInAgainUntilLogout()
         {
@@ -114,6 +128,27 @@ namespace Tests.ProTrade
                 app.Do("type ConfirmPasswordEntry abc1@x", "ConfirmPasswordEntry");
                 Assert.Contains("Password changed successfully", app.Do("tap SubmitButton", "messageLabel"));
                 Assert.Equal("abc1@x", app.Backend.Store.Users["TEST1"].Password);
+            }
+        }
+
+        [Fact]
+        public void DesktopBackStaysOnTheStartPageAsksToLogOutOnHomeAndTheChangedPasswordClosesItsPopup()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                JobSteps.LogIn(app);
+                JobSteps.Shows(app, "back", "== MainPage > HomeDashboard");
+                app.Do("menu", "-- drawer --");
+                JobSteps.Shows(app, "tap Home", "== MainPage > HomePage");
+                Assert.Contains("Do you want to log out?", app.Do("back", "messageLabel"));
+                app.Do("tap negativeButton");
+                app.Do("menu", "-- drawer --");
+                app.Do("tap settingsBtn", "listView");
+                app.Do("row Change password", "CurrentPasswordEntry");
+                app.Do("type CurrentPasswordEntry Test@123");
+                app.Do("type NewPasswordEntry abc1@x");
+                app.Do("type ConfirmPasswordEntry abc1@x");
+                Assert.Contains("(SettingList) \"Settings\"", SubmitClosesThePopups(app, "Password changed successfully"));
             }
         }
 
