@@ -1,8 +1,8 @@
 /*
  * The app's alert: a popup with a title, a message and one or two buttons. ShowAlert shows it
- * above the current screen; a button closes it (unless ShouldHideAlert is false) and hands its
- * type to the callback. ShowAlertNoInternet is the alert for a failed request, whose first
- * button retries.
+ * above the current screen; a button hands its type to the callback, which finds the alert still
+ * on the popup stack, then closes it (unless ShouldHideAlert is false or the callback popped it).
+ * ShowAlertNoInternet is the alert for a failed request, whose first button retries.
  */
 using System;
 using System.Linq;
@@ -85,11 +85,11 @@ namespace ProTrade
 
         private async void OnButton(CustomAlertButtonType type)
         {
+            callback?.Invoke(type);
             if (ShouldHideAlert && PopupNavigation.Instance.PopupStack.Contains(this))
             {
                 await PopupNavigation.Instance.RemovePageAsync(this);
             }
-            callback?.Invoke(type);
         }
     }
 }

@@ -207,5 +207,19 @@ namespace Tests.ProTrade
                 Assert.Contains("Your new password is", (string)app.Backend.Store.Outbox.Last(m => (string)m["uid"] == "TEST2")["body"]);
             }
         }
+
+        [Fact]
+        public void TabletUserIdMailedReturnsToTheLoginPage()
+        {
+            using (var app = new AppRun("tablet"))
+            {
+                app.Do("tap ForgotUsernameLayout", "EmailRadioOptions");
+                app.Do("tap EmailRadioOptions");
+                app.Do("type EmailIDEntry test2@mail.example");
+                app.Do("type PANEntry FGHIJ5678K");
+                Assert.Contains("== LoginPage", SubmitClosesThePopups(app, "Please check your email."));
+                Assert.Equal("Your login id is TEST2", (string)app.Backend.Store.Outbox.Last()["body"]);
+            }
+        }
     }
 }
