@@ -84,7 +84,14 @@ namespace TradeServer
                 await writer;
                 if (ws.State == WebSocketState.Open || ws.State == WebSocketState.CloseReceived)
                 {
-                    await ws.CloseAsync(WebSocketCloseStatus.NormalClosure, "bye", CancellationToken.None);
+                    try
+                    {
+                        await ws.CloseAsync(WebSocketCloseStatus.NormalClosure, "bye", CancellationToken.None);
+                    }
+                    catch (WebSocketException)
+                    {
+                        // A client that drops its socket after its last task (logout, quit) has ended the feed as well.
+                    }
                 }
             }
         }
