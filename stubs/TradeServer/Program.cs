@@ -1,5 +1,6 @@
 // Stands in for the broker's backends that ProTrade calls: one program on 127.0.0.1, each backend under the path its ServerUrl root names.
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -20,7 +21,8 @@ namespace TradeServer
 
         /// <summary>
         /// Options: --urls (loopback only, default http://127.0.0.1:5080), --seed (a seed file instead
-        /// of the built-in one), --tickms (price moves, 0 for none).
+        /// of the built-in one), --tickms (price moves, 0 for none), --state (a file the users' records, sessions and
+        /// orders are taken from at start, when it exists, and kept in at shutdown).
         /// </summary>
         public static WebApplication Build(string[] args, Store store = null)
         {
@@ -34,6 +36,15 @@ namespace TradeServer
             builder.WebHost.UseUrls(urls.Replace("localhost", "127.0.0.1"));
             store = store ?? Store.Load(builder.Configuration["seed"]);
             WebApplication app = builder.Build();
+            string state = builder.Configuration["state"];
+            if (state != null)
+            {
+                if (File.Exists(state))
+                {
+                    store.Restore(state);
+                }
+                app.Lifetime.ApplicationStopped.Register(() => store.Save(state));
+            }
             app.UseWebSockets();
             app.Use((context, next) =>
             {

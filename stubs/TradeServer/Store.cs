@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ProTrade;
 
@@ -76,6 +77,77 @@ namespace TradeServer
                 }
             }
             return new Store(JObject.Parse(text));
+        }
+
+        /// <summary>
+        /// What users' actions change: their records (lists, funds, alerts, devices), their sessions, and the
+        /// orders, fills and positions these made; a scrip is kept as exchange|token, so prices start again from the seed.
+        /// </summary>
+        private sealed class State
+        {
+            public Dictionary<string, User> Users;
+            public Dictionary<string, Session> Sessions;
+            public List<Order> Orders;
+            public List<Fill> Fills;
+            public List<Position> Positions;
+            public List<JObject> Outbox;
+            public long Counter;
+        }
+
+        private sealed class ScripKey : JsonConverter<Scrip>
+        {
+            private readonly Store st;
+
+            public ScripKey(Store store)
+            {
+                st = store;
+            }
+
+            public override void WriteJson(JsonWriter writer, Scrip value, JsonSerializer serializer)
+            {
+                writer.WriteValue(value.Exch + "|" + value.Token);
+            }
+
+            public override Scrip ReadJson(JsonReader reader, Type objectType, Scrip existingValue, bool hasExistingValue, JsonSerializer serializer)
+            {
+                string[] key = ((string)reader.Value).Split('|');
+                return st.Find(key[0], key[1]);
+            }
+        }
+
+        private JsonSerializerSettings StateSettings => new JsonSerializerSettings { PreserveReferencesHandling = PreserveReferencesHandling.Objects, Converters = { new ScripKey(this) } };
+
+        public void Save(string path)
+        {
+            lock (Sync)
+            {
+                State state = new State { Users = Users, Sessions = Sessions, Orders = Orders, Fills = Fills, Positions = Positions, Outbox = Outbox, Counter = counter };
+                File.WriteAllText(path, JsonConvert.SerializeObject(state, StateSettings));
+            }
+        }
+
+        /// <summary>
+        /// Takes back what Save kept, over the seed's users.
+        /// </summary>
+        public void Restore(string path)
+        {
+            State state = JsonConvert.DeserializeObject<State>(File.ReadAllText(path), StateSettings);
+            lock (Sync)
+            {
+                foreach (User u in state.Users.Values)
+                {
+                    Users[u.Uid] = u;
+                }
+                foreach (KeyValuePair<string, Session> s in state.Sessions)
+                {
+                    Sessions[s.Key] = s.Value;
+                }
+                Orders.AddRange(state.Orders);
+                Fills.AddRange(state.Fills);
+                Positions.AddRange(state.Positions);
+                Outbox.AddRange(state.Outbox);
+                counter = state.Counter;
+            }
         }
 
         public string Tomcat => (string)Seed["tomcat"];

@@ -33,9 +33,12 @@ namespace Tests.ProTrade
                 Assert.Contains("emailLabel: test1@mail.example", drawer);
                 Assert.Contains("label*: Dashboard", drawer);
                 Assert.Contains("sUserToken", app.Saved("DefaultLoginData"));
+                OrderJobTests.Rest(app, 5, 1800);
 
                 app.Restart();
                 app.Do("wait LongPosition", "LongPosition");
+                app.Do("menu");
+                Assert.Contains("INFY-EQ | NSE | INFOSYS LIMITED | CNC | OPEN | 5/5", app.Do("tap Order Book", "OPEN | 5/5"));
                 app.Do("menu", "-- drawer --");
                 app.Do("tap logoutLayout", "messageLabel: Do you want to log out?");
                 app.Do("tap positiveButton", "== ");

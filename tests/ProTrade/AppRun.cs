@@ -16,8 +16,7 @@ namespace Tests.ProTrade
     /// </summary>
     sealed class AppRun : IDisposable
     {
-        // Started and stopped off the test thread, which may carry a headless platform's main-thread context.
-        public readonly Tests.TradeServer.Backend Backend = Task.Run(() => new Tests.TradeServer.Backend()).Result;
+        public Tests.TradeServer.Backend Backend;
         readonly string idiom;
         Process host;
         readonly StringBuilder output = new StringBuilder();
@@ -26,7 +25,22 @@ namespace Tests.ProTrade
         public AppRun(string idiom = "phone")
         {
             this.idiom = idiom;
+            Open();
             Start("== LoginPage");
+        }
+
+        // The stand-in over a state file beside the preferences, as the start command runs it; started and stopped off the
+        // test thread, which may carry a headless platform's main-thread context.
+        string State => Path.ChangeExtension(preferences, ".server.json");
+
+        void Open()
+        {
+            Backend = Task.Run(() => new Tests.TradeServer.Backend(0, State)).Result;
+        }
+
+        void Stop()
+        {
+            Task.Run(() => Backend.Dispose()).Wait();
         }
 
         void Start(string first)
@@ -52,11 +66,14 @@ namespace Tests.ProTrade
         }
 
         /// <summary>
-        /// The app closed and opened again on the same device, with what it saved.
+        /// The app closed and opened again on the same device, with what it saved; as with the start command, the
+        /// stand-in stops with it and starts again over what it kept.
         /// </summary>
         public void Restart()
         {
             Quit();
+            Stop();
+            Open();
             Start("== ");
         }
 
@@ -174,8 +191,9 @@ namespace Tests.ProTrade
             }
             finally
             {
-                Task.Run(() => Backend.Dispose()).Wait();
+                Stop();
                 File.Delete(preferences);
+                File.Delete(State);
             }
         }
     }

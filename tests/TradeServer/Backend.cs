@@ -34,9 +34,13 @@ namespace Tests.TradeServer
         {
         }
 
-        internal Backend(int port)
+        /// <summary>
+        /// With a state file, as the start command runs it: what users did is taken from it and kept in it at Dispose.
+        /// </summary>
+        internal Backend(int port, string state = null)
         {
-            app = server::TradeServer.Program.Build(new[] { "--urls", "http://127.0.0.1:" + port, "--tickms", "0" }, Store);
+            string[] args = { "--urls", "http://127.0.0.1:" + port, "--tickms", "0" };
+            app = server::TradeServer.Program.Build(state == null ? args : args.Concat(new[] { "--state", state }).ToArray(), Store);
             app.StartAsync().Wait(TimeSpan.FromSeconds(20));
             Base = app.Urls.First() + "/";
             Root = Base + "MobileTradeApi/";
