@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -136,7 +137,8 @@ namespace Tests.ProTrade
             {
                 Do("wait 1");
             }
-            return Text.Substring(start);
+            // The echo and a wait's note that it gave up both name the text waited for: only what the host showed counts.
+            return Regex.Replace(Text.Substring(start + echo.Length), "\n\\? still waiting[^\n]*", "");
         }
 
         /// <summary>
