@@ -388,10 +388,18 @@ namespace ProTrade
                 // withdrawn, so pressing again resends every order in the list.
                 if (responseCode == 1)
                 {
-                    // Only the last successful reply navigates away. If any order fails, the count
-                    // still reaches zero, but no further pop happens after that failure.
+                    // Only the last successful reply records the trade on the theme server, whose
+                    // reply navigates away. If any order fails, the count still reaches zero, but
+                    // nothing is recorded after that failure.
                     if (basketOrderViewModel.RequestCount == 0)
-                        PopToRootWidget();
+                    {
+                        if (isRebalancing)
+                            SyncRebalanceBuyAndSellOrderToServer();
+                        else if (defaultTransactionType.Equals(Keys.BUY_K))
+                            SyncBuyOrderToServer();
+                        else
+                            SyncSellOrderToServer();
+                    }
                 }
                 else
                 {

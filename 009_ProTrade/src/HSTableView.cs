@@ -8,6 +8,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using Xamarin.Forms;
 
@@ -55,6 +56,10 @@ namespace ProTrade
         public void LoadData(IEnumerable<T1> data)
         {
             listView.IsRefreshing = false;
+            if (listView.ItemsSource is INotifyCollectionChanged bound)
+            {
+                bound.CollectionChanged -= OnItemsChanged;
+            }
             IList items = data == null ? null : data as IList ?? data.ToList();
             listView.ItemsSource = items;
             bool empty = items == null || items.Count == 0;
@@ -63,6 +68,17 @@ namespace ProTrade
             infoLabel.IsVisible = items == null && !string.IsNullOrEmpty(infoLabel.Text);
             listView.IsVisible = !empty;
             listView.CallTableViewDataLoaded(items);
+            if (items is INotifyCollectionChanged changing)
+            {
+                changing.CollectionChanged += OnItemsChanged;
+            }
+        }
+
+        // A collection bound once and then filled or emptied in place shows its rows or the no-data label as it goes.
+        private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            listView.IsVisible = ((IList)sender).Count > 0;
+            noDataLabel.IsVisible = !listView.IsVisible;
         }
 
         /// <summary>

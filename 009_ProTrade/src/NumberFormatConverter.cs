@@ -2,7 +2,7 @@
  * Formats numbers for display with Indian digit grouping (12,34,567.89) and a given number of
  * decimals. The format type adds to that: "NoDecimal" drops the decimals, "NoComma" the grouping,
  * "Signed" and "Change" put a plus before positive values, "Percentage" appends a percent sign.
- * As a binding converter the parameter is the format type.
+ * As a binding converter the parameter is the format type; back, it reads the number out of the text.
  */
 using System;
 using System.Globalization;
@@ -71,7 +71,7 @@ namespace ProTrade
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            return ToDouble(value);
         }
     }
 }

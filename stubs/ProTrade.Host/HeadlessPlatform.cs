@@ -115,7 +115,7 @@ namespace ProTrade.Host
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no image cache on a text screen");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("browser: " + uri);
 
@@ -177,6 +177,19 @@ namespace ProTrade.Host
             public override Size PixelScreenSize { get; }
             public override Size ScaledScreenSize { get; }
             public override double ScalingFactor { get; }
+        }
+
+        // The app's own file store (UriImageSource keeps its image cache there): a folder under the machine's temp folder.
+        class FolderStore : IIsolatedStorageFile
+        {
+            static readonly string root = Path.Combine(Path.GetTempPath(), "protrade-host-store");
+            static string At(string path) => Path.Combine(root, path);
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(At(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(At(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(At(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(At(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(At(path), mode, access, share));
         }
 
         class SystemResources : ISystemResourcesProvider

@@ -256,7 +256,7 @@ namespace TradeServer
                     {
                         ["instrument_id"] = l.Ins, ["transaction_id"] = t.Id, ["company_name"] = l.S.Name, ["last_price"] = F(l.S.Ltp), ["open_price"] = F(l.S.Open), ["close_price"] = F(l.S.Close),
                         ["percent_weight"] = F(l.Qty * l.S.Ltp / total * 100), ["perChange"] = F(l.S.PerChange), ["total_amount"] = F(l.Qty * l.Price), ["quantity"] = l.Qty.ToString(),
-                        ["exchange_segment"] = l.S.Seg, ["omnisys_code"] = l.S.Token
+                        ["exchange_segment"] = l.S.Seg, ["omnisys_code"] = l.S.Tsym
                     }))
                 },
                 ["compair"] = new JObject

@@ -10,7 +10,7 @@ namespace Tests.ProTrade
     /// </summary>
     public class DesktopMenuJobTests
     {
-        static AppRun Open(string item)
+        internal static AppRun Open(string item)
         {
             var app = new AppRun("desktop");
             JobSteps.LogIn(app);
