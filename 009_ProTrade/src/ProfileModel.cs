@@ -19,7 +19,7 @@ namespace ProTrade
         [JsonProperty("emailAddr")]
         public string Email { get; set; }
 
-        [JsonProperty("pan")]
+        [JsonProperty("panNo")]
         public string Pan { get; set; }
 
         [JsonProperty("dpAccountNumber")]

@@ -433,7 +433,7 @@ namespace TradeServer
             return Ok(new JObject
             {
                 ["accountId"] = account.Length > 0 ? account : c.S.Account, ["accountName"] = u.Name, ["cellAddr"] = u.Mobile, ["emailAddr"] = u.Email,
-                ["pan"] = u.Pan.ToUpperInvariant(), ["dob"] = u.Dob, ["dpAccountNumber"] = u.Dp, ["exchEnabled"] = string.Join("|", u.Exchanges),
+                ["panNo"] = u.Pan.ToUpperInvariant(), ["dob"] = u.Dob, ["dpAccountNumber"] = u.Dp, ["exchEnabled"] = string.Join("|", u.Exchanges),
                 ["bankName"] = "Bank of " + u.Name, ["bankAccountNo"] = u.Bank,
                 ["bankdetails"] = new JArray(new JObject { ["bankAccountNo"] = u.Bank, ["bankName"] = "Bank of " + u.Name, ["ifscCode"] = "BANK0000001" }),
                 ["brokerName"] = (string)st.Seed["broker"]["name"], ["branchId"] = (string)st.Seed["broker"]["branch"]

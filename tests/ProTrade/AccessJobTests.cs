@@ -128,7 +128,12 @@ namespace Tests.ProTrade
                 app.Do("back", "Settings");
                 Assert.Contains("NFO | L", app.Do("row Lots and Weights", "NFO"));
                 app.Do("back", "Settings");
-                Assert.Contains("loginIDLabel: Login ID: TEST1", app.Do("row Profile", "loginIDLabel"));
+                string profile = app.Do("row Profile", "label: DP Account");
+                Assert.Contains("loginIDLabel: Login ID: TEST1", profile);
+                // PAN and bank account masked, the exchanges by name and the device's id, each under its section.
+                Assert.Contains("label: PAN\nlabel: XXXXXXX34F\n", profile);
+                Assert.Contains("label: Exchanges\nlabel: NSE, BSE, NFO, MCX, CDS\nlabel: Device ID\nlabel: " + app.Saved("Guid") + "\n", profile);
+                Assert.Contains("label: Bank Details\nlabel: Bank\nlabel: Bank of Test One\nlabel: Account Number\nlabel: XXXXXXXXXXX678\n", profile);
                 app.Do("back", "Settings");
                 app.Do("row General", "equityTypeButton");
                 app.Do("tap equityTypeButton", "MIS");
