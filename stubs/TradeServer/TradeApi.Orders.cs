@@ -85,7 +85,7 @@ namespace TradeServer
             {
                 return No("GTD date must be after today and not later than " + (hasExpiry ? "the contract expiry" : "one year"));
             }
-            return Ok(new JObject { ["Date"] = date.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) });
+            return Ok(new JObject { ["Date"] = date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) });
         }
 
         private static string TriggerError(Scrip s, string side, double trigger, double price)

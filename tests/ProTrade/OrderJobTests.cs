@@ -227,14 +227,16 @@ namespace Tests.ProTrade
                 JobSteps.Shows(app, "tap retentionButton", "listViewRef");
                 string today = System.Text.RegularExpressions.Regex.Match(JobSteps.Shows(app, "row 3", "date: "), "date: (\\S+)").Groups[1].Value;
                 JobSteps.Toasts(app, "tap ConfirmOrderButton", "toast: GTD date must be after today and not later than the contract expiry");
-                app.Do("pick " + today + " " + System.DateTime.Today.AddDays(10).ToString("yyyy-MM-dd"));
-                string gtd = System.DateTime.Today.AddDays(10).ToString("dd-MM-yyyy");
-                JobSteps.Shows(app, "tap ConfirmOrderButton", "Validity | " + gtd);
+                // A day that read as the month gives another date: the 1st of next month, or the 2nd of January.
+                System.DateTime next = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, 1).AddMonths(1);
+                System.DateTime gtd = next.AddDays(next.Month == 1 ? 1 : 0);
+                app.Do("pick " + today + " " + gtd.ToString("yyyy-MM-dd"));
+                Assert.Contains("Validity | " + gtd.ToString("dd MMM, yyyy", System.Globalization.CultureInfo.InvariantCulture), app.Do("tap ConfirmOrderButton", "Validity | "));
                 JobSteps.Shows(app, "tap placeOrderButton", "positiveButton");
                 JobSteps.Shows(app, "tap Yes", "(OrderView)");
                 JobSteps.Waits(app, "NRML | OPEN");
                 var order = app.Backend.Store.Orders.Single();
-                Assert.Equal(("GTD", 72000.0, gtd), (order.Validity, order.Price, order.GtdDate));
+                Assert.Equal(("GTD", 72000.0, gtd.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)), (order.Validity, order.Price, order.GtdDate));
             }
         }
 
