@@ -26,17 +26,18 @@ namespace ProTrade
 
         public void DisplayDatePickerText(DateTime date)
         {
-            SelectedDateTime = date;
             picker.Date = date;
+            SelectedDateTime = date;
         }
 
         /// <summary>
         /// A picker refuses a minimum above its maximum, so a later year (direction true) moves the
-        /// maximum first and an earlier one the minimum first. The date shown is put back afterwards,
-        /// as the old range may have held it back.
+        /// maximum first and an earlier one the minimum first. Moving them pulls the date into range,
+        /// which DateSelected takes for a pick, so the wanted date is read first and put back afterwards.
         /// </summary>
         public void SetStartMaxMinDate(DateTime maxDate, DateTime minDate, bool direction, bool showHorizontalLine, bool startDate)
         {
+            DateTime? wanted = SelectedDateTime;
             if (direction)
             {
                 picker.MaximumDate = maxDate;
@@ -48,9 +49,9 @@ namespace ProTrade
                 picker.MaximumDate = maxDate;
             }
             line.IsVisible = showHorizontalLine;
-            if (SelectedDateTime != null)
+            if (wanted != null)
             {
-                picker.Date = SelectedDateTime.Value;
+                picker.Date = wanted.Value;
                 SelectedDateTime = picker.Date;
             }
         }

@@ -69,6 +69,21 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void AnOlderFinancialYearSetsTheFormToItsFirstDays()
+        {
+            using (var app = Start())
+            {
+                app.Do("menu");
+                app.Do("tap Back Office");
+                app.Do("row Fin Statement");
+                app.Do("tap YearDropDownButton");
+                int older = Year - 2;
+                string form = app.Do("row " + older + "-" + (older + 1), "date picker: ");
+                Assert.Contains("date picker: 01/04/" + older + "\nlabel: End date\ndate picker: 02/04/" + older + "\n", form.Replace("\r", ""));
+            }
+        }
+
+        [Fact]
         public void StatementsListTheFundMovesAndTradesOfTheYear()
         {
             using (var app = Start("MIS B 1 NSE 3045"))
