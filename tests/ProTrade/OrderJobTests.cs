@@ -223,7 +223,7 @@ namespace Tests.ProTrade
 
                 JobSteps.Shows(app, "tap orderTypeButton", "listViewRef");
                 JobSteps.Shows(app, "row 1", "PriceEntry");
-                app.Do("type PriceEntry 72000");
+                app.Do("type PriceEntry 71900");
                 JobSteps.Shows(app, "tap retentionButton", "listViewRef");
                 string today = System.Text.RegularExpressions.Regex.Match(JobSteps.Shows(app, "row 3", "date: "), "date: (\\S+)").Groups[1].Value;
                 JobSteps.Toasts(app, "tap ConfirmOrderButton", "toast: GTD date must be after today and not later than the contract expiry");
@@ -236,7 +236,7 @@ namespace Tests.ProTrade
                 JobSteps.Shows(app, "tap Yes", "(OrderView)");
                 JobSteps.Waits(app, "NRML | OPEN");
                 var order = app.Backend.Store.Orders.Single();
-                Assert.Equal(("GTD", 72000.0, gtd.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)), (order.Validity, order.Price, order.GtdDate));
+                Assert.Equal(("GTD", 71900.0, gtd.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)), (order.Validity, order.Price, order.GtdDate));
             }
         }
 
