@@ -552,7 +552,7 @@ namespace TradeServer
                     return "Unknown report " + method;
             }
             JArray array = new JArray(rows);
-            return array.Count == 0 ? "No Data" : method.Substring(3).ToUpperInvariant() + "~" + array.ToString(Formatting.None);
+            return method.Substring(3).ToUpperInvariant() + "~" + array.ToString(Formatting.None);
         }
 
         private async Task Pdf(HttpContext c, string file)

@@ -80,6 +80,8 @@ namespace Tests.ProTrade
                 int older = Year - 2;
                 string form = app.Do("row " + older + "-" + (older + 1), "date picker: ");
                 Assert.Contains("date picker: 01/04/" + older + "\nlabel: End date\ndate picker: 02/04/" + older + "\n", form.Replace("\r", ""));
+                // A year with no records is an empty result, not a failed one.
+                Assert.Contains("Nodatalabel: No Records to Display", app.Do("tap SubmitButton", "No Records"));
             }
         }
 
