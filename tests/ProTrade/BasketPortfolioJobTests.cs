@@ -72,9 +72,8 @@ namespace Tests.ProTrade
                 double market = 3 * stocks[0].S.Ltp + 5 * stocks[1].S.Ltp;
                 string list = JobSteps.Waits(app, "1. (icon) | " + basket["name"] + " | (T5001) | ");
                 Assert.Contains("Value at Cost / Market | 21,000.00 | / | " + market.ToString("N2") + " | ", list);
-                string detail = JobSteps.Shows(app, "row 1", "Portfolio Detail");
-                JobSteps.Waits(app, stocks[1].S.Name);
-                Assert.Contains("label Description: " + basket["description"], detail);
+                Assert.Contains("label Description: " + basket["description"], JobSteps.Shows(app, "row 1", "Portfolio Detail"));
+                string detail = JobSteps.Waits(app, stocks[1].S.Name);
                 Assert.Contains(stocks[0].S.Name + " | ", detail);
                 Assert.Contains(" | Quantity | 3 | Purchase / Current | 12,000.00 | / | " + (3 * stocks[0].S.Ltp).ToString("N2") + " | SELL", detail);
             }
