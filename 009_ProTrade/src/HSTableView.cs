@@ -62,11 +62,7 @@ namespace ProTrade
             }
             IList items = data == null ? null : data as IList ?? data.ToList();
             listView.ItemsSource = items;
-            bool empty = items == null || items.Count == 0;
-            noDataLabel.IsVisible = empty;
-            retryButton.IsVisible = items == null;
-            infoLabel.IsVisible = items == null && !string.IsNullOrEmpty(infoLabel.Text);
-            listView.IsVisible = !empty;
+            ShowRows(items);
             listView.CallTableViewDataLoaded(items);
             if (items is INotifyCollectionChanged changing)
             {
@@ -74,11 +70,19 @@ namespace ProTrade
             }
         }
 
+        private void ShowRows(IList items)
+        {
+            bool empty = items == null || items.Count == 0;
+            noDataLabel.IsVisible = empty;
+            retryButton.IsVisible = items == null;
+            infoLabel.IsVisible = items == null && !string.IsNullOrEmpty(infoLabel.Text);
+            listView.IsVisible = !empty;
+        }
+
         // A collection bound once and then filled or emptied in place shows its rows or the no-data label as it goes.
         private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            listView.IsVisible = ((IList)sender).Count > 0;
-            noDataLabel.IsVisible = !listView.IsVisible;
+            ShowRows((IList)sender);
         }
 
         /// <summary>
