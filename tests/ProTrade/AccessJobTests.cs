@@ -135,14 +135,14 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void DesktopBackStaysOnTheStartPageAsksToLogOutOnHomeAndTheChangedPasswordClosesItsPopup()
+        public void DesktopBackFromAMenuScreenOpensHomeAsksToLogOutOnHomeAndTheChangedPasswordClosesItsPopup()
         {
             using (var app = new AppRun("desktop"))
             {
                 JobSteps.LogIn(app);
-                JobSteps.Shows(app, "back", "== MainPage > HomeDashboard");
                 app.Do("menu", "-- drawer --");
-                JobSteps.Shows(app, "tap Home", "== MainPage > HomePage");
+                JobSteps.Shows(app, "tap Order Book", "(OrderView)");
+                JobSteps.Shows(app, "back", "== MainPage > HomePage");
                 Assert.Contains("Do you want to log out?", app.Do("back", "messageLabel"));
                 app.Do("tap negativeButton");
                 app.Do("menu", "-- drawer --");
