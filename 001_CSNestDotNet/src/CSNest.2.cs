@@ -11,11 +11,14 @@ namespace CSNestDotNet
 	/// </summary>
 	public partial class CSNest
 	{
+		private INestResp oOwnNestResp;
+
 		/// <summary>
 		/// Constructor
 		/// </summary>
 		public CSNest(INestResp oINestResp)
 		{
+			oOwnNestResp = oINestResp;
 			CGeneral.oINestRespCB = oINestResp;
 		}
 
@@ -24,7 +27,10 @@ namespace CSNestDotNet
 		/// </summary>
 		~CSNest()
 		{
-			CGeneral.oINestRespCB = null;
+			if (ReferenceEquals(CGeneral.oINestRespCB, oOwnNestResp))
+			{
+				CGeneral.oINestRespCB = null;
+			}
 		}
 
 		/// <summary>
