@@ -55,7 +55,7 @@ namespace CSNestDotNet
 
                     if (CGeneral.sClientOverview == "Y")
                     {
-                        nmObject.OMaddData(OMNest.F_OPERATION_TYPE, CGeneral.sLoginId);
+                        nmObject.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
                         if (sAccount != "") nmObject.OMaddData(OMNest.F_CLIENT_ACCOUNT_ID, sAccount);
                     }
                     else
