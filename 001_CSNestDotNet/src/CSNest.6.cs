@@ -551,7 +551,7 @@ namespace CSNestDotNet
                         oRng.GetBytes(rgbRdm);
                     }
                     int iNbr = BitConverter.ToInt32(rgbRdm, 0) & int.MaxValue;
-                    long lDouNbr = 1000000000L + iNbr * 8999998L;
+                    long lDouNbr = 1000000000L + (long)(iNbr / (double)int.MaxValue * 8999999999L);
                     GenerateTokenCB oGenerateTokenCB = new GenerateTokenCB();
                     Object oGenerateTokenCBCookie = new Object();
                     String sRequestType="om_update_session_id";
