@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -45,6 +46,7 @@ namespace CSNestDotNet
                             {
                                 sIsin = (omRp.OMgetDataString(((int)OMField.MNM_SECUR_ID), 0) ?? "").Trim();
                                 sEdisFlg = (omRp.OMgetDataString(((int)OMField.MNM_BO_EDIS_FLAG), 0) ?? "").Trim();
+                                sCmExchSeg = ""; sFoExchSeg = ""; sCdExchSeg = ""; sCmToken = ""; sFoToken = ""; sCdToken = "";
 
                                 for (int i = 0; i < omRp.OMgetFieldCount(OMField.MNM_EXCH_SEG); i++)
                                 {
@@ -155,6 +157,7 @@ namespace CSNestDotNet
                             {
                                 sIsin = (omRp.OMgetDataString(((int)OMField.MNM_SECUR_ID), 0) ?? "").Trim();
                                 sScripName = (omRp.OMgetDataString(64182, 0) ?? "").Trim();
+                                sCmExchSeg = ""; sFoExchSeg = ""; sCdExchSeg = ""; sCmToken = ""; sFoToken = ""; sCdToken = "";
                                 sEdisFlg = (omRp.OMgetDataString(((int)OMField.MNM_BO_EDIS_FLAG), 0) ?? "").Trim();
 
                                 for (int i = 0; i < omRp.OMgetFieldCount(OMField.MNM_EXCH_SEG); i++)
@@ -194,7 +197,7 @@ namespace CSNestDotNet
                                 {
                                     dblHoldQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblHoldQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblHoldQty))
                                 {
                                     throw new Exception("Invalid Qty");
                                 }
@@ -204,7 +207,7 @@ namespace CSNestDotNet
                                 {
                                     dblDpQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblDpQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblDpQty))
                                 {
                                     throw new Exception("Invalid UsedQty");
                                 }
@@ -214,7 +217,7 @@ namespace CSNestDotNet
                                 {
                                     dblT1Qty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblT1Qty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblT1Qty))
                                 {
                                     throw new Exception("Invalid T1Qty");
                                 }
@@ -224,7 +227,7 @@ namespace CSNestDotNet
                                 {
                                     dblCollQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblCollQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblCollQty))
                                 {
                                     throw new Exception("Invalid CollateralQty");
                                 }
@@ -234,7 +237,7 @@ namespace CSNestDotNet
                                 {
                                     dblCollUpdQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblCollUpdQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblCollUpdQty))
                                 {
                                     throw new Exception("Invalid CollUpdateQty");
                                 }
@@ -244,7 +247,7 @@ namespace CSNestDotNet
                                 {
                                     dblHoldUpdQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblHoldUpdQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblHoldUpdQty))
                                 {
                                     throw new Exception("Invalid HoldUpdateQty");
                                 }
@@ -254,7 +257,7 @@ namespace CSNestDotNet
                                 {
                                     dblWithheldHoldQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblWithheldHoldQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblWithheldHoldQty))
                                 {
                                     throw new Exception("Invalid WithheldHoldQty");
                                 }
@@ -264,7 +267,7 @@ namespace CSNestDotNet
                                 {
                                     dblWithHeldColQty = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblWithHeldColQty))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblWithHeldColQty))
                                 {
                                     throw new Exception("Invalid WithheldColQty");
                                 }
@@ -274,7 +277,7 @@ namespace CSNestDotNet
                                 {
                                     dblPrice = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblPrice))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblPrice))
                                 {
                                     throw new Exception("Invalid Price");
                                 }
@@ -284,7 +287,7 @@ namespace CSNestDotNet
                                 {
                                     dblHairCut = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblHairCut))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblHairCut))
                                 {
                                     throw new Exception("Invalid HairCut");
                                 }
@@ -294,7 +297,7 @@ namespace CSNestDotNet
                                 {
                                     dblMaxCollVal = -1;
                                 }
-                                else if (!double.TryParse(vValue, out dblMaxCollVal))
+                                else if (!double.TryParse(vValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblMaxCollVal))
                                 {
                                     throw new Exception("Invalid MaxCollValue");
                                 }
