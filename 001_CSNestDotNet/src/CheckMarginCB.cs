@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -45,19 +46,19 @@ namespace CSNestDotNet
                             sTmpString = (oNMRspData.OMgetDataString(10062, 0) ?? "").Trim();
                             if (sTmpString == "")
                                 fTotalCashAvail = 0;
-                            else if (Double.TryParse(sTmpString, out fTotalCashAvail) == false)
+                            else if (Double.TryParse(sTmpString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fTotalCashAvail) == false)
                                 throw new Exception("Invalid TotalCashAvail");
 
                             sTmpString = (oNMRspData.OMgetDataString(64250, 0) ?? "").Trim();
                             if (sTmpString == "")
                                 fTotalMarginUsed = 0;
-                            else if (Double.TryParse(sTmpString, out fTotalMarginUsed) == false)
+                            else if (Double.TryParse(sTmpString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fTotalMarginUsed) == false)
                                 throw new Exception("Invalid TotalMarginUsed");
 
                             sTmpString = (oNMRspData.OMgetDataString(64157, 0) ?? "").Trim();
                             if (sTmpString == "")
                                 fMarginUsed = 0;
-                            else if (Double.TryParse(sTmpString, out fMarginUsed) == false)
+                            else if (Double.TryParse(sTmpString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fMarginUsed) == false)
                                 throw new Exception("Invalid MarginUsed");
 
                             fTotalAvbCrRev = fTotalMarginUsed - fMarginUsed;
@@ -65,13 +66,13 @@ namespace CSNestDotNet
                             sTmpString = (oNMRspData.OMgetDataString(41398, 0) ?? "").Trim();
                             if (sTmpString == "")
                                 fRequiredMargin = 0;
-                            else if (Double.TryParse(sTmpString, out fRequiredMargin) == false)
+                            else if (Double.TryParse(sTmpString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fRequiredMargin) == false)
                                 throw new Exception("Invalid RequiredMargin");
 
                             sTmpString = (oNMRspData.OMgetDataString(41397, 0) ?? "").Trim();
                             if (sTmpString == "")
                                 fAvailMargin = 0;
-                            else if (Double.TryParse(sTmpString, out fAvailMargin) == false)
+                            else if (Double.TryParse(sTmpString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fAvailMargin) == false)
                                 throw new Exception("Invalid AvailMargin");
 
                             fShortfall = fRequiredMargin - fAvailMargin;
@@ -695,6 +696,8 @@ namespace CSNestDotNet
 
                             foreach (OMNM oNMRspData in oRpList)
                             {
+                                sUserProductExch = sBranchCode = sExtraList1 = sOrderType = sExtraList2 = sExtraList3 = "";
+                                sOEOCP = sOEOCM = sOEOCC = "N";
                                 sUserid = (oNMRspData.OMgetDataString(54036, 0) ?? "").Trim();
 
                                 sUserType = (oNMRspData.OMgetDataString(64053, 0) ?? "").Trim();
