@@ -119,6 +119,7 @@ namespace CSNestDotNet
                                         break;
                                 }
 
+                                sAlertTriggerType = "";
                                 nTmp = oTmpNM.OMgetFieldCount((int)CGateway.CustomTags.NotifyType);
                                 switch (nTmp)
                                 {
