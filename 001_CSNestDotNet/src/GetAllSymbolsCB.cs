@@ -72,7 +72,7 @@ namespace CSNestDotNet
                                 if (sStrike == "")
                                     nStrike = -1;
                                 else
-                                    if ((!Double.TryParse(sStrike, out nStrike)))
+                                    if ((!Double.TryParse(sStrike, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out nStrike)))
                                         throw new Exception("Invalid StrikePrice");
 
 
