@@ -3,6 +3,7 @@ using com.prideren.omne.om;
 using com.prideren.omne.ose;
 using com.prideren.omne.matching;
 using System.Collections;
+using System.Globalization;
 
 namespace CSNestDotNet
 {
@@ -86,7 +87,7 @@ namespace CSNestDotNet
                                 {
                               d = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out d))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
                                 {
                                     throw new Exception("Invalid Price");
                                 }
@@ -96,7 +97,7 @@ namespace CSNestDotNet
                                 {
                               dOpen = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dOpen))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dOpen))
                                 {
                                     throw new Exception("Invalid Open");
                                 }
@@ -106,7 +107,7 @@ namespace CSNestDotNet
                                 {
                               dHigh = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dHigh))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dHigh))
                                 {
                                     throw new Exception("Invalid High");
                                 }
@@ -116,7 +117,7 @@ namespace CSNestDotNet
                                 {
                               dLow = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dLow))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dLow))
                                 {
                                     throw new Exception("Invalid Low");
                                 }
@@ -126,7 +127,7 @@ namespace CSNestDotNet
                                 {
                               dVolume = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dVolume))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dVolume))
                                 {
                                     throw new Exception("Invalid Volume");
                                 }
@@ -136,7 +137,7 @@ namespace CSNestDotNet
                                 {
                               dOpenInterest = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dOpenInterest))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dOpenInterest))
                                 {
                                     throw new Exception("Invalid OpenInterest");
                                 }
@@ -146,7 +147,7 @@ namespace CSNestDotNet
                                 {
                               dClsRt = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dClsRt))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dClsRt))
                                 {
                                     throw new Exception("Invalid VwapCloseRate");
                                 }
@@ -156,7 +157,7 @@ namespace CSNestDotNet
                                 {
                               dVwap = -1;
                                 }
-                                else if (!double.TryParse(sTmp, out dVwap))
+                                else if (!double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dVwap))
                                 {
                                     throw new Exception("Invalid Vwap");
                                 }
