@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne;
 using com.prideren.omne.ose;
 using com.prideren.omne.om;
@@ -164,37 +165,37 @@ namespace CSNestDotNet
                     double TriggerPrice = 0;
                     if (sTriggerPrice == "")
                         TriggerPrice = 0;
-                    else if (!double.TryParse(sTriggerPrice, out TriggerPrice))
+                    else if (!double.TryParse(sTriggerPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out TriggerPrice))
                         throw new System.Exception("Invalid TriggerPrice");
                     double AvgPrice = 0;
                     if (sAvgPrice == "")
                         AvgPrice = 0;
-                    else if (!double.TryParse(sAvgPrice, out AvgPrice))
+                    else if (!double.TryParse(sAvgPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out AvgPrice))
                         throw new System.Exception("Invalid AvgPrice");
                     double AvgPriceLeg2 = 0;
                     if (sAvgPriceLeg2 == "")
                         AvgPriceLeg2 = 0;
-                    else if (!double.TryParse(sAvgPriceLeg2, out AvgPriceLeg2))
+                    else if (!double.TryParse(sAvgPriceLeg2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out AvgPriceLeg2))
                         throw new System.Exception("Invalid AvgPriceLeg2");
                     double AvgPriceLeg3 = 0;
                     if (sAvgPriceLeg3 == "")
                         AvgPriceLeg3 = 0;
-                    else if (!double.TryParse(sAvgPriceLeg3, out AvgPriceLeg3))
+                    else if (!double.TryParse(sAvgPriceLeg3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out AvgPriceLeg3))
                         throw new System.Exception("Invalid AvgPriceLeg3");
                     double PriceToFill = 0;
                     if (sPriceToFill == "")
                         PriceToFill = 0;
-                    else if (!double.TryParse(sPriceToFill, out PriceToFill))
+                    else if (!double.TryParse(sPriceToFill, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out PriceToFill))
                         throw new System.Exception("Invalid PriceToFill");
                     double PriceToFillLeg2 = 0;
                     if (sPriceToFillLeg2 == "")
                         PriceToFillLeg2 = 0;
-                    else if (!double.TryParse(sPriceToFillLeg2, out PriceToFillLeg2))
+                    else if (!double.TryParse(sPriceToFillLeg2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out PriceToFillLeg2))
                         throw new System.Exception("Invalid PriceToFillLeg2");
                     double PriceToFillLeg3 = 0;
                     if (sPriceToFillLeg3 == "")
                         PriceToFillLeg3 = 0;
-                    else if (!double.TryParse(sPriceToFillLeg3, out PriceToFillLeg3))
+                    else if (!double.TryParse(sPriceToFillLeg3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out PriceToFillLeg3))
                         throw new System.Exception("Invalid PriceToFillLeg3");
 
                     CGeneral.oINestRespCB.GetOrderHistoryFinalState(AvgPrice
