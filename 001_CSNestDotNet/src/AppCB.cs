@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne;
 using com.prideren.omne.om;
 
@@ -40,49 +41,49 @@ namespace CSNestDotNet
                                 sTemp = (oNM0.OMgetDataString(54041, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dFillBuyQty = -1;
-                                else if (!double.TryParse(sTemp, out dFillBuyQty))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFillBuyQty))
                                     throw new Exception("Invalid FillBuyQty");
 
                                 sTemp = (oNM0.OMgetDataString(54042, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dFillSellQty = -1;
-                                else if (!double.TryParse(sTemp, out dFillSellQty))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFillSellQty))
                                     throw new Exception("Invalid FillSellQty");
 
                                 sTemp = (oNM0.OMgetDataString(54043, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dFillBuyAmount = -1;
-                                else if (!double.TryParse(sTemp, out dFillBuyAmount))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFillBuyAmount))
                                     throw new Exception("Invalid FillBuyAmount");
 
                                 sTemp = (oNM0.OMgetDataString(54044, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dFillSellAmount = -1;
-                                else if (!double.TryParse(sTemp, out dFillSellAmount))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFillSellAmount))
                                     throw new Exception("Invalid FillSellAmount");
 
                                 sTemp = (oNM0.OMgetDataString(64770, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCfBuyQty = -1;
-                                else if (!double.TryParse(sTemp, out dCfBuyQty))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCfBuyQty))
                                     throw new Exception("Invalid CfBuyQty");
 
                                 sTemp = (oNM0.OMgetDataString(64771, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCfSellQty = -1;
-                                else if (!double.TryParse(sTemp, out dCfSellQty))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCfSellQty))
                                     throw new Exception("Invalid CfSellQty");
 
                                 sTemp = (oNM0.OMgetDataString(64772, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCfBuyAmount = -1;
-                                else if (!double.TryParse(sTemp, out dCfBuyAmount))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCfBuyAmount))
                                     throw new Exception("Invalid CfBuyAmount");
 
                                 sTemp = (oNM0.OMgetDataString(64773, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCfSellAmount = -1;
-                                else if (!double.TryParse(sTemp, out dCfSellAmount))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCfSellAmount))
                                     throw new Exception("Invalid CfSellAmount");
 
                                 if ((dFillBuyQty != -1 || dFillSellQty != -1 || dCfBuyQty != -1 || dCfSellQty != -1))
@@ -152,283 +153,283 @@ namespace CSNestDotNet
                                 sTemp = (oNM0.OMgetDataString(64031, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCollateralValue = 0;
-                                else if (!double.TryParse(sTemp, out dCollateralValue))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCollateralValue))
                                     throw new Exception("Invalid CollateralValue");
 
                                 sTemp = (oNM0.OMgetDataString(64169, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCollateral = 0;
-                                else if (!double.TryParse(sTemp, out dCollateral))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCollateral))
                                     throw new Exception("Invalid Collateral");
 
                                 sTemp = (oNM0.OMgetDataString(64286, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRmsCollateral = 0;
-                                else if (!double.TryParse(sTemp, out dRmsCollateral))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRmsCollateral))
                                     throw new Exception("Invalid RmsCollateral");
 
                                 sTemp = (oNM0.OMgetDataString(64158, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dAdhocMargin = 0;
-                                else if (!double.TryParse(sTemp, out dAdhocMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAdhocMargin))
                                     throw new Exception("Invalid AdhocMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64302, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dNotionalCash = 0;
-                                else if (!double.TryParse(sTemp, out dNotionalCash))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dNotionalCash))
                                     throw new Exception("Invalid NotionalCash");
 
                                 sTemp = (oNM0.OMgetDataString(41033, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCdsSreadBenefit = 0;
-                                else if (!double.TryParse(sTemp, out dCdsSreadBenefit))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCdsSreadBenefit))
                                     throw new Exception("Invalid CdsSreadBenefit");
 
                                 sTemp = (oNM0.OMgetDataString(64123, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dAmountUtilizedPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dAmountUtilizedPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAmountUtilizedPrsnt))
                                     throw new Exception("Invalid AmountUtilizedPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64116, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dUnrealizedMtomPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dUnrealizedMtomPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dUnrealizedMtomPrsnt))
                                     throw new Exception("Invalid UnrealizedMtomPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64117, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRealizedMtomPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dRealizedMtomPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRealizedMtomPrsnt))
                                     throw new Exception("Invalid RealizedMtomPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64119, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dExposureMarginPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dExposureMarginPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dExposureMarginPrsnt))
                                     throw new Exception("Invalid ExposureMarginPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64120, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dSpanMarginPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dSpanMarginPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dSpanMarginPrsnt))
                                     throw new Exception("Invalid SpanMarginPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64333, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dNfoSpreadBenefit = 0;
-                                else if (!double.TryParse(sTemp, out dNfoSpreadBenefit))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dNfoSpreadBenefit))
                                     throw new Exception("Invalid NfoSpreadBenefit");
 
                                 sTemp = (oNM0.OMgetDataString(64118, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dPremiumPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dPremiumPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPremiumPrsnt))
                                     throw new Exception("Invalid PremiumPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64101, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMarginVarPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dMarginVarPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMarginVarPrsnt))
                                     throw new Exception("Invalid MarginVarPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64105, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMarginScripBasketPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dMarginScripBasketPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMarginScripBasketPrsnt))
                                     throw new Exception("Invalid MarginScripBasketPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64306, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMtomWarningPrcntPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dMtomWarningPrcntPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMtomWarningPrcntPrsnt))
                                     throw new Exception("Invalid MtomWarningPrcntPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64307, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMarginWarningPrcntPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dMarginWarningPrcntPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMarginWarningPrcntPrsnt))
                                     throw new Exception("Invalid MarginWarningPrcntPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(41032, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMtomSquareOffWarningPrcntPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dMtomSquareOffWarningPrcntPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMtomSquareOffWarningPrcntPrsnt))
                                     throw new Exception("Invalid MtomSquareOffWarningPrcntPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64157, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMarginUsed = 0;
-                                else if (!double.TryParse(sTemp, out dMarginUsed))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMarginUsed))
                                     throw new Exception("Invalid MarginUsed");
 
                                 sTemp = (oNM0.OMgetDataString(64287, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRmsPayInAmt = 0;
-                                else if (!double.TryParse(sTemp, out dRmsPayInAmt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRmsPayInAmt))
                                     throw new Exception("Invalid RmsPayInAmt");
 
                                 sTemp = (oNM0.OMgetDataString(64288, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRmsPayOutAmt = 0;
-                                else if (!double.TryParse(sTemp, out dRmsPayOutAmt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRmsPayOutAmt))
                                     throw new Exception("Invalid RmsPayOutAmt");
 
                                 sTemp = (oNM0.OMgetDataString(64255, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dBranchAdhoc = 0;
-                                else if (!double.TryParse(sTemp, out dBranchAdhoc))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBranchAdhoc))
                                     throw new Exception("Invalid BranchAdhoc");
 
                                 sTemp = (oNM0.OMgetDataString(64289, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRmsIpoAmt = 0;
-                                else if (!double.TryParse(sTemp, out dRmsIpoAmt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRmsIpoAmt))
                                     throw new Exception("Invalid RmsIpoAmt");
 
                                 sTemp = (oNM0.OMgetDataString(64290, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRmsMutualFundAmt = 0;
-                                else if (!double.TryParse(sTemp, out dRmsMutualFundAmt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRmsMutualFundAmt))
                                     throw new Exception("Invalid RmsMutualFundAmt");
 
                                 sTemp = (oNM0.OMgetDataString(64360, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dGrossColl = 0;
-                                else if (!double.TryParse(sTemp, out dGrossColl))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dGrossColl))
                                     throw new Exception("Invalid GrossColl");
 
                                 sTemp = (oNM0.OMgetDataString(64317, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCNCSellCredPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dCNCSellCredPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCNCSellCredPrsnt))
                                     throw new Exception("Invalid CNCSellCredPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64401, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dCOMarginPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dCOMarginPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dCOMarginPrsnt))
                                     throw new Exception("Invalid COMarginPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(41169, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dScripBsktMarginCustomPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dScripBsktMarginCustomPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dScripBsktMarginCustomPrsnt))
                                     throw new Exception("Invalid ScripBsktMarginCustomPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64460, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dT1GrossColl = 0;
-                                else if (!double.TryParse(sTemp, out dT1GrossColl))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dT1GrossColl))
                                     throw new Exception("Invalid T1GrossColl");
 
                                 sTemp = (oNM0.OMgetDataString(64106, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dGrossExposurePrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dGrossExposurePrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dGrossExposurePrsnt))
                                     throw new Exception("Invalid GrossExposurePrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64296, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dTurnoverOrdLevelPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dTurnoverOrdLevelPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTurnoverOrdLevelPrsnt))
                                     throw new Exception("Invalid TurnoverOrdLevelPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64328, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dBranchAdhocToClnt = 0;
-                                else if (!double.TryParse(sTemp, out dBranchAdhocToClnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBranchAdhocToClnt))
                                     throw new Exception("Invalid BranchAdhocToClnt");
 
                                 sTemp = (oNM0.OMgetDataString(64102, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMarginELMPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dMarginELMPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMarginELMPrsnt))
                                     throw new Exception("Invalid MarginELMPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64185, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dAdhocScripMargin = 0;
-                                else if (!double.TryParse(sTemp, out dAdhocScripMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAdhocScripMargin))
                                     throw new Exception("Invalid AdhocScripMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64042, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dScripMargin = 0;
-                                else if (!double.TryParse(sTemp, out dScripMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dScripMargin))
                                     throw new Exception("Invalid ScripMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64419, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dSpecialMargin = 0;
-                                else if (!double.TryParse(sTemp, out dSpecialMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dSpecialMargin))
                                     throw new Exception("Invalid SpecialMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64455, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dTenderMargin = 0;
-                                else if (!double.TryParse(sTemp, out dTenderMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTenderMargin))
                                     throw new Exception("Invalid TenderMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64454, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dAddPreExpiryMargin = 0;
-                                else if (!double.TryParse(sTemp, out dAddPreExpiryMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAddPreExpiryMargin))
                                     throw new Exception("Invalid AddPreExpiryMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64452, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dAdditionalMargin = 0;
-                                else if (!double.TryParse(sTemp, out dAdditionalMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAdditionalMargin))
                                     throw new Exception("Invalid AdditionalMargin");
 
                                 sTemp = (oNM0.OMgetDataString(64453, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dDeliveryMargin = 0;
-                                else if (!double.TryParse(sTemp, out dDeliveryMargin))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dDeliveryMargin))
                                     throw new Exception("Invalid DeliveryMargin");
 
                                 sTemp = (oNM0.OMgetDataString(41363, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dRmsLienAmt = 0;
-                                else if (!double.TryParse(sTemp, out dRmsLienAmt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dRmsLienAmt))
                                     throw new Exception("Invalid RmsLienAmt");
 
                                 sTemp = (oNM0.OMgetDataString(64164, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dFinanceLimit = 0;
-                                else if (!double.TryParse(sTemp, out dFinanceLimit))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFinanceLimit))
                                     throw new Exception("Invalid FinanceLimit");
 
                                 sTemp = (oNM0.OMgetDataString(64456, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dViewRealizedMTOM = 0;
-                                else if (!double.TryParse(sTemp, out dViewRealizedMTOM))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dViewRealizedMTOM))
                                     throw new Exception("Invalid ViewRealizedMTOM");
 
                                 sTemp = (oNM0.OMgetDataString(64457, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dViewUnrealizedMTOM = 0;
-                                else if (!double.TryParse(sTemp, out dViewUnrealizedMTOM))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dViewUnrealizedMTOM))
                                     throw new Exception("Invalid ViewUnrealizedMTOM");
 
                                 sTemp = (oNM0.OMgetDataString(41282, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dDaneLimit = 0;
-                                else if (!double.TryParse(sTemp, out dDaneLimit))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dDaneLimit))
                                     throw new Exception("Invalid DaneLimit");
 
                                 sTemp = (oNM0.OMgetDataString(41335, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dBOMarginPrsnt = 0;
-                                else if (!double.TryParse(sTemp, out dBOMarginPrsnt))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBOMarginPrsnt))
                                     throw new Exception("Invalid BOMarginPrsnt");
 
                                 sTemp = (oNM0.OMgetDataString(64264, 0) ?? "").Trim();
                                 if (sTemp == "")
                                     dMtomSqroffPrcntWarn = 0;
-                                else if (!double.TryParse(sTemp, out dMtomSqroffPrcntWarn))
+                                else if (!double.TryParse(sTemp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dMtomSqroffPrcntWarn))
                                     throw new Exception("Invalid MtomSqroffPrcntWarn");
 
                                 double dTotalMarginAvail = dAdhocMargin + dRmsCollateral + dCollateral + dCollateralValue + dBranchAdhoc + dRmsPayInAmt + dNotionalCash;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -218,7 +219,7 @@ namespace CSNestDotNet
             string sValue = (oMsg.OMgetDataString(iFieldId, 0) ?? "").Trim();
             if (sValue == "")
                 dValue = -1;
-            else if (!double.TryParse(sValue, out dValue))
+            else if (!double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
                 throw new Exception("Invalid " + sName);
             return dValue;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -90,7 +91,7 @@ namespace CSNestDotNet
                                 double dFillPrice;
                                 if (sFillPrice == "")
                                     dFillPrice = 0;
-                                else if (!double.TryParse(sFillPrice, out dFillPrice))
+                                else if (!double.TryParse(sFillPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFillPrice))
                                     throw new Exception("Invalid FillPrice");
 
                                 switch (sFillLegNo)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -179,7 +180,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!Double.TryParse(sFillPrice, out dFillPrice))
+                    if (!Double.TryParse(sFillPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dFillPrice))
                     {
                         throw new System.Exception("Invalid FillPrice");
                     }
@@ -378,7 +379,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!Double.TryParse(sTriggerPrice, out dTriggerPrice))
+                    if (!Double.TryParse(sTriggerPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dTriggerPrice))
                     {
                         throw new System.Exception("Invalid TriggerPrice");
                     }
@@ -391,7 +392,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!Double.TryParse(sAvgPrice, out dAvgPrice))
+                    if (!Double.TryParse(sAvgPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAvgPrice))
                     {
                         throw new System.Exception("Invalid AvgPrice");
                     }
@@ -404,7 +405,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!Double.TryParse(sAvgPriceLeg2, out dAvgPriceLeg2))
+                    if (!Double.TryParse(sAvgPriceLeg2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAvgPriceLeg2))
                     {
                         throw new System.Exception("Invalid AvgPriceLeg2");
                     }
@@ -417,7 +418,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!Double.TryParse(sAvgPriceLeg3, out dAvgPriceLeg3))
+                    if (!Double.TryParse(sAvgPriceLeg3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dAvgPriceLeg3))
                     {
                         throw new System.Exception("Invalid AvgPriceLeg3");
                     }
@@ -431,7 +432,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!double.TryParse(sPrice, out dPrice))
+                    if (!double.TryParse(sPrice, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrice))
                     {
                         throw new System.Exception("Invalid PriceToFill");
                     }
@@ -444,7 +445,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!double.TryParse(sPriceLeg2, out dPriceLeg2))
+                    if (!double.TryParse(sPriceLeg2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPriceLeg2))
                     {
                         throw new System.Exception("Invalid PriceToFillLeg2");
                     }
@@ -457,7 +458,7 @@ namespace CSNestDotNet
                 }
                 else
                 {
-                    if (!double.TryParse(sPriceLeg3, out dPriceLeg3))
+                    if (!double.TryParse(sPriceLeg3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPriceLeg3))
                     {
                         throw new System.Exception("Invalid PriceToFillLeg3");
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -101,7 +102,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 1;
                                 }
-                                else if (!Double.TryParse(sBuffer, out dBuffer))
+                                else if (!Double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid GenNum");
                                 }
@@ -117,7 +118,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 1;
                                 }
-                                else if (!Double.TryParse(sBuffer, out dBuffer))
+                                else if (!Double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid GenDen");
                                 }
@@ -133,7 +134,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 1;
                                 }
-                                else if (!Double.TryParse(sBuffer, out dBuffer))
+                                else if (!Double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid PriceNum");
                                 }
@@ -149,7 +150,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 1;
                                 }
-                                else if (!Double.TryParse(sBuffer, out dBuffer))
+                                else if (!Double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid PriceDen");
                                 }

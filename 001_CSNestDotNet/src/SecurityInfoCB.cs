@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
@@ -202,70 +203,70 @@ namespace CSNestDotNet
                                 if (sTmp == "")
                                     nPriceDen = 1;
                                 else
-                                    if (!Double.TryParse(sTmp, out nPriceDen))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nPriceDen))
                                         throw new Exception("Invalid PriceDen");
 
                                 sTmp = (oNM1.OMgetDataString(63066, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nPriceNum = 1;
                                 else
-                                    if (!Double.TryParse(sTmp, out nPriceNum))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nPriceNum))
                                         throw new Exception("Invalid PriceNum");
 
                                 sTmp = (oNM1.OMgetDataString(63057, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nGenDen = 1;
                                 else
-                                    if (!Double.TryParse(sTmp, out nGenDen))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nGenDen))
                                         throw new Exception("Invalid GenDen");
 
                                 sTmp = (oNM1.OMgetDataString(63051, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nGenNum = 1;
                                 else
-                                    if (!Double.TryParse(sTmp, out nGenNum))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nGenNum))
                                         throw new Exception("Invalid GenNum");
 
                                 sTmp = (oNM1.OMgetDataString(10104, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nMaxOrderSize = 0;
                                 else
-                                    if (!Double.TryParse(sTmp, out nMaxOrderSize))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nMaxOrderSize))
                                         throw new Exception("Invalid MaxOrderSize");
 
                                 sTmp = (oNM1.OMgetDataString(63016, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nWarnQty = 0;
                                 else
-                                    if (!Double.TryParse(sTmp, out nWarnQty))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nWarnQty))
                                         throw new Exception("Invalid WarningQty");
 
                                 sTmp = (oNM1.OMgetDataString(63015, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nFreezeQty = 0;
                                 else
-                                    if (!Double.TryParse(sTmp, out nFreezeQty))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nFreezeQty))
                                         throw new Exception("Invalid FreezeQty");
 
                                 sTmp = (oNM1.OMgetDataString(63014, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nCapIssueSize = 0;
                                 else
-                                    if (!Double.TryParse(sTmp, out nCapIssueSize))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nCapIssueSize))
                                         throw new Exception("Invalid IssueCapital");
 
                                 sTmp = (oNM1.OMgetDataString(64043, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nExpMarg = 0;
                                 else
-                                    if (!Double.TryParse(sTmp, out nExpMarg))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nExpMarg))
                                         throw new Exception("Invalid ExposureMargin");
 
                                 sTmp = (oNM1.OMgetDataString(64668, 0) ?? "").Trim();
                                 if (sTmp == "")
                                     nMinRedQty = 0;
                                 else
-                                    if (!Double.TryParse(sTmp, out nMinRedQty))
+                                    if (!Double.TryParse(sTmp, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out nMinRedQty))
                                         throw new Exception("Invalid MinRedemptionQty");
 
                                 CGeneral.oINestRespCB.SendSecurityInfo(sExchgSeg, sExchTs, sToken, sISIN, sTrdSym, sSymName, sExpDt, sStrike, sOptType, sIssueStart, sIssueEnd, sMarketType, sBackOfflineEq, sBackOfflDer, sMarginPer, sIntRateFnO, sIntRateEq, sUppCKTLmt, sLowCKTLmt, sUnderToken, sInstName, sLastUpdTime, sPriceBand, sDisablePledge, sRecordDate, sRedmptDate, sNdsConditionWord, nMarginApplicability, nLotSize, nIssueRate, nOI, nUppPriceRange, nLowPriceRange, nTickSize, nPriceDen, nPriceNum, nGenDen, nGenNum, nPriceQuotation, nMaxOrderSize, nWarnQty, nFreezeQty, nCapIssueSize, nExpMarg, sSegProdCodeList, sYield, sAsmRmkCode, nLotsSize, sIndustry, sBasicIndustry, sISTradesAsSecurity, sSecurityType, sProdType, nMinRedQty, sZeroCoupInd, nTotalOI, sExpiry);

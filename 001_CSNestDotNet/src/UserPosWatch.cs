@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet
@@ -30,7 +31,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid FillBuyQty"));
                 }
                 dFillBuyQty = dValue;
@@ -40,7 +41,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid FillSellQty"));
                 }
                 dFillSellQty = dValue;
@@ -50,7 +51,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid FillBuyAmount"));
                 }
                 dFillBuyAmt = dValue;
@@ -60,7 +61,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid FillSellAmount"));
                 }
                 dFillSellAmt = dValue;
@@ -70,7 +71,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid CfBuyQty"));
                 }
                 dCfBuyQty = dValue;
@@ -80,7 +81,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid CfSellQty"));
                 }
                 dCfSellQty = dValue;
@@ -90,7 +91,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid CfBuyAmount"));
                 }
                 dCfBuyAmt = dValue;
@@ -100,7 +101,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid CfSellAmount"));
                 }
                 dCfSellAmt = dValue;
