@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -117,202 +118,202 @@ namespace CSNestDotNet
                                 double dValueTopn1;
                                 if (sValueTopn1 == "")
                                     dValueTopn1 = 0;
-                                else if (!double.TryParse(sValueTopn1, out dValueTopn1))
+                                else if (!double.TryParse(sValueTopn1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn1))
                                     throw new Exception("Invalid ValueTopn1");
                                 double dValueTopn2;
                                 if (sValueTopn2 == "")
                                     dValueTopn2 = 0;
-                                else if (!double.TryParse(sValueTopn2, out dValueTopn2))
+                                else if (!double.TryParse(sValueTopn2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn2))
                                     throw new Exception("Invalid ValueTopn2");
                                 double dValueTopn3;
                                 if (sValueTopn3 == "")
                                     dValueTopn3 = 0;
-                                else if (!double.TryParse(sValueTopn3, out dValueTopn3))
+                                else if (!double.TryParse(sValueTopn3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn3))
                                     throw new Exception("Invalid ValueTopn3");
                                 double dValueTopn4;
                                 if (sValueTopn4 == "")
                                     dValueTopn4 = 0;
-                                else if (!double.TryParse(sValueTopn4, out dValueTopn4))
+                                else if (!double.TryParse(sValueTopn4, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn4))
                                     throw new Exception("Invalid ValueTopn4");
                                 double dValueTopn5;
                                 if (sValueTopn5 == "")
                                     dValueTopn5 = 0;
-                                else if (!double.TryParse(sValueTopn5, out dValueTopn5))
+                                else if (!double.TryParse(sValueTopn5, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn5))
                                     throw new Exception("Invalid ValueTopn5");
                                 double dValueTopn6;
                                 if (sValueTopn6 == "")
                                     dValueTopn6 = 0;
-                                else if (!double.TryParse(sValueTopn6, out dValueTopn6))
+                                else if (!double.TryParse(sValueTopn6, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn6))
                                     throw new Exception("Invalid ValueTopn6");
                                 double dValueTopn7;
                                 if (sValueTopn7 == "")
                                     dValueTopn7 = 0;
-                                else if (!double.TryParse(sValueTopn7, out dValueTopn7))
+                                else if (!double.TryParse(sValueTopn7, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn7))
                                     throw new Exception("Invalid ValueTopn7");
                                 double dValueTopn8;
                                 if (sValueTopn8 == "")
                                     dValueTopn8 = 0;
-                                else if (!double.TryParse(sValueTopn8, out dValueTopn8))
+                                else if (!double.TryParse(sValueTopn8, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn8))
                                     throw new Exception("Invalid ValueTopn8");
                                 double dValueTopn9;
                                 if (sValueTopn9 == "")
                                     dValueTopn9 = 0;
-                                else if (!double.TryParse(sValueTopn9, out dValueTopn9))
+                                else if (!double.TryParse(sValueTopn9, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn9))
                                     throw new Exception("Invalid ValueTopn9");
                                 double dValueTopn10;
                                 if (sValueTopn10 == "")
                                     dValueTopn10 = 0;
-                                else if (!double.TryParse(sValueTopn10, out dValueTopn10))
+                                else if (!double.TryParse(sValueTopn10, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueTopn10))
                                     throw new Exception("Invalid ValueTopn10");
                                 double dValueBotn1;
                                 if (sValueBotn1 == "")
                                     dValueBotn1 = 0;
-                                else if (!double.TryParse(sValueBotn1, out dValueBotn1))
+                                else if (!double.TryParse(sValueBotn1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn1))
                                     throw new Exception("Invalid ValueBotn1");
                                 double dValueBotn2;
                                 if (sValueBotn2 == "")
                                     dValueBotn2 = 0;
-                                else if (!double.TryParse(sValueBotn2, out dValueBotn2))
+                                else if (!double.TryParse(sValueBotn2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn2))
                                     throw new Exception("Invalid ValueBotn2");
                                 double dValueBotn3;
                                 if (sValueBotn3 == "")
                                     dValueBotn3 = 0;
-                                else if (!double.TryParse(sValueBotn3, out dValueBotn3))
+                                else if (!double.TryParse(sValueBotn3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn3))
                                     throw new Exception("Invalid ValueBotn3");
                                 double dValueBotn4;
                                 if (sValueBotn4 == "")
                                     dValueBotn4 = 0;
-                                else if (!double.TryParse(sValueBotn4, out dValueBotn4))
+                                else if (!double.TryParse(sValueBotn4, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn4))
                                     throw new Exception("Invalid ValueBotn4");
                                 double dValueBotn5;
                                 if (sValueBotn5 == "")
                                     dValueBotn5 = 0;
-                                else if (!double.TryParse(sValueBotn5, out dValueBotn5))
+                                else if (!double.TryParse(sValueBotn5, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn5))
                                     throw new Exception("Invalid ValueBotn5");
                                 double dValueBotn6;
                                 if (sValueBotn6 == "")
                                     dValueBotn6 = 0;
-                                else if (!double.TryParse(sValueBotn6, out dValueBotn6))
+                                else if (!double.TryParse(sValueBotn6, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn6))
                                     throw new Exception("Invalid ValueBotn6");
                                 double dValueBotn7;
                                 if (sValueBotn7 == "")
                                     dValueBotn7 = 0;
-                                else if (!double.TryParse(sValueBotn7, out dValueBotn7))
+                                else if (!double.TryParse(sValueBotn7, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn7))
                                     throw new Exception("Invalid ValueBotn7");
                                 double dValueBotn8;
                                 if (sValueBotn8 == "")
                                     dValueBotn8 = 0;
-                                else if (!double.TryParse(sValueBotn8, out dValueBotn8))
+                                else if (!double.TryParse(sValueBotn8, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn8))
                                     throw new Exception("Invalid ValueBotn8");
                                 double dValueBotn9;
                                 if (sValueBotn9 == "")
                                     dValueBotn9 = 0;
-                                else if (!double.TryParse(sValueBotn9, out dValueBotn9))
+                                else if (!double.TryParse(sValueBotn9, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn9))
                                     throw new Exception("Invalid ValueBotn9");
                                 double dValueBotn10;
                                 if (sValueBotn10 == "")
                                     dValueBotn10 = 0;
-                                else if (!double.TryParse(sValueBotn10, out dValueBotn10))
+                                else if (!double.TryParse(sValueBotn10, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValueBotn10))
                                     throw new Exception("Invalid ValueBotn10");
                                 double dPrevCloseTopn1;
                                 if (sPrevCloseTopn1 == "")
                                     dPrevCloseTopn1 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn1, out dPrevCloseTopn1))
+                                else if (!double.TryParse(sPrevCloseTopn1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn1))
                                     throw new Exception("Invalid PrevCloseTopn1");
                                 double dPrevCloseTopn2;
                                 if (sPrevCloseTopn2 == "")
                                     dPrevCloseTopn2 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn2, out dPrevCloseTopn2))
+                                else if (!double.TryParse(sPrevCloseTopn2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn2))
                                     throw new Exception("Invalid PrevCloseTopn2");
                                 double dPrevCloseTopn3;
                                 if (sPrevCloseTopn3 == "")
                                     dPrevCloseTopn3 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn3, out dPrevCloseTopn3))
+                                else if (!double.TryParse(sPrevCloseTopn3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn3))
                                     throw new Exception("Invalid PrevCloseTopn3");
                                 double dPrevCloseTopn4;
                                 if (sPrevCloseTopn4 == "")
                                     dPrevCloseTopn4 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn4, out dPrevCloseTopn4))
+                                else if (!double.TryParse(sPrevCloseTopn4, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn4))
                                     throw new Exception("Invalid PrevCloseTopn4");
                                 double dPrevCloseTopn5;
                                 if (sPrevCloseTopn5 == "")
                                     dPrevCloseTopn5 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn5, out dPrevCloseTopn5))
+                                else if (!double.TryParse(sPrevCloseTopn5, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn5))
                                     throw new Exception("Invalid PrevCloseTopn5");
                                 double dPrevCloseTopn6;
                                 if (sPrevCloseTopn6 == "")
                                     dPrevCloseTopn6 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn6, out dPrevCloseTopn6))
+                                else if (!double.TryParse(sPrevCloseTopn6, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn6))
                                     throw new Exception("Invalid PrevCloseTopn6");
                                 double dPrevCloseTopn7;
                                 if (sPrevCloseTopn7 == "")
                                     dPrevCloseTopn7 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn7, out dPrevCloseTopn7))
+                                else if (!double.TryParse(sPrevCloseTopn7, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn7))
                                     throw new Exception("Invalid PrevCloseTopn7");
                                 double dPrevCloseTopn8;
                                 if (sPrevCloseTopn8 == "")
                                     dPrevCloseTopn8 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn8, out dPrevCloseTopn8))
+                                else if (!double.TryParse(sPrevCloseTopn8, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn8))
                                     throw new Exception("Invalid PrevCloseTopn8");
                                 double dPrevCloseTopn9;
                                 if (sPrevCloseTopn9 == "")
                                     dPrevCloseTopn9 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn9, out dPrevCloseTopn9))
+                                else if (!double.TryParse(sPrevCloseTopn9, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn9))
                                     throw new Exception("Invalid PrevCloseTopn9");
                                 double dPrevCloseTopn10;
                                 if (sPrevCloseTopn10 == "")
                                     dPrevCloseTopn10 = 0;
-                                else if (!double.TryParse(sPrevCloseTopn10, out dPrevCloseTopn10))
+                                else if (!double.TryParse(sPrevCloseTopn10, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseTopn10))
                                     throw new Exception("Invalid PrevCloseTopn10");
                                 double dPrevCloseBotn1;
                                 if (sPrevCloseBotn1 == "")
                                     dPrevCloseBotn1 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn1, out dPrevCloseBotn1))
+                                else if (!double.TryParse(sPrevCloseBotn1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn1))
                                     throw new Exception("Invalid PrevCloseBotn1");
                                 double dPrevCloseBotn2;
                                 if (sPrevCloseBotn2 == "")
                                     dPrevCloseBotn2 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn2, out dPrevCloseBotn2))
+                                else if (!double.TryParse(sPrevCloseBotn2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn2))
                                     throw new Exception("Invalid PrevCloseBotn2");
                                 double dPrevCloseBotn3;
                                 if (sPrevCloseBotn3 == "")
                                     dPrevCloseBotn3 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn3, out dPrevCloseBotn3))
+                                else if (!double.TryParse(sPrevCloseBotn3, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn3))
                                     throw new Exception("Invalid PrevCloseBotn3");
                                 double dPrevCloseBotn4;
                                 if (sPrevCloseBotn4 == "")
                                     dPrevCloseBotn4 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn4, out dPrevCloseBotn4))
+                                else if (!double.TryParse(sPrevCloseBotn4, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn4))
                                     throw new Exception("Invalid PrevCloseBotn4");
                                 double dPrevCloseBotn5;
                                 if (sPrevCloseBotn5 == "")
                                     dPrevCloseBotn5 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn5, out dPrevCloseBotn5))
+                                else if (!double.TryParse(sPrevCloseBotn5, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn5))
                                     throw new Exception("Invalid PrevCloseBotn5");
                                 double dPrevCloseBotn6;
                                 if (sPrevCloseBotn6 == "")
                                     dPrevCloseBotn6 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn6, out dPrevCloseBotn6))
+                                else if (!double.TryParse(sPrevCloseBotn6, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn6))
                                     throw new Exception("Invalid PrevCloseBotn6");
                                 double dPrevCloseBotn7;
                                 if (sPrevCloseBotn7 == "")
                                     dPrevCloseBotn7 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn7, out dPrevCloseBotn7))
+                                else if (!double.TryParse(sPrevCloseBotn7, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn7))
                                     throw new Exception("Invalid PrevCloseBotn7");
                                 double dPrevCloseBotn8;
                                 if (sPrevCloseBotn8 == "")
                                     dPrevCloseBotn8 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn8, out dPrevCloseBotn8))
+                                else if (!double.TryParse(sPrevCloseBotn8, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn8))
                                     throw new Exception("Invalid PrevCloseBotn8");
                                 double dPrevCloseBotn9;
                                 if (sPrevCloseBotn9 == "")
                                     dPrevCloseBotn9 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn9, out dPrevCloseBotn9))
+                                else if (!double.TryParse(sPrevCloseBotn9, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn9))
                                     throw new Exception("Invalid PrevCloseBotn9");
                                 double dPrevCloseBotn10;
                                 if (sPrevCloseBotn10 == "")
                                     dPrevCloseBotn10 = 0;
-                                else if (!double.TryParse(sPrevCloseBotn10, out dPrevCloseBotn10))
+                                else if (!double.TryParse(sPrevCloseBotn10, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dPrevCloseBotn10))
                                     throw new Exception("Invalid PrevCloseBotn10");
                                 
                                 CGeneral.oINestRespCB.SendTopnValues(sExchange, sSymbol, sTop1NetOI, sTop2NetOI, sTop3NetOI,
