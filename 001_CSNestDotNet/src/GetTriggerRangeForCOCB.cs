@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -56,7 +57,7 @@ namespace CSNestDotNet
                                 {
                                     if (!int.TryParse(sMultiplier, out iDecimalPrecision))
                                         throw new Exception("Invalid DecimalPrecision");
-                                    if (iDecimalPrecision <= 0)
+                                    if (iDecimalPrecision < 0)
                                         iDecimalPrecision = 2;
                                 }
                                 else
@@ -68,7 +69,7 @@ namespace CSNestDotNet
                                     sPercent = sMultiplier;
                                 if (sPercent != "")
                                 {
-                                    if (!double.TryParse(sPercent, out iPercent))
+                                    if (!double.TryParse(sPercent, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out iPercent))
                                         throw new Exception("Invalid TriggerPerc");
                                 }
                                 else
@@ -79,7 +80,7 @@ namespace CSNestDotNet
                                     sMultiplier = (oNM2.OMgetDataString(55000, 0) ?? "").Trim();
                                     if (sMultiplier != "")
                                     {
-                                        if (!double.TryParse(sMultiplier, out iPrice))
+                                        if (!double.TryParse(sMultiplier, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out iPrice))
                                             throw new Exception("Invalid Price");
                                     }
                                     else
@@ -94,7 +95,7 @@ namespace CSNestDotNet
                                     sMultiplier = (oNM2.OMgetDataString(55250, 0) ?? "").Trim();
                                     if (sMultiplier != "")
                                     {
-                                        if (!double.TryParse(sMultiplier, out iPrice))
+                                        if (!double.TryParse(sMultiplier, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out iPrice))
                                             throw new Exception("Invalid Price");
                                     }
                                     else
