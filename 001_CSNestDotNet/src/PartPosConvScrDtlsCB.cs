@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -107,13 +108,17 @@ namespace CSNestDotNet
                             for (int i = 0; i < oRpMNMs.Count; i++)
                             {
                                 OMNM oRpNMTmp = (OMNM)oRpMNMs[i];
+                                dAvgFillSellPrice = 0;
+                                dAvgFillBuyPrice = 0;
+                                dAvgFillSellPriceCf = 0;
+                                dAvgFillBuyPriceCf = 0;
 
                                 sBuffer = (oRpNMTmp.OMgetDataString(FIELD_FILLSELLAMT, 0) ?? "").Trim();
                                 if (sBuffer == "")
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillSellAmt");
                                 }
@@ -124,7 +129,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillBuyAmt");
                                 }
@@ -135,7 +140,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillSellQty");
                                 }
@@ -146,7 +151,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillBuyQty");
                                 }
@@ -157,7 +162,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillSellAmtCf");
                                 }
@@ -168,7 +173,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillBuyAmtCf");
                                 }
@@ -179,7 +184,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillSellQtyCf");
                                 }
@@ -190,7 +195,7 @@ namespace CSNestDotNet
                                 {
                                     dBuffer = 0;
                                 }
-                                else if (!double.TryParse(sBuffer, out dBuffer))
+                                else if (!double.TryParse(sBuffer, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dBuffer))
                                 {
                                     throw new System.Exception("Invalid FillBuyQtyCf");
                                 }
