@@ -122,8 +122,8 @@ namespace CSNestDotNet
                                     double dImpVolatSellFO = ReadDouble(oMsg, FLD_IMPVOLAT_SELL_FO, "ImpVolatSellFO");
                                     double dOpenInt = ReadDouble(oMsg, FLD_OPEN_INT, "OpenInt");
                                     int iLTPQty = ReadInt(oMsg, FLD_TRADE_SIZE, "TradeSize");
-                                    int iYearlyHigh = ReadInt(oMsg, FLD_YEARLY_HIGH, "YearlyHigh");
-                                    int iYearlyLow = ReadInt(oMsg, FLD_YEARLY_LOW, "YearlyLow");
+                                    int iYearlyHigh = (int)ReadDouble(oMsg, FLD_YEARLY_HIGH, "YearlyHigh");
+                                    int iYearlyLow = (int)ReadDouble(oMsg, FLD_YEARLY_LOW, "YearlyLow");
                                     double dAuctOpenPrice = ReadDouble(oMsg, FLD_AUCT_OPEN_PRICE, "AuctOpenPrice");
                                     double dAuctHighPrice = ReadDouble(oMsg, FLD_AUCT_HIGH_PRICE, "AuctHighPrice");
                                     double dAuctLowPrice = ReadDouble(oMsg, FLD_AUCT_LOW_PRICE, "AuctLowPrice");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet
@@ -87,7 +88,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid OpenPrice"));
                 }
                 dOpenPrice = dValue;
@@ -97,7 +98,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid HighPrice"));
                 }
                 dHighPrice = dValue;
@@ -107,7 +108,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid LowPrice"));
                 }
                 dLowPrice = dValue;
@@ -117,7 +118,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ClosePrice"));
                 }
                 dClosePrice = dValue;
@@ -127,7 +128,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid TradePrice"));
                 }
                 dTradePrice = dValue;
@@ -137,7 +138,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid PrevClose"));
                 }
                 dPrevClose = dValue;
@@ -147,7 +148,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid LowPriceRange"));
                 }
                 dLowPriceRange = dValue;
@@ -157,7 +158,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid HighPriceRange"));
                 }
                 dHighPriceRange = dValue;
@@ -167,7 +168,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid VWAPAvgPrice"));
                 }
                 dVWAPAvgPrice = dValue;
@@ -207,7 +208,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ImpVolatLTCM"));
                 }
                 dImpVolatLTCM = dValue;
@@ -217,7 +218,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ImpVolatLTFO"));
                 }
                 dImpVolatLTFO = dValue;
@@ -227,7 +228,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ImpVolatBuyCM"));
                 }
                 dImpVolatBuyCM = dValue;
@@ -237,7 +238,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ImpVolatBuyFO"));
                 }
                 dImpVolatBuyFO = dValue;
@@ -247,7 +248,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ImpVolatSellCM"));
                 }
                 dImpVolatSellCM = dValue;
@@ -257,7 +258,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid ImpVolatSellFO"));
                 }
                 dImpVolatSellFO = dValue;
@@ -267,7 +268,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid OpenInt"));
                 }
                 dOpenInt = dValue;
@@ -284,30 +285,30 @@ namespace CSNestDotNet
 
                 sValue = (oNM.OMgetDataString(59450, 0) ?? "").Trim();
                 if (sValue == "")
-                    iValue = -1;
+                    dValue = -1;
                 else
                 {
-                    if (Int32.TryParse(sValue, out iValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid YearlyHigh"));
                 }
-                iYearlyHigh = iValue;
+                iYearlyHigh = (int)dValue;
 
                 sValue = (oNM.OMgetDataString(59451, 0) ?? "").Trim();
                 if (sValue == "")
-                    iValue = -1;
+                    dValue = -1;
                 else
                 {
-                    if (Int32.TryParse(sValue, out iValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid YearlyLow"));
                 }
-                iYearlyLow = iValue;
+                iYearlyLow = (int)dValue;
 
                 sValue = (oNM.OMgetDataString(55930, 0) ?? "").Trim();
                 if (sValue == "")
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctOpenPrice"));
                 }
                 dAuctOpenPrice = dValue;
@@ -317,7 +318,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctHighPrice"));
                 }
                 dAuctHighPrice = dValue;
@@ -327,7 +328,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctLowPrice"));
                 }
                 dAuctLowPrice = dValue;
@@ -337,7 +338,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctFilledValue"));
                 }
                 dAuctFilledValue = dValue;
@@ -347,7 +348,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctPrevClose"));
                 }
                 dAuctPrevClose = dValue;
@@ -357,7 +358,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctLowPriceRange"));
                 }
                 dAuctLowPriceRange = dValue;
@@ -367,7 +368,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctHighPriceRange"));
                 }
                 dAuctHighPriceRange = dValue;
@@ -377,7 +378,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctAvgPrice"));
                 }
                 dAuctAvgPrice = dValue;
@@ -387,7 +388,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid AuctTradeVolume"));
                 }
                 dAuctTradeVolume = dValue;
@@ -397,7 +398,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid LowTradeExecRange"));
                 }
                 dLowTradeExecRange = dValue;
@@ -407,7 +408,7 @@ namespace CSNestDotNet
                     dValue = -1;
                 else
                 {
-                    if (Double.TryParse(sValue, out dValue) == false)
+                    if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                         throw (new Exception("Invalid HighTradeExecRange"));
                 }
                 dHighTradeExecRange = dValue;
@@ -419,7 +420,7 @@ namespace CSNestDotNet
                         dValue = -1;
                     else
                     {
-                        if (Double.TryParse(sValue, out dValue) == false)
+                        if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                             throw (new Exception("Invalid SellPrice"));
                     }
                     lfSellPrice[i] = dValue;
@@ -432,7 +433,7 @@ namespace CSNestDotNet
                         dValue = -1;
                     else
                     {
-                        if (Double.TryParse(sValue, out dValue) == false)
+                        if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                             throw (new Exception("Invalid BuyPrice"));
                     }
                     lfBuyPrice[i] = dValue;
@@ -494,7 +495,7 @@ namespace CSNestDotNet
                         dValue = -1;
                     else
                     {
-                        if (Double.TryParse(sValue, out dValue) == false)
+                        if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                             throw (new Exception("Invalid SellPrice"));
                     }
                     lfAuctSellPrice[i] = dValue;
@@ -507,7 +508,7 @@ namespace CSNestDotNet
                         dValue = -1;
                     else
                     {
-                        if (Double.TryParse(sValue, out dValue) == false)
+                        if (Double.TryParse(sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue) == false)
                             throw (new Exception("Invalid BuyPrice"));
                     }
                     lfAuctBuyPrice[i] = dValue;
