@@ -320,7 +320,9 @@ namespace ProTrade
         /// </summary>
         private bool IsCommonFieldsValidate()
         {
-            if (!MailCheckbox.GetCheckBoxStatus() && !PhoneCheckbox.GetCheckBoxStatus())
+            // A ticked channel counts only with its contact detail, as the requests send it.
+            if (!(MailCheckbox.GetCheckBoxStatus() && !string.IsNullOrWhiteSpace(_EmailString)) &&
+                !(PhoneCheckbox.GetCheckBoxStatus() && !string.IsNullOrWhiteSpace(_PhoneNumberString)))
             {
                 Utility.MakeToast(L10n.Localize("SELECT_PHONE_NUMBER_OR_EMAIL", ""));
                 return false;
@@ -355,8 +357,8 @@ namespace ProTrade
 
         void ResetCommonFilds()
         {
-            // This branch runs only when the drop-down is not shown; it clears the active button
-            // and hides it.
+            // isShown() is true while the drop-down is hidden, so this branch runs only when it
+            // is showing; it clears the active button and hides it.
             if (!dropDownView.isShown())
             {
                 ActiveDropDownButton = null;
@@ -705,9 +707,9 @@ namespace ProTrade
                     {
                         if (obj.Equals(CustomAlertButtonType.PositiveButton))
                         {
-                            // Retries with _CurrentExchange, which may be null if no order was
-                            // matched on the first attempt.
-                            AlertRest.GetOpenOrders(_CurrentExchange, GetAllOpenOrders);
+                            // Retries with _CurrentExchange, or with the exchange of the order
+                            // passed in when no order was matched on the first attempt.
+                            AlertRest.GetOpenOrders(_CurrentExchange ?? this.orderModel?.Exchange, GetAllOpenOrders);
                         }
                     }, code, message, true);
                 });
@@ -750,7 +752,7 @@ namespace ProTrade
 
             // Senton is built by concatenation: "EMAIL", "SMS" or "EMAILSMS", which matches the
             // values ResetCommonFilds reads back. A ticked channel whose contact detail is blank
-            // is dropped and can leave it empty.
+            // is dropped; IsCommonFieldsValidate has made sure one is left.
             string alertType = string.Empty;
 
             if (MailCheckbox.GetCheckBoxStatus() && !string.IsNullOrWhiteSpace(_EmailString))
