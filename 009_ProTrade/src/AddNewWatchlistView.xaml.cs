@@ -110,6 +110,13 @@ namespace ProTrade
             {
                 DeleteWatchlist();
             }
+            else
+            {
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                {
+                    Utility.MakeToast(message);
+                });
+            }
         }
         void DeleteWatchlist()
         {
