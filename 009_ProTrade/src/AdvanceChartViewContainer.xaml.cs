@@ -92,6 +92,10 @@ namespace ProTrade{
         /// </summary>
         NameModelNew selectedModel;
         /// <summary>
+        /// The ItemSelected handler currently attached to DropDownListView by setList.
+        /// </summary>
+        EventHandler<SelectedItemChangedEventArgs> listItemSelected;
+        /// <summary>
         /// Stays true until the page first reports that it has loaded; while true, responseForIndi
         /// only stores its payload instead of sending it.
         /// </summary>
@@ -416,6 +420,7 @@ namespace ProTrade{
                Interval = "60";
             }
             
+            loadJS = true;
             chartView.InitGraph(pageName, "graph.html", "File");
             PageName = pageName;
             days = 1;
@@ -527,15 +532,18 @@ namespace ProTrade{
         }
 
         /// <summary>
-        /// Each call adds another ItemSelected handler with its own counter i, so handlers build up
-        /// over time. Every handler runs on each selection, but each one calls graphTypeSelected or
-        /// daysGraph at most once in its lifetime. Because selectedListName is read when a row is
-        /// picked, all handlers act on the list now showing.
+        /// Each call replaces the previous ItemSelected handler with a new one that has its own
+        /// counter i, so it calls graphTypeSelected or daysGraph at most once in its lifetime.
+        /// Because selectedListName is read when a row is picked, the handler acts on the list now
+        /// showing.
         /// </summary>
         private void setList(ObservableCollection<NameModelNew> data) {
             var i = 0;
+            if (listItemSelected != null) {
+                DropDownListView.ItemSelected -= listItemSelected;
+            }
             DropDownListView.ItemsSource = data;
-            DropDownListView.ItemSelected += (object sender, SelectedItemChangedEventArgs e) => {
+            listItemSelected = (object sender, SelectedItemChangedEventArgs e) => {
                 NameModelNew model = (DropDownListView.SelectedItem as NameModelNew);
                 // Un-highlights the previous row and highlights the new one, so only one row is
                 // marked, across both lists.
@@ -566,6 +574,7 @@ namespace ProTrade{
                 DropDownListView.IsVisible = false;
                 isOpen = false;
             };
+            DropDownListView.ItemSelected += listItemSelected;
         }
         
         /// <summary>
