@@ -271,13 +271,13 @@ namespace ProTrade
             int startYear = 0;
             Int32 yearCount;
             year = DateTime.Now.Year.ToString();
-            monthDayConcat = "Mar 31, ";
+            monthDayConcat = "Apr 01, ";
 
-            // This is midnight at the start of 31 March, so any moment on 31 March already counts
-            // as the new financial year.
+            // This is midnight at the start of 1 April, so any moment on 31 March still counts
+            // as the previous financial year.
             firstYear = DateTime.Parse(monthDayConcat + year, CultureInfo.InvariantCulture);
 
-            if (DateTime.Now > firstYear)
+            if (DateTime.Now >= firstYear)
             {
                 startYear = Utility.ParseInt(year).Value;
             }
