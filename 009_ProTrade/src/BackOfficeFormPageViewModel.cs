@@ -399,8 +399,14 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
-            // Calls back into FinStatementResponse rather than GetFinStatementResponse, so no new
-            // page is opened on retry.
+            TCFinYear = tcFinYear;
+            TCClientcode = tcClientcode;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCFirmfilter = tcFirmfilter;
+            TNIncludemargin = tnIncludemargin;
+            TNEconfirmation = tnEconfirmation;
+            // Calls back into FinStatementResponse rather than GetFinStatementResponse.
             backOfficeService.GetFinStatement(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcFirmfilter, tnIncludemargin, tnEconfirmation, FinStatementResponse);
         }
 
@@ -408,9 +414,9 @@ namespace ProTrade
         void FinStatementResponse(int code, string message, ObservableCollection<BOFinStatementModel> FinStatementCollection)
         {
             HideActivityIndicator();
-            // Builds the view from this instance's fields, not the retry arguments; on an instance
-            // that never submitted, these are still null.
+            // Builds the view from this instance's fields, which the retry call sets from its arguments.
             BackOfficeDetailView backOfficeDetailView = new BackOfficeDetailView(code, FinStatementCollection, TCFinYear, TCClientcode, TCStartdate, TCEnddate, TCFirmfilter, TNIncludemargin, TNEconfirmation);
+            MainPage.ProTradeNavigation.OpenWidget(backOfficeDetailView, "Fin Statement");
         }
 
         //Bill Retry
@@ -421,6 +427,13 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
+            TCFinYear = tcFinYear;
+            TCClientcode = tcClientcode;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCExchange = tcExchange;
+            TCBooktype = tcbookType;
+            TCFirmfilter = tcFirmfilter;
             backOfficeService.GetBillEntireYear(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcExchange, tcbookType, tcFirmfilter, BillDetailResponse);
         }
 
@@ -429,6 +442,7 @@ namespace ProTrade
         {
             HideActivityIndicator();
             BillDetailView billDetailView = new BillDetailView(code, BillDetailCollection, TCFinYear, TCStartdate, TCEnddate, TCClientcode, TCExchange, TCBooktype, TCFirmfilter);
+            MainPage.ProTradeNavigation.OpenWidget(billDetailView, "Bill Entire Year");
         }
 
 
@@ -440,6 +454,15 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
+            TCFinYear = tcFinYear;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCMarketdate = tcMarketdate;
+            TCExchange = tcExchange;
+            TCBooktype = tcBooktype;
+            TCClientcode = tcClientcode;
+            TCFirmfilter = tcFirmfilter;
+            TCProduct = tcProduct;
             backOfficeService.GetCapitalGainStatement(tcFinYear,tcStartdate,tcEnddate,tcMarketdate,tcExchange,tcBooktype,tcClientcode, tcFirmfilter, tcProduct, CapitalGainResponse);
         }
 
@@ -448,6 +471,7 @@ namespace ProTrade
         {
             HideActivityIndicator();
             CapitalGainDetailView capitalGainDetailView = new CapitalGainDetailView(code, CapitalGainStatementCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct);
+            MainPage.ProTradeNavigation.OpenWidget(capitalGainDetailView, "Capital Gain Statement");
         }
 
         //Transation Statement Retry
@@ -458,6 +482,14 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
+            TCFinYear = tcFinYear;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCExchange = tcExchange;
+            TCBooktype = tcBooktype;
+            TCClientcode = tcClientcode;
+            TCFirmfilter = tcFirmfilter;
+            TCProduct = tcProduct;
             backOfficeService.GetGlobalTransaction(tcFinYear, tcStartdate, tcEnddate, tcExchange, tcBooktype, tcClientcode, tcFirmfilter, tcProduct, TransactionStatementDetailResponse);
         }
 
@@ -466,6 +498,7 @@ namespace ProTrade
         {
             HideActivityIndicator();
             TransactionStatementDetailView Tdetailview = new TransactionStatementDetailView(code, TransactionStatementCollection, TCFinYear, TCStartdate, TCEnddate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct);
+            MainPage.ProTradeNavigation.OpenWidget(Tdetailview, "Global Transaction");
         }
 
 
@@ -477,6 +510,15 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
+            this.TCFinYear = TCFinYear;
+            this.TCStartdate = TCStartdate;
+            this.TCEnddate = TCEnddate;
+            this.TCMarketdate = TCMarketdate;
+            this.TCExchange = TCExchange;
+            this.TCBooktype = TCBooktype;
+            this.TCClientcode = TCClientcode;
+            this.TCFirmfilter = TCFirmfilter;
+            this.TCProduct = TCProduct;
             backOfficeService.GetGlobalDeliveryExpiryExpired(TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct, GlobalDerivativeExpiryResponse);
         }
 
@@ -485,6 +527,7 @@ namespace ProTrade
         {
             HideActivityIndicator();
             GlobalDerivativeExpiryDetailView Gdetailview = new GlobalDerivativeExpiryDetailView(code, GlobalDeliveryCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct);
+            MainPage.ProTradeNavigation.OpenWidget(Gdetailview, "Global Delivery Expiry Expired");
         }
 
         //Profit & Loss Retry
@@ -495,6 +538,16 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
+            TCFinYear = tcFinYear;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCMarketdate = tcMarketdate;
+            TCExchange = tcExchange;
+            TCBooktype = tcBooktype;
+            TCClientcode = tcClientcode;
+            TCFirmfilter = tcFirmfilter;
+            TCProduct = tcProduct;
+            Reporttype = reporttype;
             backOfficeService.GetProfitAndLoss(tcFinYear,tcStartdate,tcEnddate,tcMarketdate,tcExchange,tcBooktype,tcClientcode, tcFirmfilter, tcProduct, reporttype, ProfitAndLossResponse);
         }
 
@@ -503,6 +556,7 @@ namespace ProTrade
         {
             HideActivityIndicator();
             ProfitAndLossDetailView  Pdetailview = new ProfitAndLossDetailView(code, ProfitLossCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct, Reporttype);
+            MainPage.ProTradeNavigation.OpenWidget(Pdetailview, "Profit & Loss");
         }
 
         //Demat Detail
@@ -513,6 +567,15 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
+            TCFinYear = tcFinYear;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCMarketdate = tcMarketdate;
+            TCType = tctype;
+            TCExchange = tcExchange;
+            TCClientcode = tcClientcode;
+            TCProduct = tcProduct;
+            TCFirmfilter = tcFirmfilter;
             backOfficeService.GetDematDetails(tcFinYear, tcStartdate, tcEnddate, tcMarketdate, tctype, tcExchange, tcClientcode, tcProduct, tcFirmfilter, DematDetailResponse);
         }
 
@@ -521,6 +584,7 @@ namespace ProTrade
         {
             HideActivityIndicator();
             DematDetailView DDetailview = new DematDetailView(code, DematDetailCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCClientcode, TCProduct, TCFirmfilter);
+            MainPage.ProTradeNavigation.OpenWidget(DDetailview, "Demat Details");
         }
 
         //Form 10DB
