@@ -63,22 +63,24 @@ namespace ProTrade
         {
             if (model != null && code == 1)
             {
-                baikaiModel.Clear();
+                Device.BeginInvokeOnMainThread(() => {
+                    baikaiModel.Clear();
 
-                for (int i = 0; i < model.BestSellPrice.Length; i++)
-                {
+                    for (int i = 0; i < model.BestSellPrice.Length; i++)
+                    {
 
-                    var baiks = new BaikaiOldViewModel();
-                    baiks.DecimalPrecision = ScriptModel.DecimalPrecision;
-                    baiks.SellPrice = model.BestSellPrice[i];
-                    baiks.SellOrder = model.BestSellOrder[i];
-                    baiks.SellQuantity = model.BestSellQuantity[i];
-                    baiks.BuyPrice = model.BestBuyPrice[i];
-                    baiks.BuyOrder = model.BestBuyOrders[i];
-                    baiks.BuyQuantity = model.BestBuyQuantity[i];
-                    baikaiModel.Add(baiks);
-                }
-                HSTableView.LoadData(baikaiModel);
+                        var baiks = new BaikaiOldViewModel();
+                        baiks.DecimalPrecision = ScriptModel.DecimalPrecision;
+                        baiks.SellPrice = model.BestSellPrice[i];
+                        baiks.SellOrder = model.BestSellOrder[i];
+                        baiks.SellQuantity = model.BestSellQuantity[i];
+                        baiks.BuyPrice = model.BestBuyPrice[i];
+                        baiks.BuyOrder = model.BestBuyOrders[i];
+                        baiks.BuyQuantity = model.BestBuyQuantity[i];
+                        baikaiModel.Add(baiks);
+                    }
+                    HSTableView.LoadData(baikaiModel);
+                });
             }
             Device.BeginInvokeOnMainThread(delegate ()
             {
