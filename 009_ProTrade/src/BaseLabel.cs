@@ -61,7 +61,7 @@ namespace ProTrade
             );
 
         public static readonly BindableProperty LinesSpacingProperty = BindableProperty.Create(
-            propertyName: "Lines",
+            propertyName: "LineSpacing",
             returnType: typeof(float),
             declaringType: typeof(BaseLabel),
             defaultValue: _defaultLineSpecing
