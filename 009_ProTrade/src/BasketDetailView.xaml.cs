@@ -154,10 +154,10 @@ namespace ProTrade
                 // The basket series is kept so a later index response can be charted against it.
                 // Picking another index only replaces the second series, not this one.
                 GraphData1 = graphModel;
-                LoadGraph();
                 // The dropdown is set up only after the basket's own series has loaded, so the
                 // compare button gets its text and handlers at that point, not in the constructor.
                 ProcessDropDown();
+                LoadGraph();
             }
         }
 
@@ -182,6 +182,7 @@ namespace ProTrade
             // the index series, so whichever response comes second triggers the draw.
             if (GraphData1 != null && GraphData2 != null)
             {
+                GraphNoDataLabel.IsVisible = false;
                 graph.LoadGraph(GraphData1, GraphData2);
                 graph.LoadName(CurrentBasketModel.Name, OtherBasketButton.Text);
             }
@@ -241,12 +242,12 @@ namespace ProTrade
                 BasketListLayout.IsVisible = false;
                 graph.IsVisible = true;
 
-                // Opening the comparison tab always requests the NIFTY series, since "Nifty" is
-                // the first compare entry. The date sent is the basket's creation time, so the
+                // Opening the comparison tab requests the series of the index shown on the compare
+                // button, NIFTY until another entry is picked. The date sent is the basket's creation time, so the
                 // index series is fetched for the same period as the basket.
                 ProTradeBundle bundle = new ProTradeBundle();
                 bundle.PutData("basket_id", "");
-                bundle.PutData("indexname", "NIFTY");
+                bundle.PutData("indexname", OtherBasketButton != null && OtherBasketButton.Text == "Sensex" ? "SENSEX" : "NIFTY");
                 bundle.PutData("type", "index");
                 bundle.PutData("yearlydataflag", true);
                 bundle.PutData("date", CurrentBasketModel.CreationTime);
