@@ -10,6 +10,8 @@ namespace ProTrade
 {
     public partial class CapitalGainDetailView : WidgetView
     {
+        private bool isLoading;
+
         public CapitalGainDetailView()
         {
             Title = AppResources.Header_CapitalGain;
@@ -23,16 +25,16 @@ namespace ProTrade
 
         private void Retry_Clicked(object sender, EventArgs e)
         {
-            // Started without awaiting, so the click handler returns at once. A second click while
-            // a load is running starts another load.
-            Task.Run(async () => { await LoadCapitalGain(); });
+            // Started without awaiting, so the click handler returns at once. A click while a load
+            // is running is ignored.
+            Device.BeginInvokeOnMainThread(async () => { await LoadCapitalGain(); });
         }
 
         public override void OnAppearing()
         {
             base.OnAppearing();
             // Reloads each time the view appears, not only on first creation.
-            Task.Run(async () => { await LoadCapitalGain(); });
+            Device.BeginInvokeOnMainThread(async () => { await LoadCapitalGain(); });
         }
 
         /// <summary>
@@ -41,6 +43,9 @@ namespace ProTrade
         /// </summary>
         private async Task LoadCapitalGain()
         {
+            if (isLoading)
+                return;
+            isLoading = true;
             try
             {
                 Busy = true;
@@ -77,6 +82,7 @@ namespace ProTrade
                 // Runs on every path, including exceptions, so the busy indicator is always
                 // cleared.
                 Busy = false;
+                isLoading = false;
             }
         }
     }
