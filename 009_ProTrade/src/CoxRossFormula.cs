@@ -172,7 +172,7 @@ namespace ProTrade
             // Delta
             delta_C = Round6(Div * this.NormDist(d1));
             // Derived from the rounded delta_C: an N(d1) of 0.6 with Div of 1 gives 0.6 and -0.4.
-            delta_P = Round6(delta_C - 1);
+            delta_P = Round6(delta_C - Div);
             // Rho
             rho_C = Round6((this.X * this.T * System.Math.Exp(-1 * this.Rf * this.T) * this.NormDist(d2)) / 100);
             rho_P = Round6((-1 * this.X * this.T * System.Math.Exp(-1 * this.Rf * this.T) * this.NormDist(-d2)) / 100);
