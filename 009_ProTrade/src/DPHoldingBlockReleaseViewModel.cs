@@ -172,9 +172,9 @@ namespace ProTrade
 
         private void OnSubmitClickedCommandProcess()
         {
-            // Null is the only empty case caught here; any other text goes to Utility.ParseInt
-            // before the comparison.
-            if (FilledQty == null)
+            // Empty text and quantities that do not parse to a positive number are caught here;
+            // any other text goes on to the comparison.
+            if (string.IsNullOrWhiteSpace(FilledQty) || Utility.ParseInt(FilledQty) <= 0)
             {
                 Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_QUANTITY", Constants.ERROR_MESSAGE));
             }
