@@ -278,6 +278,8 @@ namespace ProTrade
         /// </summary>
         public void UpdateUI()
         {
+            if (dPHoldingModels == null || OriginalList == null)
+                return;
             MainLayout = true;
             MainGrid = true;
             ListView = true;
