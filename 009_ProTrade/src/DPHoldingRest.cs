@@ -57,7 +57,8 @@ namespace ProTrade
             // is and an empty list.
             String _Message = dataObj["error_message"].ToString();
             String _emptyMessage = null;
-            _dpHoldinglList = new ObservableCollection<DPHoldingModel>();
+            var dpHoldingList = new ObservableCollection<DPHoldingModel>();
+            _dpHoldinglList = dpHoldingList;
 
             Int32 _errorcode = Convert.ToInt32(dataObj["status"].ToString());
             if (_errorcode == 1)
@@ -145,7 +146,7 @@ namespace ProTrade
                             model.HoldingFreeQty = StringToInt(dataJson[Keys.holdingsFreeQty].ToString()).ToString();
                             model.AvailableQty = StringToInt(dataJson[Keys.holdingsFreeQty].ToString());
                             model.TotalQty = StringToInt(model.HoldingFreeQty) + model.TotalQty;
-                            _dpHoldinglList.Add(model);
+                            dpHoldingList.Add(model);
                         }
                     }
                 }
@@ -169,7 +170,7 @@ namespace ProTrade
             // from it.
             Device.BeginInvokeOnMainThread(() =>
             {
-                responseCallback(_errorcode, _Message, _emptyMessage, _dpHoldinglList);
+                responseCallback(_errorcode, _Message, _emptyMessage, dpHoldingList);
             });
 
         }
@@ -220,7 +221,7 @@ namespace ProTrade
                 // segment listed; e.g. [CASH 5, FO 3] leaves Segment FO, HoldingBlockQty "3",
                 // CashDPQty 5, FoDPQty 3 and TotalQty 8.
                 model.HoldingBlockQty = _data[Keys.holdingsBlockQty].ToString();
-                model.TotalQty = model.TotalQty + Utility.ParseInt(model.HoldingBlockQty);
+                model.TotalQty = model.TotalQty + StringToInt(model.HoldingBlockQty);
                 model.Segment = _data[Keys.segment].ToString();
             }
             return model;
