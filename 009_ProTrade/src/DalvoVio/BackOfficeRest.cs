@@ -54,15 +54,18 @@ namespace DalvoVio
         /// <summary>
         /// The reply is expected as a JObject holding "status" and "data", where "data" is a JSON
         /// string of the SOAP envelope. Convert.ToInt32 throws on a missing or non-numeric status,
-        /// and JObject.Parse throws on a malformed envelope. In both cases the exception escapes
-        /// before BeginInvokeOnMainThread, so the callback is never invoked.
+        /// and JObject.Parse throws on a malformed envelope. In both cases the exception is caught
+        /// and the callback receives -1 and "NOT OK".
         /// </summary>
         void GetFinStatementResponse(object data, Action<int, string, ObservableCollection<BOFinStatementModel>> responseCallback)
         {
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             // Only status 1 goes on to parsing; any other status is reported to the caller as -1.
             if (code == 1)
@@ -123,6 +126,12 @@ namespace DalvoVio
                 code = -1;
                 message = "NOT OK";
             }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
+            }
 
             // The collection is meant for UI binding, so the callback is posted to the main
             // thread. The network callback may arrive on another thread.
@@ -157,7 +166,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -217,6 +229,12 @@ namespace DalvoVio
                 code = -1;
                 message = "NOT OK";
             }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -252,7 +270,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -302,6 +323,12 @@ namespace DalvoVio
                 code = -1;
                 message = "NOT OK";
             }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -327,16 +354,18 @@ namespace DalvoVio
         }
 
         /// <summary>
-        /// Parses the derivatives expiry report. Unlike the other parsers, it assigns no message on
-        /// any path, and a non-1 status is passed to the callback unchanged rather than mapped to
-        /// -1.
+        /// Parses the derivatives expiry report. As in the other parsers, a non-1 status is mapped
+        /// to -1 with "NOT OK", and "OK" is set when at least one row exists.
         /// </summary>
         void GetGlobalDeliveryResponse(object data, Action<int, string, ObservableCollection<BOGlobalDeliveryModel>> responseCallback)
         {
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -385,8 +414,20 @@ namespace DalvoVio
                         model.NPROLOSS = item["NPROLOSS"].ToString() == "" ? "-" : item["NPROLOSS"].ToString();
 
                         GlobalDeliveryList.Add(model);
+                        message = "OK";
                     }
                 }
+            }
+            else
+            {
+                code = -1;
+                message = "NOT OK";
+            }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
             }
 
             Device.BeginInvokeOnMainThread(() =>
@@ -423,7 +464,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -482,6 +526,12 @@ namespace DalvoVio
                 code = -1;
                 message = "NOT OK";
             }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -513,7 +563,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -558,6 +611,12 @@ namespace DalvoVio
                 code = -1;
                 message = "NOT OK";
             }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -587,7 +646,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -608,11 +670,11 @@ namespace DalvoVio
                     foreach (var item in ytxt)
                     {
                         var model = new BOForm10Model();
-                        // An empty link becomes "-" here, so the non-empty check below passes for
-                        // every row.
+                        // An empty link becomes "-" here; the check below reads the raw link, so
+                        // rows with an empty link are left out.
                         model.pdf_lik = item["pdf_lik"].ToString() == "" ? "-" : item["pdf_lik"].ToString();
 
-                        if (!model.pdf_lik.Equals(""))
+                        if (!item["pdf_lik"].ToString().Equals(""))
                         {
                             Form10List.Add(model);
                         }
@@ -621,6 +683,12 @@ namespace DalvoVio
                 }
             }
             else
+            {
+                code = -1;
+                message = "NOT OK";
+            }
+            }
+            catch (Exception)
             {
                 code = -1;
                 message = "NOT OK";
@@ -655,7 +723,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -703,6 +774,12 @@ namespace DalvoVio
                 code = -1;
                 message = "NOT OK";
             }
+            }
+            catch (Exception)
+            {
+                code = -1;
+                message = "NOT OK";
+            }
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -737,7 +814,10 @@ namespace DalvoVio
             var xtxt = (JObject)data;
 
             string message = "";
-            int code = Convert.ToInt32(xtxt["status"].ToString());
+            int code = -1;
+            try
+            {
+            code = Convert.ToInt32(xtxt["status"].ToString());
 
             if (code == 1)
             {
@@ -794,6 +874,12 @@ namespace DalvoVio
                 }
             }
             else
+            {
+                code = -1;
+                message = "NOT OK";
+            }
+            }
+            catch (Exception)
             {
                 code = -1;
                 message = "NOT OK";
