@@ -51,9 +51,9 @@ namespace DalvoVio
             ObservableCollection<DeviceModel> lib = new ObservableCollection<DeviceModel>();
             if (status == 1)
             {
-                JObject data = (JObject)jsonData["data"];
+                JObject data = jsonData["data"] as JObject;
                 IDictionary<string, JToken> dd = data;
-                if (dd.ContainsKey("stat") && data["stat"].ToString().Equals("Ok"))
+                if (dd != null && dd.ContainsKey("stat") && data["stat"].ToString().Equals("Ok"))
                 {
                     JArray list = (JArray)data["imeiDevice"];
                     foreach (string item in list)
@@ -105,8 +105,8 @@ namespace DalvoVio
             int status = Convert.ToInt32(jsonData["status"].ToString());
             if (status == 1)
             {
-                JObject data = (JObject)jsonData["data"];
-                if (data["stat"].ToString().Equals("Ok"))
+                JObject data = jsonData["data"] as JObject;
+                if (data?["stat"]?.ToString() == "Ok")
                 {
                     responseCallback.Invoke(jsonData, status, "success");
                 }
