@@ -205,8 +205,8 @@ namespace ProTrade
         public static readonly string DOTS = "\ue945";
         /// <summary>
         /// The only glyph typed as char; it is the same code point as NAV_ABOUT. GetFontByName
-        /// casts field values to string, so asking it for "UPChar" throws InvalidCastException
-        /// instead of returning the glyph.
+        /// converts field values to string, so asking it for "UPChar" returns the glyph as a
+        /// one-character string.
         /// </summary>
         public static readonly char UPChar = '\ue929';
         public static readonly string WATCHLISTADD = "\ue944";
@@ -281,7 +281,7 @@ namespace ProTrade
                 // Every matched field is static, so GetValue ignores the instance argument;
                 // calling getInstance here only creates the shared object if it does not exist
                 // yet.
-                result = (string)field.GetValue(FontIcon.getInstance());
+                result = field.GetValue(FontIcon.getInstance())?.ToString();
             }
             return result;
         }
