@@ -143,7 +143,7 @@ namespace DalvoVio
                             {
                                 stockSearchModelNew.AddToWatchlistCallback = new Action<StockSearchModel>(searchCellListner.OnAllAddBtnClicked);
                             }
-                            if (_sourceToken["option_type"].ToString() != null)
+                            if (_sourceToken["option_type"] != null)
                             {
                                 stockSearchModelNew.option_type = _sourceToken["option_type"].ToString();
                             }
