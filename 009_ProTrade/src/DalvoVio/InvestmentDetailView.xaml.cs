@@ -194,6 +194,15 @@ namespace DalvoVio
                     stockDataServices.ShowQuotes(portfolioDetailModel.ScripModel, false, ShowQuotesResponse);
                 }
             }
+            if (counter == 0)
+            {
+                CustomActivityIndicatorManager.Hide();
+                if (CurrentBasketTransactionType == BasketTransactionType.Sell_Basket)
+                {
+                    HSTableView.IsVisible = true;
+                    ProcessInvestmentStockModelList();
+                }
+            }
         }
 
         void processHSTable()
