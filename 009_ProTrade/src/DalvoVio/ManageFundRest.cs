@@ -87,7 +87,7 @@ namespace DalvoVio
             RestClient.Instance.GetUserDetailService().GetUserProfile(delegate (object data)
             {
                 JObject jsonObj = (JObject)data;
-                if (jsonObj["data"]["bankdetails"].GetCount() > 0)
+                if ((jsonObj?["data"] as JObject)?["bankdetails"]?.GetCount() > 0)
                 {
                     // Only the first entry in data.bankdetails is used, even when several bank
                     // accounts are listed.
@@ -98,6 +98,11 @@ namespace DalvoVio
                     param.Add(Keys.BankAccountNumber, bankAccNo);
                     var data1 = Crypto.prepareParameters(param.ToString(), RestClient.Instance.LoginParameter.GetLoginParameter("sUserToken").ToString());
                     NetworkManager.GetData(ServerUrl.FundBalance, data1, delegate (object o) { FundBalanceResponse(o, responseCallback); });
+                }
+                else
+                {
+                    string message = jsonObj?["error_message"]?.ToString() ?? "";
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { responseCallback(new BankInfoModel(), -1, message); });
                 }
             });
         }
