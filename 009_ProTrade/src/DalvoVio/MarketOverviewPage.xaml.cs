@@ -3,9 +3,10 @@
  * expandable table, where each row's menu can pin the index as primary or secondary or open its
  * constituents. The constructor builds the segment control and the table. Segment changes,
  * appearing, retry and refresh all call GetResponse, which asks the service for data and passes
- * Response as the callback. Response moves the UI work onto the main thread and then loads the
- * table or shows a retry alert. The menu handlers depend on shared state: selectExchange is set by
- * the most recent GetResponse, and selectName by the most recent menu tap.
+ * Response as the callback (an older request's reply is dropped). Response moves the UI work
+ * onto the main thread and then loads the table or shows a retry alert. The menu handlers depend
+ * on shared state: selectExchange is set by the most recent GetResponse (or put back to the shown
+ * rows' exchange on a status -2 reply), and selectName by the most recent menu tap.
  */
 using Syncfusion.SfDataGrid.XForms;
 using System;
@@ -44,6 +45,10 @@ namespace DalvoVio
         private string selectName = "";
 
         private string selectExchange = "";
+
+        private string marketListExchange = "";
+
+        private int latestRequest;
 
         private MarketOverviewModel selectedIndexModel;
 
@@ -119,7 +124,12 @@ namespace DalvoVio
                 selectExchange = "BSE";
             }
             IMarketOverviewService service = ServiceManager.GetInstance().GetMarketOverviewService();
-            service.GetMarketOverviewData(exchangGroup, Response);
+            int request = ++latestRequest;
+            service.GetMarketOverviewData(exchangGroup, (datalist, status, message) =>
+            {
+                if (request == latestRequest)
+                    Response(datalist, status, message);
+            });
         }
 
         //response from server
@@ -135,11 +145,13 @@ namespace DalvoVio
                 if (status == 1)
                 {
                     marketList = datalist;                    
+                    marketListExchange = selectExchange;
                     hsTableView.LoadData(marketList);
                 }
                 //no data
                 else if (status == -2)
                 {
+                    selectExchange = marketListExchange;
                     hsTableView.LoadData(marketList);
                 }
                 else
