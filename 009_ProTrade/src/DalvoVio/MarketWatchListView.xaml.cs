@@ -332,6 +332,7 @@ namespace DalvoVio
                 HSTableView.IsContextMenuEnabled = !flag;
                 HSTableView.SetDraggableEnabled(false);
                 isDeleteEnabled = flag;
+                selectedList.Clear();
                 foreach (var item in wList)
                 {
                     if (flag)
