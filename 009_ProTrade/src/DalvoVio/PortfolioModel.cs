@@ -91,6 +91,8 @@ namespace DalvoVio
             {
                 perChange = value;
                 OnPropertyChanged("PerChange");
+                OnPropertyChanged("Sign");
+                OnPropertyChanged("SignColor");
             }
         }
 
