@@ -47,6 +47,8 @@ namespace DalvoVio
         ObservableCollection<PLScripModel> IndicesList;
         ObservableCollection<StockSearchModel> SearchListModel = new ObservableCollection<StockSearchModel>();
         ObservableCollection<IndexModel> topIndexModel = new ObservableCollection<IndexModel>();
+        readonly object topIndexLock = new object();
+        readonly object indicesLock = new object();
         
         /// <summary>
         /// Persistent watchlist. Each non-last-visited watchlist request adds to it, so earlier
@@ -93,7 +95,8 @@ namespace DalvoVio
         }
 
         /// <summary>
-        /// Stores the exchange in a field before the request, because GetIndicesResponse reads that
+        /// Stores the exchange in a field before the request, and again under a lock when the reply
+        /// is handled, because GetIndicesResponse reads that
         /// field to label each row and to choose the name column. Any value other than "BSE" takes
         /// the NSE branch.
         /// </summary>
@@ -102,9 +105,9 @@ namespace DalvoVio
             IndicesExchnage = exchange;
            
             if (exchange.Equals("BSE")){
-                PreLoginNetworkManager.GetRequestData(ServerUrl.PreloginAccordBSEIndices, (o) => GetIndicesResponse(o, responseCallback));
+                PreLoginNetworkManager.GetRequestData(ServerUrl.PreloginAccordBSEIndices, (o) => { lock (indicesLock) { IndicesExchnage = exchange; GetIndicesResponse(o, responseCallback); } });
             }else{
-                PreLoginNetworkManager.GetRequestData(ServerUrl.PreloginAccordNSEIndices, (o) => GetIndicesResponse(o, responseCallback));
+                PreLoginNetworkManager.GetRequestData(ServerUrl.PreloginAccordNSEIndices, (o) => { lock (indicesLock) { IndicesExchnage = exchange; GetIndicesResponse(o, responseCallback); } });
             }
         }
 
@@ -240,15 +243,18 @@ namespace DalvoVio
         /// <summary>
         /// Finds the first cached quote whose token contains scriptoken and whose exchange contains
         /// the converted segment. Because this is a substring match, token "12" also matches "123",
-        /// and the first such entry wins. If nothing matches, ElementAt(0) throws. Unlike the
-        /// watchlist path, it neither waits for the preload nor takes the lock.
+        /// and the first such entry wins. If nothing matches, null is passed back. Unlike the
+        /// watchlist path, it does not wait for the preload, but it does take the lock.
         /// </summary>
         public void GetPreStockDetail(string scriptoken, string exchangeSegment, Action<object> responseCallback)
         {
-            var dd = listModel.Where(x => x.ScripToken.Contains(scriptoken) && x.ExchangeName.Contains(Utility.SegmentToExchange(exchangeSegment)));
+            PLScripModel data;
+            lock (listModel)
+            {
+                var dd = listModel.Where(x => x.ScripToken.Contains(scriptoken) && x.ExchangeName.Contains(Utility.SegmentToExchange(exchangeSegment)));
+                data = dd.FirstOrDefault();
+            }
             
-                PLScripModel data = dd.ElementAt(0);
-
             responseCallback(data);
         }
 
@@ -270,8 +276,8 @@ namespace DalvoVio
         /// <summary>
         /// text holds two comma lists joined by "+", paired by position. For example, "A,B+X,Y"
         /// gives the pairs (A,X) and (B,Y). Input without a "+" makes str[1] throw. Pairs where
-        /// either side is empty are skipped. Each pair is looked up by substring match as in
-        /// GetPreStockDetail, and throws if it finds nothing.
+        /// either side is empty are skipped. Each pair is looked up by exact token match, and is
+        /// skipped if nothing is found.
         /// </summary>
         private void GetPreWatchListResponse(string text,Action<ObservableCollection<PLScripModel>, int, string> responseCallback)
         {
@@ -291,8 +297,12 @@ namespace DalvoVio
                 {
                     lock (listModel)
                     {
-                        var dd = listModel.Where(x => x.ScripToken.Contains(symbols[i]) && x.ExchangeName.Contains(Utility.SegmentToExchange(exchanges[i])));
-                        PLScripModel data = dd.ElementAt(0);
+                        var dd = listModel.Where(x => x.ScripToken.Equals(symbols[i]) && x.ExchangeName.Contains(Utility.SegmentToExchange(exchanges[i])));
+                        PLScripModel data = dd.FirstOrDefault();
+                        if (data == null)
+                        {
+                            continue;
+                        }
 
                         // In last-visited mode, matches go only into a fresh list for this reply.
                         // Otherwise they are added to the persistent wl, skipping items it already
@@ -348,7 +358,7 @@ namespace DalvoVio
         /// Each reply appends its rows to the shared topIndexModel under a lock and increments
         /// preTopIndexCount. On the second reply the count is reset to 0 and the callback receives
         /// the merged collection. The status and text passed on come from that second reply only.
-        /// For example, if the first reply fails, topIndexModel is set to null and the second
+        /// For example, if the first reply fails, topIndexModel is emptied and the second
         /// reply's status is what the callback sees.
         /// </summary>
         private void GetTopIndexResponse(object data, Action<ObservableCollection<IndexModel>, int, string> responseCallback)
@@ -356,8 +366,12 @@ namespace DalvoVio
             JObject response = (JObject)data;
             int status = Convert.ToInt32(response["status"].ToString());
             string resultText;
-            lock (topIndexModel)
+            lock (topIndexLock)
             {
+                if (preTopIndexCount == 0)
+                {
+                    topIndexModel = new ObservableCollection<IndexModel>();
+                }
                 preTopIndexCount++;
                 if (status == 1)
                 {
@@ -395,14 +409,14 @@ namespace DalvoVio
                 {
                     status = -1;
                     resultText = response["error_message"].ToString();
-                    topIndexModel = null;
+                    topIndexModel.Clear();
                 }
-            }
                 if (preTopIndexCount == 2)
                 {
                     preTopIndexCount = 0;
                     responseCallback(topIndexModel, status, resultText);
                 }
+            }
                     
 
             
@@ -452,7 +466,7 @@ namespace DalvoVio
             PreLoginNetworkManager.GetRequestData(ServerUrl.PreloginAccordPreSearchBSE, (o) => GetMarketDataResponse(o));
         }
         /// <summary>
-        /// Handles one exchange's preload reply. data.Table is read before the status is checked.
+        /// Handles one exchange's preload reply. data.Table is read only when the status is 1.
         /// All writes to listModel and SearchListModel, and the PreCount increment, happen under
         /// the listModel lock.
         /// </summary>
@@ -461,7 +475,7 @@ namespace DalvoVio
             JObject response = (JObject)data;
           
             preSearchStatus = (int)response["status"];
-            var arry = (JArray)response["data"]["Table"];
+            var arry = preSearchStatus == 1 ? (JArray)response["data"]["Table"] : null;
 
             lock (listModel)
             {
@@ -531,12 +545,12 @@ namespace DalvoVio
                 // Counted for both success and failure, so one failed exchange still lets
                 // ISDataLoaded become true once the other has answered.
                 PreCount++;
+                // The semaphore is released only on the reply that brings the count to 2. Waiters
+                // blocked in GetPreWatchListResponse can then go on at once instead of timing out.
+                ISDataLoaded = (PreCount == 2);
+                if(ISDataLoaded)
+                    semaphore.Release();
             }
-             // The semaphore is released only on the reply that brings the count to 2. Waiters
-             // blocked in GetPreWatchListResponse can then go on at once instead of timing out.
-             ISDataLoaded = (PreCount == 2);
-            if(ISDataLoaded)
-                semaphore.Release();
            
             }
         public void IncreamentReqCount()
