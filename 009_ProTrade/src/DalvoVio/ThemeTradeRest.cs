@@ -188,7 +188,7 @@ namespace DalvoVio
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            responseCallback(transection_id, code, message.ToString());
+                            responseCallback(transection_id, code, message != null ? message.ToString() : "Error");
                         });
 
                         return;
@@ -878,7 +878,7 @@ namespace DalvoVio
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            responseCallback(PortfoliokModelList, compareDataObject, code, message.ToString());
+                            responseCallback(PortfoliokModelList, compareDataObject, code, message != null ? message.ToString() : "Error");
                         });
 
                         return;
@@ -1023,7 +1023,7 @@ namespace DalvoVio
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    responseCallback(code, message.ToString());
+                    responseCallback(code, message != null ? message.ToString() : "Error");
                 });
 
                 return;
