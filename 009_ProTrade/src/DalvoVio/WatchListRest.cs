@@ -220,9 +220,9 @@ namespace DalvoVio
         }
 
         /// <summary>
-        /// Both shared collections are cleared before the status is checked. After a failed
-        /// response, the callback therefore receives an empty watchListDataList and a WatchListBean
-        /// with no stock or index list.
+        /// Both shared collections are cleared on the main thread whatever the status. After a
+        /// failed response, the callback therefore receives an empty watchListDataList and a
+        /// WatchListBean with no stock or index list.
         /// </summary>
         public void ProcessGetWatchListStock(Object WatchListStockResult,
             Action<ObservableCollection<ScripModel>,WatchListBean, int, string> responseCallback)
@@ -231,8 +231,6 @@ namespace DalvoVio
             String message = jsonObject["error_message"].ToString();
             Int32 code = Convert.ToInt32(jsonObject["status"].ToString());
             WatchListBean wlbean = new WatchListBean();
-            watchListDataList.Clear();
-            WatchlistMainDataList.Clear();
             if (code == (int)ServiceStatusEnum.Success)
             {
                 var data = (JObject)jsonObject["data"];
@@ -317,8 +315,6 @@ namespace DalvoVio
                                 model.CombinedSymbol = null;
                             }
                             list.Add(model);
-                            watchListDataList.Add(model);
-                            WatchlistMainDataList.Add(model);
                         }
                     }
 
@@ -375,6 +371,16 @@ namespace DalvoVio
             // reorder what the caller holds.
             Device.BeginInvokeOnMainThread(() =>
             {
+                watchListDataList.Clear();
+                WatchlistMainDataList.Clear();
+                if (wlbean.StockList != null)
+                {
+                    foreach (var model in wlbean.StockList)
+                    {
+                        watchListDataList.Add(model);
+                        WatchlistMainDataList.Add(model);
+                    }
+                }
                 responseCallback(watchListDataList, wlbean, code, message);
             });
         }
@@ -802,7 +808,8 @@ namespace DalvoVio
 
         /// <summary>
         /// Builds a watchlist from the user's holdings. When holdings is null, both shared
-        /// collections are cleared and the callback runs synchronously with status -1 and "NODATA".
+        /// collections are cleared and the callback runs on the main thread with status -1 and
+        /// "NODATA".
         /// </summary>
         private void ProcessHoldingData(Holdings holdings, Int32 status, string message,
             Action<ObservableCollection<ScripModel>, WatchListBean, int, string> responseCallback)
@@ -813,9 +820,12 @@ namespace DalvoVio
                 WatchListBean wlbean = new WatchListBean();
                 status = -1;
                 message = "NODATA";
-                watchListDataList.Clear();
-                WatchlistMainDataList.Clear();
-                responseCallback(watchListDataList, wlbean, Convert.ToInt32(status), message);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    watchListDataList.Clear();
+                    WatchlistMainDataList.Clear();
+                    responseCallback(watchListDataList, wlbean, Convert.ToInt32(status), message);
+                });
                 return;
             }
 
