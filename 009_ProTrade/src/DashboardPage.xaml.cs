@@ -443,6 +443,8 @@ namespace ProTrade
                     UnderLinePieChart.IsVisible = true;
                     UnderLinePieChartBox.IsVisible = true;
                     UnderLineNoDataLabel.IsVisible = false;
+                    HoldingBagNameIcon.IsVisible = true;
+                    HoldingTextNameLabel.IsVisible = true;
                     TotalValueText.SetBinding(Label.TextProperty, "TotalValueStr");
                     SetUnderLinePieChartData();
                 });
