@@ -210,24 +210,23 @@ namespace ProTrade
                     model.ClosePriceString = CurrencyConverter.FormatCurrencyValue(null, model.close_price, fileDataJObj[dataObject["data"]["country"].ToString()]);
                     model.country = dataObject["data"]["country"].ToString();
                     model.update_time = dataObject["data"]["update_time"].ToString();
-                    // These nullable casts accept missing or null values. The plain double casts
-                    // below throw on them, and the catch then logs the error and neither navigates
-                    // nor alerts.
+                    // These nullable casts accept missing or null values. The casts below keep
+                    // the model's default value when a field is missing or null.
                     model.bid = (double?)dataObject["data"]["bid"];
                     model.ask = (double?)dataObject["data"]["ask"];
                     model.bidSize = (double?)dataObject["data"]["bidSize"];
                     model.askSize = (double?)dataObject["data"]["askSize"];
                     model.volume = (double?)dataObject["data"]["volume"];
                     model.yield = (double?)dataObject["data"]["yield"];
-                    model.netChange = (double)dataObject["data"]["netChange"];
-                    model.peRatio = (double)dataObject["data"]["peRatio"];
-                    model.earnings = (double)dataObject["data"]["earnings"];
-                    model.highestClose = (double)dataObject["data"]["highestClose"];
-                    model.perChange = (double)dataObject["data"]["perChange"];
-                    model.dividend = (double)dataObject["data"]["dividend"];
-                    model.yearHigh = (double)dataObject["data"]["yearHigh"];
-                    model.yearLow = (double)dataObject["data"]["yearLow"];
-                    model.turnover = (double)dataObject["data"]["turnover"];
+                    model.netChange = (double?)dataObject["data"]["netChange"] ?? model.netChange;
+                    model.peRatio = (double?)dataObject["data"]["peRatio"] ?? model.peRatio;
+                    model.earnings = (double?)dataObject["data"]["earnings"] ?? model.earnings;
+                    model.highestClose = (double?)dataObject["data"]["highestClose"] ?? model.highestClose;
+                    model.perChange = (double?)dataObject["data"]["perChange"] ?? model.perChange;
+                    model.dividend = (double?)dataObject["data"]["dividend"] ?? model.dividend;
+                    model.yearHigh = (double?)dataObject["data"]["yearHigh"] ?? model.yearHigh;
+                    model.yearLow = (double?)dataObject["data"]["yearLow"] ?? model.yearLow;
+                    model.turnover = (double?)dataObject["data"]["turnover"] ?? model.turnover;
                     model.company_name = dataObject["data"]["company_name"].ToString();
                     companyName = dataObject["data"]["company_name"].ToString();
 

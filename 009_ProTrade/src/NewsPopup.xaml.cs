@@ -161,24 +161,23 @@ namespace ProTrade
                     model.ClosePriceString = CurrencyConverter.FormatCurrencyValue(null, model.close_price, fileDataJObj[jObj["data"]["country"].ToString()]);
                     model.country = jObj["data"]["country"].ToString();
                     model.update_time = jObj["data"]["update_time"].ToString();
-                    // The nullable casts let bid, ask, sizes, volume and yield be null. The plain
-                    // double casts that follow throw on a null or missing field, which aborts the
-                    // whole quote.
+                    // The nullable casts let bid, ask, sizes, volume and yield be null; the fields
+                    // after them keep the model's default value when missing or null.
                     model.bid = (double?)jObj["data"]["bid"];
                     model.ask = (double?)jObj["data"]["ask"];
                     model.bidSize = (double?)jObj["data"]["bidSize"];
                     model.askSize = (double?)jObj["data"]["askSize"];
                     model.volume = (double?)jObj["data"]["volume"];
                     model.yield = (double?)jObj["data"]["yield"];
-                    model.netChange = (double)jObj["data"]["netChange"];
-                    model.peRatio = (double)jObj["data"]["peRatio"];
-                    model.earnings = (double)jObj["data"]["earnings"];
-                    model.highestClose = (double)jObj["data"]["highestClose"];
-                    model.perChange = (double)jObj["data"]["perChange"];
-                    model.dividend = (double)jObj["data"]["dividend"];
-                    model.yearHigh = (double)jObj["data"]["yearHigh"];
-                    model.yearLow = (double)jObj["data"]["yearLow"];
-                    model.turnover = (double)jObj["data"]["turnover"];
+                    model.netChange = (double?)jObj["data"]["netChange"] ?? model.netChange;
+                    model.peRatio = (double?)jObj["data"]["peRatio"] ?? model.peRatio;
+                    model.earnings = (double?)jObj["data"]["earnings"] ?? model.earnings;
+                    model.highestClose = (double?)jObj["data"]["highestClose"] ?? model.highestClose;
+                    model.perChange = (double?)jObj["data"]["perChange"] ?? model.perChange;
+                    model.dividend = (double?)jObj["data"]["dividend"] ?? model.dividend;
+                    model.yearHigh = (double?)jObj["data"]["yearHigh"] ?? model.yearHigh;
+                    model.yearLow = (double?)jObj["data"]["yearLow"] ?? model.yearLow;
+                    model.turnover = (double?)jObj["data"]["turnover"] ?? model.turnover;
 
                     model.company_name = jObj["data"]["company_name"].ToString();
 
