@@ -22,6 +22,9 @@ namespace ProTrade
 
         private string[] originalItem;
         private long LastClickTime;
+        private ScrollView autoCompleteScrollView;
+        private int autoCompleteMultiLineSize = 1;
+        private int autoCompleteButtonCount = 4;
 
 
         public DropDownView(RelativeLayout parentLayout, Boolean addListner = true)
@@ -122,7 +125,7 @@ namespace ProTrade
 
 
 
-            listViewData.Clear();
+            listViewData = new ObservableCollection<DropDownDataModel>();
             if (datatemplate != null)
             {
                 listView.ItemTemplate = datatemplate;
@@ -190,7 +193,7 @@ namespace ProTrade
             }
 
             var itemArray = listItem.ToArray();
-            showDropDown(AutoCompleteButton, itemArray, null, text);
+            showDropDown(AutoCompleteButton, itemArray, autoCompleteScrollView, text, autoCompleteMultiLineSize, autoCompleteButtonCount);
         }
 
         public void showDropDown(DropDownButtonView dropBtn, string[] listItem, ScrollView scrollView = null, string autocomplete = null, int MultiLineSize = 1, int buttonCount = 4)
@@ -220,7 +223,7 @@ namespace ProTrade
                                         )));
 
 
-            listViewData.Clear();
+            listViewData = new ObservableCollection<DropDownDataModel>();
             if (datatemplate != null)
             {
                 listView.ItemTemplate = datatemplate;
@@ -251,6 +254,9 @@ namespace ProTrade
                     originalItem = listItem;
                     AutoCompleteButton = dropBtn;
                     AutoCompleteButton.TextChangeListener = this;
+                    autoCompleteScrollView = scrollView;
+                    autoCompleteMultiLineSize = MultiLineSize;
+                    autoCompleteButtonCount = buttonCount;
                 }
 
                 var index = 0;
@@ -359,7 +365,7 @@ namespace ProTrade
 
             var parent = view.Parent;
             //If parent is Root Layout -> Ignore
-            if(parent.GetType() != typeof(App))
+            if(parent.GetType() != typeof(App) && parent.GetType() != typeof(RelativeLayout))
             {
                 // Adds each ancestor's offset up to and including the child of the nearest
                 // RelativeLayout (or App), giving the position within that layout. Every ancestor
@@ -408,7 +414,7 @@ namespace ProTrade
         public void showEntryDropDown(Entry entry, string[] listItem)
         {
             Log.print($"====showEntryDropDown====");
-            listViewData.Clear();
+            listViewData = new ObservableCollection<DropDownDataModel>();
             var index = 0;
 
 
@@ -471,10 +477,10 @@ namespace ProTrade
                                     double btnWidth, double btnHeight,
                                     ObservableCollection<DropDownDataModel> dropDownDataModelCollection)
         {
-            // Clears the collection currently in use, which may be one a caller passed in earlier.
-            listViewData.Clear();
-            // After this the caller's collection replaces the internal one, so clearing it later
-            // also clears the caller's data.
+            // Starts a new internal collection, so one a caller passed in earlier keeps its items.
+            listViewData = new ObservableCollection<DropDownDataModel>();
+            // After this the caller's collection replaces the internal one; later show calls start
+            // a new collection instead of clearing it.
             listViewData = dropDownDataModelCollection;
             listView.ItemsSource = listViewData;
 
@@ -504,7 +510,7 @@ namespace ProTrade
                                     double btnWidth, double btnHeight,
                                     ObservableCollection<DropDownDataModel> dropDownDataModelCollection)
         {
-            listViewData.Clear();
+            listViewData = new ObservableCollection<DropDownDataModel>();
             listViewData = dropDownDataModelCollection;
             listView.ItemsSource = listViewData;
 
