@@ -36,7 +36,7 @@ namespace ProTrade
 
             // Precision is the count of digits after the dot in leg one's price; for example
             // "12.250" gives 3, which PriceTextChanged later passes to the price formatter.
-            DecimalPrecision = orderModel.leg1.priceToFill.Split('.')[1].Length;
+            DecimalPrecision = orderModel.leg1.priceToFill.Contains(".") ? orderModel.leg1.priceToFill.Split('.')[1].Length : 0;
 
             List<HSTableCellConfigModel> _HSConfigModelList = JsonConvert.DeserializeObject<List<HSTableCellConfigModel>>(Utility.ReadFile("Config.SpreadOrderDetail.json"));
             HSConfigModelList = new List<HSTableCellConfigModel>();
