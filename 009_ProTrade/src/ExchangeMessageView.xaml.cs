@@ -12,6 +12,7 @@ namespace ProTrade
         IMarketService marketRest;
         List<string> exchangeList = new List<string>();
         bool IsLoadFirstTime = true;
+        int latestRequestId = 0;
 
         public ExchangeMessageView()
         {
@@ -37,8 +38,8 @@ namespace ProTrade
             segementControls.HorizontalOptions = LayoutOptions.FillAndExpand;
             segementControls.setSegmentDefaultWidth(100);
 
-            // Every segment change starts a new request; an earlier response can still arrive
-            // after a later one and overwrite the table.
+            // Every segment change starts a new request; an earlier response that arrives
+            // after a later one is ignored.
             segementControls.SelectedSegmentChanged += (object senderObj, int segmentIndex) =>
             {
                 onSegmentSelected(segmentIndex);
@@ -75,7 +76,12 @@ namespace ProTrade
             // empty and any fetch here would throw.
             string exchangecode = exchangeList[index].ToString();
             CustomActivityIndicatorManager.Show();
-            marketRest.GetMarketMessage(exchangecode,LoadExchangeMessageResponse);
+            int requestId = ++latestRequestId;
+            marketRest.GetMarketMessage(exchangecode, (modelList, code, message) =>
+            {
+                if (requestId == latestRequestId)
+                    LoadExchangeMessageResponse(modelList, code, message);
+            });
         }
 
         void LoadExchangeMessageResponse(ObservableCollection<ExchangeMessageModel> modelList, int code, string message)
