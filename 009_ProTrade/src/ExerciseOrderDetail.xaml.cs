@@ -80,7 +80,6 @@ namespace ProTrade
             // Binds the one order to the cell config list, with OnModelDataCallback as the
             // per-cell callback.
             HSTableView.LoadModel(exerciseOrderModel, HSConfigModelList, true, OnModelDataCallback);
-            tableView.Children.Add(HSTableView);
 
             prepareNavigationBtn();
             TapGestures();
