@@ -84,9 +84,9 @@ namespace ProTrade
                     {
                         // Each Annual node is an array of row arrays; if one is absent, only that
                         // statement switches to its no-data view.
-                        var INCOMEANNUAL_MOB = objectData["data"]["INC"]["Annual"];
-                        var BALANCEANNUAL_MOB = objectData["data"]["BAL"]["Annual"];
-                        var CASHANNUAL_MOB = objectData["data"]["CAS"]["Annual"];
+                        var INCOMEANNUAL_MOB = objectData["data"]["INC"]?["Annual"];
+                        var BALANCEANNUAL_MOB = objectData["data"]["BAL"]?["Annual"];
+                        var CASHANNUAL_MOB = objectData["data"]["CAS"]?["Annual"];
 
                         if (INCOMEANNUAL_MOB != null)
                         {
