@@ -15,7 +15,7 @@ namespace ProTrade
         {
             // The match is ordinal and case-sensitive, so "fiscal period" gets the secondary
             // colour.
-            if(value.ToString().Equals("Fiscal Period")){
+            if("Fiscal Period".Equals(value?.ToString())){
                 return UIConstants.Primary_text;
             }
             else
