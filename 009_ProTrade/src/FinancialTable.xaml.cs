@@ -2,7 +2,7 @@
  * Fetches one company's financial statements from the server and shows them in a scrollable table,
  * with two segmented controls above it. The constructor builds the table view. loadData sends the
  * request and builds both controls, and the response callback stores the income, balance and
- * cash-flow blocks in shared fields before filling the table with annual income rows. Each later
+ * cash-flow blocks in shared fields before filling the table with the selected rows. Each later
  * tap on either control refills the shared row collection: dataFlag picks the statement and
  * timeFlag the period, and add builds the rows, formatting numeric cells through
  * getFormattedString. UI work is queued onto the main thread, and a notice replaces the table
@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System;
 using System.Linq;
+using System.Globalization;
 using Newtonsoft.Json.Linq;
 
 namespace ProTrade
@@ -348,9 +349,8 @@ namespace ProTrade
             SecSeg.Children.Add(segmentControlView2);
         }
 
-        public FinancialTable(ScripModel scripModel)
+        public FinancialTable(ScripModel scripModel) : this()
         {
-            InitializeComponent();            
         }
 
         /// <summary>
@@ -365,21 +365,22 @@ namespace ProTrade
             {
                 if (status.Equals("SUCCESS"))
                 {
-                    // The first table always shows annual income rows, matching the default
-                    // selection of both controls.
-                    JToken token = jObj["data"]["INC"]["Annual"];
+                    // The first table shows rows for the statement and period currently selected.
+                    JToken block = dataFlag.Equals("bal") ? jObj["data"]["BAL"] : dataFlag.Equals("cas") ? jObj["data"]["CAS"] : jObj["data"]["INC"];
+                    JToken token = block?[timeFlag.Equals("annual") ? "Annual" : "Interim"];
                     // Stored for later segment switches. A missing BAL or CAS key leaves that
                     // field null, and those switches then show the notice.
                     incData = jObj["data"]["INC"];
                     balData = jObj["data"]["BAL"];
                     casData = jObj["data"]["CAS"];
-                    // If there are no annual income rows, the table and the notice are left as
-                    // they were.
+                    // If there are no rows for the selected statement and period, the notice is
+                    // shown.
+                    listData.Clear();
                     if (token != null)
                     {
                         for (int i = 0; i < token.Count(); i++)
                         {
-                            add((JArray)token[i]);
+                            add((JArray)token[i], timeFlag.Equals("annual"));
                         }
 
                         hsTableView.LoadData(listData);
@@ -391,6 +392,16 @@ namespace ProTrade
                             listlayout.IsVisible = false;
                             listNoData.IsVisible = true;
                         }
+                        else
+                        {
+                            listlayout.IsVisible = true;
+                            listNoData.IsVisible = false;
+                        }
+                    }
+                    else
+                    {
+                        listlayout.IsVisible = false;
+                        listNoData.IsVisible = true;
                     }
                 }
                 else if (status.Equals("FAILURE"))
@@ -463,8 +474,8 @@ namespace ProTrade
 
             try
             {
-                // Parses with the current culture; text that is not a number lands in the catch.
-                double val = double.Parse(valueStr);
+                // Parses with the invariant culture; text that is not a number lands in the catch.
+                double val = double.Parse(valueStr, CultureInfo.InvariantCulture);
                 // Adds group separators and exactly four decimals: 1234.5 becomes "1,234.5000" and
                 // 0 becomes "0.0000".
                 string formattedStr = String.Format("{0:#,0.0000}", val);
