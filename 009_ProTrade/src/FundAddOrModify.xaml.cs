@@ -86,7 +86,7 @@ namespace ProTrade
 				}
 			}
 			// The balance, account number and hold fields bind to FundModel.
-			relView.BindingContext = FundModel;
+			relView.BindingContext = this.FundModel;
 			HandleUI(IsModify);
 		}
 		private void HandleUI(bool IsModified)
