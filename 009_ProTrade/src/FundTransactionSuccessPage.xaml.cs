@@ -20,7 +20,7 @@ namespace ProTrade
 
         private void SetData(string OpenFor)
         {
-            string[] fromAndType = DisplayMessageString.Split('|');
+            string[] fromAndType = DisplayMessageString == null ? new[] { "-", "-", "-" } : DisplayMessageString.Split('|');
             transactionamtlbl.Text = fromAndType[2] == null ? "-" : fromAndType[2];
             segmentlbl.Text = fromAndType[0] == null ? "-" : fromAndType[0];
             refnolbl.Text = bankInfoModel.BankRefNumber == null ? "-" : bankInfoModel.BankRefNumber;
