@@ -29,12 +29,16 @@ namespace ProTrade
         }
         void TapGesture()
         {
-            ImageTap.Tapped += (s, e) => { HideAlert(); };
+            ImageTap.Tapped += OnImageTapped;
             LogoImage.GestureRecognizers.Add(ImageTap.TapGestureRecognizer);
+        }
+        private void OnImageTapped(object s, EventArgs e)
+        {
+            HideAlert();
         }
         async void HideAlert()
         {
-            ImageTap.Tapped -= (s, e) => { HideAlert(); };
+            ImageTap.Tapped -= OnImageTapped;
             // Popping only when a popup is on the stack keeps a tap from popping when nothing is
             // shown.
             if (PopupNavigation.PopupStack.Count > 0)
@@ -47,6 +51,8 @@ namespace ProTrade
             try
             {
                 LogoImage.Source = ImageName;
+                ImageTap.Tapped -= OnImageTapped;
+                ImageTap.Tapped += OnImageTapped;
                 await PopupNavigation.Instance.PushAsync(this);
             }
             catch (Exception ex)
