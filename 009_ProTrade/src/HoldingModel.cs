@@ -25,6 +25,10 @@ namespace ProTrade
             get { return scripModel; }
             set
             {
+                if (scripModel != null)
+                {
+                    scripModel.LTPAutoUpdateForHoldingsHandler -= ScripValueChanged;
+                }
                 scripModel = value;
                 // Removing before adding keeps exactly one subscription when the same ScripModel
                 // is assigned again; value must not be null, since it is dereferenced here.
