@@ -166,7 +166,8 @@ namespace ProTrade
                         // Decimal places are counted from the digits after the point in the Ltp
                         // text, for example "1234.05" gives 2, and that precision is used for all
                         // of this holding's formatted prices.
-                        model.DecimalPrecision = jObject["Ltp"].ToString().Split('.')[1].Length;
+                        var ltpParts = jObject["Ltp"].ToString().Split('.');
+                        model.DecimalPrecision = ltpParts.Length > 1 ? ltpParts[1].Length : 0;
                         model.Price = Utility.ParseDouble(jObject["Price"].ToString());
                         model.PriceDisplay = string.IsNullOrEmpty(jObject["Price"].ToString()) ? "---" : CurrencyConverter.FormatCurrencyValue(model.DecimalPrecision, jObject["Price"].ToString());
                         model.Haircut = Utility.ParseDouble(jObject["Haircut"].ToString());
@@ -306,12 +307,11 @@ namespace ProTrade
                             }
 
                             var count = scripTempList.Count;
-                            for (int i=0; i< count; i++) 
+                            foreach (var hModel in holdings.HoldingsModel)
                             {
-                                // Holdings are walked by position, and each key is rebuilt with
+                                // Each holding is walked in turn, and each key is rebuilt with
                                 // the same segment priority used when the request list was made,
                                 // so it finds the quote for that holding's primary exchange.
-                                var hModel = holdings.HoldingsModel[i];
                                 string key = "";
                                 if (!hModel.ExchSeg1.Equals("0") && !hModel.Token1.Equals("0"))
                                     key = hModel.Token1 + hModel.ExchSeg1;
@@ -323,7 +323,8 @@ namespace ProTrade
                                     key = hModel.Token5 + hModel.ExchSeg5;
 
 
-                                var scripModel = ScripDictionary[key];
+                                if (key == "" || !ScripDictionary.TryGetValue(key, out var scripModel))
+                                    continue;
                                 // Day profit or loss is the quote's change times the available
                                 // quantity, or 0 when either is null; a change of 2.5 on 12 shares
                                 // gives 30.
@@ -634,7 +635,7 @@ namespace ProTrade
                         }
                         else
                         {
-                            othersVal = othersVal + (double)model.NSEHOldingValue;
+                            othersVal = othersVal + amt;
                         }
                     }
                     currHolding++;
@@ -728,6 +729,7 @@ namespace ProTrade
                                         sCSIHoldingModel.ObligationQTY = item.Btst.ToString();
                                         sCSIHoldingModel.UsedQTY = item.Usedqty.ToString();
                                         sCSIHoldingModel.Haircut = NumberFormatConverter.FormatNumberValue(2, item.Haircut.ToString());
+                                        alloqty = 0;
                                         bool foundMatch = false;
                                         foreach (var DPitem in list)
                                         {
