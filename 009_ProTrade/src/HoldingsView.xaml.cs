@@ -155,7 +155,8 @@ namespace ProTrade
             CustomActivityIndicatorManager.Hide();
             // The table goes into the star-sized middle row, between the header and the tab bar,
             // and is placed only once a response has arrived.
-            MainGrid.Children.Add(HSTableView, 0, 1);
+            if (!MainGrid.Children.Contains(HSTableView))
+                MainGrid.Children.Add(HSTableView, 0, 1);
             if (holdings != null)
             {
                 // Live updates begin only after a successful load; onDisappearing stops them
