@@ -109,10 +109,15 @@ namespace ProTrade
                 }
                 catch (Exception e)
                 {
-                    // Failures, timeouts included, are only reported and logged here. The callback
-                    // is not invoked, so a caller waiting on it gets no reply on this path.
+                    // Failures, timeouts included, are reported, logged and passed to the callback
+                    // as status 521 (ServerIssue).
                     DebugInfo.Report(e);
                     Log.print("Error communicating with the server: " + e.Message);
+                    JObject responseObj = new JObject();
+                    responseObj["status"] = ServerIssue;
+                    responseObj["error_message"] = L10n.Localize("ErrorMessage", AppResources.ErrorMessage);
+                    responseObj["data"] = null;
+                    methodName(responseObj);
                     return responseJSON;
                 }
             }
@@ -205,7 +210,7 @@ namespace ProTrade
                 }
                 catch (Exception e)
                 {
-                    // Unlike in GetRequest, any other failure, such as a DNS or connection error,
+                    // As in GetRequest, any other failure, such as a DNS or connection error,
                     // is also reported to the callback.
                     DebugInfo.Report(e);
                     Log.print("Error communicating with the server: " + e.Message);
@@ -435,19 +440,20 @@ namespace ProTrade
 
 
                 // The expiry test runs first and matches the phrase anywhere in the body, so a
-                // JSON or XML reply containing it is handled as an expiry and never parsed. Both
-                // branches set responseSkip, so the callback is not invoked for an expired
-                // session.
+                // JSON or XML reply containing it is handled as an expiry and never parsed.
+                // responseSkip is set, so the callback is not invoked for an expired session,
+                // except for the Login2FA URL.
                 if (responseString.Contains("Session Expired"))
                 {
                     responseSkip = true;
                     LoginRest.PublicKey1Str = null;
                     LoginRest.PublicKey3Str = null;
                     // For the Login2FA URL, only the status changes to -1 and a retry is logged;
-                    // Utility.SessionExpired is not called. Because responseSkip is already set,
-                    // this -1 envelope is not delivered either.
+                    // Utility.SessionExpired is not called, and this -1 envelope is delivered to
+                    // the callback.
                     if (URL.Equals(ServerUrl.Login2FA))
                     {
+                        responseSkip = false;
                         jsonResponse["status"] = -1;
                         Log.print("Session exprie. Retry");
                     }
@@ -932,8 +938,8 @@ namespace ProTrade
         public async Task<JObject> PronorriVanAdminGetDataRequest(string url, string postData, Action<object> methodName)
         {
             // Admin GET authenticated by the admin api-key header. As in GetRequest, no status
-            // check is made, so any reply body goes through GetResponseCallback, and failures are
-            // only logged without a callback.
+            // check is made, so any reply body goes through GetResponseCallback, and failures
+            // reach the callback as status 521.
             this.URL = url;
             string responseString = null;
             JObject responseJSON = null;
@@ -963,6 +969,11 @@ namespace ProTrade
                 {
                     DebugInfo.Report(e);
                     Log.print("Error communicating with the server: " + e.Message);
+                    JObject responseObj = new JObject();
+                    responseObj["status"] = ServerIssue;
+                    responseObj["error_message"] = L10n.Localize("ErrorMessage", AppResources.ErrorMessage);
+                    responseObj["data"] = null;
+                    methodName(responseObj);
                     return responseJSON;
                 }
             }
