@@ -156,8 +156,7 @@ namespace ProTrade
         public override void onLandscapeChange()
         {
             Log.print("onLandscapeChange");
-            // The rebuild reuses the FitItem and ItemWidth computed in the constructor. Width is
-            // not measured again here.
+            MeasureItems();
             CreateLayout();
         }
 
@@ -179,8 +178,18 @@ namespace ProTrade
         public override void onPotraitChange()
         {
             Log.print("onPotraitChange");
-            // Same rebuild as in landscape, with the original cell count and width.
+            MeasureItems();
             CreateLayout();
+        }
+
+        /// <summary>
+        /// The width is measured again so FitItem and ItemWidth match the new orientation.
+        /// </summary>
+        private void MeasureItems()
+        {
+            double appWidth = Application.Current.MainPage.Width;
+            FitItem = (int) (appWidth / MinWidth);
+            ItemWidth = appWidth / FitItem;
         }
 
         public override void onRemove()
