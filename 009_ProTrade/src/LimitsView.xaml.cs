@@ -33,6 +33,10 @@ namespace ProTrade
         /// straight into this array.
         /// </summary>
         String[] limitSegment;
+        /// <summary>
+        /// Counts limit requests so that only the response to the latest one is shown.
+        /// </summary>
+        int limitRequestId;
         public LimitsView()
         {
             InitializeComponent();
@@ -76,9 +80,9 @@ namespace ProTrade
             HSConfigModelList_All = JsonConvert.DeserializeObject<List<HSTableCellConfigModel>>(Utility.ReadFile("Config.Limit.json"));
             HSConfigModelList_Segment = JsonConvert.DeserializeObject<List<HSTableCellConfigModel>>(Utility.ReadFile("Config.SegmentLimit.json"));
             HSConfigModelList = HSConfigModelList_All;
-            // This runs last, so after construction the tab view is hidden on every idiom,
-            // including phones whose tabs were just prepared.
-            tabView.IsVisible = false;
+            // This runs last, so after construction the tab view is shown only on phones,
+            // whose tabs were just prepared.
+            tabView.IsVisible = DeviceInfo.Idiom == DeviceIdiom.Phone;
         }
 
         /// <summary>
@@ -210,7 +214,17 @@ namespace ProTrade
             // The indicator is hidden only in LimitResponse, so it stays up until the service
             // calls back.
             CustomActivityIndicatorManager.Show();
-            LimitService.GetAllLimits(limit,LimitResponse);
+            int requestId = ++limitRequestId;
+            LimitService.GetAllLimits(limit, (model, code, message) =>
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (requestId == limitRequestId)
+                        LimitResponse(model, code, message);
+                    else
+                        CustomActivityIndicatorManager.Hide();
+                });
+            });
         }
         public override void onAdd()
         {
