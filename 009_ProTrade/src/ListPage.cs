@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms;
 using ProTrade;
 using Xamarin.Forms.Shapes;
@@ -68,14 +69,12 @@ namespace ProTrade
                     clrbtn.FontSize = 20;
                     searchentry.Unfocus();
                     string txt = searchentry.Text;
-                    // An empty query keeps the current list and leaves the clear button hidden. A
-                    // null Text is not equal to "", so it passes this check and is appended to the
-                    // search url.
-                    if (txt != "")
+                    // An empty or null query keeps the current list and leaves the clear button
+                    // hidden.
+                    if (!string.IsNullOrEmpty(txt))
                     {
-                        // The raw text is concatenated onto the search url as typed, so spaces and
-                        // symbols reach the request unescaped.
-                        listView.url = ServerUrl.REPORTS_SEARCH_URL + txt;
+                        // The text is escaped before it is appended to the search url.
+                        listView.url = ServerUrl.REPORTS_SEARCH_URL + Uri.EscapeDataString(txt);
                         listView.fetchData(true);
                         clrbtn.IsVisible = true;
                     }
@@ -86,22 +85,21 @@ namespace ProTrade
                 searchentry.Completed += (s, e) =>
                 {
                     string txt = searchentry.Text;
-                    if (txt != "")
+                    if (!string.IsNullOrEmpty(txt))
                     {
-                        listView.url = ServerUrl.REPORTS_SEARCH_URL + txt;
+                        listView.url = ServerUrl.REPORTS_SEARCH_URL + Uri.EscapeDataString(txt);
                         listView.fetchData(true);
                         clrbtn.IsVisible = true;
                     }
                 };
             }
             var tapGestureRecognizerReportSearchCloseImage = new CustomTapGestureRecognizer();
-            // Clearing always returns to REPORTS_URL, even when the WATCHLIST segment was the one
-            // selected before the search.
+            // Clearing returns to the list of the segment selected before the search.
             tapGestureRecognizerReportSearchCloseImage.Tapped += (s, e) =>
             {
                 searchentry.Text = "";
                 clrbtn.IsVisible = false;
-                listView.url = ServerUrl.REPORTS_URL;
+                listView.url = isWl ? ServerUrl.REPORTS_FOR_WATCHLIST : ServerUrl.REPORTS_URL;
                 listView.fetchData(true);
             };
             clrbtn.GestureRecognizers.Add(tapGestureRecognizerReportSearchCloseImage.TapGestureRecognizer);
@@ -190,10 +188,12 @@ namespace ProTrade
                         switch (segmentIndex)
                         {
                             case 0:
+                                isWl = false;
                                 listView.url = ServerUrl.REPORTS_URL;
                                 listView.fetchData(true);
                                 break;
                             case 1:
+                                isWl = true;
                                 listView.url = ServerUrl.REPORTS_FOR_WATCHLIST;
                                 listView.fetchData(true);
                                 break;
