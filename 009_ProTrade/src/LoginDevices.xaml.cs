@@ -187,10 +187,8 @@ namespace ProTrade
 
                 return;
             }
-            // The flag is cleared before the retry prompt, so a retried remove-all that succeeds
-            // follows the single-device branch. That branch then reads tempDeviceModel, which is
-            // only set by a single removal.
-            removeAll = false;
+            // The flag is kept through the retry prompt, so a retried remove-all that succeeds
+            // still follows the remove-all branch. It is cleared when the retry is declined.
             Device.BeginInvokeOnMainThread(() =>
             {
                 CustomAlert customAlert = new CustomAlert();
@@ -204,6 +202,10 @@ namespace ProTrade
                             // so it removes the same devices that were confirmed before.
                             LoadSetImei(tempJson);
                         }
+                    }
+                    else
+                    {
+                        removeAll = false;
                     }
                 }, L10n.Localize("Error"), L10n.Localize("Ok"), L10n.Localize("Cancel"));
             });
