@@ -155,11 +155,15 @@ namespace ProTrade
 					   // FirebaseInstanceId.GetToken blocks, so it runs on a background task. The
 					   // token is cached, so later logins take the cached-token branch.
 					   System.Threading.Tasks.Task.Run(() => {
-							Firebase.Iid.FirebaseInstanceId instance = Firebase.Iid.FirebaseInstanceId.Instance;
-							FCMToken = instance.GetToken(senderDefaultId, "FCM");
-							prefs.GetInstance().SaveData(Keys.FCMToken, FCMToken);
-							
-							sendJson.Add("registrationId", FCMToken);
+							try {
+								Firebase.Iid.FirebaseInstanceId instance = Firebase.Iid.FirebaseInstanceId.Instance;
+								FCMToken = instance.GetToken(senderDefaultId, "FCM");
+								prefs.GetInstance().SaveData(Keys.FCMToken, FCMToken);
+								
+								sendJson.Add("registrationId", FCMToken);
+							} catch (Exception) {
+								// Without a token the request is sent without a "registrationId" field.
+							}
 							Login.FCMRegistration(sendJson, GetFCMResponse);
 						});
 				}else{
