@@ -190,7 +190,8 @@ namespace ProTrade
         /// <summary>
         /// Expects "status" in the response. 1 with stat "Ok" stores the server's mode, -1 retries
         /// once, no-internet or server-issue offers a manual retry, and anything else shows
-        /// "error_message". The loading indicator is hidden at the end for every branch.
+        /// "error_message". The loading indicator is hidden at the end for every branch except the
+        /// automatic retry, whose own response hides it.
         /// </summary>
         private void LoginModeResponse(Object data)
         {
@@ -227,6 +228,7 @@ namespace ProTrade
                     CustomActivityIndicatorManager.Show();
                     JObject reqObj = new JObject();
                     Login.LoginMode(reqObj, LoginModeResponse);
+                    return;
                 }
             }
             else if (Convert.ToInt32(Response["status"].ToString()) == HttpClientRest.NoInternet ||
