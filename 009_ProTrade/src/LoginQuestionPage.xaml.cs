@@ -333,6 +333,7 @@ namespace ProTrade
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
+                IsVisible = visibility,
             };
             deletebutton.SetDynamicResource(Label.TextColorProperty, "Light_Secondary_Text");
             deletebutton.SetDynamicResource(Label.FontSizeProperty, "PROTRADE_SMALL");
