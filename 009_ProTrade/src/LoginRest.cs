@@ -392,12 +392,13 @@ namespace ProTrade
                 {
                     string decryStr = Crypto.Decrypt(jsonObj["data"]["jEncResp"].ToString());
                     jsonObj["data"] = JObject.Parse(decryStr);
-                    responseCallback.Invoke(jsonObj);
                 }
                 catch (Exception e)
                 {
                     Log.print(e.Message);
                 }
+
+                responseCallback.Invoke(jsonObj);
             }
             else
             {
@@ -566,7 +567,7 @@ namespace ProTrade
 
         public void GetDeviceIMEI(JObject jsonObj, Action<object> responseCallback)
         {
-            if (PublicKey1Str == null || PublicKey1Str.Equals(""))
+            if (PublicKey3Str == null || PublicKey3Str.Equals(""))
             {
                 GetInitialKey(o => { InitKeyResponse(o, ServerUrl.GetIMEI, jsonObj, responseCallback); });
                 return;
@@ -608,7 +609,7 @@ namespace ProTrade
                 jsonObj.Add("loginDevice", "windows");
             }
 
-            if (PublicKey1Str == null || PublicKey1Str.Equals(""))
+            if (PublicKey3Str == null || PublicKey3Str.Equals(""))
             {
                 GetInitialKey(o => { InitKeyResponse(o, ServerUrl.QuickLogin, jsonObj, responseCallback); });
                 return;
