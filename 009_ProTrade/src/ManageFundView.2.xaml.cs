@@ -282,7 +282,7 @@ namespace ProTrade
 			string amount = TransactionEntry.Text;
 
 			// Empty or whitespace-only amounts are rejected here. The activity indicator shown
-			// above is not hidden on this path.
+			// above is hidden again on this path.
 			if (amount != null && amount.Trim().Length > 0)
 			{
 				if (PageTitle.Equals("Inter Segment Fund"))
@@ -300,6 +300,7 @@ namespace ProTrade
 			}
 			else
 			{
+				CustomActivityIndicatorManager.Hide();
 				Utility.MakeToast(L10n.Localize("AMOUNT_MORE_THAN_ZERO", ""));
 			}
 		}
