@@ -41,6 +41,7 @@ namespace ProTrade
             loadUI();
             segementControls.SelectedSegmentChanged += OnSegmentSelect;
             CarouselView.PositionSelected += OnPositionSelected;
+            OnPositionSelected(CarouselView, CarouselView.Position);
         }
 
         void loadUI()
