@@ -60,7 +60,8 @@ namespace ProTrade {
                     lastLbl.IsVisible = false;
                     changeLbl.IsVisible = false;
                     HSTableView.LoadData(ComoditylistData);
-                    topLayout.Children.Add(HSTableView,0,3);
+                    if (!topLayout.Children.Contains(HSTableView))
+                        topLayout.Children.Add(HSTableView,0,3);
                     commodityLastLbl.IsVisible = true;
                     Log.print("List data is: "+ComoditylistData.Count.ToString());
                 }
@@ -72,7 +73,8 @@ namespace ProTrade {
                     listView.IsVisible = false;
                     HSTableView.IsVisible = true;
                     HSTableView.LoadData(CurrencylistData);
-                    topLayout.Children.Add(HSTableView, 0, 3);
+                    if (!topLayout.Children.Contains(HSTableView))
+                        topLayout.Children.Add(HSTableView, 0, 3);
                     Log.print("List data is: "+CurrencylistData.Count.ToString());
                 }
             };
