@@ -19,6 +19,7 @@ namespace ProTrade
 		/// Keeps the first onAppearing from repeating the fetch the constructor starts.
 		/// </summary>
 		private bool IsLoadFirstTime = true;
+		private int latestStatusRequest;
 		private const string INDEX_PRIORITY_JSON = "Config.IndexPriority.json";
 
 		public MarketStatusView()
@@ -81,12 +82,17 @@ namespace ProTrade
             // empty and any call here throws.
             string exch = exchangeList[index].ToString();
             CustomActivityIndicatorManager.Show();
-            marketRest.GetMarketStatus(exch, LoadMarketStatusResponse);
+            int request = ++latestStatusRequest;
+            marketRest.GetMarketStatus(exch, (modelList, code, message) =>
+            {
+                if (request != latestStatusRequest)
+                    return;
+                LoadMarketStatusResponse(modelList, code, message);
+            });
         }
 
         /// <summary>
-        /// Each selection issues its own request, so a slow earlier response can overwrite the list
-        /// for a newer segment.
+        /// Each selection issues its own request; only the response to the latest request is loaded.
         /// </summary>
         void LoadMarketStatusResponse(ObservableCollection<MarketStatusModel> modelList, int code, string message)
         {
