@@ -149,9 +149,9 @@ namespace ProTrade
                 // an alert instead of the fallback text.
                 if (dataFlag == true)
                 {
-                    // Reading status here assumes jsonObject and its "status" are present, which
-                    // holds on the dataFlag path only if the server returned them.
-                    if (((String)jsonObject["status"]).ToString().Equals("SUCCESS"))
+                    // A missing jsonObject or "status" is treated like a non-SUCCESS status and
+                    // shows the alert.
+                    if (jsonObject != null && jsonObject["status"] != null && ((String)jsonObject["status"]).ToString().Equals("SUCCESS"))
                     {
                         dataFlag = false;
                         string heading = jsonObject["headline"]?.ToString() ?? "";
