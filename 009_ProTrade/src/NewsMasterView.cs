@@ -62,7 +62,7 @@ namespace ProTrade
 
         void response(object data)
         {
-            dataList = null;
+            Device.BeginInvokeOnMainThread(() => { dataList = null; });
 
             if (data != null)
             {
@@ -70,11 +70,8 @@ namespace ProTrade
                 if (dictionary.ContainsKey(requestType))
                 {
                     dictionary[requestType] = false;
-                    // The entry is removed rather than left false, so a later fetch for this type
-                    // takes the scrip-model path in getData unless resetUpdateTimes registers it
-                    // again.
-                    dictionary.Remove(requestType);
-                    requestType = "";
+                    // The entry is kept with its flag cleared, so a later fetch for this type
+                    // requests it again through the registered path in getData.
                 }
                 if (((JObject)data)["status"].ToString().Equals("SUCCESS"))
                 {
@@ -124,11 +121,10 @@ namespace ProTrade
 
                             if (k.headline != null)
                             {
-                                k.headline = k.headline.Trim();
-                                // Trimming comes before decoding, so whitespace written as
-                                // entities (for example "&nbsp;") survives as a leading or
-                                // trailing space.
                                 k.headline = WebUtility.HtmlDecode(k.headline);
+                                // Decoding comes before trimming, so whitespace written as
+                                // entities (for example "&nbsp;") is trimmed as well.
+                                k.headline = k.headline.Trim();
                             }
                             dataList.Add(k);
                         }
@@ -193,9 +189,12 @@ namespace ProTrade
             }
             else
             {
-                // On a failed request the entry is dropped so the in-flight flag doesn't block the
+                // On a failed request the in-flight flag is cleared so it doesn't block the
                 // next fetch.
-                dictionary.Remove(requestType);
+                if (dictionary.ContainsKey(requestType))
+                {
+                    dictionary[requestType] = false;
+                }
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     CustomActivityIndicatorManager.Hide(false);
