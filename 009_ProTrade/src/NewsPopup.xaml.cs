@@ -132,7 +132,7 @@ namespace ProTrade
         }
         /// <summary>
         /// Receives the quote request's result as a JObject. Any exception while building the model
-        /// is logged and ends the method, so neither navigation nor the alert happens.
+        /// is logged and the "No Data" alert is shown instead of navigation.
         /// </summary>
         void response(object data)
         {
@@ -216,6 +216,10 @@ namespace ProTrade
                 catch (Exception e)
                 {
                 Log.Println("Exception :" + e.Message);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    customAlert.ShowAlert("No Data", (obj) => { }, "Alert", "Ok");
+                });
                 }
 
             
