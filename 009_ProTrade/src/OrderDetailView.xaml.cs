@@ -23,6 +23,7 @@ namespace ProTrade
         bool CanClick = true;
         bool CanBindModel = false;
         bool IsPopupAlreadyShown = false;
+        bool IsHistoryLoading = false;
 
 
         /// <summary>
@@ -435,6 +436,11 @@ namespace ProTrade
             // a new request.
             if (ordersHistory == null)
             {
+                if (IsHistoryLoading)
+                {
+                    return;
+                }
+                IsHistoryLoading = true;
                 CustomActivityIndicatorManager.Show();
                 // The tables are swapped only in the response, so the detail table stays visible
                 // while the request runs.
@@ -449,15 +455,20 @@ namespace ProTrade
         }
 
         /// <summary>
-        /// The result is cached and shown whatever code comes back. A null collection is stored
+        /// The result is cached whatever code comes back and shown while History is selected. A null collection is stored
         /// too, so the next switch to History fetches again.
         /// </summary>
         private void OrderHistoryResponse(ObservableCollection<OrderHistoryModel> orders, int code, string message)
         {
             ordersHistory = orders;
+            IsHistoryLoading = false;
             CustomActivityIndicatorManager.Hide();
 
             HSTableHistoryView.LoadData(orders);
+            if (segementControls.SelectedSegment != 1 || MainGrid.Children.Contains(HSTableHistoryView))
+            {
+                return;
+            }
             MainGrid.Children.Remove(HSTableView);
             MainGrid.Children.Add(HSTableHistoryView, 0, 1);
         }
