@@ -782,17 +782,23 @@ namespace ProTrade
                         // New orders go in at the front in the order of the reply: the first new
                         // one at index 0, the next at 1, and so on. Orders already in the list
                         // keep their place.
-                        if (!OrderModelListOrignal.Contains(model))
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            OrderModelListOrignal.Insert(k++, model);
-                        }
+                            if (!OrderModelListOrignal.Contains(model))
+                            {
+                                OrderModelListOrignal.Insert(k++, model);
+                            }
+                        });
                     }
                     // Order subscription starts after the whole book is loaded.
                     RestClient.Instance.OmneFeeder.SubscribeOrderNow();
                     message = "OK";
                     // The result is the filtered view built from the stored filter, not the full
                     // list. The callback therefore always receives OrderModelListForUser.
-                    OrderModelListTemp =FilterOrderBook(filtertype, OrderFilter);
+                    OrderModelListTemp = OrderModelListForUser;
+                    OrderFilterType currentType = filtertype;
+                    FilterDataModel currentFilter = OrderFilter;
+                    Device.BeginInvokeOnMainThread(() => FilterOrderBook(currentType, currentFilter));
                 }
                 else
                 {
@@ -803,8 +809,11 @@ namespace ProTrade
                     if (message == "No Data")
                     {
                         code = 1;
-                        OrderModelListForUser.Clear();
-                        OrderModelListOrignal.Clear();
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            OrderModelListForUser.Clear();
+                            OrderModelListOrignal.Clear();
+                        });
                         OrderModelListTemp = OrderModelListForUser;
                     }
                 }
@@ -813,8 +822,11 @@ namespace ProTrade
             {
                 // A failed request clears both cached lists and passes a null list with code -1.
                 code = -1;
-                OrderModelListForUser.Clear();
-                OrderModelListOrignal.Clear();
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    OrderModelListForUser.Clear();
+                    OrderModelListOrignal.Clear();
+                });
             }
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -1062,11 +1074,11 @@ namespace ProTrade
                 {                   
                     // Removes the remainder and adds one tick. In the example, (9767 - 2 + 5) /
                     // 100 gives 97.70, so the range is about 97.70 to 100.
-                    modulusResult = ((calPart * temp) - modulusTitt + TickSize)/temp;
+                    modulusResult = (Math.Round(calPart * temp) - modulusTitt + TickSize)/temp;
                 }
                 else
                 {
-                    modulusResult = calPart;
+                    modulusResult = Math.Round(calPart * temp) / temp;
                 }
                 triggerRange[0] = modulusResult;
                 triggerRange[1] = LTP;
@@ -1081,11 +1093,11 @@ namespace ProTrade
                 {
                     // Removes the remainder only. For example, 102.33 is 10233 units, remainder 3,
                     // giving 102.30 and a range of 100 to about 102.30.
-                    modulusResult = ((calPart * temp) - modulusTitt) / temp;
+                    modulusResult = (Math.Round(calPart * temp) - modulusTitt) / temp;
                 }
                 else
                 {
-                    modulusResult = calPart;
+                    modulusResult = Math.Round(calPart * temp) / temp;
                 }
                 triggerRange[0] = LTP;
                 triggerRange[1] = modulusResult;
