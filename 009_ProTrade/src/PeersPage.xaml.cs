@@ -48,8 +48,8 @@ namespace ProTrade
                 try
                 {
                     this.jObject = (JObject)obj;
-                    // A missing "status" key throws here; the catch and finally then leave only
-                    // the hidden indicator, with no table and no label.
+                    // A missing "status" key throws here; the catch then shows the no-result
+                    // label and the finally hides the indicator.
                     if (this.jObject["status"].ToString().Equals("SUCCESS"))
                     {
                         this.noResultLabel.IsVisible = false;
@@ -74,6 +74,7 @@ namespace ProTrade
                 catch (Exception ex)
                 {
                     Log.print("Exception");
+                    this.noResultLabel.IsVisible = true;
                 }
                 finally
                 {
