@@ -379,7 +379,7 @@ namespace ProTrade
 				Utility.MakeToast(L10n.Localize("PLEASE_ENTER_VALID_DISC_QUANTITY"));
 				return;
 			}
-			else if (!viewModel.IsItLot && Convert.ToInt32(viewModel.DiscQuantity) % bocolo != 0)
+			else if (!viewModel.IsItLot && int.TryParse(viewModel.DiscQuantity, out int discQty) && discQty % bocolo != 0)
 			{
 				Utility.MakeToast(L10n.Localize("VALID_BOARD_LOT_DISC_QUANTITY", "Disclosed Quantitiy should be multiple of") + " " + bocolo.ToString());
 				return;

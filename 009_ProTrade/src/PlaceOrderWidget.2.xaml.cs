@@ -278,7 +278,7 @@ namespace ProTrade
                 }
             }
 
-            if (!viewModel.IsItLot && Convert.ToInt32(viewModel.DiscQuantity) % boardLotQuantity != 0) {
+            if (!viewModel.IsItLot && int.TryParse(viewModel.DiscQuantity, out intDummy) && intDummy % boardLotQuantity != 0) {
                 Utility.MakeToast(L10n.Localize("VALID_BOARD_LOT_DISC_QUANTITY", "Disclosed Quantitiy should be multiple of") + " " + boardLotQuantity.ToString() );
                 return;
             }
