@@ -275,9 +275,9 @@ namespace ProTrade
                     }
                     else if (retention.Equals("GTT"))
                     {
-                        // The time of day of validityDate is written in TimeSpan text form, the
-                        // same form the ValidityTime setter produces.
-                        DateDays = validityDate.TimeOfDay.ToString();
+                        // The chosen validityTime is written in TimeSpan text form, the same form
+                        // the ValidityTime setter produces.
+                        DateDays = validityTime.ToString();
                         IsValidityTimeVisible = true;
                         IsValidityDaysVisible = false;
                         IsValidityDateVisible = false;
@@ -519,6 +519,7 @@ namespace ProTrade
                     if (previousPrice != null)
                     {
                         Price = previousPrice;
+                        previousPrice = null;
                     }
                 }
 
@@ -526,9 +527,9 @@ namespace ProTrade
                 // and market protection takes its place except for CO.
                 if (orderType.Equals("MKT") || orderType.Equals("SL-M"))
                 {
+                    previousPrice = IsPriceVisible ? Price : previousPrice;
                     IsPriceVisible = false;
                     IsPriceCheck = false;
-                    previousPrice = null;
 
                     // A new order gets an empty market protection value for CO and "0" for other
                     // products; both pass through ValidatedPercentage, which leaves them
@@ -931,8 +932,9 @@ namespace ProTrade
 
         private string coverPercentage;
         /// <summary>
-        /// Cleared when the order type becomes MKT or SL-M and when a new order's side is set; when
-        /// it holds a value, the OrderType setter restores it into Price.
+        /// Saved when the order type becomes MKT or SL-M while the price is shown, cleared when a
+        /// new order's side is set or once restored; when it holds a value, the OrderType setter
+        /// restores it into Price.
         /// </summary>
         private string previousPrice;
 
@@ -1861,11 +1863,15 @@ namespace ProTrade
             {
                 int num;
                 bool isValidInteger = int.TryParse(number, out num);
-                // A tenth digit or a non-digit is dropped from the end, so "1234567890" becomes
-                // "123456789" and "12a" becomes "12".
+                // A tenth digit is dropped from the end and any non-digit is removed, so
+                // "1234567890" becomes "123456789" and "1a2" becomes "12".
                 if (number.Length > 9 || !isValidInteger)
                 {
-                    number = number.Remove(number.Length - 1);
+                    if (!isValidInteger)
+                    {
+                        number = new string(Array.FindAll(number.ToCharArray(), c => c >= '0' && c <= '9'));
+                    }
+                    number = number.Length > 9 ? number.Substring(0, 9) : number;
                 }
                 else
                 {
