@@ -359,13 +359,21 @@ namespace ProTrade
                 else
                 {
                     // A failed circuit check is only a warning. Choosing Continue opens the
-                    // confirmation page, while any other choice leaves the order on this screen.
+                    // confirmation page or the brokerage view, as the pressed button asked, while
+                    // any other choice leaves the order on this screen.
                     CustomAlert customAlert = new CustomAlert();
                     customAlert.ShowAlert(circuitPriceValidationMessage, obj =>
                     {
                         if (obj.ToString().Equals("PositiveButton"))
                         {
-                            OpenConfirmationPage();
+                            if (IsCalledFromBrokerage)
+                            {
+                                GetBrokerageInfo();
+                            }
+                            else
+                            {
+                                OpenConfirmationPage();
+                            }
                         }
                     }, L10n.Localize("WARNING", ""), L10n.Localize("Continue", ""), L10n.Localize("Cancel", ""));
                 }
