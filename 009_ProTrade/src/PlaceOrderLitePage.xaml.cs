@@ -544,7 +544,11 @@ namespace ProTrade
                         // In lot mode, quantity is counted in lots, so the default is 1 lot.
                         // Otherwise the default is the exchange lot size in units, for example 50
                         // for a lot of 50.
-                        if (viewModel.IsItLot)
+                        if (selectedQuantity > 0)
+                        {
+                            viewModel.Quantity = selectedQuantity.ToString();
+                        }
+                        else if (viewModel.IsItLot)
                         {
                             viewModel.Quantity = "1";
                         }

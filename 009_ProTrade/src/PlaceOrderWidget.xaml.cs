@@ -539,7 +539,11 @@ namespace ProTrade
                         // A new order defaults to one unit of entry. That is "1" when the exchange
                         // trades in lots. Otherwise it is LotSize in shares, for example a lot
                         // size of 50 gives "50". A missing BodLotQuantity gives 0.
-                        if (viewModel.IsItLot)
+                        if (selectedQuantity > 0)
+                        {
+                            viewModel.Quantity = selectedQuantity.ToString();
+                        }
+                        else if (viewModel.IsItLot)
                         {
                             viewModel.Quantity = "1";
                         }
