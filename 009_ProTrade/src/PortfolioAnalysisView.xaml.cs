@@ -145,6 +145,10 @@ namespace ProTrade
             pieChartView.Margin = new Thickness(10, 5);
             // Column 0, row 2 is the fixed 200-high chart row in the XAML.
             gridLayout.Children.Add(pieChartView, 0, 2);
+            if (!isPieChart)
+            {
+                pieChartView.reloadGraph("loadFacetChart");
+            }
         }
 
         public void onButtonClicked(DropDownButtonView dropDownButtonView)
