@@ -187,12 +187,13 @@ namespace ProTrade
         }
         /// <summary>
         /// Builds one buy line per rebalanced stock and opens the order widget in rebalancing mode.
-        /// InvestmentStockModelList is never cleared, so running this a second time on the same
-        /// view appends the lines again.
+        /// InvestmentStockModelList is replaced on each run, so running this a second time on the
+        /// same view starts from an empty list.
         /// </summary>
         void ProcessForBasket(double PercentageValue)
         {
             double totalAmt = 0;
+            InvestmentStockModelList = new ObservableCollection<InvestmentStockModel>();
             foreach (BasketStockModel basketModel in AdjustBasketModel)
             {
                 InvestmentStockModel investmentModel = new InvestmentStockModel();
@@ -203,9 +204,8 @@ namespace ProTrade
                 // not a fraction.
                 double suggestedAmt = (basketModel.PercentWeight / 100d) * InvestmentAmount;
 
-                // Value throws if the last trade price is null, so the GetValueOrDefault on the
-                // next line never gets a chance to supply zero for a missing price.
-                double amtBasedOnType = basketModel.ScripModel.LastTradePrice.Value;
+                // GetValueOrDefault supplies zero for a missing last trade price.
+                double amtBasedOnType = basketModel.ScripModel.LastTradePrice.GetValueOrDefault();
                 amtBasedOnType = basketModel.ScripModel.LastTradePrice.GetValueOrDefault();
                 investmentModel.listner = this;
 
