@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.ObjectModel;
+using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -125,6 +126,9 @@ namespace ProTrade
                 CustomActivityIndicatorManager.Hide(false);
                 return;
             }
+            // The detail view is built before the lookups are issued, so a lookup reply that sets
+            // detailView to null is never overwritten here.
+            detailView = new PortfolioDetailView(model, PortfolioDetailList, compiarDataObj, totalDataJObject);
             // Stores how many instrument lookups are in flight. Each lookup reply increments
             // counter, and the detail screen opens only when counter reaches this size, so both
             // are reset before any lookup is started.
@@ -134,10 +138,6 @@ namespace ProTrade
             {
                 RestClient.Instance.GetSearchService().EquityScripSearchForTheme(PortfolioDetailList[i], PortfolioDeatilScripResponse);
             }
-            // The detail view is built after the lookups are issued. If any lookup reply sets
-            // detailView to null before this line runs, that null is overwritten here and the
-            // failure goes unnoticed.
-            detailView = new PortfolioDetailView(model, PortfolioDetailList, compiarDataObj, totalDataJObject);
         }
 
         private void PortfolioDeatilScripResponse(ScripModel model, int code, string message)
@@ -150,8 +150,7 @@ namespace ProTrade
             }
             // Replies are counted whether they succeed or fail, so the final step runs exactly
             // once when the last reply arrives, even if lookups failed.
-            counter++;
-            if (ListSize == counter)
+            if (Interlocked.Increment(ref counter) == ListSize)
             {
                 // Lookup replies may come back off the UI thread, so hiding the indicator, opening
                 // the widget and showing the toast are posted to the main thread.
