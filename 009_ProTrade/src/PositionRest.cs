@@ -281,14 +281,14 @@ namespace ProTrade
                             {
                                 posModel.BuyAvgPrc = Utility.ParseDouble(posInfo["NetBuyavgprc"].ToString());
                                 posModel.BuyAvgPrcStr = posInfo["NetBuyavgprc"].ToString();
+                                posModel.NetBuyAvgPrc = Utility.ParseDouble(posInfo["NetBuyavgprc"].ToString());
                             }
                             if (posInfo["NetSellavgprc"] != null)
                             {
                                 posModel.SellAvgPrc = Utility.ParseDouble(posInfo["NetSellavgprc"].ToString());
                                 posModel.SellAvgPrcStr = posInfo["NetSellavgprc"].ToString();
+                                posModel.NetSellAvgPrc = Utility.ParseDouble(posInfo["NetSellavgprc"].ToString());
                             }
-                            posModel.NetBuyAvgPrc = Utility.ParseDouble(posInfo["NetBuyavgprc"].ToString());
-                            posModel.NetSellAvgPrc = Utility.ParseDouble(posInfo["NetSellavgprc"].ToString());
 
                         }
                         posModel.Series = posInfo["Series"].ToString();
@@ -360,11 +360,11 @@ namespace ProTrade
                                 }
                             }
 
-                            var sizeOfList = list.Count;
+                            var sizeOfList = PositionModelListTemp.Count;
                             int index;
                             // Walks the filtered rows by position and pairs each with its scrip
-                            // through the dictionary. The loop bound is the number of scrips
-                            // returned.
+                            // through the dictionary. The loop bound is the number of filtered
+                            // rows.
                             for ( index = 0; index < sizeOfList; index++)
                             {
                                 var model = PositionModelListTemp[index];
