@@ -255,7 +255,9 @@ namespace ProTrade {
 			lastTradePrice.RemoveBinding (Label.TextColorProperty);
 			TradeVolume.RemoveBinding (Label.TextProperty);
 			PerChange.RemoveBinding (Label.TextProperty);
+			PerChange.RemoveBinding (Label.TextColorProperty);
 			change.RemoveBinding (Label.TextProperty);
+			change.RemoveBinding (Label.TextColorProperty);
 			this.checkboxOff.RemoveBinding (Label.IsVisibleProperty);
 			this.checkboxOn.RemoveBinding (Label.IsVisibleProperty);
 			this.dragIcon.RemoveBinding (Label.IsVisibleProperty);

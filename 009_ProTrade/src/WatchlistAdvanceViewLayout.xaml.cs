@@ -115,6 +115,8 @@ namespace ProTrade
             TradeVolume.RemoveBinding(Label.TextProperty);
             PerChange.RemoveBinding(Label.TextProperty);
             change.RemoveBinding(Label.TextProperty);
+            change.RemoveBinding(Label.TextColorProperty);
+            ltp.RemoveBinding(Label.TextColorProperty);
             checkboxOff.RemoveBinding(IsVisibleProperty);
             checkboxOn.RemoveBinding(IsVisibleProperty);
             dragIcon.RemoveBinding(IsVisibleProperty);
