@@ -20,7 +20,7 @@ namespace ProTrade
 			// SetDynamicResource keeps the header following the app resource, so a theme switch
 			// restyles existing cells without rebuilding the grid.
 			layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
-			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
+			layout.SetDynamicResource(Xamarin.Forms.VisualElement.BackgroundColorProperty, "EntryBG");
 			layout.Spacing = 0d;
 
 			var label = new Label
@@ -49,7 +49,7 @@ namespace ProTrade
 			layout.HorizontalOptions = LayoutOptions.FillAndExpand;
 			// Row cells take the Accent background, unlike the header's EntryBG, so the two read
 			// apart.
-			layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
+			layout.SetDynamicResource(Xamarin.Forms.VisualElement.BackgroundColorProperty, "Accent");
 			layout.Spacing = 0d;
 
 			var label = new Label
