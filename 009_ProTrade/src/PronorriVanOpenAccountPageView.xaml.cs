@@ -86,11 +86,12 @@ namespace ProTrade
         }
 
 		/// <summary>
-		/// Appends to producttypeList without clearing it, so every appearance adds the loaded
-		/// products to the list again.
+		/// Clears producttypeList before filling it, so every appearance replaces the list with
+		/// the loaded products.
 		/// </summary>
 		void Initiateproductview(List<string> ProductList)
 		{
+			producttypeList.Clear();
 			for (int i = 0; i < ProductList.Count; i++)
 			{
 				producttypeList.Add(ProductList[i]);

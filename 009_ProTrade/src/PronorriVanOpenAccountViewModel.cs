@@ -33,7 +33,7 @@ namespace ProTrade
         bool Retry;
 
         /// <summary>
-        /// Never cleared, so each successful product load appends to the names already held.
+        /// Cleared on each successful product load, so it holds only the names of the last load.
         /// </summary>
         private List<string> productlist = new List<string>();
 
@@ -55,6 +55,7 @@ namespace ProTrade
             if (responseCode == 1)
             {
                 CustomActivityIndicatorManager.Hide();
+                productlist.Clear();
                 for (int i = 0; i < pList.Count; i++)
                 {
                     productlist.Add(pList[i].category_name);
