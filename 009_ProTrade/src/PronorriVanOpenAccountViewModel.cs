@@ -51,7 +51,7 @@ namespace ProTrade
 
         private void ProductTypeResponse(ObservableCollection<ProductTypeModel> pList, int responseCode, String message)
         {
-            // Only code 1 delivers data; any other code keeps the activity indicator shown.
+            // Only code 1 delivers data; any other code hides the activity indicator and shows the message.
             if (responseCode == 1)
             {
                 CustomActivityIndicatorManager.Hide();
@@ -64,7 +64,9 @@ namespace ProTrade
             }
             else
             {
-                CustomActivityIndicatorManager.Show();
+                CustomActivityIndicatorManager.Hide();
+                CustomAlert CustomAlert = new CustomAlert();
+                CustomAlert.ShowAlert(message, obj => { }, L10n.Localize("Alert", ""), L10n.Localize("Ok", ""));
             }
         }
 
