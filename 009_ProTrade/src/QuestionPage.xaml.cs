@@ -61,6 +61,11 @@ namespace ProTrade
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Entries and their handlers are set up only on the first appearance.
+            if (QuestionEntries.Count > 0)
+            {
+                return;
+            }
             int count = QuestionLayout.Children.Count;
             // Steps by two from index 1 to pick only the entries; with 3 questions the children
             // are 0 to 5 and entries 1, 3 and 5 are added.
