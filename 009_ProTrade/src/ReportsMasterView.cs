@@ -13,6 +13,10 @@ namespace ProTrade
 
         private string latestUpdateTime = "-1";
         private string lastUpdateTime = "-1";
+        [ThreadStatic]
+        private static string pendingT1;
+        [ThreadStatic]
+        private static string pendingT2;
         public NodataDelegate nodataDelegate { get; set; }
         public string ins_id = "0";
         bool selectedDef;
@@ -26,15 +30,17 @@ namespace ProTrade
 
         /// <summary>
         /// Handles every page of results, whether from the first fetch, a scroll to the top, or a
-        /// scroll to the bottom. Parsed models are appended to dataList; the list is cleared only
-        /// in fetchData.
+        /// scroll to the bottom. Parsed models are added to dataList, newer ones at the top; the
+        /// list is cleared only in fetchData.
         /// </summary>
         void response(object data)
         {
 
             JObject resultData = (JObject)data;
-            // Any status other than SUCCESS is only logged, so the loader and the empty-state
-            // views keep whatever state getData left them in.
+            string requestT1 = pendingT1;
+            string requestT2 = pendingT2;
+            // Any status other than SUCCESS is logged, the loaders are hidden and, if nothing is
+            // listed yet, an error view is shown.
             if (((String)(resultData["status"])).Equals("SUCCESS"))
             {
                 JToken dataArray = resultData["data"];
@@ -51,14 +57,14 @@ namespace ProTrade
                         // The server sends reports newest first. The first item's arrivalDate
                         // becomes the cursor for reachedTop, and the last item's becomes the
                         // cursor for reachedBottom.
-                        string latestArrivalTIme = ((Object)models[0].arrivalDate).ToString();
-                        if (latestArrivalTIme != null && latestArrivalTIme.Length != 0)
+                        string latestArrivalTIme = (string)models[0].arrivalDate;
+                        if (requestT2 == "-1" && latestArrivalTIme != null && latestArrivalTIme.Length != 0)
                         {
                             latestUpdateTime = models[0].arrivalDate;
                         }
 
                         string oldestArrivalTIme = (string)models[models.Count - 1].arrivalDate;
-                        if (oldestArrivalTIme != null && oldestArrivalTIme.Length != 0)
+                        if (requestT1 == "-1" && oldestArrivalTIme != null && oldestArrivalTIme.Length != 0)
                         {
                             lastUpdateTime = models[models.Count - 1].arrivalDate;
                         }
@@ -68,15 +74,15 @@ namespace ProTrade
                         {
 
                             // A stock detail report shows only the first report of each response.
-                            // Every other response is appended in full.
+                            // Every other response is added in full.
                             if (isStockDetailReport)
                             {
                                 if (i == 0)
-                                    dataList.Add(model);
+                                    dataList.Insert(requestT1 != "-1" ? i : dataList.Count, model);
                             }
                             else
                             {
-                                dataList.Add(model);
+                                dataList.Insert(requestT1 != "-1" ? i : dataList.Count, model);
                             }
                             i++;
                         }
@@ -124,6 +130,7 @@ namespace ProTrade
                         DataUnavailableView dataUnavailView = new DataUnavailableView("No data available", "Significant Development", false);
                         dataUnavailView.HorizontalOptions = LayoutOptions.FillAndExpand;
                         dataUnavailView.VerticalOptions = LayoutOptions.FillAndExpand;
+                        stackNoServerdataView.Children.Clear();
                         stackNoServerdataView.Children.Add(dataUnavailView);
                         listView.IsVisible = false;
                     }
@@ -138,6 +145,24 @@ namespace ProTrade
             {
 
                 Log.print("Oops! unable to fetch data, please try again later");
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                {
+                    activityIndicator.IsVisible = false;
+                    activityIndicator.IsRunning = false;
+                    this.stacklayoutBottom.IsVisible = false;
+                    stopLoader();
+                    if (dataList.Count == 0)
+                    {
+                        stackNodataView.IsVisible = false;
+                        stackNoServerdataView.IsVisible = true;
+                        DataUnavailableView errorView = new DataUnavailableView("Oops! unable to fetch data, please try again later", "Significant Development", false);
+                        errorView.HorizontalOptions = LayoutOptions.FillAndExpand;
+                        errorView.VerticalOptions = LayoutOptions.FillAndExpand;
+                        stackNoServerdataView.Children.Clear();
+                        stackNoServerdataView.Children.Add(errorView);
+                        listView.IsVisible = false;
+                    }
+                });
             }
         }
 
@@ -179,6 +204,7 @@ namespace ProTrade
             NoDataView noDataView = new NoDataView("Report Loading...", FontIcon.RESEARCH_REPORT);
             noDataView.HorizontalOptions = LayoutOptions.FillAndExpand;
             noDataView.VerticalOptions = LayoutOptions.FillAndExpand;
+            stackNodataView.Children.Clear();
             stackNodataView.Children.Add(noDataView);
 
             this.dataList.Clear();
@@ -206,7 +232,7 @@ namespace ProTrade
                 totalData = url + "/" + t1 + "/" + t2 + "/all";
             }
 
-            RequestStatus hasRequestSent= NetworkManager.GetDataThirdParty(totalData, "", response);
+            RequestStatus hasRequestSent= NetworkManager.GetDataThirdParty(totalData, "", data => { pendingT1 = t1; pendingT2 = t2; response(data); });
 
             // Only the first load and bottom paging pass t1 == "-1". Pulling from the top never
             // shows the bottom loader.
