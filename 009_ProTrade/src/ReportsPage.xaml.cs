@@ -100,10 +100,10 @@ namespace ProTrade
         }
         void reportSearchCompleted(string searchbyname)
         {
-            if (searchbyname != "")
+            if (!string.IsNullOrEmpty(searchbyname))
             {
-                url = ServerUrl.REPORTS_SEARCH_URL;
-                masterView.url = url + searchbyname;
+                string searchUrl = ServerUrl.REPORTS_SEARCH_URL;
+                masterView.url = searchUrl + Uri.EscapeDataString(searchbyname);
                 masterView.fetchData(true);
                 masterView.selectedItemNull();
                 cancelButton.IsVisible = true;
