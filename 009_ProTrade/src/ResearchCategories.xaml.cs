@@ -87,8 +87,8 @@ namespace ProTrade
                 segementControls.clearSegments();
 
 
-                // Nothing here hides the loading indicator on a non-success reply, and nothing
-                // here handles one at all. The segments have already been cleared by this point.
+                // A non-success reply hides the loading indicator and shows the service message.
+                // The segments have already been cleared by this point.
                 if (message.Equals("SUCCESS"))
                 {
                     if (ResearchDetailList.Count > 0)
@@ -118,7 +118,13 @@ namespace ProTrade
                         // loaded.
                         headerRow.IsVisible = false;
                         segementControls.IsVisible = false;
+                        CustomActivityIndicatorManager.Hide();
                     }
+                }
+                else
+                {
+                    CustomActivityIndicatorManager.Hide();
+                    Utility.MakeToast(message);
                 }
             });
 
