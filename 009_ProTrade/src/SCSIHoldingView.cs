@@ -74,16 +74,16 @@ namespace ProTrade
             CustomActivityIndicatorManager.Show();
             ViewModel.GetDataCommand.Execute(SegmentType);
             // Subscribed after Execute, so a result raised synchronously by Execute would be
-            // missed; each onAppearing adds one more handler, so later loads call LoadListData
-            // repeatedly.
+            // missed; the handler is removed first so only one stays subscribed.
+            ViewModel.GetListDataHandler -= LoadListData;
             ViewModel.GetListDataHandler += LoadListData;
         }
 
         void LoadListData(Object list, EventArgs e)
         {
-            // Adds the table to MainLayout on every load, so each data arrival (every segment
-            // switch or reappearance) appends another child.
-            MainLayout.Children.Add(ViewModel.HSTableView);
+            // Adds the table to MainLayout on the first load only; later loads reuse it.
+            if (!MainLayout.Children.Contains(ViewModel.HSTableView))
+                MainLayout.Children.Add(ViewModel.HSTableView);
             if (list != null)
             {
                 ViewModel.HSTableView.LoadData((ObservableCollection<SCSIHoldingModel>)list);
