@@ -156,16 +156,22 @@ namespace ProTrade
 				if (Item.Identifier.Equals("SquareOffNSE"))
 				{
 					scrip = RestClient.Instance.OmneFeeder.GetScripModels(DataModel.HoldingModel.Token1, DataModel.HoldingModel.ExchSeg1, true);
-					scrip.ExchangeName = DataModel.HoldingModel.Exch1;
-					scrip.ExchangeSegment = DataModel.HoldingModel.ExchSeg1;
-					scrip.LastTradePrice = DataModel.HoldingModel.Price;
+					if (scrip != null)
+					{
+						scrip.ExchangeName = DataModel.HoldingModel.Exch1;
+						scrip.ExchangeSegment = DataModel.HoldingModel.ExchSeg1;
+						scrip.LastTradePrice = DataModel.HoldingModel.Price;
+					}
 				}
 				else
 				{
 					scrip = RestClient.Instance.OmneFeeder.GetScripModels(DataModel.HoldingModel.Token2, DataModel.HoldingModel.ExchSeg2, true);
-					scrip.ExchangeName = DataModel.HoldingModel.Exch2;
-					scrip.ExchangeSegment = DataModel.HoldingModel.ExchSeg2;
-					scrip.LastTradePrice = DataModel.HoldingModel.Price;
+					if (scrip != null)
+					{
+						scrip.ExchangeName = DataModel.HoldingModel.Exch2;
+						scrip.ExchangeSegment = DataModel.HoldingModel.ExchSeg2;
+						scrip.LastTradePrice = DataModel.HoldingModel.Price;
+					}
 				}
 				if (scrip != null)
 				{
