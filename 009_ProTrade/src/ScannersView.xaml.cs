@@ -311,8 +311,9 @@ namespace ProTrade
 			scroll_view.Orientation = ScrollOrientation.Vertical;
 			scroll_view.Content = (controlGrid);
 
-			// Places the scroll view in row 1 of the main layout on every rebuild.
-			mainLayout.Children.Add(scroll_view, 0, 1);
+			// Places the scroll view in row 1 of the main layout the first time the grid is built.
+			if (!mainLayout.Children.Contains(scroll_view))
+				mainLayout.Children.Add(scroll_view, 0, 1);
 
 			CustomActivityIndicatorManager.Hide(false);
 		}
