@@ -39,6 +39,7 @@ namespace ProTrade
             NoDataView noDataView = new NoDataView("Loading...", FontIcon.RESEARCH_REPORT);
             noDataView.HorizontalOptions = LayoutOptions.FillAndExpand;
             noDataView.VerticalOptions = LayoutOptions.FillAndExpand;
+            stackNodataView.Children.Clear();
             stackNodataView.Children.Add(noDataView);
             dataList.Clear();
         }
@@ -197,7 +198,8 @@ namespace ProTrade
                 DataUnavailableView dataUnavailableView = new DataUnavailableView("No data available", "Significant Development", true);
                 dataUnavailableView.HorizontalOptions = LayoutOptions.FillAndExpand;
                 dataUnavailableView.VerticalOptions = LayoutOptions.FillAndExpand;
-                // A new notice view is added on each empty result without removing earlier ones.
+                // Earlier notice views are removed before the new one is added.
+                stackNoServerdataView.Children.Clear();
                 stackNoServerdataView.Children.Add(dataUnavailableView);
                 listView.IsVisible = false;
             }
@@ -217,6 +219,7 @@ namespace ProTrade
             DataUnavailableView dataUnavailableView = new DataUnavailableView("No data available", "Significant Development", true);
             dataUnavailableView.HorizontalOptions = LayoutOptions.FillAndExpand;
             dataUnavailableView.VerticalOptions = LayoutOptions.FillAndExpand;
+            stackNoServerdataView.Children.Clear();
             stackNoServerdataView.Children.Add(dataUnavailableView);
             listView.IsVisible = false;
         }
