@@ -31,10 +31,9 @@ namespace ProTrade
             // Checkboxes stay disabled until the first load reports back through EnableCheckBoxes.
             checkBoxView.IsEnabled = false;
 
-            // This style comes from the application-wide resources, so adding a setter here
-            // changes it for every label that uses DateLabelStyle, and each new page instance adds
-            // another setter.
-            Style dateLabelStyle = (Style)Application.Current.Resources["DateLabelStyle"];
+            // This style is based on the application-wide DateLabelStyle, so adding a setter here
+            // affects only the labels on this page.
+            Style dateLabelStyle = new Style(typeof(Label)) { BasedOn = (Style)Application.Current.Resources["DateLabelStyle"] };
             dateLabelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = (Color)Application.Current.Resources["SegDevCheckBoxLabelColor"] });
 
             highCheckBoxView.checkBoxClicked = this;
