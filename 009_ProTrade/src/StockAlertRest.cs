@@ -232,7 +232,7 @@ namespace ProTrade
                     // empty list with "success". A first element with no stat key is treated as
                     // order data.
                     JObject obja = (JObject)array.First;
-                    string stat = (string)obja["stat"];
+                    string stat = obja == null ? null : (string)obja["stat"];
                     if (stat == null || stat != "Not_Ok")
                     {
                         int count = array.Count;
@@ -364,7 +364,7 @@ namespace ProTrade
 
             // Only the first element is checked, so a single "Not_Ok" at the front rejects the
             // whole response.
-            if (obj["stat"].ToString() == "Not_Ok")
+            if (obj != null && obj["stat"].ToString() == "Not_Ok")
             {
                 if (obj["Emsg"].ToString() == "No Data")
                 {
@@ -543,12 +543,12 @@ namespace ProTrade
             }
             Device.BeginInvokeOnMainThread(() =>
             {
-                // When stat is not "Ok", the message comes from an Emsg key on the outer response
+                // When stat is not "Ok", the message comes from an Emsg key in the data object
                 // if one exists, and otherwise this fixed text is used.
                 string message = "Error, try again.";
-                if (Response["Emsg"] != null)
+                if (dataObject["Emsg"] != null)
                 {
-                     message = (Response["Emsg"].ToString());
+                     message = (dataObject["Emsg"].ToString());
                 }
                 responseCallback(null, statusCode, message);
             });
