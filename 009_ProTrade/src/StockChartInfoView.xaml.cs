@@ -115,7 +115,10 @@ namespace ProTrade
             {
                 IsOrientationProtrait = true;
                 MainLayout.Children[0].HeightRequest = DEFAULT_CHART_HEIGHT;
-                MainLayout.Children[1].IsVisible = true;
+                if (MainLayout.Children.Count > 1)
+                {
+                    MainLayout.Children[1].IsVisible = true;
+                }
                 PullToRefreshView.IsPullToRefreshEnabled = true;
                 ParentScrollView.IsScrollEnabled = true;
 
@@ -133,7 +136,10 @@ namespace ProTrade
             {
                 IsOrientationProtrait = false;
                 MainLayout.Children[0].HeightRequest = height;
-                MainLayout.Children[1].IsVisible = false;
+                if (MainLayout.Children.Count > 1)
+                {
+                    MainLayout.Children[1].IsVisible = false;
+                }
                 PullToRefreshView.IsPullToRefreshEnabled = false;
                 ParentScrollView.IsScrollEnabled = false;
             }
