@@ -72,6 +72,7 @@ namespace ProTrade
             }
            
             chartView.IsVisible = true;
+            chartView.chart.IsVisible = true;
             chartView.noDataLbl.IsVisible = false;
             chartView.retryBtn.IsVisible = false;
             var wholeObject = new Dictionary<string,object> ();
