@@ -84,6 +84,11 @@ namespace ProTrade
         /// Set when an order screen is opened, so OnAppearing can allow rotation again on return.
         /// </summary>
         private bool isPlaceOrderOpen;
+        /// <summary>
+        /// True between OnAppearing and OnDisappearing, so a late quote response does not refresh
+        /// a page that is no longer shown.
+        /// </summary>
+        private bool isPageShown;
 
         private ToolbarItem AddToWatchlistIcon;
         private ToolbarItem AlertIcon;
@@ -343,6 +348,7 @@ namespace ProTrade
             showPlaceOrder = true;
             BindingContext = scripModel;
             MainPage.MenuItems.StockDetailPageIcons();
+            isPageShown = true;
             // Quotes are requested on every appearance; ShowQuotesResponse refreshes the header
             // and tab views.
             sdr.ShowQuotes(scripModel, false, ShowQuotesResponse);
@@ -364,6 +370,8 @@ namespace ProTrade
             // tab views refreshed.
             if (responseCode == 1)
             {
+                if (!isPageShown)
+                    return;
                 MainPage.MenuItems.scriptModel = scripModel;
                 stockDetailTopView.setupScrip(scripModel, this);
                 if (BaikaiOldView != null)
@@ -395,6 +403,7 @@ namespace ProTrade
             // Clears what OnAppearing set so the shared menu items and bindings no longer point at
             // this instrument.
             NavigationPage.SetHasBackButton(this, false);
+            isPageShown = false;
             MainPage.MenuItems.scriptModel = null;
             BindingContext = null;
 
