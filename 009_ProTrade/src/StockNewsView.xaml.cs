@@ -92,6 +92,7 @@ namespace ProTrade
             // assumes the selected WebModel is a NewsModel.
             if (storyId.Equals(""))
             {
+                dataFlag = false;
                 NewsModel newsModel = (NewsModel)model;
                 dateLbl.Text = newsModel.details;
                 headingLbl.Text = newsModel.headline;
@@ -157,18 +158,16 @@ namespace ProTrade
             string html = Utility.GetHTMLToDisplay("14px", cleanData);
             Device.BeginInvokeOnMainThread(() =>
             {
-                // dataFlag is set only when a story id was passed in, and it is never cleared
-                // here. After one such load, later loads of the selected headline also take the
-                // heading and date from the server.
+                // dataFlag is set only when a story id was passed in, and it is cleared when the
+                // selected headline is loaded, so those loads keep the heading and date from the list.
                 if (dataFlag)
                 {
                     string newsHeadlineText = newsData["headline"]?.ToString() ?? "";
                     newsHeadlineText = newsHeadlineText.Replace("<Origin Href=\"QuoteRef\">", "");
                     newsHeadlineText = newsHeadlineText.Replace("</Origin>", "");
                     headingNew.Text = newsHeadlineText;
-                    // newsData["update_time"] is read without a null check, so a missing field
-                    // throws on the main thread.
-                    dateLblNew.Text = newsData["update_time"].ToString();
+                    // A missing newsData["update_time"] field gives an empty date.
+                    dateLblNew.Text = newsData["update_time"]?.ToString() ?? "";
                 }
                 newsPopUp.webView.InitGraph("StockNewsView", html, "Content");
                 newsPopUp.webView.IsVisible = true;
