@@ -93,7 +93,7 @@ namespace ProTrade
             if (reportData.document_name != null && reportData.id != null)
             {
                 var token = AnonymousLogin.token;
-                var url = string.Format("{0}/{1}/{2}/{3}", ServerUrl.REPORTS_FILE_URL, reportData.document_id, reportData.document_name, token);
+                var url = string.Format("{0}/{1}/{2}/{3}", ServerUrl.REPORTS_FILE_URL, reportData.document_id, Uri.EscapeDataString(reportData.document_name), token);
               
                 // If on android
                 if (Device.OS == TargetPlatform.Android)
@@ -102,13 +102,13 @@ namespace ProTrade
                     var googleDocsBasePath = "https://drive.google.com/viewerng/viewer?embedded=true&url=";
                     // On Android the file URL is passed to the online viewer as a query parameter
                     // instead of being loaded directly.
-                    url = googleDocsBasePath + url;
+                    url = googleDocsBasePath + Uri.EscapeDataString(url);
                     url += "&overridemobile=true";
                 }
 
                 // The token is part of the URL path, so it is masked before logging. An empty
                 // token would make Replace throw, which is why it is only masked when present.
-                Log.print("URL ::" + (string.IsNullOrEmpty(token) ? url : url.Replace(token, "***")));
+                Log.print("URL ::" + (string.IsNullOrEmpty(token) ? url : url.Replace(token, "***").Replace(Uri.EscapeDataString(token), "***")));
               
                 Device.BeginInvokeOnMainThread(() =>
                 {
