@@ -97,6 +97,7 @@ namespace ProTrade
             if (isWatchlistBtnVisible)
             {
                 watchlistButton.HorizontalOptions = LayoutOptions.FillAndExpand;
+                watchlistButton.ClearValue(VisualElement.WidthRequestProperty);
             } else
             {
                 watchlistButton.HorizontalOptions = LayoutOptions.End;
@@ -172,7 +173,7 @@ namespace ProTrade
                         {
                             if (token[colum] == null)
                             {
-                                columDetail = "";
+                                continue;
                             }
                             else if (columDetail.Equals(""))
                             {
@@ -210,7 +211,7 @@ namespace ProTrade
                         if (StockSearchView.isTrkd)
                         {
                             compareButton.IsVisible = true;
-                            watchlistButton.IsVisible = true;
+                            watchlistButton.IsVisible = isWatchlistBtnVisible;
                         }
                         else
                         {
@@ -237,6 +238,9 @@ namespace ProTrade
                 else
                 {
                     Log.print("Oops! unable to fetch data, please try again later");
+                    activityIndicator.IsVisible = false;
+                    indecator.IsVisible = false;
+                    noResultLabel.IsVisible = true;
                 }
             });
         }
