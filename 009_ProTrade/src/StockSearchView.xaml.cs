@@ -172,7 +172,7 @@ namespace ProTrade
                         stockSearchField.CompairPopupKeys.Add(data.DisplayName);
                 }
             }
-            if (stockSearchField.model.IsCustom)
+            if (stockSearchField.model.IsCustom || stockSearchField.CompairPopupKeys.Count == 0)
             {
                 stockSearchField.CompairPopupKeys.Add("Custom");
             }
@@ -886,9 +886,10 @@ namespace ProTrade
         {
             try
             {
+                var scannerId = customScannerModel[0].id;
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    callbackpage.pagePop(customScannerModel[0].id, sdict, sname);
+                    callbackpage.pagePop(scannerId, sdict, sname);
                 });
             }
             catch (Exception e)
@@ -916,6 +917,8 @@ namespace ProTrade
         public void LoadListData(List<CustomScannerDataModel> value)
         {  // load Multiple dropdown date  
             valueList = value;
+            temp.Clear();
+            andOrOperators.Clear();
             foreach (var data in value)
             {
                
@@ -1024,10 +1027,10 @@ namespace ProTrade
         }
         private void textChangedResponse(Object data)
         {
-            allInstrumentDict.Clear();
             JArray jarry = (JArray)data;
             Device.BeginInvokeOnMainThread(() =>
             {
+                allInstrumentDict.Clear();
                 List<string> companyNameList = new List<string>();
 
                 // check for data from server
