@@ -22,7 +22,7 @@ namespace ProTrade
         }
         public void ActionCallback(bool IsChecked)
         {
-            font.setIcon(addStockBtn, IsChecked ? FontIcon.ADD : FontIcon.CHECK);
+            font.setIcon(addStockBtn, IsChecked ? FontIcon.CHECK : FontIcon.ADD);
         }
         public void enableBtns(bool value)
         {
