@@ -137,9 +137,12 @@ namespace ProTrade
 		void getDayChartData()
         {
 			selectedChartDays = CHARTDAYS.DAY;
-			// Unlike the week and historical loaders, this has no scripModel null check, so it
-			// throws if called before loadData has received a model.
-			StockData.ChartData(Exchange, scripModel.Token, Interval, Utility.GraphType.OHLC, ChartDataResponseOmne);
+			// Like the week and historical loaders, this does nothing until loadData has received
+			// a model.
+			if (scripModel != null)
+			{
+				StockData.ChartData(Exchange, scripModel.Token, Interval, Utility.GraphType.OHLC, ChartDataResponseOmne);
+			}
 		}
 
 		void getHistoricalChartData(string days)
@@ -230,7 +233,7 @@ namespace ProTrade
 		public void VariableChangeHandler(double? ltp)
         {
 			//logic for live charts
-            if (ChartDataObservableCollection.Count == 0)
+            if (ChartDataObservableCollection.Count == 0 || ltp == null)
             {
                 return;
             }
@@ -250,7 +253,7 @@ namespace ProTrade
 				
 				ChartData chartData = new ChartData();
                 chartData.Date = dt;
-                // A null ltp converts to 0, so the open, high, low and close values all become 0.
+                // A null ltp is skipped above, so the open, high, low and close values take the price.
                 // Volume takes the rounded price, not a traded quantity.
                 chartData.Close = Convert.ToDouble(ltp);
 				chartData.High = Convert.ToDouble(ltp);
