@@ -55,7 +55,7 @@ namespace ProTrade
                         // date "27-Mar-2012" and graphdate "27 Mar". The month abbreviation comes
                         // from the current culture because ToString gets no provider, and a date
                         // in any other layout makes ParseExact throw.
-                        DateTime fromDate = DateTime.ParseExact(data[i]["date"].ToString(), "dd-MM-yyyy", CultureInfo.CurrentCulture);
+                        DateTime fromDate = DateTime.ParseExact(data[i]["date"].ToString(), "dd-MM-yyyy", CultureInfo.InvariantCulture);
                         string fomattedDate = fromDate.ToString("dd-MMM-yyyy"); //27-Mar-2012
                         string graphDate = fromDate.ToString("dd MMM");
                         model = new FiiDiiModel();
