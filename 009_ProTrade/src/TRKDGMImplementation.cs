@@ -47,7 +47,7 @@ namespace ProTrade
             // answered here; other outcomes arrive through Response.
             if (response == RequestStatus.NoNetwork)
             {
-                responseCallBack(IndexlistData, ComoditylistData, CurrencylistData, -1, "Network not available");
+                responseCallBack(IndexlistData, CurrencylistData, ComoditylistData, -1, "Network not available");
             }
         }
 
@@ -135,6 +135,8 @@ namespace ProTrade
                 else
                     responseCallBack(IndexlistData, CurrencylistData, ComoditylistData, int.Parse(strCode), response["message"].ToString());
             }
+            else
+                responseCallBack(IndexlistData, CurrencylistData, ComoditylistData, -1, (string)response["message"] ?? strMessage);
         }
 
         /// <summary>
