@@ -44,7 +44,7 @@ namespace ProTrade
             },false);
             if (response == RequestStatus.NoNetwork)
             {
-                responseCallBack(IndianGovtSecurityListData, GovtSecurityListData, MacroIndicatorsListData, -1, "Network not available");
+                responseCallBack(GovtSecurityListData, IndianGovtSecurityListData, MacroIndicatorsListData, -1, "Network not available");
             }
         }
 
@@ -117,6 +117,8 @@ namespace ProTrade
                 else
                     responseCallBack(GovtSecurityListData, IndianGovtSecurityListData, MacroIndicatorsListData, int.Parse(strCode), response["message"].ToString());
             }
+            else
+                responseCallBack(GovtSecurityListData, IndianGovtSecurityListData, MacroIndicatorsListData, -1, response["message"] != null ? response["message"].ToString() : strMessage);
         }
 
         /// <summary>
@@ -168,6 +170,8 @@ namespace ProTrade
                 else
                     responseCallBack(IndiaEquitiesListData, int.Parse(strCode), response["message"].ToString());
             }
+            else
+                responseCallBack(IndiaEquitiesListData, -1, response["message"] != null ? response["message"].ToString() : strMessage);
 
         }
 
