@@ -598,12 +598,11 @@ namespace ProTrade
             Application.Current.Resources["SecondaryAxisTickColor"] = Light_Secondary_Text;
             Application.Current.Resources["SecondaryAxisGridLineColor"] = Light_Secondary_Text;
 
-            // Every trackball part, including the label background and label text, gets the same
-            // colour. Any contrast between label text and its background has to come from
-            // elsewhere.
+            // Every trackball part except the label text gets the same colour. The label text uses
+            // Accent so it contrasts with the label background.
             Application.Current.Resources["TrackballLineColor"] = Primary_text;
             Application.Current.Resources["TrackballLableBackgroundColor"] = Primary_text;
-            Application.Current.Resources["TrackballLableTextColor"] = Primary_text;
+            Application.Current.Resources["TrackballLableTextColor"] = Accent;
             Application.Current.Resources["TrackballLableCircleColor"] = Primary_text;
             Application.Current.Resources["TrackballLableBorderColor"] = Primary_text;
             Application.Current.Resources["LegendTextColor"] = Primary_text;
