@@ -147,12 +147,12 @@ namespace ProTrade
 				{
 					CustomActivityIndicatorManager.Hide();
 					CustomAlert alert = new CustomAlert();
-					// Retrying from the no-internet alert re-enables the button before
-					// LoginProcess reshows the spinner, so a second tap can start a parallel
+					// Retrying from the no-internet alert keeps the button disabled while
+					// LoginProcess reshows the spinner, so a second tap cannot start a parallel
 					// request.
 					alert.ShowAlertNoInternet((CustomAlertButtonType obj) =>
 					{
-						LoginButton.IsEnabled = true;
+						LoginButton.IsEnabled = false;
 						LoginProcess();
 					}, Convert.ToInt32(Response["status"].ToString()), Response["error_message"].ToString(), false);
 				});
