@@ -43,7 +43,7 @@ namespace ProTrade
             else
             {
                 margin = 5;
-                platform = TargetPlatform.iOS.ToString();
+                platform = Device.OS.ToString();
             }
 
             Label label = new Label();
