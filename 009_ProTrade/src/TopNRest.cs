@@ -10,6 +10,7 @@
 using System;
 using Newtonsoft.Json.Linq;
 using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using ModernHttpClient;
 using Refractored.XamForms.PullToRefresh;
 using Xamarin.Auth;
@@ -86,6 +87,7 @@ namespace ProTrade
         public void ProcessTopN(string type, object data, Action<ObservableCollection<ScripModel>, int, string> responseCallback)
         {
             var responseObj = (JObject)data;
+            List<ScripModel> items = null;
             string message = responseObj["error_message"].ToString();
             int code = Convert.ToInt32(responseObj["status"].ToString());
             if (code == 1)
@@ -98,14 +100,13 @@ namespace ProTrade
                     // the loser list.
                     if (type.Equals("Gainers")){
                         jArray = (JArray)responseObj["data"]["TopScrip"];
-                        // Clearing before the loop replaces the list rather than appending to it.
+                        // Clearing on the main thread replaces the list rather than appending to it.
                         // This happens only on a successful reply.
-                        GModelList.Clear();
                     }
                     else {
                         jArray = (JArray)responseObj["data"]["BotScrip"];
-                        LModelList.Clear();
                     }
+                    items = new List<ScripModel>();
                     foreach (JObject jObj in jArray)
                     {
                         // The model is obtained from the feeder by token and exchange segment
@@ -150,16 +151,9 @@ namespace ProTrade
                         ScripModel.SymbolDescriptionTopN = symbolNameObj["CompanyName"].ToString();
                         ScripModel.DisplaySymbol = symbolNameObj["DisplaySymbol"].ToString();
                         ScripModel.PrvClose = Convert.ToDouble(jObj["ClosePrice"].ToString());
-                        // The type check is repeated per item, so every row goes into the same
-                        // list that was cleared before the loop.
-                        if (type.Equals("Gainers"))
-                        {
-                            GModelList.Add(ScripModel);
-                        }
-                        else
-                        {
-                            LModelList.Add(ScripModel);
-                        }
+                        // Rows are gathered here and copied into the matching list on the main
+                        // thread.
+                        items.Add(ScripModel);
                     }
                     message = "OK";
                     // This is called once, after every model in the reply has been filled, and
@@ -178,6 +172,13 @@ namespace ProTrade
             // error code and message.
             Device.BeginInvokeOnMainThread(() =>
             {
+                if (items != null)
+                {
+                    var list = type.Equals("Gainers") ? GModelList : LModelList;
+                    list.Clear();
+                    foreach (var item in items)
+                        list.Add(item);
+                }
                 responseCallback.Invoke(type.Equals("Gainers")?GModelList:LModelList, code, message);
             });
         }
