@@ -121,7 +121,8 @@ namespace ProTrade
                         tradeModel.CurrencyIcon = FontIcon.RUPEE;
                         // Counts the characters after the first '.' in the price text; for
                         // example, "123.45" gives a precision of 2.
-                        tradeModel.DecimalPrecision = item[Keys.Price].ToString().Split('.')[1].Length;
+                        string[] priceParts = item[Keys.Price].ToString().Split('.');
+                        tradeModel.DecimalPrecision = priceParts.Length > 1 ? priceParts[1].Length : 0;
                         tradeModel.FillDateTime = tradeModel.FillDate + " " + tradeModel.FillTime;
 
                         tradeModel.ExpiryDate = item[Keys.Expiry].ToString();
