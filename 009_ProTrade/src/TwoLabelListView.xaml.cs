@@ -171,13 +171,13 @@ namespace ProTrade
             WebModel item = (WebModel)e.Item;
             // A count that is a multiple of 20 is read as a full page, so reaching either end asks
             // for more. With 40 rows, showing row 0 or row 39 fires a load; with 37 rows neither
-            // does. An empty list has count 0, which passes the modulo test, so dataList[0] would
-            // be read on an empty list.
-            if (dataList.Count % 20 == 0 && dataList[0] == item)
+            // does. An empty list has count 0, which passes the modulo test, so it is skipped
+            // before any row is read.
+            if (dataList.Count > 0 && dataList.Count % 20 == 0 && dataList[0] == item)
             {
                 reachedTop();
             }
-            else if (dataList.Count % 20 == 0 && dataList[dataList.Count - 1] == item)
+            else if (dataList.Count > 0 && dataList.Count % 20 == 0 && dataList[dataList.Count - 1] == item)
             {
                 reachedBottom();
             }
