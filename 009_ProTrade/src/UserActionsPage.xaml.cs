@@ -553,7 +553,7 @@ namespace ProTrade
                     }
                     else
                     {
-                        PANEntry.Text = e.OldTextValue;
+                        PANEntry.Text = (e.OldTextValue != null && e.OldTextValue.Length > 10) ? string.Empty : e.OldTextValue;
                     }
                     return;
                 }
