@@ -58,15 +58,15 @@ namespace ProTrade
         {
             CustomActivityIndicatorManager.Hide(false);
             JObject result = (JObject)data;
-            JObject LtWtdata = (JObject)result["data"];
-            JObject LtWt = (JObject)LtWtdata["LtWt"];
+            JObject LtWtdata = result["data"] as JObject;
+            JObject LtWt = LtWtdata?["LtWt"] as JObject;
             // Each property of LtWt becomes one row, with the property name as Name and its value
             // text as LotValue, in the order the JSON gives them.
             var jdict = (IDictionary<string, JToken>)LtWt;
 
             // Rows are built only when status is 1 and stat is "Ok". Otherwise the list stays
             // empty from the clear in LoadLotesData.
-            if ((Convert.ToInt32(result["status"].ToString()) == 1) && (LtWtdata["stat"].ToString() == "Ok"))
+            if ((Convert.ToInt32(result["status"].ToString()) == 1) && (LtWtdata?["stat"]?.ToString() == "Ok") && jdict != null)
             {
                 // An exception partway through keeps the rows already added, so the table can show
                 // a partial list.
