@@ -769,7 +769,7 @@ namespace ProTrade
             {
                 strArr[0] = ToPascalCase(strArr[0]);
             }
-            for (int i = 0; i < strArr.Length; i++)
+            for (int i = 1; i < strArr.Length; i++)
             {
                 if (strLower.Contains(strArr[i]))
                 {
@@ -928,7 +928,7 @@ namespace ProTrade
         {
             string sStockDetailLazyLoadPage = "ProTrade.StockDetailLazyLoadPage";
             int lastPageIndex = homeNavPage.Navigation.NavigationStack.Count;
-            for (int i = 0; i < lastPageIndex - 1; i++)
+            for (int i = lastPageIndex - 2; i >= 0; i--)
             {
                 if (homeNavPage.Navigation.NavigationStack[i].ToString().Equals(sStockDetailLazyLoadPage))
                 {
@@ -1367,6 +1367,7 @@ namespace ProTrade
         /// by later calls.
         /// </summary>
         static List<string> exchangeList = new List<string>();
+        private static readonly object exchangeListLock = new object();
         /// <summary>
         /// Runs on a thread-pool task and invokes the callback on that thread, so UI callers must
         /// move back to the main thread themselves. The list is the user's "exarr" array reordered
@@ -1376,7 +1377,7 @@ namespace ProTrade
         {
             await Task.Run(() =>
             {
-                    lock (exchangeList)
+                    lock (exchangeListLock)
                     {
                         if (exchangeList.Count > 0)
                         {
