@@ -143,6 +143,8 @@ namespace ProTrade
         void Buttonclicked(object sender, EventArgs e)
         {
             string name = null;
+            if (SettingItems == null)
+                return;
             // If more than one row is marked, the last one wins.
             foreach (var models in SettingItems)
             {
