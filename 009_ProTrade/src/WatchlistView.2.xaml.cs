@@ -78,6 +78,9 @@ namespace ProTrade
 		public override void onDisappearing()
 		{
 			NewIndexView.RemoveBinding();
+			if (watchList != null)
+				watchList.CollectionChanged -= CollectionChanged;
+			isListReordered = false;
 			isEditEnabled = false;
 			isDeleteEnabled = false;
 			UpdateWatchListView();
@@ -186,6 +189,7 @@ namespace ProTrade
 				// and the row stays until the next refresh.
 				if (code == 1 && message == "OK")
 				{
+					userWatchlistCount = userWatchlistCount - 1;
 					DeleteStock(scripModel);
 				}
 			}
@@ -317,6 +321,7 @@ namespace ProTrade
 						HSTableView.HideExpandableMenu();
 						HSTableView.DisableRefresh();
 						UpdateWatchListView();
+						watchList.CollectionChanged -= CollectionChanged;
 						watchList.CollectionChanged += CollectionChanged;
 					}
 					else
@@ -541,6 +546,11 @@ namespace ProTrade
 			HeaderLayout.Children.Remove(ScripLayout);
 
 			// Each call builds a new table and adds it at row 4 of the grid.
+			if (HSTableView != null)
+			{
+				gridWatchList.Children.Remove(HSTableView);
+				HSTableView.ExpListener = null;
+			}
 			HSTableView = new ExpandableHSTableView<ScripModel, WatchListCell>(ListViewCachingStrategy.RecycleElement);
 			ViewType = Viewprefs.GetInstance().GetData(Keys.WatchlistviewType, null);
 			switch (ViewType)
