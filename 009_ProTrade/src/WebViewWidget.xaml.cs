@@ -78,6 +78,7 @@ namespace ProTrade
             WebView.IsVisible = false;
             RetryLayout.IsVisible = true;
             RetryButton.IsVisible = true;
+            CustomActivityIndicatorManager.Hide();
         }
 
         public void OnWebViewLoad()
