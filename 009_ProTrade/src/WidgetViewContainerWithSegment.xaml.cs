@@ -28,13 +28,13 @@ namespace ProTrade {
         public CarouselViewControl CarouselViewControl;
         private CarouselViewModel _vm;
         /// <summary>
-        /// Only assigned on Android by the JSON constructor; every read follows a RuntimePlatform
+        /// Only assigned on Android by the constructors; every read follows a RuntimePlatform
         /// check, so the &amp;&amp; stops before it is touched on other platforms.
         /// </summary>
         private IDeviceVersion info;
         /// <summary>
-        /// When true, single tabs and group members are created as EmptyWidgetView placeholders and
-        /// filled in only when PositionSelected first reaches them.
+        /// When true, single tabs are created as EmptyWidgetView placeholders and filled in only
+        /// when they are first selected.
         /// </summary>
         private bool enableLazyCaching;
         private int DefaultSegmentIndex;
@@ -58,7 +58,7 @@ namespace ProTrade {
 
         /// <summary>
         /// Filled by getAllWidgets in creation order; each group's members come before their
-        /// ParentWidget. PositionSelected indexes this list by carousel position.
+        /// ParentWidget, so it does not line up with carousel positions.
         /// </summary>
         private List<WidgetView> wvList = new List<WidgetView>();
 
@@ -145,7 +145,7 @@ namespace ProTrade {
 
         /// <summary>
         /// e is the carousel position just selected. In lazy mode the previous placeholder is
-        /// reported as disappearing, the placeholder at wvList[e] records its position and title,
+        /// reported as disappearing, the placeholder at carousel position e records its position and title,
         /// and if it is still hidden it gets a freshly created widget as Content and becomes
         /// visible, which fires OnWidgetViewCreate once; OnWidgetViewAppear fires on every
         /// selection.
@@ -161,23 +161,26 @@ namespace ProTrade {
 
                 int pos = e;
 
-                var preView = (EmptyWidgetView)wvList[pos];
-                string viewTitle = preView.getViewObject().GetValue("title").ToString();
-                preView.setViewPosition(pos);
-                preView.setViewTitle(viewTitle);
+                var preView = _vm.ItemsSource[pos] as EmptyWidgetView;
                 this.preView = preView;
-                WidgetView widgetView = getWidgetViewForClassName(preView.getViewObject());
-                if (!preView.IsVisible)
+                if (preView != null)
                 {
-                    preView.Content = widgetView;
-                    preView.IsVisible = true;
-                    if (Listener != null)
-                        Listener.OnWidgetViewCreate(pos, viewTitle, widgetView);
-                }
+                    string viewTitle = preView.getViewObject().GetValue("title").ToString();
+                    preView.setViewPosition(pos);
+                    preView.setViewTitle(viewTitle);
+                    WidgetView widgetView = preView.IsVisible ? (WidgetView)preView.Content : getWidgetViewForClassName(preView.getViewObject());
+                    if (!preView.IsVisible)
+                    {
+                        preView.Content = widgetView;
+                        preView.IsVisible = true;
+                        if (Listener != null)
+                            Listener.OnWidgetViewCreate(pos, viewTitle, widgetView);
+                    }
 
-                if (Listener != null)
-                {
-                    this.Listener.OnWidgetViewAppear(pos, viewTitle, widgetView);
+                    if (Listener != null)
+                    {
+                        this.Listener.OnWidgetViewAppear(pos, viewTitle, widgetView);
+                    }
                 }
             }
 
@@ -193,6 +196,8 @@ namespace ProTrade {
         public WidgetViewContainerWithSegment(JObject config, JObject gConfig, Assembly assembly, DashboardView dashboardView)
         {
             InitializeComponent();
+            if (Device.RuntimePlatform == Device.Android)
+                info = DependencyService.Get<IDeviceVersion>();
             BindingContext = _vm = new CarouselViewModel(0);
             CreateDashboard(config, gConfig, assembly, dashboardView);
         }
@@ -293,6 +298,9 @@ namespace ProTrade {
                 WidgetView widgetView = containerView.Children[i] as WidgetView;
                 if (i == child)
                 {
+                    EmptyWidgetView emptyView = widgetView as EmptyWidgetView;
+                    if (emptyView != null && emptyView.Content == null)
+                        emptyView.Content = getWidgetViewForClassName(emptyView.getViewObject());
                     widgetView.IsVisible = true;
                 }
                 else
@@ -352,7 +360,7 @@ namespace ProTrade {
                                 WidgetViewContainer vc = dashboardView.getWidgetVC(titleBar, title, null);
                                 vc.hideAllActions();
 
-                                WidgetView widgetView = getWidgetViews(groupElement);
+                                WidgetView widgetView = getWidgetViewForClassName(groupElement);
                                 vc.SetWidget(widgetView);
                                 widgetView.WidgetConfig = groupElement;
                                 if (segment.GetValue("divide") == null || segment.GetValue("divide").ToString().Equals("H"))
