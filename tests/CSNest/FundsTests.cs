@@ -46,6 +46,8 @@ namespace Tests.CSNest
             Assert.Equal("CL001", F.Rec.Wait(iMark, "ViewHoldingsStart").Args[0]);
             Call oAlpha = F.Rec.List(iMark, "ViewHoldings", "ViewHoldingsEnd").Single(c => c.S(6) == "INE000A01011");
             Assert.Equal(("NSE", "BSE", "101", "500101", 40.0, 30.0, 5.0), (oAlpha.S(0), oAlpha.S(1), oAlpha.S(3), oAlpha.S(4), oAlpha.D(10), oAlpha.D(11), oAlpha.D(12)));
+            Call oBeta = F.Rec.List(iMark, "ViewHoldings", "ViewHoldingsEnd").Single(c => c.S(6) == "INE000B01022");
+            Assert.Equal(("NSE", "", "102", ""), (oBeta.S(0), oBeta.S(1), oBeta.S(3), oBeta.S(4)));
 
             iMark = F.Rec.Mark();
             F.Order("CL001", "CNC", "MKT", "B", 4);

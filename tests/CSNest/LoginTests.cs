@@ -157,6 +157,7 @@ namespace Tests.CSNest
             string sReserved = F.Rec.Wait(iMark, "SendSessionId").S(0);
             Assert.Equal(F.State.dctUsers["DEALER1"].Reserved, sReserved);
             Assert.NotEqual("", sReserved);
+            Assert.Matches("^[1-9][0-9]{9}$", sReserved);
 
             F.Logout();
             iMark = F.Rec.Mark();
