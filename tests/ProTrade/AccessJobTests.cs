@@ -217,6 +217,17 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void APastedTaxIdTooLongAndNotFittingIsClearedAndTheFormGoesOn()
+        {
+            using (var app = new AppRun())
+            {
+                app.Do("tap ForgotPasswordLayout", "UIDEntry");
+                Assert.Contains("entry PANEntry: \"\"", app.Do("type PANEntry ABCDE12345X", "PANEntry"));
+                Assert.Contains("entry PANEntry: \"FGHIJ5678K\"", app.Do("type PANEntry FGHIJ5678K", "PANEntry"));
+            }
+        }
+
+        [Fact]
         public void TabletUserIdMailedReturnsToTheLoginPage()
         {
             using (var app = new AppRun("tablet"))
