@@ -36,6 +36,26 @@ namespace Tests.ProTrade
         }
 
         [Fact]
+        public void LimitPriceComesBackAfterSwitchingToMarketAndBack()
+        {
+            if (Application.Current == null)
+            {
+                Application.Current = new Application();
+            }
+            Application.Current.Resources["PositiveTrand"] = Color.Green;
+            Application.Current.Resources["NegativeTrand"] = Color.Red;
+            var ticket = new PlaceOrderViewModel { ScripModel = new ScripModel(), Remark = "", Exchange = "NSE", ProductType = "CNC", Retention = "DAY" };
+            ticket.OrderType = "L";
+            ticket.Price = "1800";
+
+            ticket.OrderType = "MKT";
+            Assert.Equal("0", ticket.Price);
+
+            ticket.OrderType = "L";
+            Assert.Equal("1800", ticket.Price);
+        }
+
+        [Fact]
         public void SegmentSetToItsCurrentIndexRaisesNothingWhileAChangeDoes()
         {
             var segment = new SegmentControl();
