@@ -41,5 +41,26 @@ namespace Tests.ProTrade
                 Assert.Contains("label customHeaderLbl: " + symbol + "\n", app.Do("wait == MainPage > StockDetailPage", "customHeaderLbl"));
             }
         }
+
+        [Fact]
+        public void TheFieldListIsTheServersOnceMoreWhenTheStocksPageShowsAgain()
+        {
+            using (var app = new AppRun("desktop"))
+            {
+                app.LogIn();
+                app.Do("menu");
+                app.Do("tap Stocks");
+                app.Do("wait AddFilterBtn");
+                app.Do("menu");
+                app.Do("tap Market Watch");
+                app.Do("menu");
+                app.Do("tap Stocks");
+                app.Do("wait AddFilterBtn");
+                app.Do("tap AddFilterBtn");
+                string fields = app.Do("wait 52 Week Low");
+                Assert.Contains("label: SELECT FIELD\nlist PopupListView:\n  1. Last Price\n  2. Open\n", fields);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(fields, ". Last Price\n"));
+            }
+        }
     }
 }
