@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.ProTrade
@@ -45,6 +46,33 @@ namespace Tests.ProTrade
                 app.Do("tap Ok");
                 JobSteps.Waits(app, "(AlertView)");
                 Assert.Equal("cancelled", (string)alert["Status"]);
+            }
+        }
+
+        [Fact]
+        public void AnAlertOnAChannelWithNoContactIsNotSavedWithoutOne()
+        {
+            using (var app = new AppRun("phone"))
+            {
+                JobSteps.LogIn(app);
+                JObject alert;
+                lock (app.Backend.Store.Sync)
+                {
+                    var user = app.Backend.Store.Users["TEST1"];
+                    var scrip = app.Backend.Store.Find("NSE", "INFY-EQ");
+                    alert = new JObject
+                    {
+                        ["ATMNumbr"] = "A900", ["Senton"] = "EMAIL", ["Status"] = "open", ["Comment"] = "NA", ["Nordno"] = "NA", ["Source"] = "SLTP", ["Operation"] = ">=",
+                        ["Exchange"] = scrip.Exch, ["ExchSeg"] = scrip.Seg, ["Symbol"] = scrip.Token, ["Tsym"] = scrip.Tsym, ["Target"] = "1900", ["Field"] = "Last Traded Price",
+                    };
+                    user.Alerts.Add(alert);
+                    user.Email = "";
+                }
+                JobSteps.Shows(app, "tap AlertIcon", "INFY-EQ | NSE | (icon) | (icon) | Last Traded Price | >= | 1900");
+                JobSteps.Shows(app, "row 1", "alertIdLabel: Alert Id: A900");
+                app.Do("type ValueEntry 1950");
+                JobSteps.Toasts(app, "tap SubmitButton", "toast: Please select phone number or email.");
+                Assert.Equal(("EMAIL", "1900"), ((string)alert["Senton"], (string)alert["Target"]));
             }
         }
     }
