@@ -22,9 +22,9 @@ namespace CSNestDotNet
                 {
                     string sTemp;
                     OMNM oRpMsg = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpMsg.OMgetFieldCount(32766) > 0)
+                    if (oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpMsg.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetPositionsStart(PERST_oEcho);
 
@@ -98,9 +98,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsg = "";
-                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(32766) - 1; iFldCnt++)
+                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) - 1; iFldCnt++)
                             {
-                                sErrMsg += oRpMsg.OMgetDataString(32766, iFldCnt) + "|";
+                                sErrMsg += oRpMsg.OMgetDataString(FIELDS.RP_CODE, iFldCnt) + "|";
                             }
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
                             throw new Exception(sErrMsg);
@@ -131,9 +131,9 @@ namespace CSNestDotNet
                 {
                     string sTemp;
                     OMNM oRpMsg = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpMsg.OMgetFieldCount(32766) > 0)
+                    if (oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpMsg.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetRmsLimitsStart();
 
@@ -446,9 +446,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsg = "";
-                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(32766) - 1; iFldCnt++)
+                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) - 1; iFldCnt++)
                             {
-                                sErrMsg += oRpMsg.OMgetDataString(32766, iFldCnt) + "|";
+                                sErrMsg += oRpMsg.OMgetDataString(FIELDS.RP_CODE, iFldCnt) + "|";
                             }
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
                             throw new Exception(sErrMsg);
@@ -476,9 +476,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oRpMsg = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpMsg.OMgetFieldCount(32766) > 0)
+                    if (oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpMsg.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             ArrayList oList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int iCnt = 0; iCnt < oList.Count; iCnt++)
@@ -491,9 +491,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsg = "";
-                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(32766) - 1; iFldCnt++)
+                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) - 1; iFldCnt++)
                             {
-                                sErrMsg += oRpMsg.OMgetDataString(32766, iFldCnt) + "|";
+                                sErrMsg += oRpMsg.OMgetDataString(FIELDS.RP_CODE, iFldCnt) + "|";
                             }
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
                             throw new Exception(sErrMsg);
@@ -521,9 +521,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oRpMsg = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpMsg.OMgetFieldCount(32766) > 0)
+                    if (oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpMsg.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetTopnKeysStart();
 
@@ -541,9 +541,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsg = "";
-                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(32766) - 1; iFldCnt++)
+                            for (int iFldCnt = 0; iFldCnt <= oRpMsg.OMgetFieldCount(FIELDS.RP_CODE) - 1; iFldCnt++)
                             {
-                                sErrMsg += oRpMsg.OMgetDataString(32766, iFldCnt) + "|";
+                                sErrMsg += oRpMsg.OMgetDataString(FIELDS.RP_CODE, iFldCnt) + "|";
                             }
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
                             throw new Exception(sErrMsg);

@@ -1,4 +1,5 @@
 using System;
+using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -20,14 +21,14 @@ namespace CSNestDotNet
                 if (nRps > 0)
                 {
                     OMNM oNMErrors = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMErrors.OMgetFieldCount(32766) > 0)
+                    if (oNMErrors.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if (!((oNMErrors.OMgetDataString(32766, 0) ?? "") == ""))
+                        if (!((oNMErrors.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == ""))
                         {
                             sMessage = "";
-                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(32766) - 1; i++)
+                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(FIELDS.RP_CODE) - 1; i++)
                             {
-                                sMessage = sMessage + oNMErrors.OMgetDataString(32766, i) + "|";
+                                sMessage = sMessage + oNMErrors.OMgetDataString(FIELDS.RP_CODE, i) + "|";
                             }
                             sMessage = sMessage.TrimEnd("|".ToCharArray());
                             throw new Exception(sMessage);

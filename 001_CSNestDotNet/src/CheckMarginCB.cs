@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -34,9 +35,9 @@ namespace CSNestDotNet
                 if (nRps > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             OMNM oNMRspData =
                                 (OMNM)((System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs())[0];
@@ -93,10 +94,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -159,9 +160,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetMultiScripInfoStart(Perst_oEcho);
                             OMNM oNMRspData = (OMNM)((System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs())[0];
@@ -233,10 +234,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -302,9 +303,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetScripInfoStart(Perst_oEcho);
 
@@ -382,10 +383,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -420,9 +421,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.SetNewPassCNTResp("SUCCESS");
                         }
@@ -431,10 +432,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -469,9 +470,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GeneralOTPResp("SUCCESS");
                         }
@@ -480,10 +481,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -521,9 +522,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             ArrayList oRpList = (System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
 
@@ -601,9 +602,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             int iTotalCount;
 
@@ -629,10 +630,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -688,9 +689,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             ArrayList oRpList = (ArrayList)(oRq.OMgetRp(0).OMgetRpMsgs());
 
@@ -809,10 +810,10 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -888,9 +889,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetEqSipOrderStart();
 
@@ -994,11 +995,11 @@ namespace CSNestDotNet
                             sErrMsg = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
 
                             {
-                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sErrMsg = sErrMsg + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
 
                             }
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());
@@ -1039,9 +1040,9 @@ namespace CSNestDotNet
                 {
                     OMNM oNMRsp = oRq.OMgetRp(0).OMgetRpCodeMsg();
 
-                    if (oNMRsp.OMgetFieldCount(32766) > 0)
+                    if (oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNMRsp.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             ArrayList oRpList = (System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
 
@@ -1057,11 +1058,11 @@ namespace CSNestDotNet
                             sMessage = "";
 
                             for (int iMsgIndex = 0;
-                                iMsgIndex <= oNMRsp.OMgetFieldCount(32766) - 1;
+                                iMsgIndex <= oNMRsp.OMgetFieldCount(FIELDS.RP_CODE) - 1;
                                 iMsgIndex++)
                             {
 
-                                sMessage = sMessage + oNMRsp.OMgetDataString(32766, iMsgIndex) + "|";
+                                sMessage = sMessage + oNMRsp.OMgetDataString(FIELDS.RP_CODE, iMsgIndex) + "|";
 
                             }
                             sMessage = sMessage.TrimEnd("|".ToCharArray());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -20,9 +21,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oNMErrors = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oNMErrors.OMgetFieldCount(32766) > 0)
+                    if (oNMErrors.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if (((oNMErrors.OMgetDataString(32766, 0) ?? "") == "")) // Success
+                        if (((oNMErrors.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")) // Success
                         {
                             ArrayList aRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
                             for (int ic = 0; ic < aRps.Count; ic++)
@@ -45,9 +46,9 @@ namespace CSNestDotNet
                         else
                         {
                             sMessage = "";
-                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(32766) - 1; i++)
+                            for (int i = 0; i <= oNMErrors.OMgetFieldCount(FIELDS.RP_CODE) - 1; i++)
                             {
-                                sMessage = sMessage + oNMErrors.OMgetDataString(32766, i) + "|";
+                                sMessage = sMessage + oNMErrors.OMgetDataString(FIELDS.RP_CODE, i) + "|";
                             }
                             sMessage = sMessage.TrimEnd("|".ToCharArray());
                             throw new Exception(sMessage);

@@ -19,9 +19,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                    om.OMNM oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    if (oRpNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetExchangesStart();
                             System.Collections.ArrayList oRpMsgs = (System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
@@ -41,9 +41,9 @@ namespace CSNestDotNet
                         else
                         {
                             sMsg = "";
-                            for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(32766) - 1; ictr++)
+                            for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(FIELDS.RP_CODE) - 1; ictr++)
                             {
-                                sMsg = sMsg + oRpNM.OMgetDataString(32766, ictr) + "|";
+                                sMsg = sMsg + oRpNM.OMgetDataString(FIELDS.RP_CODE, ictr) + "|";
                             }
                             sMsg = sMsg.TrimEnd("|".ToCharArray());
                             throw new System.Exception(sMsg);

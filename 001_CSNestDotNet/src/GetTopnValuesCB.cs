@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -20,9 +21,9 @@ namespace CSNestDotNet
                 {
                     var oNM1 = oRq.OMgetRp(0).OMgetRpCodeMsg();
 
-                    if (oNM1.OMgetFieldCount(32766) > 0)
+                    if (oNM1.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oNM1.OMgetDataString(32766, 0) ?? "") == "")//Success
+                        if ((oNM1.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")//Success
                         {
                             CGeneral.oINestRespCB.GetTopnValuesStart();
 
@@ -348,9 +349,9 @@ namespace CSNestDotNet
                         else
                         {
                             sMessage = "";
-                            for (int i = 0; i <= oNM1.OMgetFieldCount(32766) - 1; i++)
+                            for (int i = 0; i <= oNM1.OMgetFieldCount(FIELDS.RP_CODE) - 1; i++)
                             {
-                                sMessage = sMessage + oNM1.OMgetDataString(32766, i) + "|";
+                                sMessage = sMessage + oNM1.OMgetDataString(FIELDS.RP_CODE, i) + "|";
                             }
                             sMessage = sMessage.TrimEnd("|".ToCharArray());
                             throw new Exception(sMessage);

@@ -29,9 +29,9 @@ namespace CSNestDotNet
                 if (nRps > 0)
                 {
                     om.OMNM oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    if (oRpNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.PushLog("Trying to read response(s)");
                             om.OMNM oRpMsgNM = (om.OMNM)((System.Collections.ArrayList)oRq.OMgetRp(0).OMgetRpMsgs())[0];
@@ -83,9 +83,9 @@ namespace CSNestDotNet
                                 CGeneral.PushLog("Exception in " + _sClassName + "_notify. Login Failure. Sending LoginResponse()");
                                 //Issue a LoginResponse() 
                                 sMsg = "Login failed: " + "[" + _sClassName + "_notify]: ";
-                                for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(32766) - 1; ictr++)
+                                for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(FIELDS.RP_CODE) - 1; ictr++)
                                 {
-                                    sMsg = sMsg + oRpNM.OMgetDataString(32766, ictr) + "|";
+                                    sMsg = sMsg + oRpNM.OMgetDataString(FIELDS.RP_CODE, ictr) + "|";
                                 }
                                 sMsg = sMsg.TrimEnd("|".ToCharArray());
                                 CGeneral.oINestRespCB.LoginResponse(sMsg, 0, PERST_sPwdReset, PERST_sDaysLeft, PERST_sLoginTime, PERST_sTransPwdReset,
@@ -96,9 +96,9 @@ namespace CSNestDotNet
                                 CGeneral.PushLog("Exception in " + _sClassName + "_notify. Login Bypass Failure. Sending LoginBypassResp()");
                                 //Issue a LoginBypassResponse() 
                                 sMsg = "Login Bypass Failed: " + "[" + _sClassName + "_notify]: ";
-                                for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(32766) - 1; ictr++)
+                                for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(FIELDS.RP_CODE) - 1; ictr++)
                                 {
-                                    sMsg = sMsg + oRpNM.OMgetDataString(32766, ictr) + "|";
+                                    sMsg = sMsg + oRpNM.OMgetDataString(FIELDS.RP_CODE, ictr) + "|";
                                 }
                                 sMsg = sMsg.TrimEnd("|".ToCharArray());
                                 CGeneral.oINestRespCB.LoginBypassResp(sMsg);

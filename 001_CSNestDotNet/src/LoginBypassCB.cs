@@ -1,4 +1,5 @@
 using System;
+using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 using System.Collections;
@@ -22,9 +23,9 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM rpCodeMsg = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (rpCodeMsg.OMgetFieldCount(32766) > 0)   //: If there's no Fix Rp_code: message
+                    if (rpCodeMsg.OMgetFieldCount(FIELDS.RP_CODE) > 0)   //: If there's no Fix Rp_code: message
                     {
-                        if ((rpCodeMsg.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((rpCodeMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             ArrayList aRpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
                             OMNM RpMsg = ((OMNM)aRpMsgs[0]);
@@ -62,9 +63,9 @@ namespace CSNestDotNet
                         }
                         else
                         {
-                            for (int iCtr = 0; iCtr <= rpCodeMsg.OMgetFieldCount(32766) - 1; iCtr++)
+                            for (int iCtr = 0; iCtr <= rpCodeMsg.OMgetFieldCount(FIELDS.RP_CODE) - 1; iCtr++)
                             {
-                                sErrMsg = sErrMsg + rpCodeMsg.OMgetDataString(32766, iCtr) + "|";
+                                sErrMsg = sErrMsg + rpCodeMsg.OMgetDataString(FIELDS.RP_CODE, iCtr) + "|";
                             }
 
                             sErrMsg = sErrMsg.TrimEnd("|".ToCharArray());

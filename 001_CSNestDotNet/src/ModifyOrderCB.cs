@@ -22,14 +22,14 @@ namespace CSNestDotNet
                 if (nRps > 0)
                 {
                     om.OMNM oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    if (oRpNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") != "")
+                        if ((oRpNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") != "")
                         {
                             sMessage = "";
-                            for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(32766) - 1; ictr++)
+                            for (int ictr = 0; ictr <= oRpNM.OMgetFieldCount(FIELDS.RP_CODE) - 1; ictr++)
                             {
-                                sMessage = sMessage + oRpNM.OMgetDataString(32766, ictr) + "|";
+                                sMessage = sMessage + oRpNM.OMgetDataString(FIELDS.RP_CODE, ictr) + "|";
                             }
                             sMessage = sMessage.TrimEnd("|".ToCharArray());
                             throw new System.Exception(sMessage);

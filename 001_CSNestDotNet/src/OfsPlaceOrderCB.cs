@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using com.prideren.omne;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet
@@ -21,9 +22,9 @@ namespace CSNestDotNet
                 {
                     oRpNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
 
-                    if (oRpNM.OMgetFieldCount(32766) > 0)
+                    if (oRpNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        if ((oRpNM.OMgetDataString(32766, 0) ?? "") == "")
+                        if ((oRpNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             OMNM oMsgNM = (OMNM)((ArrayList)(object)oRq.OMgetRp(0).OMgetRpMsgs())[0];
 
@@ -35,9 +36,9 @@ namespace CSNestDotNet
                         else
                         {
                             sMsg = "";
-                            for (int i = 0; i <= (oRpNM.OMgetFieldCount(32766) - 1); i++)
+                            for (int i = 0; i <= (oRpNM.OMgetFieldCount(FIELDS.RP_CODE) - 1); i++)
                             {
-                                sMsg = sMsg + oRpNM.OMgetDataString(32766, i) + "|";
+                                sMsg = sMsg + oRpNM.OMgetDataString(FIELDS.RP_CODE, i) + "|";
                             }
                             sMsg = sMsg.TrimEnd("|".ToCharArray());
 

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 
+using com.prideren.omne;
 using com.prideren.omne.om;
 using com.prideren.omne.ose;
 
@@ -79,9 +80,9 @@ namespace CSNestDotNet
                 if (nRps > 0)
                 {
                     OMNM oErrorNM = ((OMResponse)oRq.OMgetRp(0)).OMgetRpCodeMsg();
-                    if (oErrorNM.OMgetFieldCount(32766) > 0)
+                    if (oErrorNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
-                        string sData = oErrorNM.OMgetDataString(32766, 0) ?? "";
+                        string sData = oErrorNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "";
                         if (sData == "")
                         {
                             CGeneral.oINestRespCB.GetSecurityInfoStart();
@@ -276,9 +277,9 @@ namespace CSNestDotNet
                         else
                         {
                             sMessage = "";
-                            for (int i = 0; i <= oErrorNM.OMgetFieldCount(32766) - 1; i++)
+                            for (int i = 0; i <= oErrorNM.OMgetFieldCount(FIELDS.RP_CODE) - 1; i++)
                             {
-                                sMessage += oErrorNM.OMgetDataString(32766, i) + "|";
+                                sMessage += oErrorNM.OMgetDataString(FIELDS.RP_CODE, i) + "|";
                             }
                             sMessage = sMessage.TrimEnd('|');
 
