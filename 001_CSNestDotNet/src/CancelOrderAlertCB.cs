@@ -31,7 +31,7 @@ namespace CSNestDotNet
                             {
                                 OMNM aRpMsg = (OMNM)aRps[ic];
                                 string sAlertCancelMessage = "ALERT is cancelled";
-                                string sAlertCancelID = ((aRpMsg.OMgetDataString(44212, 0) == (null)) ? "" : aRpMsg.OMgetDataString(44212, 0)).Trim();
+                                string sAlertCancelID = ((aRpMsg.OMgetDataString(OMField.MNM_ALERT_ID, 0) == (null)) ? "" : aRpMsg.OMgetDataString(OMField.MNM_ALERT_ID, 0)).Trim();
 
                                 CGeneral.oINestRespCB.CancelOrderAlertResp(sAlertCancelMessage, sAlertCancelID);
                             }

@@ -21,7 +21,7 @@ namespace CSNestDotNet
                     {
                         if (((oNMErrors.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")) // Success
                         {
-                            sMessage = oNMErrors.OMgetDataString(20008, 0) == (null) ? "" : oNMErrors.OMgetDataString(20008, 0);
+                            sMessage = oNMErrors.OMgetDataString(FIELDS.MESSAGE_TEXT, 0) == (null) ? "" : oNMErrors.OMgetDataString(FIELDS.MESSAGE_TEXT, 0);
                             CGeneral.oINestRespCB.ChangePasswordResponse("SUCCESS: " + sMessage);
                         }
                         else

@@ -31,7 +31,7 @@ namespace CSNestDotNet
                             {
                                 om.OMNM oRpMsgNM = (om.OMNM)oRpMsgs[ictr];
                                 string sMessage = "ALERT is modified";
-                                string sAlertId = (oRpMsgNM.OMgetDataString(44212, 0) ?? "").Trim();
+                                string sAlertId = (oRpMsgNM.OMgetDataString(om.OMField.MNM_ALERT_ID, 0) ?? "").Trim();
                                 CGeneral.oINestRespCB.SendAlertResp(sMessage, sAlertId);
                             }
                         }

@@ -32,7 +32,7 @@ namespace CSNestDotNet
                                 OMNM oNM1 = (OMNM)oMsgs[nMsg];
 
                                 String sMSgOutput = "ALERT is set";
-                                String sResultID = (oNM1.OMgetDataString(44212, 0) ?? "").Trim();
+                                String sResultID = (oNM1.OMgetDataString(OMField.MNM_ALERT_ID, 0) ?? "").Trim();
 
                                 CGeneral.oINestRespCB.SendAlertResp(sMSgOutput, sResultID);
                             }
