@@ -1,4 +1,6 @@
 using System;
+using com.prideren.omne;
+using com.prideren.omne.om;
 using System.Security.Cryptography;
 
 namespace CSNestDotNet
@@ -25,45 +27,45 @@ namespace CSNestDotNet
                     }
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(31003, CGeneral.sLoginId);
-                    oReq.OMaddData(12005, sOrdDuration);
-                    oReq.OMaddData(12008, sOrdType);
-                    oReq.OMaddData(12004, iQuantity.ToString().Trim());
-                    oReq.OMaddData(10306, dPrice.ToString().Trim());
-                    oReq.OMaddData(54289, iDiscQuantity.ToString().Trim());
-                    oReq.OMaddData(63746, iMktProtectionPrice.ToString().Trim());
+                    oReq.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
+                    oReq.OMaddData(OMNest.F_ORDER_DURATION, sOrdDuration);
+                    oReq.OMaddData(OMNest.F_ORDER_TYPE, sOrdType);
+                    oReq.OMaddData(OMNest.F_QUANTITY, iQuantity.ToString().Trim());
+                    oReq.OMaddData(OMNest.F_PRICE, dPrice.ToString().Trim());
+                    oReq.OMaddData(OMNest.F_DISCLOSED_QUANTITY, iDiscQuantity.ToString().Trim());
+                    oReq.OMaddData(OMNest.F_MARKET_PROTECTION_PRICE, iMktProtectionPrice.ToString().Trim());
                     if (sNestOrdNum != "")
                     {
-                        oReq.OMaddData(64001, sNestOrdNum);
+                        oReq.OMaddData(OMNest.F_ORDER_NUMBER, sNestOrdNum);
                     }
                     if (sGuiOrdId != "")
                     {
-                        oReq.OMaddData(54158, sGuiOrdId);
+                        oReq.OMaddData(OMNest.F_GUI_ORDER_ID, sGuiOrdId);
                     }
                     if (sGuiOrgOrdId != "")
                     {
-                        oReq.OMaddData(64005, sGuiOrgOrdId);
+                        oReq.OMaddData(OMNest.F_GUI_ORG_ORDER_ID, sGuiOrgOrdId);
                     }
                     if (sTrgSeqNo != "")
                     {
-                        oReq.OMaddData(64776, sTrgSeqNo);
+                        oReq.OMaddData(OMNest.F_STRATEGY_TRG_SEQ_NO, sTrgSeqNo);
                     }
                     if (sGTDValidity != "")
                     {
-                        oReq.OMaddData(49248, sGTDValidity);
+                        oReq.OMaddData(OMNest.F_END_TIME, sGTDValidity);
                     }
                     if (sToken != "")
                     {
-                        oReq.OMaddData(10100, sToken);
+                        oReq.OMaddData(OMNest.F_TOKEN, sToken);
                     }
                     if (sOrdType == "SP")
                     {
-                        oReq.OMaddData(64501, iQuantity.ToString().Trim());
-                        oReq.OMaddData(64505, dPrice.ToString().Trim());
+                        oReq.OMaddData(OMNest.F_BIDQTY, iQuantity.ToString().Trim());
+                        oReq.OMaddData(OMNest.F_BIDPRICE, dPrice.ToString().Trim());
                     }
                     if (sOrdType == "SL" || sOrdType == "SL-M")
                     {
-                        oReq.OMaddData(49247, dTriggerPrice.ToString().Trim());
+                        oReq.OMaddData(OMNest.F_TRIGGER_PRICE, dTriggerPrice.ToString().Trim());
                     }
                     COmne.oInterDDEngine.addRq(oReq, oModifyAMOCB, oModifyAMOCBCookie);
                     CGeneral.PushLog("Request sent: " + sRequestType);
@@ -109,22 +111,22 @@ namespace CSNestDotNet
                     }
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(31003, CGeneral.sLoginId);
+                    oReq.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
                     if (sNestOrdNum != "")
                     {
-                        oReq.OMaddData(64001, sNestOrdNum);
+                        oReq.OMaddData(OMNest.F_ORDER_NUMBER, sNestOrdNum);
                     }
                     if (sGuiOrdId != "")
                     {
-                        oReq.OMaddData(54158, sGuiOrdId);
+                        oReq.OMaddData(OMNest.F_GUI_ORDER_ID, sGuiOrdId);
                     }
                     if (sGuiOrgOrdId != "")
                     {
-                        oReq.OMaddData(64005, sGuiOrgOrdId);
+                        oReq.OMaddData(OMNest.F_GUI_ORG_ORDER_ID, sGuiOrgOrdId);
                     }
                     if (sTrgSeqNo != "")
                     {
-                        oReq.OMaddData(64776, sTrgSeqNo);
+                        oReq.OMaddData(OMNest.F_STRATEGY_TRG_SEQ_NO, sTrgSeqNo);
                     }
                     COmne.oInterDDEngine.addRq(oReq, oCancelAMOCB, oCancelAMOCBCookie);
                     CGeneral.PushLog("Request sent: " + sRequestType);
@@ -158,8 +160,8 @@ namespace CSNestDotNet
                     String sRequestType="syom_algo_square_off";
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(31003, CGeneral.sLoginId);
-                    oReq.OMaddData(64001, sNestOrdNum);
+                    oReq.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
+                    oReq.OMaddData(OMNest.F_ORDER_NUMBER, sNestOrdNum);
                     if (sSourceUserId != "")
                     {
                         oReq.OMaddData(54247, sSourceUserId);
@@ -191,10 +193,10 @@ namespace CSNestDotNet
                     String sRequestType="syom_exit_order";
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(31003, CGeneral.sLoginId);
+                    oReq.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
 
                     if(sNestOrdNum != "")
-                        oReq.OMaddData(64001, sNestOrdNum);
+                        oReq.OMaddData(OMNest.F_ORDER_NUMBER, sNestOrdNum);
                     if(sSourceUserId != "")
                         oReq.OMaddData(54247, sSourceUserId);
 
@@ -233,28 +235,28 @@ namespace CSNestDotNet
                     String sRequestType="om_pos_cvrt_validation_request";
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(31003, CGeneral.sLoginId);
+                    oReq.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
                     
-                    oReq.OMaddData(63001, sExchSeg);
-                    oReq.OMaddData(54001, sAccountId);
-                    oReq.OMaddData(12005, sOrdDuration);
-                    oReq.OMaddData(54056, sCustomerFirm);
-                    oReq.OMaddData(12008, sOrderType);
-                    oReq.OMaddData(12003, sTransType);
-                    oReq.OMaddData(12004, lQuanToFill.ToString().Trim());
+                    oReq.OMaddData(OMNest.F_EXCH_SEG, sExchSeg);
+                    oReq.OMaddData(OMNest.F_CLIENT_ACCOUNT_ID, sAccountId);
+                    oReq.OMaddData(OMNest.F_ORDER_DURATION, sOrdDuration);
+                    oReq.OMaddData(OMNest.F_CP_TYPE, sCustomerFirm);
+                    oReq.OMaddData(OMNest.F_ORDER_TYPE, sOrderType);
+                    oReq.OMaddData(OMNest.F_BUY_SELL, sTransType);
+                    oReq.OMaddData(OMNest.F_QUANTITY, lQuanToFill.ToString().Trim());
                     oReq.OMaddData(10308, lFillQuantity.ToString().Trim());
                     oReq.OMaddData(64650, siFillLeg.ToString().Trim());
                     oReq.OMaddData(10307, dFillPrice.ToString().Trim());
-                    oReq.OMaddData(64756, "COMAPI");
+                    oReq.OMaddData(OMNest.F_LOGIN_SOURCE, "COMAPI");
 
                     if(sOldProduct != "")
                         oReq.OMaddData(64201, sOldProduct);
                     if(sNewProduct != "")
-                        oReq.OMaddData(64030, sNewProduct);
+                        oReq.OMaddData(OMNest.F_PRODUCT_TYPE, sNewProduct);
                     if(sNestOrdNum != "")
-                        oReq.OMaddData(64001, sNestOrdNum);
+                        oReq.OMaddData(OMNest.F_ORDER_NUMBER, sNestOrdNum);
                     if(sTrdSymbol != "")
-                        oReq.OMaddData(63100, sTrdSymbol);
+                        oReq.OMaddData(OMNest.F_TRADING_SYMBOL, sTrdSymbol);
                     if(sFillTime != "")
                         oReq.OMaddData(10309, sFillTime);
                     if(sFillDate != "")
@@ -266,7 +268,7 @@ namespace CSNestDotNet
                     if(sFillId != "")
                         oReq.OMaddData(10311, sFillId);
                     if(sToken != "")
-                        oReq.OMaddData(10100, sToken);
+                        oReq.OMaddData(OMNest.F_TOKEN, sToken);
                     if(sExchange != "")
                         oReq.OMaddData(10101, sExchange);
                     if(sSegment != "")
@@ -722,8 +724,8 @@ namespace CSNestDotNet
                     String sRequestType="get_alert_info";
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(44214, 31003.ToString().Trim());
-                    oReq.OMaddData(44214, CGeneral.sLoginId);
+                    oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                    oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
 
                     COmne.oInterDDEngine.addRq(oReq, oGetAlertInfoCB, oGetAlertInfoCBCookie);
                     CGeneral.PushLog("Request sent: " + sRequestType);
@@ -753,81 +755,81 @@ namespace CSNestDotNet
                     String sRequestType="set_alert";
                     var oRqObj = new com.prideren.omne.om.OMRequest(sRequestType);
                     var oReq = new com.prideren.omne.om.OMNM(oRqObj.OMgetRqMsg());
-                    oReq.OMaddData(63001, sExchSeg);
-                    oReq.OMaddData(10100, sSymbol);
-                    oReq.OMaddData(10999, sSource);
-                    oReq.OMaddData(64017, sTargetId);
-                    oReq.OMaddData(53064, sOperation);
-                    oReq.OMaddData(54228, "A");
+                    oReq.OMaddData(OMField.MNM_EXCH_SEG, sExchSeg);
+                    oReq.OMaddData(OMField.MNM_SYM, sSymbol);
+                    oReq.OMaddData(OMField.MNM_SOURCE, sSource);
+                    oReq.OMaddData(OMField.MNM_TRGT_ID, sTargetId);
+                    oReq.OMaddData(OMField.MNM_NEST_REQ_TYP, sOperation);
+                    oReq.OMaddData(OMField.MNM_TRADENEST_REQ_TYPE, "A");
 
                     if (sAlertValidity != "")
-                        oReq.OMaddData(63422, sAlertValidity);
+                        oReq.OMaddData(OMField.MNM_VALIDITY, sAlertValidity);
 
                     switch(sModeOfIntimation)
                     {
                         case "EMAIL":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "M");
-                            oReq.OMaddData(50110,sEmailAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "M");
+                            oReq.OMaddData(OMField.MNM_ALERT_EMAIL,sEmailAddr);
                             break;
 
                         case "SMS":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "S");
-                            oReq.OMaddData(50111, sCellAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "S");
+                            oReq.OMaddData(OMField.MNM_ALERT_CEL, sCellAddr);
                             break;
                         
                         case "EMAILSMS":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "M");
-                            oReq.OMaddData(50110, sEmailAddr);
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "S");
-                            oReq.OMaddData(50111, sCellAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "M");
+                            oReq.OMaddData(OMField.MNM_ALERT_EMAIL, sEmailAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "S");
+                            oReq.OMaddData(OMField.MNM_ALERT_CEL, sCellAddr);
                             break;
 
                         case "TWS":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "B");
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "B");
                             break;
                         
                         case "EMAILTWS":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "M");
-                            oReq.OMaddData(50110, sEmailAddr);
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "B");
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "M");
+                            oReq.OMaddData(OMField.MNM_ALERT_EMAIL, sEmailAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "B");
                             break;
 
                         case "CELLTWS":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "S");
-                            oReq.OMaddData(50111, sCellAddr);
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "B");
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "S");
+                            oReq.OMaddData(OMField.MNM_ALERT_CEL, sCellAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "B");
                             break;
 
                         case "EMAILCELLTWS":
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "M");
-                            oReq.OMaddData(50110, sEmailAddr);
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "S");
-                            oReq.OMaddData(50111, sCellAddr);
-                            oReq.OMaddData(44214, 31003.ToString().Trim());
-                            oReq.OMaddData(44214, CGeneral.sLoginId);
-                            oReq.OMaddData(44214, "B");
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "M");
+                            oReq.OMaddData(OMField.MNM_ALERT_EMAIL, sEmailAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "S");
+                            oReq.OMaddData(OMField.MNM_ALERT_CEL, sCellAddr);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, OMField.MNM_LOGIN_ID.ToString().Trim());
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, CGeneral.sLoginId);
+                            oReq.OMaddData(OMField.MNM_ALERT_INT_TYP, "B");
                             break;
                     }
 
