@@ -1,4 +1,5 @@
 using System;
+using com.prideren.omne;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet
@@ -45,29 +46,29 @@ namespace CSNestDotNet
 
 					//logindID
 
-                    om.OMaddData(31003, CGeneral.sLoginId);
+                    om.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
 					om.OMaddData(54247, CGeneral.sLoginId);
 
                     om.OMaddData(64056, CGeneral.sBroker);
                     om.OMaddData(64053, CGeneral.sBranchId);
                     
-                    om.OMaddData(63001, sExchSeg);              //Exchange 
+                    om.OMaddData(OMNest.F_EXCH_SEG, sExchSeg);              //Exchange 
                     om.OMaddData(10101,sSymbol);                //symbol
                     om.OMaddData(63002, sExpiryDate);           //Expiry date
 
 
-                    om.OMaddData(54001, sAccountId);
-                    om.OMaddData(64030, sProduct);
-                    om.OMaddData(12008, sOrdType);
-                    om.OMaddData(12003, sTransType);
-                    om.OMaddData(12004, iQuantity.ToString().Trim());
-                    om.OMaddData(10306, dPrice.ToString().Trim());
-                    om.OMaddData(10100, sToken);
+                    om.OMaddData(OMNest.F_CLIENT_ACCOUNT_ID, sAccountId);
+                    om.OMaddData(OMNest.F_PRODUCT_TYPE, sProduct);
+                    om.OMaddData(OMNest.F_ORDER_TYPE, sOrdType);
+                    om.OMaddData(OMNest.F_BUY_SELL, sTransType);
+                    om.OMaddData(OMNest.F_QUANTITY, iQuantity.ToString().Trim());
+                    om.OMaddData(OMNest.F_PRICE, dPrice.ToString().Trim());
+                    om.OMaddData(OMNest.F_TOKEN, sToken);
 
                     if (sOrdType == "SL" || sOrdType == "SL-M" || sProduct == "CO")
                     {
                         om.OMaddData(64001, "CHECKMARGIN");
-                        om.OMaddData(49247, dTriggerPrice.ToString().Trim());
+                        om.OMaddData(OMNest.F_TRIGGER_PRICE, dTriggerPrice.ToString().Trim());
                     }
 
 					if (sProduct == "BO")
@@ -79,11 +80,11 @@ namespace CSNestDotNet
 						switch (sSqrOffAbsOrTick)
 						{
 							case "Absolute":
-								om.OMaddData(10031, ((long)(dTickUpSqrOff / iTickSize)).ToString().Trim());
+								om.OMaddData(OMNest.F_TICK_UP_SQOFF, ((long)(dTickUpSqrOff / iTickSize)).ToString().Trim());
 								break;
 
 							case "Ticks":
-								om.OMaddData(10031, dTickUpSqrOff.ToString().Trim());
+								om.OMaddData(OMNest.F_TICK_UP_SQOFF, dTickUpSqrOff.ToString().Trim());
 								break;
 
 							default:
@@ -92,18 +93,18 @@ namespace CSNestDotNet
 						switch (sSLAbsOrTick)
 						{
 							case "Absolute":
-								om.OMaddData(10032, ((long)(dTickDownStopLoss / iTickSize)).ToString().Trim());
+								om.OMaddData(OMNest.F_TICK_DWN_SQOFF, ((long)(dTickDownStopLoss / iTickSize)).ToString().Trim());
 								if (sTrailTickYesNo == "Y")
 								{
-									om.OMaddData(64768, ((long)(dTrailingTickStopLoss / iTickSize)).ToString().Trim());
+									om.OMaddData(OMNest.F_TRAIL_SLTICKS, ((long)(dTrailingTickStopLoss / iTickSize)).ToString().Trim());
 								}
 								break;
 
 							case "Ticks":
-								om.OMaddData(10032, dTickDownStopLoss.ToString().Trim());
+								om.OMaddData(OMNest.F_TICK_DWN_SQOFF, dTickDownStopLoss.ToString().Trim());
 								if (sTrailTickYesNo == "Y")
 								{
-									om.OMaddData(64768, dTrailingTickStopLoss.ToString().Trim());
+									om.OMaddData(OMNest.F_TRAIL_SLTICKS, dTrailingTickStopLoss.ToString().Trim());
 								}
 								break;
 

@@ -1,4 +1,5 @@
 using System;
+using com.prideren.omne;
 using com.prideren.omne.om;
 
 namespace CSNestDotNet
@@ -24,23 +25,23 @@ namespace CSNestDotNet
                     string sam = "add_sip_orders";
 
                     OMNM om = new OMNM(new OMRequest(sam).OMgetRqMsg());
-                    om.OMaddData(31003, CGeneral.sLoginId);
-                    om.OMaddData(64756, sLoginSource);
+                    om.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
+                    om.OMaddData(OMNest.F_LOGIN_SOURCE, sLoginSource);
 
-                    if (sAcctId != "")          om.OMaddData(54001, sAcctId);
-                    if (sExchSeg != "")         om.OMaddData(63001, sExchSeg);
+                    if (sAcctId != "")          om.OMaddData(OMNest.F_CLIENT_ACCOUNT_ID, sAcctId);
+                    if (sExchSeg != "")         om.OMaddData(OMNest.F_EXCH_SEG, sExchSeg);
                     if (sSymbol != "")          om.OMaddData(10100, sSymbol);
-                    if (sTradSymbol != "")      om.OMaddData(63100, sTradSymbol);
-                    if (sTransType != "")       om.OMaddData(12003, sTransType);
+                    if (sTradSymbol != "")      om.OMaddData(OMNest.F_TRADING_SYMBOL, sTradSymbol);
+                    if (sTransType != "")       om.OMaddData(OMNest.F_BUY_SELL, sTransType);
                     if (sPriceType != "")       om.OMaddData(12008, sPriceType);
-                    if (sProduct != "")         om.OMaddData(64030, sProduct);
+                    if (sProduct != "")         om.OMaddData(OMNest.F_PRODUCT_TYPE, sProduct);
                     if (sTypeofQty != "")       om.OMaddData(54152, sTypeofQty);
                     if (sValue != "")           om.OMaddData(53063, sValue);
                     if (sExecFrequency != "")   om.OMaddData(10012, sExecFrequency);
                     if (sStartDate != "")       om.OMaddData(49165, sStartDate);
                     if (sTenureCount != "")     om.OMaddData(63415, sTenureCount);
-                    if (sCustmFirm != "")       om.OMaddData(54056, sCustmFirm);
-                    if (sOrdDuration != "")     om.OMaddData(12005, sOrdDuration);
+                    if (sCustmFirm != "")       om.OMaddData(OMNest.F_CP_TYPE, sCustmFirm);
+                    if (sOrdDuration != "")     om.OMaddData(OMNest.F_ORDER_DURATION, sOrdDuration);
                     if (sBroker != "")          om.OMaddData(64056, sBroker);
                     if (sBranchId != "")        om.OMaddData(64053, sBranchId);
                     if (sExecMode != "")        om.OMaddData(63715, sExecMode);
@@ -50,11 +51,11 @@ namespace CSNestDotNet
                     {
                         if (sCustmFirm == "C") {
                             if (CGeneral.sCTCLCli != "") 
-                                om.OMaddData(63212, CGeneral.sCTCLCli);
+                                om.OMaddData(OMNest.CTCL_CUSTOM_DETAILS, CGeneral.sCTCLCli);
                         }
                         else {
                             if (CGeneral.sCTCLPro != "") 
-                                om.OMaddData(63212, CGeneral.sCTCLPro);
+                                om.OMaddData(OMNest.CTCL_CUSTOM_DETAILS, CGeneral.sCTCLPro);
                         }
                     }
 
@@ -80,7 +81,7 @@ namespace CSNestDotNet
                     string sam = "om_get_sip_orders";
 
                     OMNM om = new OMNM(new OMRequest(sam).OMgetRqMsg());
-                    om.OMaddData(31003, CGeneral.sLoginId);
+                    om.OMaddData(OMNest.F_LOCAL_ID, CGeneral.sLoginId);
 
                     COmne.oInterDDEngine.addRq(om, oCB, oEcho);
                     CGeneral.PushLog("Request sent: " + sam);
