@@ -35,25 +35,25 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oOMNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) > 0)
+                    if (oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) > 0)
                     {
-                        if ((oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), 0) ?? "") == "")
+                        if ((oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetT1HoldingsStart(sAccountIdPersist);
 
                             ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
-                                sIsin = (omRp.OMgetDataString(((int)OMField.MNM_SECUR_ID), 0) ?? "").Trim();
-                                sEdisFlg = (omRp.OMgetDataString(((int)OMField.MNM_BO_EDIS_FLAG), 0) ?? "").Trim();
+                                sIsin = (omRp.OMgetDataString(OMField.MNM_SECUR_ID, 0) ?? "").Trim();
+                                sEdisFlg = (omRp.OMgetDataString(OMField.MNM_BO_EDIS_FLAG, 0) ?? "").Trim();
                                 sCmExchSeg = ""; sFoExchSeg = ""; sCdExchSeg = ""; sCmToken = ""; sFoToken = ""; sCdToken = "";
 
                                 for (int i = 0; i < omRp.OMgetFieldCount(OMField.MNM_EXCH_SEG); i++)
                                 {
-                                    var vExchSeg = (omRp.OMgetDataString(((int)OMField.MNM_EXCH_SEG), i) ?? "").Trim();
+                                    var vExchSeg = (omRp.OMgetDataString(OMField.MNM_EXCH_SEG, i) ?? "").Trim();
                                     var sCodedExchSeg = CGeneral.dctExchSegs[vExchSeg][0];
 
-                                    var vToken = (omRp.OMgetDataString(((int)OMField.MNM_SYM), i) ?? "").Trim();
+                                    var vToken = (omRp.OMgetDataString(OMField.MNM_SYM, i) ?? "").Trim();
                                     switch (i)
                                     {
                                         case 0: sCmToken = vToken; sCmExchSeg = sCodedExchSeg; break;
@@ -86,9 +86,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsgText = "";
-                            for (int i = 0; i <= oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) - 1; i++)
+                            for (int i = 0; i <= oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) - 1; i++)
                             {
-                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), i) + "|";
+                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, i) + "|";
                             }
                             sErrMsgText = sErrMsgText.TrimEnd("|".ToCharArray());
 
@@ -146,26 +146,26 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oOMNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) > 0)
+                    if (oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) > 0)
                     {
-                        if ((oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), 0) ?? "") == "")
+                        if ((oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.ViewHoldingsStart(sAccountIdPersist);
 
                             ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
-                                sIsin = (omRp.OMgetDataString(((int)OMField.MNM_SECUR_ID), 0) ?? "").Trim();
+                                sIsin = (omRp.OMgetDataString(OMField.MNM_SECUR_ID, 0) ?? "").Trim();
                                 sScripName = (omRp.OMgetDataString(64182, 0) ?? "").Trim();
                                 sCmExchSeg = ""; sFoExchSeg = ""; sCdExchSeg = ""; sCmToken = ""; sFoToken = ""; sCdToken = "";
-                                sEdisFlg = (omRp.OMgetDataString(((int)OMField.MNM_BO_EDIS_FLAG), 0) ?? "").Trim();
+                                sEdisFlg = (omRp.OMgetDataString(OMField.MNM_BO_EDIS_FLAG, 0) ?? "").Trim();
 
                                 for (int i = 0; i < omRp.OMgetFieldCount(OMField.MNM_EXCH_SEG); i++)
                                 {
-                                    var vExchSeg = (omRp.OMgetDataString(((int)OMField.MNM_EXCH_SEG), i) ?? "").Trim();
+                                    var vExchSeg = (omRp.OMgetDataString(OMField.MNM_EXCH_SEG, i) ?? "").Trim();
                                     var sCodedExchSeg = CGeneral.dctExchSegs[vExchSeg][0];
 
-                                    var vToken = (omRp.OMgetDataString(((int)OMField.MNM_SYM), i) ?? "").Trim();
+                                    var vToken = (omRp.OMgetDataString(OMField.MNM_SYM, i) ?? "").Trim();
                                     switch (i)
                                     {
                                         case 0: sCmToken = vToken; sCmExchSeg = sCodedExchSeg; break;
@@ -332,9 +332,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsgText = "";
-                            for (int i = 0; i <= oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) - 1; i++)
+                            for (int i = 0; i <= oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) - 1; i++)
                             {
-                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), i) + "|";
+                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, i) + "|";
                             }
                             sErrMsgText = sErrMsgText.TrimEnd("|".ToCharArray());
 

@@ -24,21 +24,21 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oOMNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) > 0)
+                    if (oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) > 0)
                     {
-                        if ((oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), 0) ?? "") == "")
+                        if ((oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.GetNseIpoAsbaBanksStart();
 
                             ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
-                                sSymbol = (omRp.OMgetDataString(((int)OMField.MNM_OP_TYP), 0) ?? "").Trim();
+                                sSymbol = (omRp.OMgetDataString(OMField.MNM_OP_TYP, 0) ?? "").Trim();
 
-                                iRowCount = omRp.OMgetFieldCount(((int)OMField.MNM_BANK_NAME));
+                                iRowCount = omRp.OMgetFieldCount(OMField.MNM_BANK_NAME);
                                 for (int i = 0; i < iRowCount; i++)
                                 {
-                                    sBankName = (omRp.OMgetDataString(((int)OMField.MNM_BANK_NAME), i) ?? "").Trim();
+                                    sBankName = (omRp.OMgetDataString(OMField.MNM_BANK_NAME, i) ?? "").Trim();
 
                                     CGeneral.oINestRespCB.GetNseIpoAsbaBanksResp(sSymbol, sBankName);
                                 }
@@ -49,9 +49,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsgText = "";
-                            for (int i = 0; i <= oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) - 1; i++)
+                            for (int i = 0; i <= oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) - 1; i++)
                             {
-                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), i) + "|";
+                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, i) + "|";
                             }
                             sErrMsgText = sErrMsgText.TrimEnd("|".ToCharArray());
 
@@ -88,16 +88,16 @@ namespace CSNestDotNet
                 if (oRq.OMgetRpCount() > 0)
                 {
                     OMNM oOMNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
-                    if (oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) > 0)
+                    if (oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) > 0)
                     {
-                        if ((oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), 0) ?? "") == "")
+                        if ((oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, 0) ?? "") == "")
                         {
                             ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
-                                sNestOrderNo = (omRp.OMgetDataString(((int)OMField.MNM_NEST_REQ_ID), 0) ?? "").Trim();
-                                sExchCd = (omRp.OMgetDataString(((int)OMField.MNM_EXCH), 0) ?? "").Trim();
-                                sMessage = (omRp.OMgetDataString(((int)OMField.MNM_RP_MESSAGE), 0) ?? "").Trim();
+                                sNestOrderNo = (omRp.OMgetDataString(OMField.MNM_NEST_REQ_ID, 0) ?? "").Trim();
+                                sExchCd = (omRp.OMgetDataString(OMField.MNM_EXCH, 0) ?? "").Trim();
+                                sMessage = (omRp.OMgetDataString(OMField.MNM_RP_MESSAGE, 0) ?? "").Trim();
 
                                 CGeneral.oINestRespCB.IpoCancelOrderResp(sNestOrderNo, sExchCd, sMessage);
                             }
@@ -105,9 +105,9 @@ namespace CSNestDotNet
                         else
                         {
                             sErrMsgText = "";
-                            for (int i = 0; i <= oOMNM.OMgetFieldCount(((int)OMField.MNM_RP_TEXT)) - 1; i++)
+                            for (int i = 0; i <= oOMNM.OMgetFieldCount(OMField.MNM_RP_TEXT) - 1; i++)
                             {
-                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(((int)OMField.MNM_RP_TEXT), i) + "|";
+                                sErrMsgText = sErrMsgText + oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, i) + "|";
                             }
                             sErrMsgText = sErrMsgText.TrimEnd("|".ToCharArray());
 
