@@ -28,7 +28,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetPositionsStart(PERST_oEcho);
 
-                            ArrayList oList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oList = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int iList = 0; iList < oList.Count; iList++)
                             {
                                 OMNM oNM0 = (OMNM)oList[iList];
@@ -137,7 +137,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetRmsLimitsStart();
 
-                            ArrayList oList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oList = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int iCnt = 0; iCnt < oList.Count; iCnt++)
                             {
                                 OMNM oNM0 = (OMNM)oList[iCnt];
@@ -480,7 +480,7 @@ namespace CSNestDotNet
                     {
                         if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
-                            ArrayList oList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oList = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int iCnt = 0; iCnt < oList.Count; iCnt++)
                             {
                                 OMNM oNM0 = (OMNM)oList[iCnt];
@@ -527,7 +527,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetTopnKeysStart();
 
-                            ArrayList oList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oList = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int iCnt = 0; iCnt < oList.Count; iCnt++)
                             {
                                 OMNM oNM0 = (OMNM)oList[iCnt];

@@ -323,7 +323,7 @@ namespace CSNestDotNet
                         if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.RetrieveImageStart();
-                            ArrayList oRpMessage = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oRpMessage = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < oRpMessage.Count; i++)
                             {
                                 byte[] aImage = ((OMNM)oRpMessage[i]).OMgetDataItem(FIELDS.REG_SECRET_QUES, 0).OMgetData();
@@ -486,7 +486,7 @@ namespace CSNestDotNet
                         
                         if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
-                            ArrayList oRpMessage = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oRpMessage = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < oRpMessage.Count; i++)
                             {
                                 OMNM oMsg = (OMNM)oRpMessage[i];
@@ -547,7 +547,7 @@ namespace CSNestDotNet
                         
                         if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
-                            ArrayList oRpMessage = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oRpMessage = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < oRpMessage.Count; i++)
                             {
                                 OMNM oMsg = (OMNM)oRpMessage[i];
@@ -654,7 +654,7 @@ namespace CSNestDotNet
                         if ((oRpMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
                             CGeneral.oINestRespCB.OfsHistoryOrderStart();
-                            ArrayList oRpMessages = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oRpMessages = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < oRpMessages.Count; i++)
                             {
                                 OMNM oMsg = (OMNM)oRpMessages[i];

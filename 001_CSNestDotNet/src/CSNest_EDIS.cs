@@ -41,7 +41,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetT1HoldingsStart(sAccountIdPersist);
 
-                            ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList arRps = oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
                                 sIsin = (omRp.OMgetDataString(OMField.MNM_SECUR_ID, 0) ?? "").Trim();
@@ -152,7 +152,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.ViewHoldingsStart(sAccountIdPersist);
 
-                            ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList arRps = oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
                                 sIsin = (omRp.OMgetDataString(OMField.MNM_SECUR_ID, 0) ?? "").Trim();

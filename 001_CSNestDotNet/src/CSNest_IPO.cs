@@ -30,7 +30,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetNseIpoAsbaBanksStart();
 
-                            ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList arRps = oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
                                 sSymbol = (omRp.OMgetDataString(OMField.MNM_OP_TYP, 0) ?? "").Trim();
@@ -92,7 +92,7 @@ namespace CSNestDotNet
                     {
                         if ((oOMNM.OMgetDataString(OMField.MNM_RP_TEXT, 0) ?? "") == "")
                         {
-                            ArrayList arRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList arRps = oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM omRp in arRps)
                             {
                                 sNestOrderNo = (omRp.OMgetDataString(OMField.MNM_NEST_REQ_ID, 0) ?? "").Trim();

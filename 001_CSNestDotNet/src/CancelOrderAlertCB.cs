@@ -26,7 +26,7 @@ namespace CSNestDotNet
                     {
                         if (((oNMErrors.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")) // Success
                         {
-                            ArrayList aRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
+                            ArrayList aRps = oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
                             for (int ic = 0; ic < aRps.Count; ic++)
                             {
                                 OMNM aRpMsg = (OMNM)aRps[ic];

@@ -309,7 +309,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetScripInfoStart(Perst_oEcho);
 
-                            ArrayList oList = (ArrayList)(oRq.OMgetRp(0).OMgetRpMsgs());
+                            ArrayList oList = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             for (int i = 0; i < oList.Count; i++)
                             {
@@ -693,7 +693,7 @@ namespace CSNestDotNet
                     {
                         if ((oNMRsp.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
-                            ArrayList oRpList = (ArrayList)(oRq.OMgetRp(0).OMgetRpMsgs());
+                            ArrayList oRpList = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             foreach (OMNM oNMRspData in oRpList)
                             {

@@ -43,7 +43,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetAlertInfoStart();
 
-                            ArrayList rpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList rpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             foreach (OMNM oTmpNM in rpMsgs)
                             {

@@ -33,7 +33,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetAllQuestionsStart();
 
-                            ArrayList rpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList rpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < rpMsgs.Count; i++)
                             {
                                 OMNM rpNM = (OMNM)rpMsgs[i];

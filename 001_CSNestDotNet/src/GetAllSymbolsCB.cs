@@ -41,7 +41,7 @@ namespace CSNestDotNet
                 int nRps = oRq.OMgetRpCount();
                 if (nRps > 0)
                 {
-                    OMNM oErrorNM = ((OMResponse)oRq.OMgetRp(0)).OMgetRpCodeMsg();
+                    OMNM oErrorNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
                     if (oErrorNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
                         string sData = oErrorNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "";

@@ -43,7 +43,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetAllVwapDataStart();
 
-                            ArrayList rpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList rpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < rpMsgs.Count; i++)
                             {
                                 OMNM rpNM = (OMNM)rpMsgs[i];

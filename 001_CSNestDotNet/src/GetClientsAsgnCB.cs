@@ -41,7 +41,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.PushLog("Trying to read response(s)");
 
-                            ArrayList rpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList rpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int i = 0; i < rpMsgs.Count; i++)
                             {
                                 OMNM rpNM = (OMNM)rpMsgs[i];

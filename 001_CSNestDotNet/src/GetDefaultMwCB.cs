@@ -31,7 +31,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetDefaultMwStart();
 
-                            ArrayList rpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList rpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
                             foreach (OMNM rpNM in rpMsgs)
                             {
                                 sWatchName = (rpNM.OMgetDataString((int)CGateway.CustomTags.WatchListName, 0) ?? "").Trim();

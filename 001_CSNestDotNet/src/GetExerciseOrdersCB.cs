@@ -72,7 +72,7 @@ namespace CSNestDotNet
                 }
 
                 CGeneral.oINestRespCB.GetExerciseOrdersStart();
-                ArrayList ordersList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                ArrayList ordersList = oRq.OMgetRp(0).OMgetRpMsgs();
                 for (int j = 0; j < ordersList.Count; j++)
                 {
                     OMNM oOrderMsg = (OMNM)ordersList[j];

@@ -39,7 +39,7 @@ namespace CSNestDotNet
                 }
 
                 CGeneral.oINestRespCB.GetMarketStatusStart();
-                ArrayList arMsgList = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                ArrayList arMsgList = oRq.OMgetRp(0).OMgetRpMsgs();
                 for (int j = 0; j < arMsgList.Count; j++)
                 {
                     OMNM oOrderMsg = (OMNM)arMsgList[j];

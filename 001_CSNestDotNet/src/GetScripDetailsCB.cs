@@ -74,7 +74,7 @@ namespace CSNestDotNet
                     {
                         if ((oRespMsg.OMgetDataString(FLD_TAGVAL_DETAILS, 0) ?? "") == "")
                         {
-                            ArrayList oRespMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList oRespMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
                             OMNM oMsg;
                             for (int n = 0; n < oRespMsgs.Count; n++)
                             {

@@ -27,7 +27,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.TradeHistoryStart();
 
-                            var Msgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            var Msgs = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             for (int i = 0; i < Msgs.Count; i++)
                             {

@@ -39,7 +39,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.GetTriggerRangeForCOStart();
 
-                            var Msgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            var Msgs = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             foreach (OMNM oNM2 in Msgs)
                             {

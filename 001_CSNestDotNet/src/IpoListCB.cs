@@ -57,7 +57,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.IpoListStart();
 
-                            ArrayList aRpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList aRpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             for (int iCtr = 0; iCtr < aRpMsgs.Count; iCtr++)
                             {

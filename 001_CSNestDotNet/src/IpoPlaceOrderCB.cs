@@ -27,7 +27,7 @@ namespace CSNestDotNet
                     {
                         if ((rpCodeMsg.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")
                         {
-                            ArrayList aRpMsgs = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs();
+                            ArrayList aRpMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
 
                             for (int iCtr = 0; iCtr < aRpMsgs.Count; iCtr++)
                             {

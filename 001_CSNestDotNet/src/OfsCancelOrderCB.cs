@@ -25,7 +25,7 @@ namespace CSNestDotNet
                     {
                         if (((oNMErrors.OMgetDataString(FIELDS.RP_CODE, 0) ?? "") == "")) // Success
                         {
-                            ArrayList aRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
+                            ArrayList aRps = oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
                             OMNM aRpMsg = (OMNM)aRps[0];
 
                             // Order No

@@ -57,7 +57,7 @@ namespace CSNestDotNet
                         {
                             CGeneral.oINestRespCB.OfsListStart();
 
-                            ArrayList aRps = (ArrayList)oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
+                            ArrayList aRps = oRq.OMgetRp(0).OMgetRpMsgs(); // Response Messages
                             for (int ic = 0; ic < aRps.Count; ic++)
                             {
                                 OMNM aRpMsg = (OMNM)aRps[ic];

@@ -19,14 +19,14 @@ namespace CSNestDotNet
                 CGeneral.PushLog("Hit " + _sClassName + "_notify:" + Environment.NewLine + "   nRps: " + nRps.ToString().Trim());
                 if (nRps > 0)
                 {
-                    OMNM oErrorNM = ((OMResponse)oRq.OMgetRp(0)).OMgetRpCodeMsg();
+                    OMNM oErrorNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
                     if (oErrorNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                     {
                         string sData = oErrorNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "";
                         if (sData == "")
                         {
 
-                            ArrayList oMsgs = ((OMResponse)oRq.OMgetRp(0)).OMgetRpMsgs();
+                            ArrayList oMsgs = oRq.OMgetRp(0).OMgetRpMsgs();
                             for (int nMsg = 0; nMsg < oMsgs.Count; nMsg++)
                             {
                                 OMNM oNM1 = (OMNM)oMsgs[nMsg];

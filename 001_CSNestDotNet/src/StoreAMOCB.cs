@@ -18,7 +18,7 @@ namespace CSNestDotNet
                     CGeneral.PushLog("Hit " + _sClassName + "_notify:" + Environment.NewLine + "   nRps: " + nRps.ToString().Trim());
                     if (nRps > 0)
                     {
-                        OMNM oErrorNM = ((OMResponse)oRq.OMgetRp(0)).OMgetRpCodeMsg();
+                        OMNM oErrorNM = oRq.OMgetRp(0).OMgetRpCodeMsg();
                         if (oErrorNM.OMgetFieldCount(FIELDS.RP_CODE) > 0)
                         {
                             string sData = oErrorNM.OMgetDataString(FIELDS.RP_CODE, 0) ?? "";
