@@ -105,7 +105,7 @@ namespace ProTrade
                 ("NDRQUANTITY", CreateAddQuantityHeaderTemplate(), CreateAddQuantityCellTemplate()),
                 ("CEXCHCODE", new DataTemplate(LoadExchangeHeaderTemplate), new DataTemplate(LoadExchangeCellTemplate)),
                 ("CBOOKTYPE", new DataTemplate(new BookTypeHeaderTemplate().LoadDataTemplate), new DataTemplate(new BookTypeCellTemplate().LoadDataTemplate)),
-                ("NSETTLEMENT", new DataTemplate(new lb().LoadDataTemplate), new DataTemplate(new lc().LoadDataTemplate))
+                ("NSETTLEMENT", new DataTemplate(new SettlementHeaderTemplate().LoadDataTemplate), new DataTemplate(new SettlementCellTemplate().LoadDataTemplate))
             })
             {
                 dataGrid.Columns.Add(new GridTemplateColumn

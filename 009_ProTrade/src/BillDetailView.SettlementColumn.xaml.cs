@@ -1,7 +1,7 @@
 namespace ProTrade {
     public partial class BillDetailView : ProTrade.WidgetView {
         
-        private sealed partial class lb {
+        private sealed partial class SettlementHeaderTemplate {
             
             /// <summary>
             /// Builds the header cell afresh on each call, so every column header gets its own
@@ -34,13 +34,13 @@ namespace ProTrade {
             }
         }
         
-        private sealed class lc {
+        private sealed class SettlementCellTemplate {
             
             internal object[] parentValues;
             
             internal BillDetailView root;
 
-            public lc() {
+            public SettlementCellTemplate() {
             }
 
             /// <summary>
