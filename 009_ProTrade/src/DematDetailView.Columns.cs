@@ -26,12 +26,12 @@ namespace ProTrade
 
         private sealed class BookTypeHeaderTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new mi().LoadDataTemplate();
+            internal object LoadDataTemplate() => new BookTypeHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class BookTypeCellTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new mj().LoadDataTemplate();
+            internal object LoadDataTemplate() => new BookTypeCellLayout().LoadDataTemplate();
         }
 
         private sealed class SettlementNumberHeaderTemplate : GridTemplateHolder<DematDetailView>
@@ -46,12 +46,12 @@ namespace ProTrade
 
         private sealed class ScripCodeHeaderTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => root.LoadDataTemplate();
+            internal object LoadDataTemplate() => root.LoadScripCodeHeaderTemplate();
         }
 
         private sealed class ScripCodeCellTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => root.LoadDataTemplate1();
+            internal object LoadDataTemplate() => root.LoadScripCodeCellTemplate();
         }
 
         private sealed class ScripNameHeaderTemplate : GridTemplateHolder<DematDetailView>
@@ -116,22 +116,22 @@ namespace ProTrade
 
         private sealed class GivingDepositoryHeaderTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new nb().LoadDataTemplate();
+            internal object LoadDataTemplate() => new DepositoryHeaderTemplate().LoadDataTemplate();
         }
 
         private sealed class GivingDepositoryCellTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new nc().LoadDataTemplate();
+            internal object LoadDataTemplate() => new DepositoryCellTemplate().LoadDataTemplate();
         }
 
         private sealed class ReceivedQuantityHeaderTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new nd().LoadDataTemplate();
+            internal object LoadDataTemplate() => new RecQtyHeaderTemplate().LoadDataTemplate();
         }
 
         private sealed class ReceivedQuantityCellTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new ne().LoadDataTemplate();
+            internal object LoadDataTemplate() => new RecQtyCellTemplate().LoadDataTemplate();
         }
 
         private sealed class GivenQuantityHeaderTemplate : GridTemplateHolder<DematDetailView>

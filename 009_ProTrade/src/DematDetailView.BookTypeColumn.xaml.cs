@@ -5,7 +5,7 @@ namespace ProTrade {
     
     public partial class DematDetailView : WidgetView {
         
-        private sealed partial class mi {
+        private sealed partial class BookTypeHeaderLayout {
             /// <summary>
             /// Builds the header cell for the book-type column; a fresh Label and StackLayout are
             /// created on every call, so each header instance owns its own views.
@@ -35,11 +35,11 @@ namespace ProTrade {
             }
         }
         
-        private sealed class mj {
+        private sealed class BookTypeCellLayout {
             internal object[] parentValues;
             internal DematDetailView root;
             
-            public mj() {
+            public BookTypeCellLayout() {
             }
             /// <summary>
             /// Row cell for the book-type column; the text comes from binding to "CBOOKTYPE" on
@@ -67,11 +67,11 @@ namespace ProTrade {
             }
         }
         
-        private sealed partial class mk {
+        private sealed partial class SettlementHeaderShell {
             internal object[] parentValues;
             internal DematDetailView root;
             
-            public mk() {
+            public SettlementHeaderShell() {
             }
         }
     }

@@ -2,7 +2,7 @@ namespace ProTrade {
     
     
     public partial class DematDetailView : WidgetView {
-        private sealed partial class nb {
+        private sealed partial class DepositoryHeaderTemplate {
             /// <summary>
             /// Builds the header cell: a fixed "Dp" caption on the "EntryBG" background, at 16
             /// points against the data cell's 14.
@@ -34,10 +34,10 @@ namespace ProTrade {
                 return layout;
             }
         }
-        private sealed class nc {
+        private sealed class DepositoryCellTemplate {
             internal global::System.Object[] parentValues;
             internal global::ProTrade.DematDetailView root;
-            public nc() {
+            public DepositoryCellTemplate() {
             }
             /// <summary>
             /// Builds one data cell per account on the "Accent" background; its text comes from the
@@ -66,10 +66,10 @@ namespace ProTrade {
                 return layout;
             }
         }
-        private sealed partial class nd {
+        private sealed partial class RecQtyHeaderTemplate {
             internal global::System.Object[] parentValues;
             internal global::ProTrade.DematDetailView root;
-            public nd() {
+            public RecQtyHeaderTemplate() {
             }
         }
     }

@@ -96,11 +96,11 @@ namespace ProTrade
             }
         }
 
-        private sealed partial class mg {
+        private sealed partial class ExchangeHeaderShell {
             internal object[] parentValues;
             internal DematDetailView root;
 
-            public mg() {
+            public ExchangeHeaderShell() {
             }
         }
     }

@@ -7,7 +7,7 @@ namespace ProTrade
 {
     public partial class DematDetailView : WidgetView
     {
-        private sealed partial class nd
+        private sealed partial class RecQtyHeaderTemplate
         {
             /// <summary>
             /// Each call returns a new layout, so no view instance is shared between cells.
@@ -43,12 +43,12 @@ namespace ProTrade
             }
         }
 
-        private sealed class ne
+        private sealed class RecQtyCellTemplate
         {
             internal object[] parentValues;
             internal DematDetailView root;
 
-            public ne()
+            public RecQtyCellTemplate()
             {
             }
 
@@ -85,12 +85,12 @@ namespace ProTrade
             }
         }
 
-        private sealed partial class nf
+        private sealed partial class GivenQtyHeaderShell
         {
             internal object[] parentValues;
             internal DematDetailView root;
 
-            public nf()
+            public GivenQtyHeaderShell()
             {
             }
         }

@@ -11,7 +11,7 @@ namespace ProTrade {
         /// Builds the header cell for the Code column; a new tree is returned on every call, so
         /// each caller gets its own views rather than a shared instance.
         /// </summary>
-        private View LoadDataTemplate() {
+        private View LoadScripCodeHeaderTemplate() {
             StackLayout stackLayout = new StackLayout();
             stackLayout.VerticalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand;
             stackLayout.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand;
@@ -37,7 +37,7 @@ namespace ProTrade {
         /// Builds the row cell for the Code column; the label text comes from the row's binding
         /// context, so this cell shows nothing useful until a holding is bound.
         /// </summary>
-        private View LoadDataTemplate1() {
+        private View LoadScripCodeCellTemplate() {
             StackLayout stackLayout = new StackLayout();
             stackLayout.VerticalOptions = global::Xamarin.Forms.LayoutOptions.FillAndExpand;
             stackLayout.SetDynamicResource(global::Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
