@@ -46,32 +46,32 @@ namespace ProTrade
 
         private sealed class BookTypeHeaderTemplate : GridTemplateHolder<TransactionStatementDetailView>
         {
-            internal object LoadDataTemplate() => new qd().LoadDataTemplate();
+            internal object LoadDataTemplate() => new BookTypeHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class BookTypeCellTemplate : GridTemplateHolder<TransactionStatementDetailView>
         {
-            internal object LoadDataTemplate() => new qe().LoadDataTemplate();
+            internal object LoadDataTemplate() => new BookTypeCellLayout().LoadDataTemplate();
         }
 
         private sealed class ValanHeaderTemplate : GridTemplateHolder<TransactionStatementDetailView>
         {
-            internal object LoadDataTemplate() => new qf { root = root, parentValues = parentValues }.LoadDataTemplate();
+            internal object LoadDataTemplate() => new ValanHeaderLayout { root = root, parentValues = parentValues }.LoadDataTemplate();
         }
 
         private sealed class ValanCellTemplate : GridTemplateHolder<TransactionStatementDetailView>
         {
-            internal object LoadDataTemplate() => new qg { root = root, parentValues = parentValues }.LoadDataTemplate();
+            internal object LoadDataTemplate() => new ValanCellLayout { root = root, parentValues = parentValues }.LoadDataTemplate();
         }
 
         private sealed class ProductDescriptionHeaderTemplate : GridTemplateHolder<TransactionStatementDetailView>
         {
-            internal object LoadDataTemplate() => new qh().LoadDataTemplate();
+            internal object LoadDataTemplate() => new ProductDescriptionHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class ProductDescriptionCellTemplate : GridTemplateHolder<TransactionStatementDetailView>
         {
-            internal object LoadDataTemplate() => new qi().LoadDataTemplate();
+            internal object LoadDataTemplate() => new ProductDescriptionCellLayout().LoadDataTemplate();
         }
 
         private sealed partial class OrderNumberHeaderTemplate : GridTemplateHolder<TransactionStatementDetailView>

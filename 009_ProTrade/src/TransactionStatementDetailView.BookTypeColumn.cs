@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace ProTrade {
 	public partial class TransactionStatementDetailView: global::ProTrade.WidgetView {
-		private sealed partial class qd
+		private sealed partial class BookTypeHeaderLayout
 		{
 			internal object LoadDataTemplate()
 			{
@@ -31,11 +31,11 @@ namespace ProTrade {
 			}
 		}
 
-		private sealed class qe
+		private sealed class BookTypeCellLayout
 		{
 			internal object[] parentValues;
 			internal TransactionStatementDetailView root;
-			public qe()
+			public BookTypeCellLayout()
 			{
 			}
 
@@ -66,11 +66,11 @@ namespace ProTrade {
 			}
 		}
 
-		private sealed partial class qf
+		private sealed partial class ValanHeaderLayout
 		{
 			internal object[] parentValues;
 			internal TransactionStatementDetailView root;
-			public qf()
+			public ValanHeaderLayout()
 			{
 			}
 		}

@@ -4,7 +4,7 @@ namespace ProTrade
 {
 	public partial class TransactionStatementDetailView : WidgetView
 	{
-		private sealed partial class qh
+		private sealed partial class ProductDescriptionHeaderLayout
 		{
 			/// <summary>
 			/// Builds a new header view on each call, so instances are never shared between grid
@@ -41,12 +41,12 @@ namespace ProTrade
 			}
 		}
 
-		private sealed class qi
+		private sealed class ProductDescriptionCellLayout
 		{
 			internal object[] parentValues;
 			internal TransactionStatementDetailView root;
 
-			public qi()
+			public ProductDescriptionCellLayout()
 			{
 			}
 
@@ -82,12 +82,12 @@ namespace ProTrade
 			}
 		}
 
-		private sealed partial class qj
+		private sealed partial class OrderNumberHeaderShell
 		{
 			internal object[] parentValues;
 			internal TransactionStatementDetailView root;
 
-			public qj()
+			public OrderNumberHeaderShell()
 			{
 			}
 		}

@@ -1,7 +1,7 @@
 /*
  * Builds the visual trees for two grid cell templates on demand, each call returning a new
- * StackLayout that holds one right-aligned Label. qf's loader produces a header cell whose label
- * always reads "Settlement". qg's loader produces a value cell whose label text is bound to
+ * StackLayout that holds one right-aligned Label. ValanHeaderLayout's loader produces a header cell whose label
+ * always reads "Settlement". ValanCellLayout's loader produces a value cell whose label text is bound to
  * NVALLAN, on an Accent background. For each theme-driven property (padding, background, text
  * colour), a loader builds a service provider holding the chain of target objects, the target
  * property, the shared name scope, the namespace prefixes and a source position. It then asks a
@@ -18,7 +18,7 @@ namespace ProTrade
 
 	public partial class TransactionStatementDetailView : ProTrade.WidgetView
 	{
-		private sealed partial class qf
+		private sealed partial class ValanHeaderLayout
 		{
 			/// <summary>
 			/// Builds a fresh header tree on every call, so grid cells never share a StackLayout,
@@ -83,9 +83,9 @@ namespace ProTrade
 				prefixLookup14.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
 				prefixLookup14.Add("syncfusion", "clr-namespace:Syncfusion.SfDataGrid.XForms;assembly=Syncfusion.SfDataGrid.XForms");
 				prefixLookup14.Add("local", "clr-namespace:ProTrade;assembly=Localization");
-				// Type names resolve against the assembly that contains qf, i.e. the one holding
+				// Type names resolve against the assembly that contains ValanHeaderLayout, i.e. the one holding
 				// this view.
-				serviceProvider12.Add(iXamlTypeResolver13, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14, typeof(global::ProTrade.TransactionStatementDetailView.qf).GetTypeInfo().Assembly));
+				serviceProvider12.Add(iXamlTypeResolver13, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14, typeof(global::ProTrade.TransactionStatementDetailView.ValanHeaderLayout).GetTypeInfo().Assembly));
 				// Records the markup source position for this attribute so errors raised while
 				// providing the value can be reported against the markup.
 				_root10.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Xamarin.Forms.Xaml.XmlLineInfo(157, 112)));
@@ -94,7 +94,7 @@ namespace ProTrade
 				// updates this cell's padding without rebuilding it.
 				global::Xamarin.Forms.Internals.DynamicResource _Tmp1_value_1 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.Internals.DynamicResource>)_Tmp1_value).ProvideValue((global::System.IServiceProvider)_root10);
 				((global::Xamarin.Forms.StackLayout)_Tmp0).SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, _Tmp1_value_1.Key);
-				// Header cells take their background from EntryBG; value cells built by qg use
+				// Header cells take their background from EntryBG; value cells built by ValanCellLayout use
 				// Accent instead, which is how the two templates look different.
 				_Tmp2.Key = "EntryBG";
 				global::Xamarin.Forms.Xaml.DynamicResourceExtension _Tmp2_value = _Tmp2;
@@ -121,7 +121,7 @@ namespace ProTrade
 				prefixLookup14_1.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
 				prefixLookup14_1.Add("syncfusion", "clr-namespace:Syncfusion.SfDataGrid.XForms;assembly=Syncfusion.SfDataGrid.XForms");
 				prefixLookup14_1.Add("local", "clr-namespace:ProTrade;assembly=Localization");
-				serviceProvider12_1.Add(iXamlTypeResolver13_1, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_1, typeof(global::ProTrade.TransactionStatementDetailView.qf).GetTypeInfo().Assembly));
+				serviceProvider12_1.Add(iXamlTypeResolver13_1, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_1, typeof(global::ProTrade.TransactionStatementDetailView.ValanHeaderLayout).GetTypeInfo().Assembly));
 				// The source position differs from the padding one, pointing at the background
 				// attribute instead.
 				_root10_1.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Xamarin.Forms.Xaml.XmlLineInfo(157, 155)));
@@ -162,7 +162,7 @@ namespace ProTrade
 				prefixLookup14_2.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
 				prefixLookup14_2.Add("syncfusion", "clr-namespace:Syncfusion.SfDataGrid.XForms;assembly=Syncfusion.SfDataGrid.XForms");
 				prefixLookup14_2.Add("local", "clr-namespace:ProTrade;assembly=Localization");
-				serviceProvider12_2.Add(iXamlTypeResolver13_2, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_2, typeof(global::ProTrade.TransactionStatementDetailView.qf).GetTypeInfo().Assembly));
+				serviceProvider12_2.Add(iXamlTypeResolver13_2, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_2, typeof(global::ProTrade.TransactionStatementDetailView.ValanHeaderLayout).GetTypeInfo().Assembly));
 				_root10_2.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Xamarin.Forms.Xaml.XmlLineInfo(160, 41)));
 				// As with the layout, the label keeps only the key, so Primary_text changes reach
 				// header text live.
@@ -186,7 +186,7 @@ namespace ProTrade
 		/// Loader for the value cell: it holds the outer target chain and the owning view, and
 		/// LoadDataTemplate builds one bound cell per call from them.
 		/// </summary>
-		private sealed class qg
+		private sealed class ValanCellLayout
 		{
 			/// <summary>
 			/// Outer objects of the target chain, nearest first. Each loader call copies it into
@@ -205,7 +205,7 @@ namespace ProTrade
 			/// Takes no arguments; both fields start null and must be assigned by whoever creates
 			/// the loader.
 			/// </summary>
-			public qg () {}
+			public ValanCellLayout () {}
 
 			/// <summary>
 			/// Mirrors the header loader with three differences: an Accent background, label text
@@ -234,7 +234,7 @@ namespace ProTrade
 				global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider serviceProvider10 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 				global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider _root10 = serviceProvider10;
 				global::System.Type iProvideValueTarget11 = typeof(Xamarin.Forms.Xaml.IProvideValueTarget);
-				// Same one-slot chain as in qf. Example: parentValues [A] gives [StackLayout, A].
+				// Same one-slot chain as in ValanHeaderLayout. Example: parentValues [A] gives [StackLayout, A].
 				int _parentVals_Length = parentValues.Length;
 				object[] _parentValues = new object[_parentVals_Length + 1];
 				global::System.Array.Copy((global::System.Array)parentValues, 0, (global::System.Array)_parentValues, 1, _parentVals_Length);
@@ -251,7 +251,7 @@ namespace ProTrade
 				prefixLookup14.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
 				prefixLookup14.Add("syncfusion", "clr-namespace:Syncfusion.SfDataGrid.XForms;assembly=Syncfusion.SfDataGrid.XForms");
 				prefixLookup14.Add("local", "clr-namespace:ProTrade;assembly=Localization");
-				serviceProvider12.Add(iXamlTypeResolver13, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14, typeof(global::ProTrade.TransactionStatementDetailView.qg).GetTypeInfo().Assembly));
+				serviceProvider12.Add(iXamlTypeResolver13, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14, typeof(global::ProTrade.TransactionStatementDetailView.ValanCellLayout).GetTypeInfo().Assembly));
 				_root10.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Xamarin.Forms.Xaml.XmlLineInfo(167, 78)));
 				// Only the returned key is attached below, keeping the padding tied to the live
 				// resource.
@@ -280,7 +280,7 @@ namespace ProTrade
 				prefixLookup14_1.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
 				prefixLookup14_1.Add("syncfusion", "clr-namespace:Syncfusion.SfDataGrid.XForms;assembly=Syncfusion.SfDataGrid.XForms");
 				prefixLookup14_1.Add("local", "clr-namespace:ProTrade;assembly=Localization");
-				serviceProvider12_1.Add(iXamlTypeResolver13_1, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_1, typeof(global::ProTrade.TransactionStatementDetailView.qg).GetTypeInfo().Assembly));
+				serviceProvider12_1.Add(iXamlTypeResolver13_1, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_1, typeof(global::ProTrade.TransactionStatementDetailView.ValanCellLayout).GetTypeInfo().Assembly));
 				_root10_1.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Xamarin.Forms.Xaml.XmlLineInfo(167, 155)));
 				// Returns the key-bearing wrapper for Accent, which is attached to the layout's
 				// BackgroundColor on the next step.
@@ -315,7 +315,7 @@ namespace ProTrade
 				prefixLookup14_2.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
 				prefixLookup14_2.Add("syncfusion", "clr-namespace:Syncfusion.SfDataGrid.XForms;assembly=Syncfusion.SfDataGrid.XForms");
 				prefixLookup14_2.Add("local", "clr-namespace:ProTrade;assembly=Localization");
-				serviceProvider12_2.Add(iXamlTypeResolver13_2, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_2, typeof(global::ProTrade.TransactionStatementDetailView.qg).GetTypeInfo().Assembly));
+				serviceProvider12_2.Add(iXamlTypeResolver13_2, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(prefixLookup14_2, typeof(global::ProTrade.TransactionStatementDetailView.ValanCellLayout).GetTypeInfo().Assembly));
 				_root10_2.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Xamarin.Forms.Xaml.XmlLineInfo(170, 41)));
 				// Provides the Primary_text resource for the label's TextColor, after which only
 				// the key is attached.
@@ -338,7 +338,7 @@ namespace ProTrade
 			}
 		}
 
-		private sealed partial class qh
+		private sealed partial class ProductDescriptionHeaderLayout
 		{
 			/// <summary>
 			/// Outer target chain for this holder, nearest first, in the same form the other two
@@ -348,14 +348,14 @@ namespace ProTrade
 
 			/// <summary>
 			/// The owning TransactionStatementDetailView instance, assigned after construction as
-			/// with qg.
+			/// with ValanCellLayout.
 			/// </summary>
 			internal TransactionStatementDetailView root;
 
 			/// <summary>
 			/// Parameterless constructor; both fields stay null until assigned.
 			/// </summary>
-			public qh () {}
+			public ProductDescriptionHeaderLayout () {}
 		}
 	}
 }

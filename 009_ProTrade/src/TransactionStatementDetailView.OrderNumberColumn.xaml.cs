@@ -70,7 +70,7 @@ public partial class TransactionStatementDetailView : WidgetView
 		}
 	}
 
-	private sealed partial class ColumnCellTemplate
+	private sealed partial class OrderTimeHeaderShell
 	{
 		internal object[] parentValues;
 
