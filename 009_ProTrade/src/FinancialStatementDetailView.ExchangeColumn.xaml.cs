@@ -89,12 +89,12 @@ namespace ProTrade
             }
         }
         
-        private sealed partial class DetailCellTemplate
+        private sealed partial class ChequeHeaderShell
         {
             internal object[] parentValues;
             internal BackOfficeDetailView root;
 
-            public DetailCellTemplate()
+            public ChequeHeaderShell()
             {
             }
         }
