@@ -71,9 +71,9 @@ namespace ProTrade {
 			}
 		}
 
-		private sealed class ColumnTemplate {
+		private sealed class SettlementHeaderShell {
 			internal BillDetailView root;
-			public ColumnTemplate() {
+			public SettlementHeaderShell() {
 			}
 		}
 	}

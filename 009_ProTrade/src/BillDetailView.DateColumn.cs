@@ -67,10 +67,10 @@ namespace ProTrade {
 			}
 		}
 		
-		private sealed partial class NextHeaderTemplate {
+		private sealed partial class ScripCodeHeaderShell {
 			internal object[] parentValues;
 			internal BillDetailView root;
-			public NextHeaderTemplate () {
+			public ScripCodeHeaderShell () {
 			}
 		}
 	}

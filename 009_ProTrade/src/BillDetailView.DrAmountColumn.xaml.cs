@@ -86,7 +86,7 @@ namespace ProTrade
             }
         }
 
-        private sealed partial class NextColumnTemplate
+        private sealed partial class DrQuantityHeaderShell
         {
             internal object[] parentValues;
             internal BillDetailView root;
