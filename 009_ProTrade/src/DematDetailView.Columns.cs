@@ -116,22 +116,22 @@ namespace ProTrade
 
         private sealed class GivingDepositoryHeaderTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new DepositoryHeaderTemplate().LoadDataTemplate();
+            internal object LoadDataTemplate() => new GivingDepositoryHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class GivingDepositoryCellTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new DepositoryCellTemplate().LoadDataTemplate();
+            internal object LoadDataTemplate() => new GivingDepositoryCellLayout().LoadDataTemplate();
         }
 
         private sealed class ReceivedQuantityHeaderTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new RecQtyHeaderTemplate().LoadDataTemplate();
+            internal object LoadDataTemplate() => new ReceivedQuantityHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class ReceivedQuantityCellTemplate : GridTemplateHolder<DematDetailView>
         {
-            internal object LoadDataTemplate() => new RecQtyCellTemplate().LoadDataTemplate();
+            internal object LoadDataTemplate() => new ReceivedQuantityCellLayout().LoadDataTemplate();
         }
 
         private sealed class GivenQuantityHeaderTemplate : GridTemplateHolder<DematDetailView>

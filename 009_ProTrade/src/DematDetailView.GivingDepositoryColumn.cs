@@ -2,7 +2,7 @@ namespace ProTrade {
     
     
     public partial class DematDetailView : WidgetView {
-        private sealed partial class DepositoryHeaderTemplate {
+        private sealed partial class GivingDepositoryHeaderLayout {
             /// <summary>
             /// Builds the header cell: a fixed "Dp" caption on the "EntryBG" background, at 16
             /// points against the data cell's 14.
@@ -34,10 +34,10 @@ namespace ProTrade {
                 return layout;
             }
         }
-        private sealed class DepositoryCellTemplate {
+        private sealed class GivingDepositoryCellLayout {
             internal global::System.Object[] parentValues;
             internal global::ProTrade.DematDetailView root;
-            public DepositoryCellTemplate() {
+            public GivingDepositoryCellLayout() {
             }
             /// <summary>
             /// Builds one data cell per account on the "Accent" background; its text comes from the
@@ -66,10 +66,10 @@ namespace ProTrade {
                 return layout;
             }
         }
-        private sealed partial class RecQtyHeaderTemplate {
+        private sealed partial class ReceivedQuantityHeaderLayout {
             internal global::System.Object[] parentValues;
             internal global::ProTrade.DematDetailView root;
-            public RecQtyHeaderTemplate() {
+            public ReceivedQuantityHeaderLayout() {
             }
         }
     }

@@ -7,7 +7,7 @@ namespace ProTrade
 {
     public partial class DematDetailView : WidgetView
     {
-        private sealed partial class RecQtyHeaderTemplate
+        private sealed partial class ReceivedQuantityHeaderLayout
         {
             /// <summary>
             /// Each call returns a new layout, so no view instance is shared between cells.
@@ -43,12 +43,12 @@ namespace ProTrade
             }
         }
 
-        private sealed class RecQtyCellTemplate
+        private sealed class ReceivedQuantityCellLayout
         {
             internal object[] parentValues;
             internal DematDetailView root;
 
-            public RecQtyCellTemplate()
+            public ReceivedQuantityCellLayout()
             {
             }
 
@@ -85,12 +85,12 @@ namespace ProTrade
             }
         }
 
-        private sealed partial class GivenQtyHeaderShell
+        private sealed partial class GivenQuantityHeaderShell
         {
             internal object[] parentValues;
             internal DematDetailView root;
 
-            public GivenQtyHeaderShell()
+            public GivenQuantityHeaderShell()
             {
             }
         }
