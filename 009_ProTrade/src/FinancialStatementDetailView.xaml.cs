@@ -16,14 +16,14 @@ namespace ProTrade
         /// The statement filters are kept so the retry can repeat the same request. Nullable ints
         /// let the margin and confirmation options stay unset.
         /// </summary>
-        string TCFinYear; //#BST-80620
-        string TCClientcode; //#BST-80620
+        string TCFinYear;
+        string TCClientcode;
 
-        string TCStartdate; //#BST-80620
-        string TCEnddate; //#BST-80620
-        string TCFirmfilter; //#BST-80620
-        int? TNIncludemargin; //#BST-80620
-        int? TNEconfirmation; //#BST-80620
+        string TCStartdate;
+        string TCEnddate;
+        string TCFirmfilter;
+        int? TNIncludemargin;
+        int? TNEconfirmation;
         
         /// <summary>
         /// Skips InitializeComponent, so the XAML view and grid are never built on this path.
@@ -32,7 +32,6 @@ namespace ProTrade
         {
 
         }
-        //#BST-80620
         public BackOfficeDetailView(int Code, ObservableCollection<BOFinStatementModel> data, 
                                     string tcFinYear, string tcClientcode,
                                     string tcStartdate, string tcEnddate, string tcFirmfilter, int? tnIncludemargin, int? tnEconfirmation)
@@ -41,14 +40,14 @@ namespace ProTrade
 
 
             code =Code;
-            TCFinYear = tcFinYear;//#BST-80620
-            TCClientcode = tcClientcode;//#BST-80620
+            TCFinYear = tcFinYear;
+            TCClientcode = tcClientcode;
 
-            TCStartdate = tcStartdate;//#BST-80620
-            TCEnddate = tcEnddate;//#BST-80620
-            TCFirmfilter = tcFirmfilter;//#BST-80620
-            TNIncludemargin = tnIncludemargin;//#BST-80620
-            TNEconfirmation = tnEconfirmation;//#BST-80620
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCFirmfilter = tcFirmfilter;
+            TNIncludemargin = tnIncludemargin;
+            TNEconfirmation = tnEconfirmation;
 
             
             backOfficeDetailViewModel = new BackOfficeDetailViewModel();
@@ -59,7 +58,6 @@ namespace ProTrade
             backOfficeDetailViewModel.OpenPageCommand.Execute(code);
         }
 
-        //#BST-80620
         private void retryGraphDataClicked(object sender, EventArgs args)
         {
 
