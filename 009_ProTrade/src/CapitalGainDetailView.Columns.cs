@@ -106,12 +106,12 @@ namespace ProTrade
 
         private sealed class ShortTermHeaderTemplate : GridTemplateHolder<CapitalGainDetailView>
         {
-            internal object LoadDataTemplate() => new lx().LoadDataTemplate();
+            internal object LoadDataTemplate() => new ShortTermHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class ShortTermCellTemplate : GridTemplateHolder<CapitalGainDetailView>
         {
-            internal object LoadDataTemplate() => new ly().LoadDataTemplate();
+            internal object LoadDataTemplate() => new ShortTermCellLayout().LoadDataTemplate();
         }
 
         private sealed partial class LongTermHeaderTemplate : GridTemplateHolder<CapitalGainDetailView>

@@ -1,58 +1,55 @@
-using Newtonsoft.Json;
-using Syncfusion.SfDataGrid.XForms;
-using Xamarin.Essentials;
+using Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Xamarin.Essentials;
 
 namespace ProTrade
 {
     public partial class CapitalGainDetailView : WidgetView
     {
-        private sealed partial class LongTermHeaderTemplate
+        private sealed partial class SoldValueHeaderTemplate
         {
             /// <summary>
-            /// Builds the header view for the "Long Term" column. A new StackLayout and Label are
-            /// created on each call, so nothing is shared between header instances.
+            /// Builds a new element tree each time it is called, so separate calls never share
+            /// views.
             /// </summary>
             internal object LoadDataTemplate()
             {
                 var layout = new StackLayout
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand,
-                    HorizontalOptions = LayoutOptions.FillAndExpand
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Spacing = 0d
                 };
-                // Padding and background are bound with SetDynamicResource rather than assigned,
-                // so a theme switch that replaces these resource keys restyles cells already on
-                // screen.
+                // Dynamic resources follow later changes to the resource dictionary, so a theme
+                // switch restyles grid cells that already exist. The header and body share
+                // CellPaddingRow, which keeps the right edges of the header text and the cell text
+                // lined up.
                 layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "EntryBG");
-                layout.Spacing = 0d;
 
                 var label = new Label
                 {
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HorizontalTextAlignment = TextAlignment.End,
-                    VerticalTextAlignment = TextAlignment.Center
+                    VerticalTextAlignment = TextAlignment.Center,
+                    Text = "Sold Value",
+                    LineBreakMode = LineBreakMode.WordWrap,
+                    FontSize = 16d
                 };
                 label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
-                // The header text is fixed, while the value cell binds its text. End alignment in
-                // both keeps the header right-aligned over the numbers.
-                label.Text = "Long Term";
-                label.LineBreakMode = LineBreakMode.WordWrap;
-                label.FontSize = 16d;
 
                 layout.Children.Add(label);
                 return layout;
             }
         }
 
-        /// <summary>
-        /// Builds one value cell per row. The label takes its text from the row's binding context,
-        /// so the same template serves every row.
-        /// </summary>
-        private sealed class LongTermCellTemplate
+        private sealed class SoldValueCellTemplate
         {
+            /// <summary>
+            /// These fields are not read in the shown template.
+            /// </summary>
             internal object[] parentValues;
             internal CapitalGainDetailView root;
 
@@ -60,35 +57,36 @@ namespace ProTrade
             {
                 var layout = new StackLayout
                 {
-                    VerticalOptions = LayoutOptions.FillAndExpand
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Spacing = 0d
                 };
                 layout.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "CellPaddingRow");
-                layout.HorizontalOptions = LayoutOptions.FillAndExpand;
-                // Value cells use the "Accent" background and the header uses "EntryBG", which
-                // sets the header row apart from the data rows.
+                // Body cells take the Accent background and the header takes EntryBG, which sets
+                // the header row apart from the data rows.
                 layout.SetDynamicResource(VisualElement.BackgroundColorProperty, "Accent");
-                layout.Spacing = 0d;
 
                 var label = new Label
                 {
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HorizontalTextAlignment = TextAlignment.End,
-                    VerticalTextAlignment = TextAlignment.Center
+                    VerticalTextAlignment = TextAlignment.Center,
+                    LineBreakMode = LineBreakMode.WordWrap,
+                    FontSize = 14d
                 };
                 label.SetDynamicResource(Label.TextColorProperty, "Primary_text");
-                // Binds to the property "NLONGPRLO" on the row object. If the row has no such
-                // property, the binding fails and the label stays empty.
-                label.SetBinding(Label.TextProperty, "NLONGPRLO");
-                label.LineBreakMode = LineBreakMode.WordWrap;
-                label.FontSize = 14d;
+                // Text binds to the NSALESAMT property of the row's binding context, so a row
+                // object without that property leaves the cell blank. The property name is a
+                // string, so renaming it on the row type breaks the binding silently.
+                label.SetBinding(Label.TextProperty, "NSALESAMT");
 
                 layout.Children.Add(label);
                 return layout;
             }
         }
 
-        private sealed partial class ExtraColumnTemplate
+        private sealed partial class ShortTermHeaderShell
         {
             internal object[] parentValues;
             internal CapitalGainDetailView root;

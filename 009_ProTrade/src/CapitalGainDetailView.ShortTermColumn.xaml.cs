@@ -3,7 +3,7 @@ namespace ProTrade
 {
   public partial class CapitalGainDetailView : WidgetView
   {
-    private sealed partial class lx
+    private sealed partial class ShortTermHeaderLayout
     {
       /// <summary>
       /// Returns a fresh layout on every call, so no instance is shared between grid cells.
@@ -38,9 +38,9 @@ namespace ProTrade
       }
     }
 
-    private sealed class ly
+    private sealed class ShortTermCellLayout
     {
-      public ly() { }
+      public ShortTermCellLayout() { }
       internal object[] parentValues;
       internal global::ProTrade.CapitalGainDetailView root;
       internal object LoadDataTemplate()
@@ -76,9 +76,9 @@ namespace ProTrade
       }
     }
 
-    private sealed partial class lz
+    private sealed partial class LongTermHeaderShell
     {
-      public lz() { }
+      public LongTermHeaderShell() { }
       internal object[] parentValues;
       internal global::ProTrade.CapitalGainDetailView root;
     }
