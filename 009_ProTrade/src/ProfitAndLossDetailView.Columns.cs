@@ -104,12 +104,12 @@ namespace ProTrade
 
         private sealed class StrikePriceHeaderTemplate : GridTemplateHolder<ProfitAndLossDetailView>
         {
-            internal object LoadDataTemplate() => new cell1().LoadDataTemplate();
+            internal object LoadDataTemplate() => new StrikePriceHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class StrikePriceCellTemplate : GridTemplateHolder<ProfitAndLossDetailView>
         {
-            internal object LoadDataTemplate() => new cell2().LoadDataTemplate();
+            internal object LoadDataTemplate() => new StrikePriceCellLayout().LoadDataTemplate();
         }
 
         private sealed class ExpiryDateHeaderTemplate : GridTemplateHolder<ProfitAndLossDetailView>
@@ -124,12 +124,12 @@ namespace ProTrade
 
         private sealed class BuyDateHeaderTemplate : GridTemplateHolder<ProfitAndLossDetailView>
         {
-            internal object LoadDataTemplate() => new ps().LoadDataTemplate();
+            internal object LoadDataTemplate() => new BuyDateHeaderLayout().LoadDataTemplate();
         }
 
         private sealed class BuyDateCellTemplate : GridTemplateHolder<ProfitAndLossDetailView>
         {
-            internal object LoadDataTemplate() => new pt().LoadDataTemplate();
+            internal object LoadDataTemplate() => new BuyDateCellLayout().LoadDataTemplate();
         }
 
         private sealed class SellDateHeaderTemplate : GridTemplateHolder<ProfitAndLossDetailView>

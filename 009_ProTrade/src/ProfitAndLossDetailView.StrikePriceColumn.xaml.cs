@@ -6,7 +6,7 @@ namespace ProTrade
 {
   public partial class ProfitAndLossDetailView : WidgetView
   {
-    private sealed partial class cell1
+    private sealed partial class StrikePriceHeaderLayout
     {
       internal object LoadDataTemplate ()
       {
@@ -35,12 +35,12 @@ namespace ProTrade
       }
     }
 
-    private sealed class cell2
+    private sealed class StrikePriceCellLayout
     {
       internal object[] parentValues;
       internal ProfitAndLossDetailView root;
 
-      public cell2 ()
+      public StrikePriceCellLayout ()
       {
       }
 
@@ -72,12 +72,12 @@ namespace ProTrade
       }
     }
 
-    private sealed partial class cell3
+    private sealed partial class ExpiryDateHeaderShell
     {
       internal object[] parentValues;
       internal ProfitAndLossDetailView root;
 
-      public cell3 ()
+      public ExpiryDateHeaderShell ()
       {
       }
     }

@@ -3,7 +3,7 @@ namespace ProTrade
 {
     public partial class ProfitAndLossDetailView : WidgetView
     {
-        private sealed partial class ps
+        private sealed partial class BuyDateHeaderLayout
         {
             internal object LoadDataTemplate()
             {
@@ -35,11 +35,11 @@ namespace ProTrade
                 return stackLayout;
             }
         }
-        private sealed class pt
+        private sealed class BuyDateCellLayout
         {
             internal object[] parentValues;
             internal ProfitAndLossDetailView root;
-            public pt()
+            public BuyDateCellLayout()
             {
             }
 
