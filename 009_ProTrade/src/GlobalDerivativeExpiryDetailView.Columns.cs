@@ -56,12 +56,12 @@ namespace ProTrade
 
         private sealed class PurchaseValueHeaderTemplate : GridTemplateHolder<GlobalDerivativeExpiryDetailView>
         {
-            internal object LoadDataTemplate() => root.CreateExpiryDetailHeaderTemplate().CreateContent();
+            internal object LoadDataTemplate() => root.CreatePurchaseValueHeaderTemplate().CreateContent();
         }
 
         private sealed class PurchaseValueCellTemplate : GridTemplateHolder<GlobalDerivativeExpiryDetailView>
         {
-            internal object LoadDataTemplate() => root.CreateExpiryDetailRowTemplate().CreateContent();
+            internal object LoadDataTemplate() => root.CreatePurchaseValueCellTemplate().CreateContent();
         }
 
         private sealed class SalesQuantityHeaderTemplate : GridTemplateHolder<GlobalDerivativeExpiryDetailView>

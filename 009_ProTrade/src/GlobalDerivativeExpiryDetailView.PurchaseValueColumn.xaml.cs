@@ -5,11 +5,11 @@ namespace ProTrade
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         /// <summary>
-        /// Header cell for the purchase-value column; pairs with CreateExpiryDetailRowTemplate, and
+        /// Header cell for the purchase-value column; pairs with CreatePurchaseValueCellTemplate, and
         /// both use the same padding resource and end alignment so the caption lines up with the
         /// values beneath it.
         /// </summary>
-        private DataTemplate CreateExpiryDetailHeaderTemplate()
+        private DataTemplate CreatePurchaseValueHeaderTemplate()
         {
             // The factory runs once per cell the grid creates, so each header gets its own layout
             // and label instead of sharing one instance.
@@ -40,7 +40,7 @@ namespace ProTrade
             );
         }
 
-        private DataTemplate CreateExpiryDetailRowTemplate()
+        private DataTemplate CreatePurchaseValueCellTemplate()
         {
             return new DataTemplate(() =>
             {
