@@ -353,7 +353,7 @@ namespace ProTrade
 
             // This branch opens a list when the dropdown view reports it is shown; otherwise the
             // click closes it, so the same button toggles.
-            if (dropDownView.isShown())
+            if (dropDownView.isHidden())
             {
                 if (dropDownButtonView == BasedOnDropDown)
                 {

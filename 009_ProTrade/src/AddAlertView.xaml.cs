@@ -357,9 +357,9 @@ namespace ProTrade
 
         void ResetCommonFilds()
         {
-            // isShown() is true while the drop-down is hidden, so this branch runs only when it
-            // is showing; it clears the active button and hides it.
-            if (!dropDownView.isShown())
+            // This branch runs only when the drop-down is showing; it clears the active button
+            // and hides it.
+            if (!dropDownView.isHidden())
             {
                 ActiveDropDownButton = null;
                 dropDownView.hideDropDown();

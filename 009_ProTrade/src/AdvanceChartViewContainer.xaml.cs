@@ -491,13 +491,13 @@ namespace ProTrade{
 
       
         /// <summary>
-        /// When isShown() returns true, it registers this object for indicator callbacks, closes
+        /// When isHidden() returns true, it registers this object for indicator callbacks, closes
         /// the shared list, resets both arrows and opens the indicator dropdown under iButton with
         /// the seven names. Otherwise it hides that dropdown and unregisters, logging any
         /// exception.
         /// </summary>
         public void graphIndicatorClicked(object sender, EventArgs arg){
-            if (vFormContainerGIndi.isShown()) {
+            if (vFormContainerGIndi.isHidden()) {
                 String[]  list= new String[] { "Moving Average (SMA)", "Bollinger Bands", "Parabolic SAR", "Volume Graph", "Stochastic Oscillator", "Moving Average (MACD)", "Williams %R" };
                  vFormContainerGIndi.graphOptionSelected = this;
                  fontIcon.setIcon(DropdownArrowLabelDays, FontIcon.DOWN);

@@ -66,7 +66,7 @@ namespace ProTrade
         {
             if (dropDownButtonView == headerDropDownButtonView)
             {
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {
                     if (mode == BOMODE.DEMAT_DETAILS)
                     {
@@ -96,7 +96,7 @@ namespace ProTrade
             }
             else if (dropDownButtonView == YearDropDownButtonView)
             {
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {
                     dropDownView.showDropDown(YearDropDownButtonView, list.ToArray(),
                                                  null,

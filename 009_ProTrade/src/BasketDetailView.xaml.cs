@@ -297,7 +297,7 @@ namespace ProTrade
         {
             if (dropDownButtonView == OtherBasketDropdownButtonView)
             {
-                if (OtherBasketDropdownView.isShown() == true)
+                if (OtherBasketDropdownView.isHidden() == true)
                 {
                     // The last two arguments are passed through to the dropdown view as they
                     // stand.

@@ -29,10 +29,10 @@ namespace ProTrade
         /// </summary>
         List<string> indiList = new List<string>();
         /// <summary>
-        /// True while the list is out of the layout and false after showDropDown; isShown returns
+        /// True while the list is out of the layout and false after showDropDown; isHidden returns
         /// it as is.
         /// </summary>
-        bool show;
+        bool hidden;
         private Button dropDownBtn;
         public GraphOptionSelected graphOptionSelected;
         public bool ShowWhiteIcon;
@@ -41,7 +41,7 @@ namespace ProTrade
             this.parentLayout = parentLayout;
             InitializeComponent();
             listView = listViewRef;
-            show = true;
+            hidden = true;
             listView.ItemTapped += (sender, e) =>
             {
                 var dropDownItem = (DropDownItem)((ListView)sender).SelectedItem;
@@ -134,18 +134,18 @@ namespace ProTrade
                     return (parent.Height*0.85);
                 })
             );
-            show = false;
+            hidden = false;
         }
         public void hideDropDown()
         {
-            show = true;
+            hidden = true;
             parentLayout.Children.Remove(listView);
             // Clears compareList but keeps indiList, so the checks reappear on the next show.
             clearData();
         }
-        public bool isShown()
+        public bool isHidden()
         {
-            return show;
+            return hidden;
         }
         public void clearData()
         {

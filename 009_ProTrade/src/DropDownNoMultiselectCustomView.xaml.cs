@@ -1,7 +1,7 @@
 /*
  * Shows a single-choice list of plain strings under a button inside a shared RelativeLayout. A tap
  * reports the chosen string to graphOptionSelected as a chart type and then removes the list. The
- * items are replaced from listItem on every showDropDown, and show records whether the list is out
+ * items are replaced from listItem on every showDropDown, and hidden records whether the list is out
  * of the layout.
  */
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace ProTrade
         public DropDownItemListener listner { get; set; }
         RelativeLayout parentLayout;
         ListView listView;
-        bool show;
+        bool hidden;
         private Button dropDownBtn;
         public GraphOptionSelected graphOptionSelected;
 
@@ -26,7 +26,7 @@ namespace ProTrade
             listView = listViewRefNMS;
             listView.BackgroundColor = Color.White;
             listView.SeparatorColor = Color.Black;
-            show = true;
+            hidden = true;
             listView.ItemTapped += (sender, e) =>
             {
                 // The items are the raw strings from listItem, so SelectedItem casts straight to
@@ -79,16 +79,16 @@ namespace ProTrade
                     return (btnHeight * listItem.Length) + 20;
                 })
             );
-            show = false;
+            hidden = false;
         }
         public void hideDropDown()
         {
             parentLayout.Children.Remove(listView);
-            show = true;
+            hidden = true;
         }
-        public bool isShown()
+        public bool isHidden()
         {
-            return show;
+            return hidden;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace ProTrade
         private RelativeLayout parentLayout;
         public ListView listView;
         public ContentView bgTapView;
-        private bool show;
+        private bool hidden;
         private Button dropDownBtn;
         private Entry entryDrop;
         public DataTemplate datatemplate;
@@ -40,7 +40,7 @@ namespace ProTrade
             background_SingleTap.Tapped += (s, e) => { hideDropDown();
             };
             bgTapView.GestureRecognizers.Add(background_SingleTap.TapGestureRecognizer);
-            show = true;
+            hidden = true;
 
             if (addListner == true)
             {
@@ -172,9 +172,7 @@ namespace ProTrade
                                             btnHeight * 4
                                         )));
 
-            // show is true while hidden and false while visible, so isShown returns true when the
-            // drop-down is not showing.
-            show = false;
+            hidden = false;
 
         }
 
@@ -355,7 +353,7 @@ namespace ProTrade
                                             ListHeight
                                         )));
 
-            show = false;
+            hidden = false;
         }
 
         private (double, double) GetScreenCoordinates(VisualElement view)
@@ -408,7 +406,7 @@ namespace ProTrade
                 parentLayout.Children.Remove(listView);
             }
 
-            show = true;
+            hidden = true;
         }
 
         public void showEntryDropDown(Entry entry, string[] listItem)
@@ -458,18 +456,18 @@ namespace ProTrade
                         btnHeight * 6
                     )));
 
-                show = false;
+                hidden = false;
             }
             else
             {
                 parentLayout.Children.Remove(listView);
-                show = true;
+                hidden = true;
             }
         }
 
-        public bool isShown()
+        public bool isHidden()
         {
-            return show;
+            return hidden;
         }
 
 
@@ -503,7 +501,7 @@ namespace ProTrade
                     btnHeight * 6
                 )));
 
-            show = false;
+            hidden = false;
         }
 
         public void showEntryDropDown(double x, double y,
@@ -533,7 +531,7 @@ namespace ProTrade
                     btnHeight * 6
                 )));
 
-            show = false;
+            hidden = false;
         }
     }
 }

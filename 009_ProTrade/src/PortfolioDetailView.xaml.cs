@@ -403,10 +403,8 @@ namespace ProTrade
         {
             if (dropDownButtonView == NiftyDropdownButtonView)
             {
-                // isShown appears to return true when the dropdown is hidden. The code opens it in
-                // that case and hides it otherwise, so the branches here should not be swapped
-                // based on the name.
-                if (NiftyDropdownView.isShown())
+                // The code opens the dropdown when it is hidden and hides it otherwise.
+                if (NiftyDropdownView.isHidden())
                 {
                     if (CompareBasketModelList == null || CompareBasketModelList.Count < 1)
                     {

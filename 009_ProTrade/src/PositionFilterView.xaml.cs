@@ -121,8 +121,8 @@ namespace ProTrade
             int id =3;
             if (dropDownButtonView == exchangeButtonView)
             {
-                // The list opens only when isShown() returns true; otherwise the tap is ignored.
-                if (dropDownView.isShown())
+                // The list opens only when isHidden() returns true; otherwise the tap is ignored.
+                if (dropDownView.isHidden())
                 {
                     String[] arr = ExchangeList.ToArray();
                     dropDownView.showDropDown(exchangeButtonView, arr, null, null, 1, 4);
@@ -135,7 +135,7 @@ namespace ProTrade
             }  
             else if (dropDownButtonView == productButtonView)
             {
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {
                     String[] arr = ProductList.ToArray();
                     dropDownView.showDropDown(productButtonView, arr, null, null, 1, 4);
@@ -147,7 +147,7 @@ namespace ProTrade
             else if (dropDownButtonView == OutcomeButtonView) {
 
 
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {   
                     var arr = OutcomeList.ToArray();
                     id = arr.Length < id ? arr.Length : id;

@@ -136,7 +136,7 @@ namespace ProTrade
             };
             filterSearchScrollView.Scrolled += (sender, e) =>
             {
-                if (!dropDownView.isShown())
+                if (!dropDownView.isHidden())
                 {
                     dropDownView.hideDropDown();
                 }
@@ -148,7 +148,7 @@ namespace ProTrade
            
             filterBtnSegment.SelectedSegmentChanged += (senderObj, segmentIndex) =>
             {
-                if (!dropDownView.isShown())
+                if (!dropDownView.isHidden())
                 {
                     dropDownView.hideDropDown();
                 }
@@ -232,7 +232,7 @@ namespace ProTrade
             searchBtn.IsVisible = false;
             searchSeperator.IsVisible = false;
             ChangeFilterEditView();
-            if (!dropDownView.isShown())
+            if (!dropDownView.isHidden())
             {
                 dropDownView.hideDropDown();
             }
@@ -598,7 +598,7 @@ namespace ProTrade
 
         public void andOrBtnClicked(double X, double Y1, double width, double height, object sender)
         {
-            if (dropDownView.isShown())
+            if (dropDownView.isHidden())
             {
                 isEntryDropDown = false;
                 andOrBtn = (Button)sender;
@@ -627,7 +627,7 @@ namespace ProTrade
             // that column also being the chip's child index.
             var xPosition = deletebtn.Parent.Parent.Parent.GetValue(Grid.ColumnProperty);
             filterGridView.Children.RemoveAt((int)xPosition);
-            if (!dropDownView.isShown())
+            if (!dropDownView.isHidden())
             {
                 dropDownView.hideDropDown();
             }
@@ -644,7 +644,7 @@ namespace ProTrade
 
         public void DeleteAllTopics()
         {
-            if (!dropDownView.isShown())
+            if (!dropDownView.isHidden())
             {
                 dropDownView.hideDropDown();
                 isEntryDropDown = false;
@@ -676,7 +676,7 @@ namespace ProTrade
 
         private void CloseDropDown()
         {
-            if (!dropDownView.isShown())
+            if (!dropDownView.isHidden())
             {
                 dropDownView.hideDropDown();
                 isEntryDropDown = false;

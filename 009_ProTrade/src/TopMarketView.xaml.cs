@@ -226,10 +226,9 @@ namespace ProTrade
 		{
 			if (dropDownButtonView == categoryButtonView)
 			{
-				// The list opens when isShown() is true and hides otherwise, so isShown() is read
-				// as the toggle condition here. activeDropDownBtn records which drop-down
-				// itemSelected will apply to.
-				if (categoryDropDownView.isShown())
+				// The list opens when hidden and hides otherwise. activeDropDownBtn records which
+				// drop-down itemSelected will apply to.
+				if (categoryDropDownView.isHidden())
 				{
 					string[] categoryList = new string[keyList.ToArray().Length];
 					for (int i = 0; i < keyList.ToArray().Length; i++)
@@ -244,7 +243,7 @@ namespace ProTrade
 				}
             }else if (dropDownButtonView == basketButtonView)
 			{
-				if (basketDropDownView.isShown())
+				if (basketDropDownView.isHidden())
 				{
 					// Relies on selectedCategoryPosition being set. Before the keys load it is -1,
 					// but the basket button is disabled then.

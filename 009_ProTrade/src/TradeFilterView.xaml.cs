@@ -104,7 +104,7 @@ namespace ProTrade
         {
             if (dropDownButtonView == exchangeButtonView)
             {
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {
                     string[] items = ExchangeList.ToArray();
                     dropDownView.showDropDown(exchangeButtonView, items, null);
@@ -114,7 +114,7 @@ namespace ProTrade
             }
             else if (dropDownButtonView == productButtonView)
             {
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {
                     string[] items = ProductList.ToArray();
                     dropDownView.showDropDown(productButtonView, items, null);
@@ -123,7 +123,7 @@ namespace ProTrade
             }
             else if (dropDownButtonView == TransactionButtonView)
             {
-                if (dropDownView.isShown())
+                if (dropDownView.isHidden())
                 {
                     string[] items = TransactionList.ToArray();
                     dropDownView.showDropDown(TransactionButtonView, items, null);

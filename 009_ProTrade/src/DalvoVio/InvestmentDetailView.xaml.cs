@@ -529,12 +529,12 @@ namespace DalvoVio
         }
 
         /// <summary>
-        /// When isShown reports true and the clicked view is the price-type button, it records that
+        /// When isHidden reports true and the clicked view is the price-type button, it records that
         /// button as active and shows the three price types; otherwise it hides the list.
         /// </summary>
         public void onButtonClicked(DropDownButtonView dropDownButtonView)
         {
-            if (DropDownListView.isShown())
+            if (DropDownListView.isHidden())
             {
                 if (dropDownButtonView == AmtBasedOnDropDownBtnView)
                 {
