@@ -65,67 +65,67 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            // Only status 1 goes on to parsing; any other status is reported to the caller as -1.
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getFinancialstmtResponse"]["getFinancialstmtResult"].ToString();
-                // The result text holds a header, a '~', and then a JSON array of rows. For
-                // example, "1~[{...},{...}]" splits into two parts, and part 1 is the array. Parts
-                // after the second are ignored.
-                var ztxt = ytxt1.Split('~');
+                // Only status 1 goes on to parsing; any other status is reported to the caller as -1.
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getFinancialstmtResponse"]["getFinancialstmtResult"].ToString();
+                    // The result text holds a header, a '~', and then a JSON array of rows. For
+                    // example, "1~[{...},{...}]" splits into two parts, and part 1 is the array. Parts
+                    // after the second are ignored.
+                    var ztxt = ytxt1.Split('~');
 
-                // With no '~' the split yields a single part, and there are no rows to read.
-                if (ztxt.GetCount() < 2)
+                    // With no '~' the split yields a single part, and there are no rows to read.
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+
+                        // The list is replaced only on this path. On the -1 paths the callback
+                        // receives whatever this field already held, or null if this report has never
+                        // succeeded on this instance.
+                        FinStatementList = new ObservableCollection<BOFinStatementModel>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOFinStatementModel();
+                            // An empty field is shown as "-" so list cells never render blank. The
+                            // same substitution is applied to every column below. A key missing from a
+                            // row makes the indexer return null, and ToString() then throws.
+                            model.CBANKCODE = item["CBANKCODE"].ToString() == "" ? "-" : item["CBANKCODE"].ToString();
+                            model.DDTOFTRAN = item["DDTOFTRAN"].ToString() == "" ? "-" : item["DDTOFTRAN"].ToString();
+                            model.CVOUCHER = item["CVOUCHER"].ToString() == "" ? "-" : item["CVOUCHER"].ToString();
+
+                            model.NDAMOUNT = item["NDAMOUNT"].ToString() == "" ? "-" : item["NDAMOUNT"].ToString();
+                            model.NCAMOUNT = item["NCAMOUNT"].ToString() == "" ? "-" : item["NCAMOUNT"].ToString();
+                            model.NRUNNINGBALANCE = item["NRUNNINGBALANCE"].ToString() == "" ? "-" : item["NRUNNINGBALANCE"].ToString();
+
+                            model.CDESCRIPT = item["CDESCRIPT"].ToString() == "" ? "-" : item["CDESCRIPT"].ToString();
+                            model.CEXCHANGE = item["CEXCHANGE"].ToString() == "" ? "-" : item["CEXCHANGE"].ToString();
+                            model.CCHEQUE = item["CCHEQUE"].ToString() == "" ? "-" : item["CCHEQUE"].ToString();
+                            // CBANKCODE is read again here with the same source and the same
+                            // substitution, so the value is unchanged.
+                            model.CBANKCODE = item["CBANKCODE"].ToString() == "" ? "-" : item["CBANKCODE"].ToString();
+
+
+                            FinStatementList.Add(model);
+                            // "OK" is set only inside the loop. An empty array therefore returns code
+                            // 1 with an empty message and an empty list.
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-
-                    // The list is replaced only on this path. On the -1 paths the callback
-                    // receives whatever this field already held, or null if this report has never
-                    // succeeded on this instance.
-                    FinStatementList = new ObservableCollection<BOFinStatementModel>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOFinStatementModel();
-                        // An empty field is shown as "-" so list cells never render blank. The
-                        // same substitution is applied to every column below. A key missing from a
-                        // row makes the indexer return null, and ToString() then throws.
-                        model.CBANKCODE = item["CBANKCODE"].ToString() == "" ? "-" : item["CBANKCODE"].ToString();
-                        model.DDTOFTRAN = item["DDTOFTRAN"].ToString() == "" ? "-" : item["DDTOFTRAN"].ToString();
-                        model.CVOUCHER = item["CVOUCHER"].ToString() == "" ? "-" : item["CVOUCHER"].ToString();
-
-                        model.NDAMOUNT = item["NDAMOUNT"].ToString() == "" ? "-" : item["NDAMOUNT"].ToString();
-                        model.NCAMOUNT = item["NCAMOUNT"].ToString() == "" ? "-" : item["NCAMOUNT"].ToString();
-                        model.NRUNNINGBALANCE = item["NRUNNINGBALANCE"].ToString() == "" ? "-" : item["NRUNNINGBALANCE"].ToString();
-
-                        model.CDESCRIPT = item["CDESCRIPT"].ToString() == "" ? "-" : item["CDESCRIPT"].ToString();
-                        model.CEXCHANGE = item["CEXCHANGE"].ToString() == "" ? "-" : item["CEXCHANGE"].ToString();
-                        model.CCHEQUE = item["CCHEQUE"].ToString() == "" ? "-" : item["CCHEQUE"].ToString();
-                        // CBANKCODE is read again here with the same source and the same
-                        // substitution, so the value is unchanged.
-                        model.CBANKCODE = item["CBANKCODE"].ToString() == "" ? "-" : item["CBANKCODE"].ToString();
-
-
-                        FinStatementList.Add(model);
-                        // "OK" is set only inside the loop. An empty array therefore returns code
-                        // 1 with an empty message and an empty list.
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -169,66 +169,66 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getTranstatementResponse"]["getTranstatementResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getTranstatementResponse"]["getTranstatementResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+
+                        GlobalTransactionList = new ObservableCollection<BOGlobalTransactionModel>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOGlobalTransactionModel();
+                            model.CBOOKTYPE = item["CBOOKTYPE"].ToString() == "" ? "-" : item["CBOOKTYPE"].ToString();
+                            model.CEXCHCODE = item["CEXCHCODE"].ToString() == "" ? "-" : item["CEXCHCODE"].ToString();
+                            model.COPERATION = item["COPERATION"].ToString() == "" ? "-" : item["COPERATION"].ToString();
+                        
+                            model.CPRODUCTDESCRIPTION = item["CPRODUCTDESCRIPTION"].ToString() == "" ? "-" : item["CPRODUCTDESCRIPTION"].ToString();
+                            model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
+                            model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
+                        
+                            model.DDTOFTRAN = item["DDTOFTRAN"].ToString() == "" ? "-" : item["DDTOFTRAN"].ToString();
+                            model.NAMOUNT = item["NAMOUNT"].ToString() == "" ? "-" : item["NAMOUNT"].ToString();
+                            model.NFINALRATE = item["NFINALRATE"].ToString() == "" ? "-" : item["NFINALRATE"].ToString();
+                        
+                            model.NMARKETRATE = item["NMARKETRATE"].ToString() == "" ? "-" : item["NMARKETRATE"].ToString();
+                            model.NQUANTITY = item["NQUANTITY"].ToString() == "" ? "-" : item["NQUANTITY"].ToString();
+                            model.NVALLAN = item["NVALLAN"].ToString() == "" ? "-" : item["NVALLAN"].ToString();
+                        
+                            model.STERMINAL = item["STERMINAL"].ToString() == "" ? "-" : item["STERMINAL"].ToString();
+                            // NQUANTITY is assigned a second time from the same key, so the value is
+                            // unchanged.
+                            model.NQUANTITY = item["NQUANTITY"].ToString() == "" ? "-" : item["NQUANTITY"].ToString();
+                            model.CORDERNUMBER = item["CORDERNUMBER"].ToString() == "" ? "-" : item["CORDERNUMBER"].ToString();
+                        
+                            model.CORDERTIME = item["CORDERTIME"].ToString() == "" ? "-" : item["CORDERTIME"].ToString();
+                            model.CTRADENUMBER = item["CTRADENUMBER"].ToString() == "" ? "-" : item["CTRADENUMBER"].ToString();
+                            model.CTRADETIME = item["CTRADETIME"].ToString() == "" ? "-" : item["CTRADETIME"].ToString();
+                        
+                            model.CCTCLTERMINALID = item["CCTCLTERMINALID"].ToString() == "" ? "-" : item["CCTCLTERMINALID"].ToString();
+
+                            GlobalTransactionList.Add(model);
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-
-                    GlobalTransactionList = new ObservableCollection<BOGlobalTransactionModel>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOGlobalTransactionModel();
-                        model.CBOOKTYPE = item["CBOOKTYPE"].ToString() == "" ? "-" : item["CBOOKTYPE"].ToString();
-                        model.CEXCHCODE = item["CEXCHCODE"].ToString() == "" ? "-" : item["CEXCHCODE"].ToString();
-                        model.COPERATION = item["COPERATION"].ToString() == "" ? "-" : item["COPERATION"].ToString();
-                        
-                        model.CPRODUCTDESCRIPTION = item["CPRODUCTDESCRIPTION"].ToString() == "" ? "-" : item["CPRODUCTDESCRIPTION"].ToString();
-                        model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
-                        model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
-                        
-                        model.DDTOFTRAN = item["DDTOFTRAN"].ToString() == "" ? "-" : item["DDTOFTRAN"].ToString();
-                        model.NAMOUNT = item["NAMOUNT"].ToString() == "" ? "-" : item["NAMOUNT"].ToString();
-                        model.NFINALRATE = item["NFINALRATE"].ToString() == "" ? "-" : item["NFINALRATE"].ToString();
-                        
-                        model.NMARKETRATE = item["NMARKETRATE"].ToString() == "" ? "-" : item["NMARKETRATE"].ToString();
-                        model.NQUANTITY = item["NQUANTITY"].ToString() == "" ? "-" : item["NQUANTITY"].ToString();
-                        model.NVALLAN = item["NVALLAN"].ToString() == "" ? "-" : item["NVALLAN"].ToString();
-                        
-                        model.STERMINAL = item["STERMINAL"].ToString() == "" ? "-" : item["STERMINAL"].ToString();
-                        // NQUANTITY is assigned a second time from the same key, so the value is
-                        // unchanged.
-                        model.NQUANTITY = item["NQUANTITY"].ToString() == "" ? "-" : item["NQUANTITY"].ToString();
-                        model.CORDERNUMBER = item["CORDERNUMBER"].ToString() == "" ? "-" : item["CORDERNUMBER"].ToString();
-                        
-                        model.CORDERTIME = item["CORDERTIME"].ToString() == "" ? "-" : item["CORDERTIME"].ToString();
-                        model.CTRADENUMBER = item["CTRADENUMBER"].ToString() == "" ? "-" : item["CTRADENUMBER"].ToString();
-                        model.CTRADETIME = item["CTRADETIME"].ToString() == "" ? "-" : item["CTRADETIME"].ToString();
-                        
-                        model.CCTCLTERMINALID = item["CCTCLTERMINALID"].ToString() == "" ? "-" : item["CCTCLTERMINALID"].ToString();
-
-                        GlobalTransactionList.Add(model);
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -273,56 +273,56 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getCapitalgainstmtResponse"]["getCapitalgainstmtResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getCapitalgainstmtResponse"]["getCapitalgainstmtResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+
+                        CapitalGainList = new ObservableCollection<BOCapitalGainModel>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOCapitalGainModel();
+                            model.NBUYNETRATE = item["NBUYNETRATE"].ToString() == "" ? "-" : item["NBUYNETRATE"].ToString();
+                            model.NSTOCKQUANTITY = item["NSTOCKQUANTITY"].ToString() == "" ? "-" : item["NSTOCKQUANTITY"].ToString();
+                            model.NSELLQUANTITY = item["NSELLQUANTITY"].ToString() == "" ? "-" : item["NSELLQUANTITY"].ToString();
+
+                            model.NSHORTPRLO = item["NSHORTPRLO"].ToString() == "" ? "-" : item["NSHORTPRLO"].ToString();
+                            model.NSELLNETRATE = item["NSELLNETRATE"].ToString() == "" ? "-" : item["NSELLNETRATE"].ToString();
+                            model.NSALESAMT = item["NSALESAMT"].ToString() == "" ? "-" : item["NSALESAMT"].ToString();
+
+                            model.NLONGPRLO = item["NLONGPRLO"].ToString() == "" ? "-" : item["NLONGPRLO"].ToString();
+                            model.NBUYQUANTITY = item["NBUYQUANTITY"].ToString() == "" ? "-" : item["NBUYQUANTITY"].ToString();
+                            model.NBOUGHTAMT = item["NBOUGHTAMT"].ToString() == "" ? "-" : item["NBOUGHTAMT"].ToString();
+
+                            model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
+                            model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
+                            model.DBUYDATE = item["DBUYDATE"].ToString() == "" ? "-" :
+                                Utility.FormatDateTime(item["DBUYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                            model.DSELLDATE = item["DSELLDATE"].ToString() == "" ? "-" :
+                                Utility.FormatDateTime(item["DSELLDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                            CapitalGainList.Add(model);
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-
-                    CapitalGainList = new ObservableCollection<BOCapitalGainModel>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOCapitalGainModel();
-                        model.NBUYNETRATE = item["NBUYNETRATE"].ToString() == "" ? "-" : item["NBUYNETRATE"].ToString();
-                        model.NSTOCKQUANTITY = item["NSTOCKQUANTITY"].ToString() == "" ? "-" : item["NSTOCKQUANTITY"].ToString();
-                        model.NSELLQUANTITY = item["NSELLQUANTITY"].ToString() == "" ? "-" : item["NSELLQUANTITY"].ToString();
-
-                        model.NSHORTPRLO = item["NSHORTPRLO"].ToString() == "" ? "-" : item["NSHORTPRLO"].ToString();
-                        model.NSELLNETRATE = item["NSELLNETRATE"].ToString() == "" ? "-" : item["NSELLNETRATE"].ToString();
-                        model.NSALESAMT = item["NSALESAMT"].ToString() == "" ? "-" : item["NSALESAMT"].ToString();
-
-                        model.NLONGPRLO = item["NLONGPRLO"].ToString() == "" ? "-" : item["NLONGPRLO"].ToString();
-                        model.NBUYQUANTITY = item["NBUYQUANTITY"].ToString() == "" ? "-" : item["NBUYQUANTITY"].ToString();
-                        model.NBOUGHTAMT = item["NBOUGHTAMT"].ToString() == "" ? "-" : item["NBOUGHTAMT"].ToString();
-
-                        model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
-                        model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
-                        model.DBUYDATE = item["DBUYDATE"].ToString() == "" ? "-" :
-                            Utility.FormatDateTime(item["DBUYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                        model.DSELLDATE = item["DSELLDATE"].ToString() == "" ? "-" :
-                            Utility.FormatDateTime(item["DSELLDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                        CapitalGainList.Add(model);
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -365,64 +365,64 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getGlobalDeriExpResponse"]["getGlobalDeriExpResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getGlobalDeriExpResponse"]["getGlobalDeriExpResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                // With fewer than two parts, the code is set to -1 here, as in the other parsers.
-                if (ztxt.GetCount() < 2)
+                    // With fewer than two parts, the code is set to -1 here, as in the other parsers.
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+                    
+                        GlobalDeliveryList = new ObservableCollection<BOGlobalDeliveryModel>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOGlobalDeliveryModel();
+                            model.NMARKET = item["NMARKET"].ToString() == "" ? "-" : item["NMARKET"].ToString();
+                            model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
+                            model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
+
+                            // Only the expiry date is reformatted; the numeric columns stay as raw
+                            // text.
+                            model.DEXPIRYDATE = item["DEXPIRYDATE"].ToString() == "" ? "-" :
+                                Utility.FormatDateTime(item["DEXPIRYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                            model.NMARKVALUE = item["NMARKVALUE"].ToString() == "" ? "-" : item["NMARKVALUE"].ToString();
+                            model.NNETAVERAGE = item["NNETAVERAGE"].ToString() == "" ? "-" : item["NNETAVERAGE"].ToString();
+
+                            model.NNETQTY = item["NNETQTY"].ToString() == "" ? "-" : item["NNETQTY"].ToString();
+                            model.NNETVALUE = item["NNETVALUE"].ToString() == "" ? "-" : item["NNETVALUE"].ToString();
+                            model.NPURCHAVG = item["NPURCHAVG"].ToString() == "" ? "-" : item["NPURCHAVG"].ToString();
+
+                            model.NPURCHQTY = item["NPURCHQTY"].ToString() == "" ? "-" : item["NPURCHQTY"].ToString();
+                            model.NPURCHVALUE = item["NPURCHVALUE"].ToString() == "" ? "-" : item["NPURCHVALUE"].ToString();
+                            model.NSALESAVG = item["NSALESAVG"].ToString() == "" ? "-" : item["NSALESAVG"].ToString();
+
+                            model.NSALESQTY = item["NSALESQTY"].ToString() == "" ? "-" : item["NSALESQTY"].ToString();
+                            model.NSALESVALUE = item["NSALESVALUE"].ToString() == "" ? "-" : item["NSALESVALUE"].ToString();
+                            model.NSTRIKEPRICE = item["NSTRIKEPRICE"].ToString() == "" ? "-" : item["NSTRIKEPRICE"].ToString();
+
+                            model.NPROLOSS = item["NPROLOSS"].ToString() == "" ? "-" : item["NPROLOSS"].ToString();
+
+                            GlobalDeliveryList.Add(model);
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-                    
-                    GlobalDeliveryList = new ObservableCollection<BOGlobalDeliveryModel>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOGlobalDeliveryModel();
-                        model.NMARKET = item["NMARKET"].ToString() == "" ? "-" : item["NMARKET"].ToString();
-                        model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
-                        model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
-
-                        // Only the expiry date is reformatted; the numeric columns stay as raw
-                        // text.
-                        model.DEXPIRYDATE = item["DEXPIRYDATE"].ToString() == "" ? "-" :
-                            Utility.FormatDateTime(item["DEXPIRYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                        model.NMARKVALUE = item["NMARKVALUE"].ToString() == "" ? "-" : item["NMARKVALUE"].ToString();
-                        model.NNETAVERAGE = item["NNETAVERAGE"].ToString() == "" ? "-" : item["NNETAVERAGE"].ToString();
-
-                        model.NNETQTY = item["NNETQTY"].ToString() == "" ? "-" : item["NNETQTY"].ToString();
-                        model.NNETVALUE = item["NNETVALUE"].ToString() == "" ? "-" : item["NNETVALUE"].ToString();
-                        model.NPURCHAVG = item["NPURCHAVG"].ToString() == "" ? "-" : item["NPURCHAVG"].ToString();
-
-                        model.NPURCHQTY = item["NPURCHQTY"].ToString() == "" ? "-" : item["NPURCHQTY"].ToString();
-                        model.NPURCHVALUE = item["NPURCHVALUE"].ToString() == "" ? "-" : item["NPURCHVALUE"].ToString();
-                        model.NSALESAVG = item["NSALESAVG"].ToString() == "" ? "-" : item["NSALESAVG"].ToString();
-
-                        model.NSALESQTY = item["NSALESQTY"].ToString() == "" ? "-" : item["NSALESQTY"].ToString();
-                        model.NSALESVALUE = item["NSALESVALUE"].ToString() == "" ? "-" : item["NSALESVALUE"].ToString();
-                        model.NSTRIKEPRICE = item["NSTRIKEPRICE"].ToString() == "" ? "-" : item["NSTRIKEPRICE"].ToString();
-
-                        model.NPROLOSS = item["NPROLOSS"].ToString() == "" ? "-" : item["NPROLOSS"].ToString();
-
-                        GlobalDeliveryList.Add(model);
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -467,65 +467,65 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getDematDetailsResponse"]["getDematDetailsResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getDematDetailsResponse"]["getDematDetailsResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+                    
+                        DematDetailList = new ObservableCollection<BODematDetailModel>();
+                        foreach (var item in ytxt)
+                        {
+                            // Rows of other types are skipped, so the returned list may be empty even
+                            // when the server sent rows.
+                            if (item["NDEMATTYPE"].ToString().Equals(SelectedType))
+                            {
+                                var model = new BODematDetailModel();
+                                model.DTRANSFERDATE = item["DTRANSFERDATE"].ToString() == "" ? "-" :
+                                    Utility.FormatDateTime(item["DTRANSFERDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                                model.CBOOKTYPE = item["CBOOKTYPE"].ToString() == "" ? "-" : item["CBOOKTYPE"].ToString();
+                                model.CDPCODE = item["CDPCODE"].ToString() == "" ? "-" : item["CDPCODE"].ToString();
+
+                                model.CDPID = item["CDPID"].ToString() == "" ? "-" : item["CDPID"].ToString();
+                                model.CEXCHCODE = item["CEXCHCODE"].ToString() == "" ? "-" : item["CEXCHCODE"].ToString();
+                                model.CISINCODE = item["CISINCODE"].ToString() == "" ? "-" : item["CISINCODE"].ToString();
+
+                                model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
+                                model.NRECQTY = item["NRECQTY"].ToString() == "" ? "-" : item["NRECQTY"].ToString();
+                                model.NSETTLEMENTNUMBER = item["NSETTLEMENTNUMBER"].ToString() == "" ? "-" : item["NSETTLEMENTNUMBER"].ToString();
+
+                                model.CTRANSFERFLAG = item["CTRANSFERFLAG"].ToString() == "" ? "-" : item["CTRANSFERFLAG"].ToString();
+                                model.CGIVDEPOSITORY = item["CGIVDEPOSITORY"].ToString() == "" ? "-" : item["CGIVDEPOSITORY"].ToString();
+                                model.NGIVQTY = item["NGIVQTY"].ToString() == "" ? "-" : item["NGIVQTY"].ToString();
+
+                                model.NSERIAL = item["NSERIAL"].ToString() == "" ? "-" : item["NSERIAL"].ToString();
+                                model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
+
+                                DematDetailList.Add(model);
+                            }
+                            // "OK" is set for every row read, matched or not. A non-empty reply with
+                            // no matching rows therefore returns code 1, "OK" and an empty list.
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-                    
-                    DematDetailList = new ObservableCollection<BODematDetailModel>();
-                    foreach (var item in ytxt)
-                    {
-                        // Rows of other types are skipped, so the returned list may be empty even
-                        // when the server sent rows.
-                        if (item["NDEMATTYPE"].ToString().Equals(SelectedType))
-                        {
-                            var model = new BODematDetailModel();
-                            model.DTRANSFERDATE = item["DTRANSFERDATE"].ToString() == "" ? "-" :
-                                Utility.FormatDateTime(item["DTRANSFERDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                            model.CBOOKTYPE = item["CBOOKTYPE"].ToString() == "" ? "-" : item["CBOOKTYPE"].ToString();
-                            model.CDPCODE = item["CDPCODE"].ToString() == "" ? "-" : item["CDPCODE"].ToString();
-
-                            model.CDPID = item["CDPID"].ToString() == "" ? "-" : item["CDPID"].ToString();
-                            model.CEXCHCODE = item["CEXCHCODE"].ToString() == "" ? "-" : item["CEXCHCODE"].ToString();
-                            model.CISINCODE = item["CISINCODE"].ToString() == "" ? "-" : item["CISINCODE"].ToString();
-
-                            model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
-                            model.NRECQTY = item["NRECQTY"].ToString() == "" ? "-" : item["NRECQTY"].ToString();
-                            model.NSETTLEMENTNUMBER = item["NSETTLEMENTNUMBER"].ToString() == "" ? "-" : item["NSETTLEMENTNUMBER"].ToString();
-
-                            model.CTRANSFERFLAG = item["CTRANSFERFLAG"].ToString() == "" ? "-" : item["CTRANSFERFLAG"].ToString();
-                            model.CGIVDEPOSITORY = item["CGIVDEPOSITORY"].ToString() == "" ? "-" : item["CGIVDEPOSITORY"].ToString();
-                            model.NGIVQTY = item["NGIVQTY"].ToString() == "" ? "-" : item["NGIVQTY"].ToString();
-
-                            model.NSERIAL = item["NSERIAL"].ToString() == "" ? "-" : item["NSERIAL"].ToString();
-                            model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
-
-                            DematDetailList.Add(model);
-                        }
-                        // "OK" is set for every row read, matched or not. A non-empty reply with
-                        // no matching rows therefore returns code 1, "OK" and an empty list.
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -566,51 +566,51 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getGetBillDetailsResponse"]["getGetBillDetailsResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getGetBillDetailsResponse"]["getGetBillDetailsResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+                    
+                        YearBillList = new ObservableCollection<BOYearBillModel>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOYearBillModel();
+                            model.NCRQUANTITY = item["NCRQUANTITY"].ToString() == "" ? "-" : item["NCRQUANTITY"].ToString();
+                            model.NCRAMOUNT = item["NCRAMOUNT"].ToString() == "" ? "-" : item["NCRAMOUNT"].ToString();
+                            model.NCRRATE = item["NCRRATE"].ToString() == "" ? "-" : item["NCRRATE"].ToString();
+                            model.DCREDITDATE = item["DCREDITDATE"].ToString() == "" ? "-" :
+                                Utility.FormatDateTime(item["DCREDITDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                            model.CEXCHCODE = item["CEXCHCODE"].ToString() == "" ? "-" : item["CEXCHCODE"].ToString();
+                            model.CBOOKTYPE = item["CBOOKTYPE"].ToString() == "" ? "-" : item["CBOOKTYPE"].ToString();
+                            model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
+                            model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
+                            model.NDRQUANTITY = item["NDRQUANTITY"].ToString() == "" ? "-" : item["NDRQUANTITY"].ToString();
+                            model.NDRAMOUNT = item["NDRAMOUNT"].ToString() == "" ? "-" : item["NDRAMOUNT"].ToString();
+                            model.NSETTLEMENT = item["NSETTLEMENT"].ToString() == "" ? "-" : item["NSETTLEMENT"].ToString();
+
+                            YearBillList.Add(model);
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-                    
-                    YearBillList = new ObservableCollection<BOYearBillModel>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOYearBillModel();
-                        model.NCRQUANTITY = item["NCRQUANTITY"].ToString() == "" ? "-" : item["NCRQUANTITY"].ToString();
-                        model.NCRAMOUNT = item["NCRAMOUNT"].ToString() == "" ? "-" : item["NCRAMOUNT"].ToString();
-                        model.NCRRATE = item["NCRRATE"].ToString() == "" ? "-" : item["NCRRATE"].ToString();
-                        model.DCREDITDATE = item["DCREDITDATE"].ToString() == "" ? "-" :
-                            Utility.FormatDateTime(item["DCREDITDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                        model.CEXCHCODE = item["CEXCHCODE"].ToString() == "" ? "-" : item["CEXCHCODE"].ToString();
-                        model.CBOOKTYPE = item["CBOOKTYPE"].ToString() == "" ? "-" : item["CBOOKTYPE"].ToString();
-                        model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
-                        model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
-                        model.NDRQUANTITY = item["NDRQUANTITY"].ToString() == "" ? "-" : item["NDRQUANTITY"].ToString();
-                        model.NDRAMOUNT = item["NDRAMOUNT"].ToString() == "" ? "-" : item["NDRAMOUNT"].ToString();
-                        model.NSETTLEMENT = item["NSETTLEMENT"].ToString() == "" ? "-" : item["NSETTLEMENT"].ToString();
-
-                        YearBillList.Add(model);
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -649,44 +649,44 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getForm10DbResponse"]["getForm10DbResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getForm10DbResponse"]["getForm10DbResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+                        Form10List = new ObservableCollection<BOForm10Model>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOForm10Model();
+                            // An empty link becomes "-" here; the check below reads the raw link, so
+                            // rows with an empty link are left out.
+                            model.pdf_lik = item["pdf_lik"].ToString() == "" ? "-" : item["pdf_lik"].ToString();
+
+                            if (!item["pdf_lik"].ToString().Equals(""))
+                            {
+                                Form10List.Add(model);
+                            }
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-                    Form10List = new ObservableCollection<BOForm10Model>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOForm10Model();
-                        // An empty link becomes "-" here; the check below reads the raw link, so
-                        // rows with an empty link are left out.
-                        model.pdf_lik = item["pdf_lik"].ToString() == "" ? "-" : item["pdf_lik"].ToString();
-
-                        if (!item["pdf_lik"].ToString().Equals(""))
-                        {
-                            Form10List.Add(model);
-                        }
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -726,54 +726,54 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getDigitalcontractnoteResponse"]["getDigitalcontractnoteResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getDigitalcontractnoteResponse"]["getDigitalcontractnoteResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        // Each comma-separated entry is one note. A trailing comma yields an empty
+                        // entry.
+                        var ytxt = ztxt[1].Split(',');
+
+                        DigitalContractList = new ObservableCollection<BODigiContractModel>();
+                        foreach (var item in ytxt)
+                        {
+                            // Only the part after the last backslash or NUL is kept as the file name.
+                            // For example, "X\\Notes\\CN01.pdf" yields "CN01.pdf", and "CN01.pdf\0"
+                            // yields "".
+                            var url = item.Split('\\', '\0');
+                            var model = new BODigiContractModel();
+                            // Split never returns null or an empty array, so the "-" branch is not
+                            // reached, and the last part is always used.
+                            model.pdfLink = url?.Length > 0 ? url[url.Length - 1] : "-";
+
+                            // An entry that ends in a separator, or an empty entry, gives "" and is
+                            // left out of the list.
+                            if (!model.pdfLink.Equals(""))
+                            {
+                                DigitalContractList.Add(model);
+                            }
+
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    // Each comma-separated entry is one note. A trailing comma yields an empty
-                    // entry.
-                    var ytxt = ztxt[1].Split(',');
-
-                    DigitalContractList = new ObservableCollection<BODigiContractModel>();
-                    foreach (var item in ytxt)
-                    {
-                        // Only the part after the last backslash or NUL is kept as the file name.
-                        // For example, "X\\Notes\\CN01.pdf" yields "CN01.pdf", and "CN01.pdf\0"
-                        // yields "".
-                        var url = item.Split('\\', '\0');
-                        var model = new BODigiContractModel();
-                        // Split never returns null or an empty array, so the "-" branch is not
-                        // reached, and the last part is always used.
-                        model.pdfLink = url?.Length > 0 ? url[url.Length - 1] : "-";
-
-                        // An entry that ends in a separator, or an empty entry, gives "" and is
-                        // left out of the list.
-                        if (!model.pdfLink.Equals(""))
-                        {
-                            DigitalContractList.Add(model);
-                        }
-
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
@@ -817,67 +817,67 @@ namespace DalvoVio
             int code = -1;
             try
             {
-            code = Convert.ToInt32(xtxt["status"].ToString());
+                code = Convert.ToInt32(xtxt["status"].ToString());
 
-            if (code == 1)
-            {
-                var xdata = xtxt["data"];
-                var xdatatxt = JObject.Parse((string)xdata);
-                var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getProfitandlossResponse"]["getProfitandlossResult"].ToString();
-                var ztxt = ytxt1.Split('~');
+                if (code == 1)
+                {
+                    var xdata = xtxt["data"];
+                    var xdatatxt = JObject.Parse((string)xdata);
+                    var ytxt1 = xdatatxt["s:Envelope"]["s:Body"]["getProfitandlossResponse"]["getProfitandlossResult"].ToString();
+                    var ztxt = ytxt1.Split('~');
 
-                if (ztxt.GetCount() < 2)
+                    if (ztxt.GetCount() < 2)
+                    {
+                        code = -1;
+                        message = "NOT OK";
+                    }
+                    else
+                    {
+                        var ytxt = JArray.Parse(ztxt[1]);
+                    
+                        ProfitAndLossList = new ObservableCollection<BOProfitLossModel>();
+                        foreach (var item in ytxt)
+                        {
+                            var model = new BOProfitLossModel();
+                            model.NSALESAMT = item["NSALESAMT"].ToString() == "" ? "-" : item["NSALESAMT"].ToString();
+                            model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
+                            model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
+                            model.DBUYDATE = item["DBUYDATE"].ToString() == "" ? "-" :
+                                Utility.FormatDateTime(item["DBUYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                            model.NBOUGHTAMT = item["NBOUGHTAMT"].ToString() == "" ? "-" : item["NBOUGHTAMT"].ToString();
+                            model.NBUYNETRATE = item["NBUYNETRATE"].ToString() == "" ? "-" : item["NBUYNETRATE"].ToString();
+                            model.NBUYQUANTITY = item["NBUYQUANTITY"].ToString() == "" ? "-" : item["NBUYQUANTITY"].ToString();
+                            model.NSELLNETRATE = item["NSELLNETRATE"].ToString() == "" ? "-" : item["NSELLNETRATE"].ToString();
+                            model.NSELLQUANTITY = item["NSELLQUANTITY"].ToString() == "" ? "-" : item["NSELLQUANTITY"].ToString();
+                            model.NSTOCKQUANTITY = item["NSTOCKQUANTITY"].ToString() == "" ? "-" : item["NSTOCKQUANTITY"].ToString();
+                            model.NPROFITLOSS = item["NPROFITLOSS"].ToString() == "" ? "-" : item["NPROFITLOSS"].ToString();
+                            model.COPTIONTYPE = "-";
+                            model.NSTRIKEPRICE = "-";
+                            model.DEXPIRYDATE = "-";
+                            // These three keys must exist in every row when the report type is 1, or
+                            // ToString() on the missing key throws.
+                            if (Utility.ParseInt(reporttype) == 1)
+                            {
+                                model.COPTIONTYPE = item["COPTIONTYPE"].ToString() == "" ? "-" : item["COPTIONTYPE"].ToString();
+                                model.NSTRIKEPRICE = item["NSTRIKEPRICE"].ToString() == "" ? "-" : item["NSTRIKEPRICE"].ToString();
+                                model.DEXPIRYDATE = item["DEXPIRYDATE"].ToString() == "" ? "-" :
+                                    Utility.FormatDateTime(item["DEXPIRYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+                            }
+                            // DSELLDATE is read for every report type, after the option block.
+                            model.DSELLDATE = item["DSELLDATE"].ToString() == "" ? "-" :
+                                Utility.FormatDateTime(item["DSELLDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
+
+                            ProfitAndLossList.Add(model);
+
+                            message = "OK";
+                        }
+                    }
+                }
+                else
                 {
                     code = -1;
                     message = "NOT OK";
                 }
-                else
-                {
-                    var ytxt = JArray.Parse(ztxt[1]);
-                    
-                    ProfitAndLossList = new ObservableCollection<BOProfitLossModel>();
-                    foreach (var item in ytxt)
-                    {
-                        var model = new BOProfitLossModel();
-                        model.NSALESAMT = item["NSALESAMT"].ToString() == "" ? "-" : item["NSALESAMT"].ToString();
-                        model.CSCRIPCODE = item["CSCRIPCODE"].ToString() == "" ? "-" : item["CSCRIPCODE"].ToString();
-                        model.CSCRIPNAME = item["CSCRIPNAME"].ToString() == "" ? "-" : item["CSCRIPNAME"].ToString();
-                        model.DBUYDATE = item["DBUYDATE"].ToString() == "" ? "-" :
-                            Utility.FormatDateTime(item["DBUYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                        model.NBOUGHTAMT = item["NBOUGHTAMT"].ToString() == "" ? "-" : item["NBOUGHTAMT"].ToString();
-                        model.NBUYNETRATE = item["NBUYNETRATE"].ToString() == "" ? "-" : item["NBUYNETRATE"].ToString();
-                        model.NBUYQUANTITY = item["NBUYQUANTITY"].ToString() == "" ? "-" : item["NBUYQUANTITY"].ToString();
-                        model.NSELLNETRATE = item["NSELLNETRATE"].ToString() == "" ? "-" : item["NSELLNETRATE"].ToString();
-                        model.NSELLQUANTITY = item["NSELLQUANTITY"].ToString() == "" ? "-" : item["NSELLQUANTITY"].ToString();
-                        model.NSTOCKQUANTITY = item["NSTOCKQUANTITY"].ToString() == "" ? "-" : item["NSTOCKQUANTITY"].ToString();
-                        model.NPROFITLOSS = item["NPROFITLOSS"].ToString() == "" ? "-" : item["NPROFITLOSS"].ToString();
-                        model.COPTIONTYPE = "-";
-                        model.NSTRIKEPRICE = "-";
-                        model.DEXPIRYDATE = "-";
-                        // These three keys must exist in every row when the report type is 1, or
-                        // ToString() on the missing key throws.
-                        if (Utility.ParseInt(reporttype) == 1)
-                        {
-                            model.COPTIONTYPE = item["COPTIONTYPE"].ToString() == "" ? "-" : item["COPTIONTYPE"].ToString();
-                            model.NSTRIKEPRICE = item["NSTRIKEPRICE"].ToString() == "" ? "-" : item["NSTRIKEPRICE"].ToString();
-                            model.DEXPIRYDATE = item["DEXPIRYDATE"].ToString() == "" ? "-" :
-                                Utility.FormatDateTime(item["DEXPIRYDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-                        }
-                        // DSELLDATE is read for every report type, after the option block.
-                        model.DSELLDATE = item["DSELLDATE"].ToString() == "" ? "-" :
-                            Utility.FormatDateTime(item["DSELLDATE"].ToString(), Utility.DateType.BACKOFFICEDATE);
-
-                        ProfitAndLossList.Add(model);
-
-                        message = "OK";
-                    }
-                }
-            }
-            else
-            {
-                code = -1;
-                message = "NOT OK";
-            }
             }
             catch (Exception)
             {
