@@ -406,17 +406,7 @@ namespace ProTrade
             TCFirmfilter = tcFirmfilter;
             TNIncludemargin = tnIncludemargin;
             TNEconfirmation = tnEconfirmation;
-            // Calls back into FinStatementResponse rather than GetFinStatementResponse.
-            backOfficeService.GetFinStatement(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcFirmfilter, tnIncludemargin, tnEconfirmation, FinStatementResponse);
-        }
-
-        //Portfolio Response
-        void FinStatementResponse(int code, string message, ObservableCollection<BOFinStatementModel> FinStatementCollection)
-        {
-            HideActivityIndicator();
-            // Builds the view from this instance's fields, which the retry call sets from its arguments.
-            BackOfficeDetailView backOfficeDetailView = new BackOfficeDetailView(code, FinStatementCollection, TCFinYear, TCClientcode, TCStartdate, TCEnddate, TCFirmfilter, TNIncludemargin, TNEconfirmation);
-            MainPage.ProTradeNavigation.OpenWidget(backOfficeDetailView, "Fin Statement");
+            backOfficeService.GetFinStatement(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcFirmfilter, tnIncludemargin, tnEconfirmation, GetFinStatementResponse);
         }
 
         //Bill Retry
@@ -434,15 +424,7 @@ namespace ProTrade
             TCExchange = tcExchange;
             TCBooktype = tcbookType;
             TCFirmfilter = tcFirmfilter;
-            backOfficeService.GetBillEntireYear(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcExchange, tcbookType, tcFirmfilter, BillDetailResponse);
-        }
-
-        //Bill Response
-        void BillDetailResponse(int code, string message, ObservableCollection<BOYearBillModel> BillDetailCollection)
-        {
-            HideActivityIndicator();
-            BillDetailView billDetailView = new BillDetailView(code, BillDetailCollection, TCFinYear, TCStartdate, TCEnddate, TCClientcode, TCExchange, TCBooktype, TCFirmfilter);
-            MainPage.ProTradeNavigation.OpenWidget(billDetailView, "Bill Entire Year");
+            backOfficeService.GetBillEntireYear(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcExchange, tcbookType, tcFirmfilter, GetBillDetailResponse);
         }
 
 
@@ -463,15 +445,7 @@ namespace ProTrade
             TCClientcode = tcClientcode;
             TCFirmfilter = tcFirmfilter;
             TCProduct = tcProduct;
-            backOfficeService.GetCapitalGainStatement(tcFinYear,tcStartdate,tcEnddate,tcMarketdate,tcExchange,tcBooktype,tcClientcode, tcFirmfilter, tcProduct, CapitalGainResponse);
-        }
-
-        //Capital Gain Response
-        void CapitalGainResponse(int code, string message, ObservableCollection<BOCapitalGainModel> CapitalGainStatementCollection)
-        {
-            HideActivityIndicator();
-            CapitalGainDetailView capitalGainDetailView = new CapitalGainDetailView(code, CapitalGainStatementCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct);
-            MainPage.ProTradeNavigation.OpenWidget(capitalGainDetailView, "Capital Gain Statement");
+            backOfficeService.GetCapitalGainStatement(tcFinYear,tcStartdate,tcEnddate,tcMarketdate,tcExchange,tcBooktype,tcClientcode, tcFirmfilter, tcProduct, GetCapitalGainResponse);
         }
 
         //Transation Statement Retry
@@ -490,15 +464,7 @@ namespace ProTrade
             TCClientcode = tcClientcode;
             TCFirmfilter = tcFirmfilter;
             TCProduct = tcProduct;
-            backOfficeService.GetGlobalTransaction(tcFinYear, tcStartdate, tcEnddate, tcExchange, tcBooktype, tcClientcode, tcFirmfilter, tcProduct, TransactionStatementDetailResponse);
-        }
-
-        //Transation Statement Response
-        void TransactionStatementDetailResponse(int code, string message, ObservableCollection<BOGlobalTransactionModel> TransactionStatementCollection)
-        {
-            HideActivityIndicator();
-            TransactionStatementDetailView Tdetailview = new TransactionStatementDetailView(code, TransactionStatementCollection, TCFinYear, TCStartdate, TCEnddate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct);
-            MainPage.ProTradeNavigation.OpenWidget(Tdetailview, "Global Transaction");
+            backOfficeService.GetGlobalTransaction(tcFinYear, tcStartdate, tcEnddate, tcExchange, tcBooktype, tcClientcode, tcFirmfilter, tcProduct, GetTransactionStatementDetailResponse);
         }
 
 
@@ -519,15 +485,7 @@ namespace ProTrade
             this.TCClientcode = TCClientcode;
             this.TCFirmfilter = TCFirmfilter;
             this.TCProduct = TCProduct;
-            backOfficeService.GetGlobalDeliveryExpiryExpired(TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct, GlobalDerivativeExpiryResponse);
-        }
-
-        //Global Derivative Response
-        void GlobalDerivativeExpiryResponse(int code, string message, ObservableCollection<BOGlobalDeliveryModel> GlobalDeliveryCollection)
-        {
-            HideActivityIndicator();
-            GlobalDerivativeExpiryDetailView Gdetailview = new GlobalDerivativeExpiryDetailView(code, GlobalDeliveryCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct);
-            MainPage.ProTradeNavigation.OpenWidget(Gdetailview, "Global Delivery Expiry Expired");
+            backOfficeService.GetGlobalDeliveryExpiryExpired(TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct, GetGlobalDerivativeExpiryResponse);
         }
 
         //Profit & Loss Retry
@@ -548,15 +506,7 @@ namespace ProTrade
             TCFirmfilter = tcFirmfilter;
             TCProduct = tcProduct;
             Reporttype = reporttype;
-            backOfficeService.GetProfitAndLoss(tcFinYear,tcStartdate,tcEnddate,tcMarketdate,tcExchange,tcBooktype,tcClientcode, tcFirmfilter, tcProduct, reporttype, ProfitAndLossResponse);
-        }
-
-        //Profit & Loss Response
-        void ProfitAndLossResponse(int code, string message, ObservableCollection<BOProfitLossModel> ProfitLossCollection)
-        {
-            HideActivityIndicator();
-            ProfitAndLossDetailView  Pdetailview = new ProfitAndLossDetailView(code, ProfitLossCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCBooktype, TCClientcode, TCFirmfilter, TCProduct, Reporttype);
-            MainPage.ProTradeNavigation.OpenWidget(Pdetailview, "Profit & Loss");
+            backOfficeService.GetProfitAndLoss(tcFinYear,tcStartdate,tcEnddate,tcMarketdate,tcExchange,tcBooktype,tcClientcode, tcFirmfilter, tcProduct, reporttype, GetProfitAndLossResponse);
         }
 
         //Demat Detail
@@ -576,15 +526,7 @@ namespace ProTrade
             TCClientcode = tcClientcode;
             TCProduct = tcProduct;
             TCFirmfilter = tcFirmfilter;
-            backOfficeService.GetDematDetails(tcFinYear, tcStartdate, tcEnddate, tcMarketdate, tctype, tcExchange, tcClientcode, tcProduct, tcFirmfilter, DematDetailResponse);
-        }
-
-        //Demat Detail 
-        void DematDetailResponse(int code, string message, ObservableCollection<BODematDetailModel> DematDetailCollection)
-        {
-            HideActivityIndicator();
-            DematDetailView DDetailview = new DematDetailView(code, DematDetailCollection, TCFinYear, TCStartdate, TCEnddate, TCMarketdate, TCExchange, TCClientcode, TCProduct, TCFirmfilter);
-            MainPage.ProTradeNavigation.OpenWidget(DDetailview, "Demat Details");
+            backOfficeService.GetDematDetails(tcFinYear, tcStartdate, tcEnddate, tcMarketdate, tctype, tcExchange, tcClientcode, tcProduct, tcFirmfilter, GetDematDetailResponse);
         }
 
         //Form 10DB
