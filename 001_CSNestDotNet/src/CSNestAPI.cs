@@ -448,7 +448,7 @@ namespace CSNestDotNet
 					if (sExchSeg != "") { oOMNM.OMaddData(63001, sExchSeg); }
 					if (sAppNum != "") { oOMNM.OMaddData(64820, sAppNum); }
 					if (sFromDate != "") { oOMNM.OMaddData(49148, sFromDate); }
-					if (sToDate != "") { oOMNM.OMaddData(49148, sToDate); }
+					if (sToDate != "") { oOMNM.OMaddData(65091, sToDate); }
 
 					COmne.oInterDDEngine.addRq(oOMNM, oIpoOrderBookCB, oInfoMap);
 					CGeneral.PushLog("Request sent: " + sApiMethodName);
