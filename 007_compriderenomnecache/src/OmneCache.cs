@@ -211,7 +211,14 @@ PRI_oRetChanged.Clear();
     {
     oEntry = (CacheEntry)PRI_oChanged[i];
     PRI_oRetChanged.Add(oEntry.oCurData);
+    oEntry.oCurData = new OMNM();
+    for (int j = 0; j < PRI_aiKeys.Length; j++)
+        oEntry.oCurData.OMaddData(PRI_aiKeys[j], oEntry.asKeys[j]);
+    oEntry.lCurUpdates = 0;
+    oEntry.bChanged = false;
     }
+PRI_oChanged.Clear();
+PRI_lCurUpdates = 0;
 return PRI_oRetChanged;
 }
 

@@ -104,6 +104,12 @@ namespace Tests.Omne
             StringBuilder oDump = new StringBuilder();
             oCache.dump(oDump);
             Assert.Contains("Total keys : 2", oDump.ToString());
+
+            Assert.True(oCache.update(PRI_quote("22", "102")));
+            oChanged = oCache.getChanged();
+            Assert.Equal(1, oChanged.Count);
+            Assert.Equal("22|102", ((OMNM)oChanged[0]).OMgetDataString(10100, 0) + "|" + ((OMNM)oChanged[0]).OMgetDataString(6, 0));
+            Assert.Empty(oCache.getChanged());
         }
 
         private static OMNM PRI_quote(string sToken, string sLtp)
