@@ -57,7 +57,14 @@ namespace ProTrade
                     HandleSocketConnection(args.IsConnected);
                 }
             };
-            PerformAfterAgreement();
+            if (DependencyService.Get<IPlatformPreferences>().GetInstance().GetData(Keys.AgreementAccepted) == Keys.AgreementAccepted)
+            {
+                PerformAfterAgreement();
+            }
+            else
+            {
+                MainPage = new UserAgreementPage { agreementDelegate = this };
+            }
         }
         public void PreLoginPages()
         {

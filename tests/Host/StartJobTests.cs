@@ -48,9 +48,10 @@ namespace Tests.Host
         {
             using (var backend = new Tests.TradeServer.Backend())
             {
-                string output = RunHost(backend.Root, "type loginIDEntry TEST1\ntype passwordEntry Test@123\ntap LoginButton\nwait OTPSignInPage\nquit\n");
+                string output = RunHost(backend.Root, "tap AcceptButton\ntype loginIDEntry TEST1\ntype passwordEntry Test@123\ntap LoginButton\nwait OTPSignInPage\nquit\n");
 
-                Assert.StartsWith("== LoginPage", output);
+                Assert.StartsWith("== UserAgreementPage", output);
+                Assert.Contains("> tap AcceptButton\n== LoginPage", output);
                 int typed = output.IndexOf("> tap LoginButton");
                 Assert.True(typed > 0, output);
                 Assert.Contains("== OTPSignInPage", output.Substring(typed));

@@ -27,7 +27,8 @@ namespace Tests.ProTrade
         {
             this.idiom = idiom;
             Open();
-            Start("== LoginPage");
+            Start("== UserAgreementPage");
+            Do("tap AcceptButton", "== LoginPage");
         }
 
         // The stand-in over a state file beside the preferences, as the start command runs it; started and stopped off the
