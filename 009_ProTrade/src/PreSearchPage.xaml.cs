@@ -202,6 +202,7 @@ namespace ProTrade
                             break;
                         }
                     }
+              }
 
               if (!isInWatchList)
               {
@@ -244,8 +245,6 @@ namespace ProTrade
                 {
                      Utility.MakeToast(L10n.Localize("ALREADY_IN_WATCHLIST", ""));
                 }
-
-            }
 
             // The screen closes after every selection, including when nothing is added or the
             // model is null.
