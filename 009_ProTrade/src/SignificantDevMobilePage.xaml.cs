@@ -46,9 +46,9 @@ namespace ProTrade
             // Disabled until the list calls EnableCheckBoxes, so no second filter change starts
             // while a fetch is pending.
             checkBoxView.IsEnabled = false;
-            Style labelStyle = (Style)Xamarin.Forms.Application.Current.Resources["DateLabelStyle"];
-            // This adds a setter to the app-wide style object, so every control using that style
-            // gets this text colour too, and each new page adds one more.
+            // This style is based on the application-wide DateLabelStyle, so adding a setter here
+            // affects only the labels on this page.
+            Style labelStyle = new Style(typeof(Label)) { BasedOn = (Style)Xamarin.Forms.Application.Current.Resources["DateLabelStyle"] };
             labelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = (Color)Xamarin.Forms.Application.Current.Resources["SegDevCheckBoxLabelColor"] });
             highCheckBoxView.checkBoxClicked = this;
             highCheckBoxView.CheckBoxLabelText = "High";
