@@ -147,6 +147,7 @@ namespace ProTrade
             listView.isLow = isLow;
             listView.isMedium = isMedium;
             listView.fetchData(true);
+            listView.getData();
         }
 
         public void checkBoxSelected(bool isChecked, CustomCheckBoxView customCheckBoxView)

@@ -132,6 +132,7 @@ namespace ProTrade
 
 
             masterView.fetchData(true);
+            masterView.getData();
             // The grid is shown and the loading view hidden right after the fetch starts, so the
             // loading notice is only visible until the first filter is applied.
             gridView.IsVisible = true;
