@@ -99,11 +99,11 @@ namespace ProTrade
                             }
                         }
                        
-                        // Initial view shows high significance only, matching a default where just
-                        // isHigh is set.
+                        // Only the significances whose flags are set are shown, as UpdateSigDevData
+                        // filters them.
                         foreach (var item in SigDevDataList)
                         {
-                            if(item.significance.Equals("1"))
+                            if((isHigh == 1 && item.significance.Equals("1")) || (isMedium == 1 && item.significance.Equals("2")) || (isLow == 1 && item.significance.Equals("3")))
                             {
                                 dataList.Add(item);
                             }
