@@ -211,6 +211,7 @@ namespace ProTrade
                             marketList.Add(model);
                         }
                     }
+                    responseCallback.Invoke(marketList, 1, "SUCCESS");
                 }
                 else
                 {
@@ -221,7 +222,6 @@ namespace ProTrade
             {
                 responseCallback.Invoke(marketList, -1, "Server error");
             }
-            responseCallback.Invoke(marketList, 1, "SUCCESS");
         }
         /// <summary>
         /// parameter is sent as the index name, and the type is always equity.
