@@ -8,14 +8,14 @@ namespace ProTrade
     public partial class GlobalDerivativeExpiryDetailView : WidgetView
     {
         /// <summary>
-        /// Each read returns a fresh instance, so two reads never share state and changes made
-        /// through one are not seen through the next.
+        /// The view model the page is bound to (made once if the view was built without one), so
+        /// every read shares the loaded data and state.
         /// </summary>
         internal GlobalDerivativeExpiryDetailViewModel ViewModel
         {
             get
             {
-                return new GlobalDerivativeExpiryDetailViewModel();
+                return globalDerivativeExpiryDetailViewModel ?? (globalDerivativeExpiryDetailViewModel = new GlobalDerivativeExpiryDetailViewModel());
             }
         }
 
