@@ -289,7 +289,7 @@ namespace ProTrade
             dict.Clear();
             Dictionary<string, object> param = new Dictionary<string, object>();
 
-            List < StockField > filterArray = stockSearchFieldsArray;
+            List < StockField > filterArray = new List<StockField>(stockSearchFieldsArray);
             if (hasMinMax)
             {
                 StockField stockSearchField = filterArray[0];
@@ -309,7 +309,7 @@ namespace ProTrade
             if (filterArray.Count > 0)
             {
                 int k = 0;
-                foreach (StockField searchField in stockSearchFieldsArray)
+                foreach (StockField searchField in filterArray)
                 {
                     foreach (CustomScannerDataModel temp in valueList)
                     {
@@ -611,6 +611,11 @@ namespace ProTrade
                         {
                             i--;
                             k--;
+                            if (stockSearchField.isMaxMinSelected == 1)
+                            {
+                                needMaxMin = true;
+                                hasMinMax = false;
+                            }
                             stockSearchFieldsArray.Remove(stockSearchField);
                             columsArray.Remove(stockSearchField.field_name);
                             initialStackLayout.Children.Remove(stackLayoutVertical);
