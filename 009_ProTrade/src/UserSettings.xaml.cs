@@ -410,11 +410,10 @@ namespace ProTrade
                     DPDetailLayout.Children.Add(line);
                     DPDetailLayout.Children.Add(detailGrid);
                 }
+                // The scroll view shows and the busy indicator goes once the rows above are added.
+                ScrollerView.IsVisible = true;
+                CustomActivityIndicatorManager.Hide(false);
             });
-            // This runs right after queuing the UI work, so the scroll view and the busy indicator
-            // change before the rows above have been added.
-            ScrollerView.IsVisible = true;
-            CustomActivityIndicatorManager.Hide(false);
         }
 
         /// <summary>
