@@ -40,8 +40,8 @@ namespace ProTrade
             {
                 SegmentValueChanged();
             };
-            // Setting the segment here raises SelectedSegmentChanged, which calls
-            // LoadOrderDetailData and adds HSTableView to the grid.
+            // The selection starts at 0, so this raises no SelectedSegmentChanged; HSTableView is
+            // added to the grid below, once it exists.
             segementControls.SelectedSegment = 0;
 
             //Setup Layout
