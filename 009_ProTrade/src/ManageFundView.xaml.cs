@@ -454,9 +454,10 @@ namespace ProTrade
         /// An amount is accepted only if it is non-blank and parses above 0. Inter-segment amounts
         /// are checked against MaxPayoutAmount and show their own toast. Withdrawal is checked
         /// against MaxPayoutAmount, and unlien against the number shown in AccountBlncLabel.
-        /// Transfer and lien are checked against the bank balance. For example, a withdrawal of
-        /// 6000 with a limit of 5000 shows ENTER_LESS_THAN_WITHDRAW_BALANCE, while 4000 goes on to
-        /// the maintenance check and then ProcessFund.
+        /// Transfer and lien, and withdrawal and unlien while the profile gave no bank details, are
+        /// checked against the bank balance, taken as 0 without those details. For example, a
+        /// withdrawal of 6000 with a limit of 5000 shows ENTER_LESS_THAN_WITHDRAW_BALANCE, while
+        /// 4000 goes on to the maintenance check and then ProcessFund.
         /// </summary>
         private void ProcessFundTransaction()
         {
@@ -485,7 +486,7 @@ namespace ProTrade
 
                     errorMessage = L10n.Localize("ENTER_LESS_THAN_WITHDRAW_BALANCE");
                 }
-                else if ((PageTitle.Equals("Fund Transfer") || PageTitle.Equals("Lien Amount") || BankInfo == null) && Utility.ParseDouble(enteredAmount) > BankInfo?.AvailableBalance)
+                else if ((PageTitle.Equals("Fund Transfer") || PageTitle.Equals("Lien Amount") || BankInfo == null) && Utility.ParseDouble(enteredAmount) > (BankInfo != null ? BankInfo.AvailableBalance : 0))
                 {
                     errorMessage = L10n.Localize("ENTER_LESS_THAN_BANK_BALANCE");
                 }
@@ -521,13 +522,13 @@ namespace ProTrade
             if (code == 1)
             {
                 AgainRequestFor = "";
-                // Marks the stored balance as out of date. FundBalanceResponse clears this flag
-                // once a new balance arrives.
-                ShouldGetAvailableBalance = true;
+                // Marks the stored balance, when there is one, as out of date. FundBalanceResponse
+                // clears this flag once a new balance arrives.
+                ShouldGetAvailableBalance = BankInfo != null;
                 String fromAndTo = SelectedFromSegmentType + "|" + SelectedToSegmentType + "|" + TransactionEntry.Text;
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    MainPage.ProTradeNavigation.OpenWidget(new FundTransactionSuccessPage(BankInfo, "FundSegment", message, fromAndTo), "Transaction Status");
+                    MainPage.ProTradeNavigation.OpenWidget(new FundTransactionSuccessPage(BankInfo ?? new BankInfoModel(), "FundSegment", message, fromAndTo), "Transaction Status");
                 });
             }
             else
