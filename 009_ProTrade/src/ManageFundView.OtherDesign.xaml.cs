@@ -118,10 +118,7 @@ namespace ProTrade
         {
             if (double.TryParse(e.NewTextValue, out double result))
             {
-                // Writing Text raises TextChanged again. The formatted text parses back to the
-                // same number, so the second pass writes identical text and the loop stops.
-                // Example: typing "1234" becomes "1,234.00".
-                TransactionEntry.Text = result.ToString("0,0.00");
+                // The text is kept as typed, so each further digit adds to the amount.
                 // Submit is shown only for a positive parsed amount.
                 if (result <= 0)
                     SubmitButton.IsVisible = false;
@@ -131,8 +128,8 @@ namespace ProTrade
             else
             {
                 // Text that does not parse is dropped by restoring the previous value, or an empty
-                // string when there was none, and Submit is hidden.
-                var text = e.OldTextValue;
+                // string when there was none or the field was cleared, and Submit is hidden.
+                var text = string.IsNullOrEmpty(e.NewTextValue) ? "" : e.OldTextValue;
                 if (string.IsNullOrEmpty(text)) text = "";
                 TransactionEntry.Text = text;               
                 SubmitButton.IsVisible = false;
@@ -203,8 +200,8 @@ namespace ProTrade
                 // alert.
                 string id = Preferences.Get("FundAmountMaxVal", "");
                 var numericEditBefore = double.Parse(id);
-                // double.Parse accepts thousands separators by default, so the "0,0.00" text from
-                // Handle_TextChanged parses. Example: "1,234.00" gives 1234.
+                // double.Parse accepts thousands separators by default, so text that
+                // Handle_TextChanged let through parses. Example: "1,234.00" gives 1234.
                 var numericEditAfter = double.Parse(TransactionEntry.Text);
 
                 // The maximum is checked before isContinue, so an amount over the limit always
