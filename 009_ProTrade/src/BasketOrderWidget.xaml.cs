@@ -94,6 +94,7 @@ namespace ProTrade
 
         public void GetAllScripsData()
         {
+            isAllScripsLoaded = true;
             foreach (var item in dataList)
             {
                 // Tokens that are already in dataMap are skipped. A retry therefore asks again
@@ -187,13 +188,15 @@ namespace ProTrade
                     }
                     viewModelList.Add(viewModel);
                     StockDetailLayout.Children.Add(basketOrderViewCell);
-                    // The final check runs only on the branch where the quote succeeded. If the
-                    // last reply to arrive is a failure, LoadScripData is not called from here.
-                    if (basketOrderViewModel.RequestCount == 0)
-                        LoadScripData();
                 }
                 else
+                {
+                    // The failed token leaves dataMap, so a retry asks for its quote again.
                     isAllScripsLoaded = false;
+                    dataMap.Remove(sm.Token);
+                }
+                if (basketOrderViewModel.RequestCount == 0)
+                    LoadScripData();
             });
         }
 

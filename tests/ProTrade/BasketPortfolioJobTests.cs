@@ -60,7 +60,7 @@ namespace Tests.ProTrade
         }
 
         [Fact]
-        public void PortfolioListsABoughtBasketAtCostAndMarketAndItsDetailEachStock()
+        public void PortfolioListsABoughtBasketAtCostAndMarketAndItsDetailEachStockAndItsSaleOffersToRetryAFailedQuote()
         {
             using (var app = new AppRun("desktop"))
             {
@@ -76,6 +76,20 @@ namespace Tests.ProTrade
                 string detail = JobSteps.Waits(app, stocks[1].S.Name);
                 Assert.Contains(stocks[0].S.Name + " | ", detail);
                 Assert.Contains(" | Quantity | 3 | Purchase / Current | 12,000.00 | / | " + (3 * stocks[0].S.Ltp).ToString("N2") + " | SELL", detail);
+
+                // The first stock's quotes fail from here on, as for a scrip the server does not know.
+                lock (app.Backend.Store.Sync)
+                {
+                    app.Backend.Store.Scrips.Remove(stocks[0].S);
+                }
+                JobSteps.Shows(app, "tap bottom_percent", "button BuyButton: SELL");
+                JobSteps.Shows(app, "tap BuyButton", "Unable to fetch scrip data.");
+                lock (app.Backend.Store.Sync)
+                {
+                    app.Backend.Store.Scrips.Add(stocks[0].S);
+                }
+                string order = JobSteps.Shows(app, "tap Try Again", "label stockNameLbl: " + stocks[0].S.Tsym + "\n");
+                Assert.Contains("label stockNameLbl: " + stocks[1].S.Tsym + "\n", order);
             }
         }
 
