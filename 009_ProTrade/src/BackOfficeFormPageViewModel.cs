@@ -537,14 +537,12 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
-            backOfficeService.GetForm10Db(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcFirmfilter, FormDBResponse);
-        }
-
-        //Form 10DB Response
-        void FormDBResponse(int code, string message, ObservableCollection<BOForm10Model> FormDBCollection)
-        {
-            HideActivityIndicator();
-            FormDBDetailView Fdetailview = new FormDBDetailView(FormDBCollection, TCFinYear, TCClientcode, TCStartdate, TCEnddate, TCFirmfilter);
+            TCFinYear = tcFinYear;
+            TCClientcode = tcClientcode;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            TCFirmfilter = tcFirmfilter;
+            backOfficeService.GetForm10Db(tcFinYear, tcClientcode, tcStartdate, tcEnddate, tcFirmfilter, GetFormDBResponse);
         }
 
         public void ContractNoteRetryClicked(string tcFinYear, string tcClientcode, string tcStartdate, string tcEnddate, string p_FirmNumber, int? Product, string tcExchange)
@@ -554,13 +552,14 @@ namespace ProTrade
             {
                 CustomActivityIndicatorManager.Show();
             });
-            backOfficeService.GetDigitalContract(tcFinYear, tcClientcode, tcStartdate, tcEnddate, p_FirmNumber, Product,tcExchange, ContractNoteResponse);
-        }
-
-        void ContractNoteResponse(int code, string message, ObservableCollection<BODigiContractModel> ContractNotCollection)
-        {
-            HideActivityIndicator();
-            ContractNoteDetailView cdetailview = new ContractNoteDetailView(ContractNotCollection, TCFinYear, TCClientcode, TCStartdate, TCEnddate, P_FirmNumber, Product, TCExchange);
+            TCFinYear = tcFinYear;
+            TCClientcode = tcClientcode;
+            TCStartdate = tcStartdate;
+            TCEnddate = tcEnddate;
+            P_FirmNumber = p_FirmNumber;
+            this.Product = (int)Product;
+            TCExchange = tcExchange;
+            backOfficeService.GetDigitalContract(tcFinYear, tcClientcode, tcStartdate, tcEnddate, p_FirmNumber, Product,tcExchange, GetContractNoteResponse);
         }
     }
 }
