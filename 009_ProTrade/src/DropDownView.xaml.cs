@@ -475,10 +475,8 @@ namespace ProTrade
                                     double btnWidth, double btnHeight,
                                     ObservableCollection<DropDownDataModel> dropDownDataModelCollection)
         {
-            // Starts a new internal collection, so one a caller passed in earlier keeps its items.
-            listViewData = new ObservableCollection<DropDownDataModel>();
-            // After this the caller's collection replaces the internal one; later show calls start
-            // a new collection instead of clearing it.
+            // The caller's collection replaces the internal one; later show calls start a new
+            // collection instead of clearing it.
             listViewData = dropDownDataModelCollection;
             listView.ItemsSource = listViewData;
 
@@ -508,7 +506,6 @@ namespace ProTrade
                                     double btnWidth, double btnHeight,
                                     ObservableCollection<DropDownDataModel> dropDownDataModelCollection)
         {
-            listViewData = new ObservableCollection<DropDownDataModel>();
             listViewData = dropDownDataModelCollection;
             listView.ItemsSource = listViewData;
 
