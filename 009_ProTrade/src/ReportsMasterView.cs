@@ -13,10 +13,6 @@ namespace ProTrade
 
         private string latestUpdateTime = "-1";
         private string lastUpdateTime = "-1";
-        [ThreadStatic]
-        private static string pendingT1;
-        [ThreadStatic]
-        private static string pendingT2;
         public NodataDelegate nodataDelegate { get; set; }
         public string ins_id = "0";
         bool selectedDef;
@@ -33,12 +29,10 @@ namespace ProTrade
         /// scroll to the bottom. Parsed models are added to dataList, newer ones at the top; the
         /// list is cleared only in fetchData.
         /// </summary>
-        void response(object data)
+        void response(object data, string requestT1, string requestT2)
         {
 
             JObject resultData = (JObject)data;
-            string requestT1 = pendingT1;
-            string requestT2 = pendingT2;
             // Any status other than SUCCESS is logged, the loaders are hidden and, if nothing is
             // listed yet, an error view is shown.
             if (((String)(resultData["status"])).Equals("SUCCESS"))
@@ -232,7 +226,7 @@ namespace ProTrade
                 totalData = url + "/" + t1 + "/" + t2 + "/all";
             }
 
-            RequestStatus hasRequestSent= NetworkManager.GetDataThirdParty(totalData, "", data => { pendingT1 = t1; pendingT2 = t2; response(data); });
+            RequestStatus hasRequestSent= NetworkManager.GetDataThirdParty(totalData, "", data => response(data, t1, t2));
 
             // Only the first load and bottom paging pass t1 == "-1". Pulling from the top never
             // shows the bottom loader.
