@@ -67,7 +67,7 @@ namespace ProTrade
 			try
 			{
 				// Clearing first keeps repeated loads from appending duplicates; on other status
-				// codes it leaves the list empty.
+				// codes the table shows its retry button.
 				LogList.Clear();
 
 				if (statusCode == 1)
@@ -85,6 +85,10 @@ namespace ProTrade
 						LogList.Add (item);
 					}
 					HSTableView.LoadData(LogList);
+				}
+				else
+				{
+					HSTableView.LoadData(null);
 				}
 			}
 			catch (Exception e)

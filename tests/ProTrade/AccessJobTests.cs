@@ -162,7 +162,19 @@ namespace Tests.ProTrade
             {
                 app.Do("menu", "-- drawer --");
                 app.Do("tap settingsBtn", "listView");
-                Assert.Contains("Logged in on device", app.Do("row Log", "Logged in"));
+                // A log the server fails to give offers a retry, which shows it once it answers.
+                var user = app.Backend.Store.Users["TEST1"];
+                var log = user.Log;
+                lock (app.Backend.Store.Sync)
+                {
+                    user.Log = null;
+                }
+                app.Do("row Log", "Try Again");
+                lock (app.Backend.Store.Sync)
+                {
+                    user.Log = log;
+                }
+                Assert.Contains("Logged in on device", app.Do("tap Try Again", "Logged in"));
                 app.Do("back", "Settings");
                 Assert.Contains("NFO | L", app.Do("row Lots and Weights", "NFO"));
                 app.Do("back", "Settings");
