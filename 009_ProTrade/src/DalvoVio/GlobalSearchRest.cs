@@ -161,16 +161,14 @@ namespace DalvoVio
 
                             if (_sourceToken["exchange_segment"].ToString().Equals("ncx_fo") || _sourceToken["exchange_segment"].ToString().Equals("mcx_fo") || _sourceToken["exchange_segment"].ToString().Equals("nse_fo"))
                             {
-                                // Strike prices for these segments are sent scaled by 100 and are
-                                // divided with integer division, so 1234550 becomes "12345" and
-                                // any fraction is dropped.
-                                stockSearchModelNew.strike_price = (Utility.ParseInt(_sourceToken["strike_price"].ToString()) / 100).ToString();
+                                // Strike prices for these segments are sent scaled by 100, so
+                                // 1234550 becomes "12345.5".
+                                stockSearchModelNew.strike_price = (Utility.ParseDouble(_sourceToken["strike_price"].ToString()) / 100).ToString();
                             }
                             else if (_sourceToken["exchange_segment"].ToString().Equals("cde_fo") || _sourceToken["exchange_segment"].ToString().Equals("bcs_fo"))
                             {
-                                // These segments scale strikes by 10000; 725000 becomes "72" under
-                                // integer division.
-                                stockSearchModelNew.strike_price = (Utility.ParseInt(_sourceToken["strike_price"].ToString()) / 10000).ToString();
+                                // These segments scale strikes by 10000; 725000 becomes "72.5".
+                                stockSearchModelNew.strike_price = (Utility.ParseDouble(_sourceToken["strike_price"].ToString()) / 10000).ToString();
                             }
                             stockSearchModelNew.series = _sourceToken["series"].ToString();
                         }
