@@ -373,8 +373,8 @@ namespace ProTrade
             });
         }
         /// <summary>
-        /// Sends an empty market-watch channel; cached quote models and SubscribedScripModelCount
-        /// are left unchanged.
+        /// Sends an empty market-watch channel; cached quote models are kept, and
+        /// SubscribedScripModelCount is reset so the next SubscribeNow sends them again.
         /// </summary>
         public void UnsubscribeScrip()
         {
@@ -394,6 +394,7 @@ namespace ProTrade
                 {
                     omniWebSocket.send(json.ToString());
                 }
+                SubscribedScripModelCount = 0;
             });
         }
         /// <summary>
@@ -424,7 +425,7 @@ namespace ProTrade
             omniWebSocket.send(json.ToString());
         }
         /// <summary>
-        /// Same empty-channel pattern as UnsubscribeScrip, for the "sfi" index task.
+        /// Same empty-channel pattern and count reset as UnsubscribeScrip, for the "sfi" index task.
         /// </summary>
         public void UnsubscribeIndex()
         {
@@ -444,6 +445,7 @@ namespace ProTrade
                 {
                     omniWebSocket.send(json.ToString());
                 }
+                SubscribedIndexModelCount = 0;
             });
         }
         /// <summary>
@@ -956,13 +958,15 @@ namespace ProTrade
             }
         }
         /// <summary>
-        /// Removes under the same token+segment key; SubscribedScripModelCount is not changed.
+        /// Removes under the same token+segment key and resets SubscribedScripModelCount, so the
+        /// next SubscribeNow sends even when a new model brings the table back to the same size.
         /// </summary>
         private void RemoveScripModels(ScripModel scripModel)
         {
             lock (ScripModelTable)
             {
                 ScripModelTable.Remove(scripModel.Token + scripModel.ExchangeSegment);
+                SubscribedScripModelCount = 0;
             }
         }
         /// <summary>
@@ -1028,14 +1032,15 @@ namespace ProTrade
         }
 
         /// <summary>
-        /// Overload that removes an index model from IndexTable by token+segment;
-        /// SubscribedIndexModelCount is left unchanged.
+        /// Overload that removes an index model from IndexTable by token+segment and resets
+        /// SubscribedIndexModelCount.
         /// </summary>
         private void RemoveScripModels(IndexModel index)
         {
             lock (IndexTable)
             {
                 IndexTable.Remove(index.Token + index.ExchangeSegment);
+                SubscribedIndexModelCount = 0;
             }
         }
 
