@@ -45,7 +45,7 @@ namespace ProTrade
             transcationTypeSegement.AddSegment(L10n.Localize("SELL", ""));
 
             // Switching segments copies the new side onto every row that has already loaded. Rows
-            // that load later take defaultTransactionType instead.
+            // that load later take it from basketOrderViewModel.
             transcationTypeSegement.SelectedSegmentChanged += (object senderObj, int segmentIndex) =>
             {
                 if (segmentIndex == 0)
@@ -184,7 +184,7 @@ namespace ProTrade
                     else
                     {
                         basketOrderViewCell.StockNameLbl.Text = dataMap[sm.Token].StockName;
-                        viewModel.TransactionType = defaultTransactionType;
+                        viewModel.TransactionType = basketOrderViewModel.TransactionType;
                     }
                     viewModelList.Add(viewModel);
                     StockDetailLayout.Children.Add(basketOrderViewCell);
@@ -288,10 +288,9 @@ namespace ProTrade
                 }
                 else model.MarketProtectionPerStr = "NA";
 
-                // Convert.ToInt32 runs before int.TryParse, so a quantity that is not numeric
-                // throws here rather than failing the TryParse. A row with a blank or zero
-                // quantity is silently skipped rather than reported.
-                if (model.Quantity != null && !model.Quantity.Equals("") && Convert.ToInt32(model.Quantity) >= 1 && int.TryParse(model.Quantity, out qtyValue))
+                // A row with a blank, zero or non-integer quantity is silently skipped rather than
+                // reported.
+                if (model.Quantity != null && !model.Quantity.Equals("") && int.TryParse(model.Quantity, out qtyValue) && qtyValue >= 1)
                 {
                     if (basketOrderViewModel.IsPriceCheck)
                     {
