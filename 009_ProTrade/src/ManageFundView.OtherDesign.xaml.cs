@@ -41,43 +41,51 @@ namespace ProTrade
 
         /// <summary>
         /// This is async void and is started from the constructor, so the page is shown before the
-        /// data arrives. Exceptions are not caught here.
+        /// data arrives. A failure shows its message in an alert.
         /// </summary>
         private async void getSegmentOption()
         {
-            string postJson = JsonConvert.SerializeObject(new
+            try
             {
-                UserID = SQLite.GetUserDetailData().UserID
-            });
-            var result = await DXGlobalConstant.MyHttpClient().PostAsync(DXGlobalConstant.ENDPOINT_FUND_SEGMENT_OPTION, new StringContent(postJson, Encoding.UTF8, "application/json"));
-            var resultJson = await result.Content.ReadAsStringAsync();
-            DebugLog.Log("Nav=" + resultJson);
-            SegmentOptionResponse response = CommonHelper.getDataObject<SegmentOptionResponse>(resultJson);
-            if (response.Success == "Y")
-            {
-
-                // The six lists are parallel and share one index per segment returned by the
-                // server. Entry 0 is the default shown on screen.
-                foreach (CASH_ACCTS_MODEL item in response.Data)
+                string postJson = JsonConvert.SerializeObject(new
                 {
-                    SegmentCode.Add(item.CASH_SEG_CODE);
-                    SegmentDesc.Add(item.CASH_SEG_DESC);
-                    SegmentName.Add(item.CASH_SEG_NAME);
-                    TranslatedSegmentType.Add(item.SECTION);
-                    PayOutType.Add(item.PAYOUT_TYPE);
-                    TranslatedPayOutList.Add(item.PAYOUT_TEXT);
-                }
-                // This line assumes the server returned at least one segment, because it reads
-                // entry 0.
-                AccountNumberLabel.Text = SegmentDesc[0];
-                if (response.URL != null)
-                    SSWebView.Source = WebViewAccessToken.checklinkWithAccessToken(response.URL);
-                // These run only after the lists are filled. getBalance reads SegmentCode[0], and
-                // both radio groups are bound to the same TranslatedSegmentType list.
-                getBalance();
-                getDefaultOption();
-                SegmentTo();
+                    UserID = SQLite.GetUserDetailData().UserID
+                });
+                var result = await DXGlobalConstant.MyHttpClient().PostAsync(DXGlobalConstant.ENDPOINT_FUND_SEGMENT_OPTION, new StringContent(postJson, Encoding.UTF8, "application/json"));
+                var resultJson = await result.Content.ReadAsStringAsync();
+                DebugLog.Log("Nav=" + resultJson);
+                SegmentOptionResponse response = CommonHelper.getDataObject<SegmentOptionResponse>(resultJson);
+                if (response.Success == "Y")
+                {
 
+                    // The six lists are parallel and share one index per segment returned by the
+                    // server. Entry 0 is the default shown on screen.
+                    foreach (CASH_ACCTS_MODEL item in response.Data)
+                    {
+                        SegmentCode.Add(item.CASH_SEG_CODE);
+                        SegmentDesc.Add(item.CASH_SEG_DESC);
+                        SegmentName.Add(item.CASH_SEG_NAME);
+                        TranslatedSegmentType.Add(item.SECTION);
+                        PayOutType.Add(item.PAYOUT_TYPE);
+                        TranslatedPayOutList.Add(item.PAYOUT_TEXT);
+                    }
+                    // This line assumes the server returned at least one segment, because it reads
+                    // entry 0.
+                    AccountNumberLabel.Text = SegmentDesc[0];
+                    if (response.URL != null)
+                        SSWebView.Source = WebViewAccessToken.checklinkWithAccessToken(response.URL);
+                    // These run only after the lists are filled. getBalance reads SegmentCode[0], and
+                    // both radio groups are bound to the same TranslatedSegmentType list.
+                    getBalance();
+                    getDefaultOption();
+                    SegmentTo();
+
+                }
+            }
+            catch (Exception ex)
+            {
+                AlertPopUP popuppage = new AlertPopUP(ex.Message);
+                await Navigation.PushModalAsync(popuppage);
             }
         }
 
@@ -93,23 +101,31 @@ namespace ProTrade
 
         private async void getBalance()
         {
-            string postJson = JsonConvert.SerializeObject(new
+            try
             {
-                UserID = SQLite.GetUserDetailData().UserID,
-                SEGMENT = SegmentCode[0]
-            });
-            var result = await DXGlobalConstant.MyHttpClient().PostAsync(DXGlobalConstant.ENDPOINT_FETCH_AVAILABLE_BALANCE, new StringContent(postJson, Encoding.UTF8, "application/json"));
-            var resultJson = await result.Content.ReadAsStringAsync();
-            DebugLog.Log("Nav=" + resultJson);
-            AvailableBalanceResponse response = CommonHelper.getDataObject<AvailableBalanceResponse>(resultJson);
-            if (response.Success == "Y")
+                string postJson = JsonConvert.SerializeObject(new
+                {
+                    UserID = SQLite.GetUserDetailData().UserID,
+                    SEGMENT = SegmentCode[0]
+                });
+                var result = await DXGlobalConstant.MyHttpClient().PostAsync(DXGlobalConstant.ENDPOINT_FETCH_AVAILABLE_BALANCE, new StringContent(postJson, Encoding.UTF8, "application/json"));
+                var resultJson = await result.Content.ReadAsStringAsync();
+                DebugLog.Log("Nav=" + resultJson);
+                AvailableBalanceResponse response = CommonHelper.getDataObject<AvailableBalanceResponse>(resultJson);
+                if (response.Success == "Y")
+                {
+                    // The caption in column 0 shows the balance too, which is why it was created with
+                    // a null key and left empty until here.
+                    WithdrawableBlncLabel.Text = Convert.ToDouble(response.Data.Data[0].AVAILABLE_BAL).ToString("0.00");
+                    AccountBlncLabel.Text = Convert.ToDouble(response.Data.Data[0].AVAILABLE_BAL).ToString("0.00");
+                    UserIdDisplayLable.Text = response.Data.Data[0].USERID;
+                    AccountIdLabel.Text = response.Data.Data[0].DEFAULT_ACCTNO;
+                }
+            }
+            catch (Exception ex)
             {
-                // The caption in column 0 shows the balance too, which is why it was created with
-                // a null key and left empty until here.
-                WithdrawableBlncLabel.Text = Convert.ToDouble(response.Data.Data[0].AVAILABLE_BAL).ToString("0.00");
-                AccountBlncLabel.Text = Convert.ToDouble(response.Data.Data[0].AVAILABLE_BAL).ToString("0.00");
-                UserIdDisplayLable.Text = response.Data.Data[0].USERID;
-                AccountIdLabel.Text = response.Data.Data[0].DEFAULT_ACCTNO;
+                AlertPopUP popuppage = new AlertPopUP(ex.Message);
+                await Navigation.PushModalAsync(popuppage);
             }
         }
         #endregion
