@@ -355,15 +355,13 @@ namespace ProTrade
                         {
 
                             // The retry happens inside the login callback, after this method has
-                            // already returned, so methodName is called later from
-                            // AnonymousLoginResponse. That retry goes through
-                            // PostRequestThirdParty, which sends a form-encoded content type and a
-                            // bearer token instead of the JSON content type and api-key header
-                            // used here.
+                            // already returned, so methodName is called later from the retried
+                            // request, sent again the same way with isReLoginAlearyTried set.
                             AnonymousLogin request = new AnonymousLogin();
                             request.Login(new Dictionary<string, object>(), (object o) =>
                             {
-                                AnonymousLoginResponse(o, url, postData, methodName);
+                                if (o != null) AnonymousLogin.token = o.ToString();
+                                GlobalSearchPostRequest(url, postData, methodName, false, true);
                             });
                             return responseJSON;
                         }
@@ -696,8 +694,7 @@ namespace ProTrade
             if (token != null) AnonymousLogin.token = token.ToString();
             // The retry is not awaited, so this method returns before it finishes and its task is
             // discarded; its outcome reaches responseCallback. Passing true for
-            // isReLoginAlearyTried caps the chain at one retry, whichever request method started
-            // it.
+            // isReLoginAlearyTried caps the chain at one retry.
             PostRequestThirdParty(url, postData, responseCallback, false, true);
         }
 
@@ -833,14 +830,13 @@ namespace ProTrade
                         if(!loginRequest && !isReLoginAlearyTried && statusCode == 510)
                         {
 
-                            // A 510 retry goes through AnonymousLoginResponse and therefore
-                            // through PostRequestThirdParty. Its reply uses the third-party
-                            // "ERROR" shape and comes out of GetResponseCallbackThirdParty, not
-                            // the ProNorriVan parser.
+                            // A 510 retry is sent again through this method, so its reply keeps
+                            // the ProNorriVan shape.
                             AnonymousLogin request = new AnonymousLogin();
                             request.Login(new Dictionary<string, object>(), (object o) =>
                             {
-                                AnonymousLoginResponse(o, url, postData, methodName);
+                                if (o != null) AnonymousLogin.token = o.ToString();
+                                ProNorriVanPostRequest(url, postData, methodName, false, true);
                             });
                             return;
                         }
